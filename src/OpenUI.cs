@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class OpenUI : MonoBehaviour
+{
+    public GameObject m_OpenUI;
+    public void OnClick()
+    {
+        if ( m_OpenUI != null)
+        {
+            if ( UIManager.Instance == null )
+            {
+
+                m_OpenUI.SetActive(true);
+            }
+            else if (GameInfo.ClientVersion >= 4.5f && UIManager.Instance != null && m_OpenUI == UIManager.Instance.m_OldButton)
+            {
+                m_OpenUI = UIManager.Instance.m_InfinityButton;
+                m_OpenUI.SetActive(true);
+            }
+            else
+            {
+                m_OpenUI.SetActive(true);
+
+            }
+        }
+
+    }
+}
