@@ -17,6 +17,8 @@ public class Config
     /// </summary>
     public static Config Instance;
 
+    public enum AdReviInfinityType { U_null, A_title, W_event }
+
     public int enemyGradeGap = 50;
     public int bonusCountMax = 150;
     public int bonusLifeMax = 3;

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
-using Norvazo.Kdg.Util;
 using System.Collections.Generic;
-using Norvazo.Kdg.Data;
 using PathologicalGames;
-using Lua;
-using P31RestKit.MiniJSON;
 
 public class GameInfo
 {
@@ -191,7 +187,8 @@ public class GameInfo
 	{
 		None = 0,
 		Cash,
-		Money
+		Money,
+		Gold = Money
 	}
 	
 	public class StancePriceInfo
@@ -341,6 +338,7 @@ public class GameInfo
 	
     public static bool IsGSP = true;
     public static bool IsKDDI = false;
+    public static bool IsDRARINIX = false;
 	
 	public static bool IsLoaded
 	{

@@ -86,7 +86,7 @@ public class IABManager : MonoBehaviour {
 		GoogleIAB.queryInventory( productIds );
 	}
 
-	public static void PurchaseProduct(string productID, OnPurchaseResult onResult){
+	public static void PurchaseProduct(string productID, OnPurchaseResult onResult = null){
 		purchaseResult = onResult;
 		GoogleIAB.purchaseProduct( productID, productID );
 	}

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
-using Norvazo.Kdg.Data;
 using System.Collections.Generic;
-using Lua;
 using PathologicalGames;
-using P31RestKit.MiniJSON;
 
 public class Item
 {

@@ -29,8 +29,10 @@ public class UIAtlasManager : MonoBehaviour
         GMText,
         Stance,
         STicket,
-        MTicket
+        MTicket,
+        None = -1
     }
+    public enum eIconSize { Small }
 
     public string m_ResultInfoCount;
     public eType m_Type;

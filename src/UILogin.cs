@@ -270,7 +270,7 @@ public class UILogin : MonoBehaviour
 			if (PlayerInfo.Instance.m_PlayerID != -1 || PlayerInfo.Instance.m_bGusestStart)
 			{
 				PlayerInfo.Instance.m_bLoginType = (int)PlayerInfo.eLoginType.Login_Guest;
-				HttpNetwork.offlineMode = true;
+				HttpNetwork.Packet.offlineMode = true;
 				m_ID = PlayerInfo.Instance.m_LoginID;
 				m_PW = PlayerInfo.Instance.m_LoginPW;
 			}

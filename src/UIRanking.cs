@@ -43,9 +43,9 @@ public class UIRanking : DListViewController
 				// Ranks come from position in the returned array, starting at 1 for the first
 				// entry.
 				int rank = 1;
-				foreach( CustomNetwork.RankInfo rankInfo in rankList.ranking )
+				foreach( CustomNetwork.RankInfo info in rankList.ranking )
 				{
-					rankInfo.rank = rank++;
+					info.rank = rank++;
 				}
 				SetRankingList( rankList.ranking );
 

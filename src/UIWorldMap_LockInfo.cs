@@ -62,7 +62,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 			{
 				if(val.id == null && val.index == _StageInfo.unlockAchievementId)
 				{
-					iMaxStep = val.step;
+					iMaxStep = (int)val.step;
 					_PlayerList = val;
 					m_iCashOpen = val.unlockcash;
 					if(PlayerInfo.Instance.m_AchievementInfos.ContainsKey(val.type))

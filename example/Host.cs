@@ -1,0 +1,117 @@
+// The start's command reader: each line of input is one host action on the running game.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public static class Host
+{
+	public static IEnumerable<GameObject> Hierarchy(bool activeOnly)
+	{
+		var stack = new Stack<Transform>();
+		var roots = new List<GameObject>(Engine.Roots);
+		for (int i = roots.Count - 1; i >= 0; i--) stack.Push(roots[i].transform);
+		while (stack.Count > 0)
+		{
+			Transform t = stack.Pop();
+			if (activeOnly && !t.gameObject.activeInHierarchy) continue;
+			yield return t.gameObject;
+			for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+		}
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	public static GameObject Find(string nameOrPath)
+	{
+		foreach (GameObject go in Hierarchy(true))
+		{
+			string path = PathOf(go.transform);
+			if (go.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath)) return go;
+		}
+		return null;
+	}
+
+	public static List<string> Screen()
+	{
+		var lines = new List<string>();
+		foreach (GameObject go in Hierarchy(true))
+		{
+			UILabel label = go.GetComponent<UILabel>();
+			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) lines.Add(label.text);
+		}
+		return lines;
+	}
+
+	static Component FindComponent(string typeName)
+	{
+		foreach (GameObject go in Hierarchy(true))
+			foreach (Component c in go.GetComponents<Component>())
+				if (c.GetType().Name == typeName) return c;
+		return null;
+	}
+
+	// Runs one command; returns false on quit.
+	public static bool Execute(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string arg = words.Length > 1 ? words[1].Trim() : null;
+		switch (words[0])
+		{
+		case "wait":
+			Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+			break;
+		case "click":
+			GameObject target = Find(arg);
+			if (target == null) { output.WriteLine("no active object " + arg); break; }
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Engine.Step();
+			break;
+		case "call":
+			string[] parts = arg.Split(' ', 2);
+			int dot = parts[0].IndexOf('.');
+			Component component = FindComponent(parts[0].Substring(0, dot));
+			if (component == null) { output.WriteLine("no active " + parts[0].Substring(0, dot)); break; }
+			MethodInfo method = component.GetType().GetMethod(parts[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			object[] args = parts.Length > 1
+				? new object[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) }
+				: new object[0];
+			method.Invoke(component, args);
+			Engine.Step();
+			break;
+		case "key":
+			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+			Engine.Step();
+			Engine.Step();
+			break;
+		case "touch":
+			Engine.Touch(new Vector3(arg == "left" ? UnityEngine.Screen.width / 4f : UnityEngine.Screen.width * 3 / 4f, UnityEngine.Screen.height / 2f, 0));
+			Engine.Step();
+			Engine.Step();
+			break;
+		case "show":
+			foreach (string text in Screen()) output.WriteLine(text);
+			break;
+		case "quit":
+			return false;
+		default:
+			output.WriteLine("unknown command " + words[0]);
+			break;
+		}
+		return !Engine.QuitRequested;
+	}
+
+	public static void Start(bool online)
+	{
+		Engine.Online = online;
+		Scenes.Register();
+		Engine.LoadScene("SplashScene01");
+		Engine.Step();
+		Engine.Step();
+	}
+}

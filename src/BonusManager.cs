@@ -1,0 +1,50 @@
+// The bonus rounds, in which the hero fights with one bonus weapon (light sword, nunchaku).
+using UnityEngine;
+
+public class BonusManager : MonoBehaviour
+{
+	public static BonusManager Instance;
+
+	private static bool m_bActive;
+	private static bool m_bSetup;
+
+	public static bool IsActive { get { return m_bActive; } }
+	public static bool IsSetup { get { return m_bSetup; } }
+
+	public Weapon.eWeaponType m_BonusType;
+
+	private int m_iActivePoint;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public void StartBonus()
+	{
+		m_bSetup = false;
+		m_bActive = true;
+		m_iActivePoint = 0;
+	}
+
+	public void AddActivePoint()
+	{
+		m_iActivePoint++;
+		if (m_iActivePoint >= Config.Instance.bonusCountMax)
+			EndBonus();
+	}
+
+	public void EndBonus()
+	{
+		m_bActive = false;
+		m_bSetup = false;
+		GameManager.Instance.m_Hero.DropAllWeapon();
+	}
+
+	public void Reset()
+	{
+		m_bActive = false;
+		m_bSetup = false;
+		m_iActivePoint = 0;
+	}
+}

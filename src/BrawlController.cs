@@ -1,0 +1,36 @@
+// The brawl: a one-on-one fight with a brawler while the rest of the stream is pushed aside.
+using UnityEngine;
+
+public class BrawlController : MonoBehaviour
+{
+	public static BrawlController Instance;
+
+	private static bool m_bBrawling;
+
+	public static bool IsBrawling { get { return m_bBrawling; } }
+
+	public float Speed { get; set; }
+
+	private Enemy m_Brawler;
+
+	public Enemy Brawler { get { return m_Brawler; } }
+	public bool IsActive { get { return m_bBrawling && gameObject.activeSelf; } }
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public void CancelBrawl()
+	{
+		if (m_bBrawling)
+			EndBrawl(null);
+	}
+
+	public void EndBrawl(Enemy winner)
+	{
+		m_bBrawling = false;
+		m_Brawler = null;
+		Speed = 0f;
+	}
+}

@@ -1,0 +1,8 @@
+// Shared enums of the game.
+public class EnumDefine
+{
+	public enum EventType
+	{
+		GoogleFriendPoint
+	}
+}

@@ -1,0 +1,63 @@
+/*
+ * The player's daily missions, each a row of GameInfo.m_DailyMissionTable with the player's count.
+ * CheckOutGameMission counts an action done outside a run (a clear, a purchase, an enchant) toward
+ * every mission of that kind whose target is the item's type.
+ */
+using System.Collections.Generic;
+
+public class MissionManager
+{
+	static MissionManager _instance;
+	public static MissionManager Instance
+	{
+		get
+		{
+			if (_instance == null)
+				_instance = new MissionManager();
+			return _instance;
+		}
+	}
+
+	public enum eMissionType2
+	{
+		Clear,
+		Buy,
+		Enchant,
+		EnchantFull
+	}
+
+	public class Mission
+	{
+		public int m_missionID;
+		public GameInfo.DailyMissionInfo m_Info;
+		public int m_Count;
+		public bool m_bSuccess;
+
+		public Mission(int missionID, int index, int count)
+		{
+			m_missionID = missionID;
+			m_Info = GameInfo.m_DailyMissionTable[index];
+			m_Count = count;
+			m_bSuccess = count >= m_Info.targetValue;
+		}
+	}
+
+	public List<Mission> m_MissionList = new List<Mission>();
+
+	public void RemoveMission(Mission mission)
+	{
+		m_MissionList.Remove(mission);
+	}
+
+	public void CheckOutGameMission(eMissionType2 type, GameInfo.ItemInfo item)
+	{
+		foreach (Mission mission in m_MissionList)
+		{
+			if (mission.m_Info.missionType2 == type.ToString() && (item == null || mission.m_Info.target == item.itemType))
+			{
+				mission.m_Count++;
+				mission.m_bSuccess = mission.m_Count >= mission.m_Info.targetValue;
+			}
+		}
+	}
+}

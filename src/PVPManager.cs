@@ -1,0 +1,17 @@
+// Runs a PVP round against another player through the game server.
+using UnityEngine;
+
+public class PVPManager : MonoBehaviour
+{
+	public static PVPManager Instance;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	public void Enter()
+	{
+		throw new System.NotImplementedException();
+	}
+}

@@ -1,0 +1,122 @@
+// Stand-in for the Google Play Games plug-in: a social platform whose local player always signs in and whose reports are kept.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames
+{
+	public class PlayGamesPlatform : ISocialPlatform
+	{
+		static PlayGamesPlatform sInstance;
+
+		PlayGamesLocalUser mLocalUser = new PlayGamesLocalUser();
+		public Dictionary<string, double> m_Progress = new Dictionary<string, double>();
+		public Dictionary<string, PlayGamesScore> m_Scores = new Dictionary<string, PlayGamesScore>();
+
+		public static PlayGamesPlatform Instance
+		{
+			get
+			{
+				if (sInstance == null)
+					sInstance = new PlayGamesPlatform();
+				return sInstance;
+			}
+		}
+
+		public static PlayGamesPlatform Activate()
+		{
+			Social.Active = Instance;
+			return Instance;
+		}
+
+		public ILocalUser localUser
+		{
+			get { return mLocalUser; }
+		}
+
+		public void Authenticate(ILocalUser user, Action<bool> callback)
+		{
+			mLocalUser.authenticated = true;
+			callback(true);
+		}
+
+		public void SignOut()
+		{
+			mLocalUser.authenticated = false;
+		}
+
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			m_Progress[achievementID] = progress;
+			callback(true);
+		}
+
+		public void ReportScore(long score, string board, Action<bool> callback)
+		{
+			PlayGamesScore best;
+			if (!m_Scores.TryGetValue(board, out best) || best.value < score)
+				m_Scores[board] = new PlayGamesScore { leaderboardID = board, value = score };
+			callback(true);
+		}
+
+		public void LoadScores(string leaderboardID, Action<IScore[]> callback)
+		{
+			PlayGamesScore best;
+			callback(m_Scores.TryGetValue(leaderboardID, out best) ? new IScore[] { best } : new IScore[0]);
+		}
+
+		public void ShowAchievementsUI()
+		{
+		}
+
+		public void ShowLeaderboardUI()
+		{
+		}
+
+		public void ShowLeaderboardUI(string leaderboardId)
+		{
+		}
+	}
+
+	public class PlayGamesLocalUser : ILocalUser
+	{
+		public bool authenticated { get; internal set; }
+
+		public bool underage
+		{
+			get { return false; }
+		}
+
+		public string userName
+		{
+			get { return authenticated ? "Player" : string.Empty; }
+		}
+
+		public string id
+		{
+			get { return authenticated ? "LocalPlayer" : string.Empty; }
+		}
+
+		public void Authenticate(Action<bool> callback)
+		{
+			PlayGamesPlatform.Instance.Authenticate(this, callback);
+		}
+	}
+
+	public class PlayGamesScore : IScore
+	{
+		public string leaderboardID { get; set; }
+		public long value { get; set; }
+
+		public string userID
+		{
+			get { return PlayGamesPlatform.Instance.localUser.id; }
+		}
+
+		public int rank
+		{
+			get { return 1; }
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class StartTests
+{
+	public static void Boot(bool online)
+	{
+		Engine.Reset();
+		Engine.PlayerPrefsPath = Path.GetTempFileName();
+		Host.Start(online);
+	}
+
+	[Fact]
+	public void SplashShowsLogosThenTitleAndATapOpensLogin()
+	{
+		Boot(false);
+		SplashManager splash = Object.FindObjectOfType<SplashManager>();
+		Assert.True(splash.m_Logo1.activeSelf);
+		splash.OnClick();
+		Assert.False(splash.m_LoginUI.activeSelf);
+		Engine.Run(3f);
+		Assert.False(splash.m_Logo1.activeSelf);
+		Assert.True(splash.m_Logo2.activeSelf);
+		Engine.Run(3f);
+		Assert.True(splash.m_Title.activeSelf);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		Assert.True(splash.m_LoginUI.activeSelf);
+		Assert.Contains("~OfflinePlay", Host.Screen());
+	}
+}
