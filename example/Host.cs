@@ -94,6 +94,13 @@ public static class Host
 			Engine.Step();
 			Engine.Step();
 			break;
+		case "drag":
+			float dy = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
+			UICamera.currentTouch = new UICamera.MouseOrTouch { delta = new Vector2(0, dy), totalDelta = new Vector2(0, dy) };
+			foreach (GameObject go in new List<GameObject>(Hierarchy(true)))
+				go.SendMessage("OnDrag", SendMessageOptions.DontRequireReceiver);
+			Engine.Step();
+			break;
 		case "show":
 			foreach (string text in Screen()) output.WriteLine(text);
 			break;
