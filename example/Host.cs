@@ -101,6 +101,10 @@ public static class Host
 				go.SendMessage("OnDrag", SendMessageOptions.DontRequireReceiver);
 			Engine.Step();
 			break;
+		case "input":
+			string[] field = arg.Split(' ', 2);
+			Find(field[0]).GetComponent<UIInput>().value = field.Length > 1 ? field[1] : "";
+			break;
 		case "show":
 			foreach (string text in Screen()) output.WriteLine(text);
 			break;
@@ -113,9 +117,11 @@ public static class Host
 		return !Engine.QuitRequested;
 	}
 
-	public static void Start(bool online)
+	// server: the "host:port" that the game server's domain is sent to.
+	public static void Start(bool online, string server = "127.0.0.1:5080")
 	{
 		Engine.Online = online;
+		WWW.HostMap[new Uri(ServerManager.m_Domain).Host] = server;
 		Scenes.Register();
 		Engine.LoadScene("SplashScene01");
 		Engine.Step();

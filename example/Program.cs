@@ -6,7 +6,8 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Host.Start(!args.Contains("--offline"));
+		int server = Array.IndexOf(args, "--server");
+		Host.Start(!args.Contains("--offline"), server >= 0 ? args[server + 1] : "127.0.0.1:5080");
 		string line;
 		while ((line = Console.ReadLine()) != null && Host.Execute(line, Console.Out)) { }
 	}

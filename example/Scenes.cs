@@ -27,11 +27,56 @@ public static class Scenes
 		return go.AddComponent<T>();
 	}
 
+	// A child object under parent, as the scene holds it, with the components the code reads there.
+	static GameObject Child(GameObject parent, string path, params System.Type[] components)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform t = parent.transform.Find(name);
+			if (t == null)
+			{
+				t = new GameObject(name).transform;
+				t.parent = parent.transform;
+			}
+			parent = t.gameObject;
+		}
+		foreach (System.Type type in components) parent.AddComponent(type);
+		return parent;
+	}
+
+	// Makes go a button whose onClick runs the target's handler.
+	static GameObject Button(GameObject go, MonoBehaviour target, string handler)
+	{
+		UIButton button = go.GetComponent<UIButton>() ?? go.AddComponent<UIButton>();
+		button.onClick.Add(new EventDelegate(target, handler));
+		return go;
+	}
+
+	// A message popup, closed at load; the back key presses its cancel button (or its only one).
+	static void Popup(UI_Popup popup)
+	{
+		popup.gameObject.SetActive(false);
+		Button(Child(popup.m_OneBtn, "Btn_Ok"), popup, "OnClickOk").AddComponent<UIEscUnit>();
+		Button(Child(popup.m_TwoBtn, "Btn_Ok"), popup, "OnClickOk");
+		Button(Child(popup.m_TwoBtn, "Btn_Cancel"), popup, "OnClickCancel").AddComponent<UIEscUnit>();
+	}
+
+	// A back button on a panel: it closes the panel, and so does the back key.
+	static void BackButton(GameObject panel)
+	{
+		CloseUI close = Child(panel, "Btn_Back", typeof(UIEscUnit)).AddComponent<CloseUI>();
+		close.m_Animator = null;
+		close.m_CloseUI = panel;
+	}
+
 	static void BuildSplash()
 	{
 		Root<ServerManager>("ServerManager");
-		Root<BGMManager>("BGMManager");
+		BGMManager bgm = Root<BGMManager>("BGMManager");
+		bgm.m_BGMAudioSource.loop = true;
+		bgm.m_bgms = System.Array.ConvertAll(new[] { "title.old", "select", "boss", "sepia", "bonus1", "music1", "music2", "music4", "music5", "music6", "music7", "music8", "Result_Clear_Bgm", "Result_Fail_BGM" }, name => new AudioClip { name = name });
 		Root<IABManager>("IABManager");
+		Root<InterstitialAd>("InterstitialAd");
 		SplashManager splash = Root<SplashManager>("SplashManager");
 		splash.m_fFadeSpeed = 0.1f;
 		splash.m_fFadeDelay = 0.05f;
@@ -40,15 +85,101 @@ public static class Scenes
 		splash.m_Logo2.SetActive(false);
 		splash.m_Title.SetActive(false);
 		Carry<UILogin>(splash, "m_LoginUI");
+		Popup(splash.m_LoginUI.GetComponent<UILogin>().PopupDialog);
 		Carry<ReporterGUI>(splash, "m_reporter");
 	}
 
 	static void BuildLobby()
 	{
 		UIManager ui = Root<UIManager>("UIManager");
-		Carry<UIMainLobbyBG>(ui, "m_Lobby_BG", true);
-		Carry<UIWorldMap>(ui, "m_Lobby_WorldMap");
-		Carry<UIStance>(ui, "m_Lobby_Stance");
+		foreach (UI_Popup popup in new[] { ui.m_Popup, ui.m_EXIT_Popup, ui.m_PopupRevival }) Popup(popup);
+		foreach (Component closed in new Component[] { ui.m_ItemPopup, ui.m_UserPopup, ui.m_AttendCheck, ui.m_Mission, ui.m_CashStore, ui.m_SkillStore, ui.m_WaitPopup, ui.m_TotalRank, ui.m_InGame_Pause })
+			closed.gameObject.SetActive(false);
+		foreach (GameObject closed in new[] { ui.m_Lobby_GameStore, ui.m_UIResult, ui.m_UISkillStore, ui.m_ItemInfoPopup, ui.m_BM_Enchant_Popup, ui.m_InfinityTowerItemShop, ui.m_LimitPackageIcon, ui.m_LimitCloseNotice })
+			closed.SetActive(false);
+		Child(ui.m_BM_Enchant_Popup, "Continue/02_Sprite_InBG");
+		Child(ui.m_BM_Enchant_Popup, "Continue/v460");
+		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Continue"), ui, "Continue_Game").AddComponent<UIEscUnit>();
+		Child(ui.m_Lobby_GameStore, "StageInfo", typeof(UI_StageInfo));
+		Button(Child(ui.m_Lobby_GameStore, "Btn_Back", typeof(UIEscUnit)), ui, "StoreBack");
+		Root<UIVersion>("UIVersion");
+
+		UIMainLobbyBG bg = Carry<UIMainLobbyBG>(ui, "m_Lobby_BG", true);
+		bg.m_LevelUP_Panel.SetActive(false);
+		bg.m_PanelNotice.SetActive(false);
+		UI_OPMainLobby_Character lobby = Carry<UI_OPMainLobby_Character>(ui, "m_Lobby", true);
+		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star", typeof(UISprite));
+		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star/15_Label_GradDigit", typeof(UILabel));
+		Child(lobby.obj_100_Sprite_440, "12_Sprite_ExpBG", typeof(UISprite));
+		Child(lobby.obj_100_Sprite_440, "12_Sprite_ExpBG/13_Sprite_Exp", typeof(UISprite));
+		Child(lobby.obj_100_Sprite_440, "12_Sprite_ExpBG/16_Label_ExpDigit", typeof(UILabel));
+		lobby.m_StanceEnchant.transform.parent = Child(lobby.gameObject, "StanceEnchantBG").transform;
+		Button(Child(lobby.m_StartBtns, "Btn_Stage"), ui, "SetStoreType_Stage");
+		UINickName nick = Child(lobby.gameObject, "Panel_NickName").AddComponent<UINickName>();
+		nick.gameObject.SetActive(false);
+		Button(Child(nick.gameObject, "Btn_Ok"), nick, "OnClickNickName");
+		lobby.m_NickName.gameObject.AddComponent<OpenUI>().m_OpenUI = nick.gameObject;
+
+		UIWorldMap map = Carry<UIWorldMap>(ui, "m_Lobby_WorldMap");
+		BackButton(map.gameObject);
+		Child(map.btn_NormalMode.gameObject, "17_Checkmark_ADD");
+		Child(map.btn_HardMode.gameObject, "15_Checkmark_ADD");
+		Button(map.btn_NormalMode.gameObject, map, "SetHardMode");
+		Button(map.btn_HardMode.gameObject, map, "SetHardMode");
+		Button(map.m_LeftMapButton, map, "PreviousPage");
+		Button(map.m_RightMapButton, map, "NextPage");
+		foreach (UI_Stage_Button stage in map.m_StageButtons)
+		{
+			Object.DestroyImmediate(stage.m_UIWorldMap.gameObject);
+			stage.m_UIWorldMap = map;
+			System.Array.Resize(ref stage.m_ClearLevel, 3);
+			Button(stage.gameObject, stage, "SelectStage");
+		}
+		UIWorldMap_LockInfo lockInfo = map.m_UIWorldMap_LockInfo;
+		Object.DestroyImmediate(map.m_StageLock);
+		map.m_StageLock = lockInfo.gameObject;
+		Button(lockInfo.m_Open_Nomal, lockInfo, "Close");
+		Button(lockInfo.m_Open_Nomal, lockInfo, "AchievementReward");
+		Button(lockInfo.m_Open_Cash, lockInfo, "CashOpen");
+		lockInfo.m_CashBtnLab.transform.parent = lockInfo.m_Open_Cash.transform;
+		Button(lockInfo.m_Open_Link, lockInfo, "OpenLink");
+		lockInfo.m_OpenEffect.SetActive(false);
+		UI_ShopItem_BookInfo mapItemInfo = Child(map.gameObject, "MapItemInfo", typeof(UI_ShopItem_BookInfo)).GetComponent<UI_ShopItem_BookInfo>();
+		mapItemInfo.gameObject.SetActive(false);
+		BackButton(mapItemInfo.gameObject);
+		foreach (int item in new[] { 100, 200 })
+		{
+			UI_MapItemIconInfo icon = Child(map.gameObject, "MapItemIcon_" + item, typeof(UI_MapItemIconInfo)).GetComponent<UI_MapItemIconInfo>();
+			icon.iItemIndex = item;
+			icon.m_UI_ShopItem_BookInfo = mapItemInfo;
+			Object.DestroyImmediate(icon.m_Info_Panel);
+			icon.m_Info_Panel = mapItemInfo.gameObject;
+		}
+
+		GameObject inGame = ui.m_InGameUI;
+		Child(inGame, "Guide", typeof(UIGuide));
+		Child(inGame, "Guide_Smash", typeof(UIGuide_Smash));
+		Child(inGame, "TempGuide", typeof(UITempGuide));
+		TutorialUICustom tutorial = Root<TutorialUICustom>("TutorialUICustom");
+		foreach (GameObject guide in tutorial.m_StepGuides)
+		{
+			guide.SetActive(false);
+			Button(Child(guide, "Btn_Next"), ui, "CheckTut");
+		}
+		foreach (GameObject guide in tutorial.m_SuvivalGuides) guide.SetActive(false);
+		foreach (GameObject guide in new[] { tutorial.m_BrawlerLeftGuide, tutorial.m_BrawlerRightGuide, tutorial.m_TheOneGuide, tutorial.m_AngelGuide, tutorial.m_SmashRoundGuide })
+		{
+			guide.SetActive(false);
+			Button(Child(guide, "Btn_Next"), ui, "CheckTut");
+		}
+		foreach (TutorialUICustom.eTutorialStep step in new[] { TutorialUICustom.eTutorialStep.InGameEnd, TutorialUICustom.eTutorialStep.ArtifactEnd })
+		{
+			UI_Tutorial_Reward reward = tutorial.m_StepGuides[(int)step].AddComponent<UI_Tutorial_Reward>();
+			Object.DestroyImmediate(reward.transform.Find("Btn_Next").gameObject);
+			Button(Child(reward.gameObject, "Btn_Next"), reward, "NextStep");
+		}
+		tutorial.m_Tutorial_TempBtn = null;
+
 		Carry<UIFriend>(ui, "m_Lobby_Friend");
 		Carry<UIRanking>(ui, "m_Lobby_Ranking");
 		Carry<UI_Mail>(ui, "m_UIPresent");
@@ -61,14 +192,223 @@ public static class Scenes
 		Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup");
 		Carry<ReporterGUI>(ui, "m_reporter");
 		Carry<UIHUD>(ui, "m_InGame_HUD");
+		UIOption option = Carry<UIOption>(Root<OpenUI>("Button_Option"), "m_OpenUI");
+		option.name = "Panel_Option";
+		Child(option.gameObject, "Button_OptionClose", typeof(CloseUI)).GetComponent<CloseUI>().m_CloseUI = option.gameObject;
+		Button(Child(option.gameObject, "Btn_ServiceCenter"), ui, "Open_ServiceCenter");
+		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton").AddComponent<ClickAnimation>();
+		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton").AddComponent<ClickAnimation>();
+		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton").AddComponent<ClickAnimation>();
+		UIRevival_Time revival = ui.m_PopupRevival.gameObject.AddComponent<UIRevival_Time>();
+		revival.m_UI_Popup = ui.m_PopupRevival;
+		Button(revival.m_RevivalBtn, revival, "ADShow");
+		Root<AdColonyAdManager>("AdColonyAdManager");
+		new GameObject("UI Root Camera", typeof(Camera), typeof(UICamera));
+		Root<UIAtlasManager>("UIAtlasManager");
+		BuildStores(ui);
+		BuildSocial(ui);
+	}
+
+	// The lobby's buttons to mail, missions and friends, their tabs, the rows of their lists with
+	// the rows' buttons, as their templates carry them, and the survival store's ranking.
+	static void BuildSocial(UIManager ui)
+	{
+		UI_Mail mail = ui.m_UIPresent.GetComponent<UI_Mail>();
+		UI_MessageInfo message = mail.m_MessageItem.AddComponent<UI_MessageInfo>();
+		Object.DestroyImmediate(message.m_UI_Mail);
+		message.m_UI_Mail = mail.gameObject;
+		Button(message.m_MessageGetReward, message, "GetMessage");
+		Button(message.m_MessageDelete, message, "DeleteMessage");
+		Button(mail.m_btn_ReceiveAll.gameObject, mail, "GetMessageAll");
+
+		UI_Mission mission = ui.m_Mission;
+		UI_MissionInfo missionInfo = mission.m_Item.AddComponent<UI_MissionInfo>();
+		Object.DestroyImmediate(missionInfo.m_UI_Mission.gameObject);
+		missionInfo.m_UI_Mission = mission;
+		Button(missionInfo.m_MissionButtion_Icon.gameObject, missionInfo, "OnClickReward");
+		Tab(mission.m_MissionToggle, 2, mission, "SetMissionList").startsActive = true;
+		Tab(mission.m_ToggleAchieve, 2, mission, "SetAchieveList");
+
+		UIFriend friend = ui.m_Lobby_Friend.GetComponent<UIFriend>();
+		UIRanking ranking = ui.m_Lobby_Ranking.GetComponent<UIRanking>();
+		foreach (DListViewController list in new DListViewController[] { friend, ranking })
+		{
+			list.m_Template.SetActive(false);
+			list.m_Template.AddComponent<UIUserInfoPanel>();
+			Child(list.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
+		}
+		UIFriendButtonControl control = friend.m_Template.AddComponent<UIFriendButtonControl>();
+		foreach (string handler in new[] { "Delete", "Gift", "RequestDeny", "RequestAdmit", "Request" })
+			Button((GameObject)typeof(UIFriendButtonControl).GetField("m_Btn" + handler).GetValue(control), control, "OnClick" + handler);
+		Tab(friend.m_ToggleFriend, 1, friend, "SetUIStateFriend").startsActive = true;
+		Tab(friend.m_ToggleWait, 1, friend, "SetUIStateWaitRequest");
+		Tab(friend.m_ToggleFind, 1, friend, "SetUIStateStranger");
+		Child(ranking.m_MyRankInfo.m_TrainStar, "51_Label_GradeDigit", typeof(UILabel));
+		Carry<UIRankReward>(ranking, "rankPanel");
+		StoreItem store = ui.m_Lobby_GameStore.GetComponent<StoreItem>();
+		Object.DestroyImmediate(store.m_UIRanking.gameObject);
+		store.m_UIRanking = ranking;
+
+		Root<OpenUI>("Button_Mail").m_OpenUI = ui.m_UIPresent;
+		Root<OpenUI>("Button_Mission").m_OpenUI = mission.gameObject;
+		Root<OpenUI>("Button_Friend").m_OpenUI = ui.m_Lobby_Friend;
+		foreach (GameObject panel in new[] { ui.m_UIPresent, mission.gameObject, ui.m_Lobby_Friend })
+			BackButton(panel);
+	}
+
+	// A tab of a panel: choosing it runs the panel's handler.
+	static UIToggle Tab(UIToggle toggle, int group, MonoBehaviour target, string handler)
+	{
+		toggle.group = group;
+		toggle.onChange.Add(new EventDelegate(target, handler));
+		return toggle;
+	}
+
+	// The stores the lobby opens: boosters before a run, stances, mystiques and artifacts, the cash shop.
+	static void BuildStores(UIManager ui)
+	{
+		StoreItem booster = ui.m_Lobby_GameStore.AddComponent<StoreItem>();
+		System.Array.Resize(ref booster.m_BuyItemButton, 6);
+		System.Array.Resize(ref booster.m_PlayerItemCount, 6);
+		System.Array.Resize(ref booster.m_PlayerItemName, 6);
+		foreach (GameObject toggle in booster.m_BuyItemButton) toggle.AddComponent<UIToggle>();
+		booster.m_Noodles.SetActive(false);
+		Button(Child(ui.m_Lobby_GameStore, "Btn_Buy"), booster, "BuySelectItem");
+		Button(ui.m_Lobby_GameStore_StartButton.gameObject, booster, "StartNoodles");
+
+		UI_FistStore fist = Carry<UI_FistStore>(ui, "m_Lobby_Stance");
+		fist.scrollUIGird.AddComponent<UIGrid>();
+		UIStance stance = Carry<UIStance>(fist, "scrollViewTempGo");
+		Object.DestroyImmediate(stance.m_FistStoreUI.gameObject);
+		stance.m_FistStoreUI = fist;
+		foreach (string path in new[] { "42_Sprite_FistNameBG/48_Sprite_StarBG", "42_Sprite_FistNameBG/45_Sprite_ExpGagueBG", "42_Sprite_FistNameBG/45_Sprite_ExpGagueBG/46_Sprite_ExpGague" })
+			Child(stance.gameObject, path, typeof(UISprite));
+		foreach (string path in new[] { "42_Sprite_FistNameBG/48_Sprite_StarBG/49_Label_StarDigit", "24_Label_OneCombo", "24_Label_OneCombo/24_Label_OneComboDigit", "24_Label_OneDuration", "24_Label_OneDuration/24_Label_OneDurationDigit" })
+			Child(stance.gameObject, path, typeof(UILabel));
+		Button(stance.buyButtonGo, stance, "BuyStance");
+		Button(stance.equipButtonGo, stance, "EquipStance");
+		Button(stance.fistEnchantPlusButtonGo, stance, "OpenStanceInfo");
+		BackButton(fist.gameObject);
+		Child(ui.m_Lobby, "Btn_Stance", typeof(OpenUI)).GetComponent<OpenUI>().m_OpenUI = fist.gameObject;
+		Button(Child(ui.m_Lobby, "Btn_Mystique"), ui, "UISet_MystiqueStore");
+		Button(Child(ui.m_Lobby, "Btn_Artifact"), ui, "UISet_ArtifactStore");
+		Button(Child(ui.m_Lobby, "Btn_GoldShop"), ui, "OpenCashShop_Money");
+		Button(Child(ui.m_Lobby, "Btn_CashShop"), ui, "OpenCashShop_Cash");
+		UIItemInfo info = ui.m_ItemPopup;
+		Button(info.m_BtnEnchantFist, info, "OnClickEnchant");
+		Button(info.m_BtnEnchant, info, "OnClickEnchant");
+		Button(info.m_BtnEquip, info, "OnClickEquip");
+		Button(info.m_BtnSell, info, "OnClickSell");
+
+		GameObject skillGo = new GameObject("Panel_SkillStore");
+		skillGo.SetActive(false);
+		UI_SkillStore skill = skillGo.AddComponent<UI_SkillStore>();
+		ui.m_UISkillStore = skillGo;
+		ui.m_SkillStore = skill;
+		Child(skillGo, "01_Anchor_Center");
+		BackButton(skillGo);
+		UIInventoryMystique mystiques = Carry<UIInventoryMystique>(skill, "m_UIInventoryMystique");
+		mystiques.m_Item_Panel.AddComponent<UIGrid>();
+		UISlotMystique mystique = Carry<UISlotMystique>(mystiques, "m_Item");
+		Object.DestroyImmediate(mystique.m_ParentUI.gameObject);
+		mystique.m_ParentUI = mystiques;
+		Button(mystique.m_BtnBuy, mystique, "OnClickBuy");
+		Button(mystique.m_BtnEquip, mystique, "OnClickEquip");
+		mystique.m_LockObj.SetActive(false);
+		UIInventoryArtifact artifacts = Carry<UIInventoryArtifact>(skill, "m_UIInventoryArtifact");
+		artifacts.m_Item_Panel.AddComponent<UIGrid>();
+		UI_ShopItem_SelectAritifact artifact = Carry<UI_ShopItem_SelectAritifact>(artifacts, "m_Item");
+		artifact.gameObject.AddComponent<UISlot>();
+		artifact.m_UI_ShopItem_BookInfo.gameObject.SetActive(false);
+		Button(artifact.gameObject, artifact, "Open_Control_Panel");
+		UI_ShopItem_Buy draw = Carry<UI_ShopItem_Buy>(skill, "m_UIItemBuy");
+		draw.m_Normaleffect.AddComponent<Animation>();
+		draw.m_RareEffect.AddComponent<Animation>();
+		Button(draw.m_NormalItemBuyButton, draw, "NomalBuyItem");
+		Button(draw.m_RareItemBuyButton, draw, "RareBuyItem");
+		draw.m_UIBuyResult.gameObject.SetActive(false);
+		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
+		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
+		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
+		BackButton(draw.gameObject);
+		skill.m_UIItemEnchant.gameObject.SetActive(false);
+		foreach (GameObject shown in new[] { skill.m_UIItemEnchant.m_EnchantWait, skill.m_UIItemEnchant.m_EnchantSuccess, skill.m_UIItemEnchant.m_EnchantFail })
+			shown.SetActive(false);
+		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");
+		Button(skill.m_UIItemEnchant.m_CashEnchantButton, skill.m_UIItemEnchant, "CashEnchant");
+
+		UICashShop cash = ui.m_CashStore;
+		UICashShopUnit unit = cash.m_Template.AddComponent<UICashShopUnit>();
+		Object.DestroyImmediate(unit.m_PackagePopup.gameObject);
+		unit.m_PackagePopup = ui.m_PackgePopup.GetComponent<UICashPackagePopup>();
+		unit.m_SpecialPopup.gameObject.SetActive(false);
+		BackButton(cash.gameObject);
+	}
+
+	// A prefab the game clones, held inactive under its owner, in place of the placeholder the field had.
+	static void Prefab<T>(Component owner, string field) where T : Component
+	{
+		FieldInfo info = owner.GetType().GetField(field);
+		Object.DestroyImmediate((GameObject)info.GetValue(owner));
+		GameObject go = new GameObject(field.Substring(2));
+		go.SetActive(false);
+		go.transform.parent = owner.transform;
+		go.AddComponent<T>();
+		info.SetValue(owner, go);
 	}
 
 	static void BuildGame()
 	{
 		GameManager game = Root<GameManager>("GameManager");
+		StreamManager stream = game.m_StreamManager;
+		Object.DestroyImmediate(stream.m_Boss_Raid.gameObject);
+		stream.m_Boss_Raid = null;
+		game.m_InfinityTowerRewardPop.SetActive(false);
+		Prefab<Enemy>(stream, "m_EnemyPrefab");
+		Prefab<Ball>(stream, "m_BallObject");
+		Prefab<InGameBoss>(stream, "m_Boss_RaidPrefab");
+		Prefab<Weapon>(game, "m_WeaponObject");
+		Prefab<Hat>(game, "m_HatObject");
+		Root<InGameInput>("InGameInput");
 		Root<SkillManager>("SkillManager");
 		Root<FeverManager>("FeverManager");
 		Root<SpecialAttackManager>("SpecialAttackManager");
 		Root<RewardManager>("RewardManager");
+		Root<BonusManager>("BonusManager");
+		Root<BossManager>("BossManager");
+		Root<BrawlController>("BrawlController");
+		Root<DropObjManager>("DropObjManager");
+		EffectManager effects = Root<EffectManager>("EffectManager");
+		effects.m_RetroFilmEffect.enabled = false;
+		effects.m_StormEffect.enabled = false;
+		effects.m_GrayMode.SetActive(false);
+		game.m_Hero.name = "Hero";
+		Root<TimeScaleManager>("TimeScaleManager");
+		Root<BackgroundManager>("BackgroundManager");
+		Root<AutoPlayer>("AutoPlayer");
+		Root<PVPManager>("PVPManager");
+		Root<SoundManager>("SoundManager");
+		if (Object.FindObjectOfType<StoreItemManager>() == null)
+			Root<StoreItemManager>("StoreItemManager");
+
+		UIUnitController unit = Root<UIUnitController>("UIUnitController");
+		unit.m_Effect_Button_Click_Left.SetActive(false);
+		unit.m_Effect_Button_Click_Right.SetActive(false);
+		Carry<CheckTheOneFlick>(unit, "m_TheOne_Touch");
+		Root<UIEffect>("UIEffect").m_Victory.SetActive(false);
+		Root<UIFlyIn>("UIFlyIn");
+		Root<UITheOne>("UITheOne");
+		Root<UIScore>("UIScore");
+		Root<UIInGame_SlotManager>("UIInGame_SlotManager");
+		UIManager ui = UIManager.Instance;
+		ui.m_UIResult.AddComponent<UIPanel_ResultControl>();
+		Button(Child(ui.m_UIResult, "Btn_OK"), ui, "Result_OK");
+		Button(Child(ui.m_UIResult, "Btn_Next"), ui, "NextStageStart");
+		Button(Child(ui.m_UIResult, "Btn_Retry"), ui, "RetryStageStart");
+		UIHUD hud = ui.m_InGame_HUD.GetComponent<UIHUD>();
+		hud.m_LabelScore.transform.parent = Child(hud.gameObject, "Score").transform;
+		hud.m_LabelMoney.transform.parent = Child(hud.gameObject, "Money").transform;
+		hud.m_FeverBar.transform.parent = Child(hud.gameObject, "Fever/Gage").transform;
+		hud.gameObject.SetActive(true);
 	}
 }

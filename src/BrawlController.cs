@@ -21,6 +21,13 @@ public class BrawlController : MonoBehaviour
 		Instance = this;
 	}
 
+	public void StartBrawl(Enemy brawler)
+	{
+		m_bBrawling = true;
+		m_Brawler = brawler;
+		GameManager.Instance.SetupBrawl();
+	}
+
 	public void CancelBrawl()
 	{
 		if (m_bBrawling)

@@ -1,8 +1,9 @@
 /*
  * The game server's client. CreatePacket makes a request to an API under the base URL, its data
- * as JSON text; Send posts it, and Update, run each frame by ServerManager, hands each answered
- * request's reply (the JSON filling a packet of the type it was created as) to its callback, with
- * success when ERROR is NONE. The nested classes are the replies and the records in them.
+ * as JSON text with the player's "userID" first; Send posts it, and Update, run each frame by
+ * ServerManager, hands each answered request's reply (the JSON filling a packet of the type it was
+ * created as, the whole answer in m_Reply, its "player" fields applied to PlayerInfo on success) to
+ * its callback, with success when ERROR is NONE. The nested classes are the replies and the records in them.
  */
 using System.Collections.Generic;
 using HttpNetwork;
@@ -16,6 +17,7 @@ public class CustomNetwork
 		NONE = 0,
 		NETWORK_FAIL = -1,
 		ID_DUPLICATION = -101,
+		LOGIN_FAIL = -102,
 		MAINTENANCE = -999,
 	}
 
@@ -137,7 +139,8 @@ public class CustomNetwork
 	{
 		T packet = new T();
 		packet.m_url = m_BaseUrl + api;
-		packet.objectToSend = JsonMapper.ToJson(data);
+		string json = JsonMapper.ToJson(data);
+		packet.objectToSend = "{\"userID\":" + PlayerInfo.Instance.m_PlayerID + (json.Length > 2 ? "," : "") + json.Substring(1);
 		return packet;
 	}
 
@@ -163,7 +166,12 @@ public class CustomNetwork
 				reply.LOCALIZED_ERROR_MESSAGE = Locale.Get("~NetworkDisable");
 			}
 			else
+			{
 				reply = (Packet)JsonMapper.ToObject(www.text, reply.GetType());
+				reply.m_Reply = JsonMapper.ToObject(www.text);
+				if (reply.ERROR == (int)NetworkError.NONE)
+					PlayerInfo.Instance.ApplyReply(reply);
+			}
 
 			if (request.callback != null)
 				request.callback(reply, reply.ERROR == (int)NetworkError.NONE);

@@ -37,9 +37,20 @@ public class EffectManager : MonoBehaviour
 		return EffectPool.Instantiate(FindEffect(name), vPos, rot);
 	}
 
+	// An effect the scene holds no prefab for is a blank one of that name.
 	private GameObject FindEffect(string name)
 	{
-		return System.Array.Find(m_Effects, effect => effect.name == name);
+		GameObject found = System.Array.Find(m_Effects, effect => effect.name == name);
+		if (found == null)
+		{
+			found = new GameObject(name);
+			found.AddComponent<SpriteRenderer>();
+			found.AddComponent<Animation>();
+			found.SetActive(false);
+			found.transform.parent = transform;
+			m_Effects = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(m_Effects, found));
+		}
+		return found;
 	}
 
 	private GameObject CreateEffect(string name, Transform parent)

@@ -1,4 +1,4 @@
-// A foe in the stream: its kind, lives, weapons, hat ribbon, weaken and shock states, and its death.
+// A foe in the stream: its kind, lives, weapons, hat ribbon, weaken and shock states, its walk, strike and death.
 using UnityEngine;
 
 public class Enemy : Character
@@ -19,6 +19,10 @@ public class Enemy : Character
 	private bool m_bThrower;
 	private float m_fHitTimer;
 	private GameObject m_ShockEffect;
+	private float m_fAttackWait;
+	public float m_fAttackRange = 0.64f;
+	public float m_fAttackDelay = 1f;
+	public float m_fThrowRange = 4f;
 
 	public int BossLife { get; set; }
 	public bool HasThrown { get; set; }
@@ -45,6 +49,7 @@ public class Enemy : Character
 		m_fLife = iMaxLifeCount;
 		m_bThrower = bThrower;
 		m_fHitTimer = 0f;
+		m_fAttackWait = 0f;
 		m_fHitTimerMax = fReactionFactor;
 		m_bRibbonActive = false;
 		m_bRibbonHold = false;
@@ -93,18 +98,55 @@ public class Enemy : Character
 
 	public override void GetHit(Unit attacker = null)
 	{
+		if (IsDeath)
+			return;
+
 		m_fHitTimer = m_fHitTimerMax;
 		Life -= 1;
+		if (IsBrawler && !BrawlController.IsBrawling && !IsDeath)
+			BrawlController.Instance.StartBrawl(this);
 
 		if (IsDeath)
 		{
-			GameManager.Instance.AddKillCount();
-			AchieveManager.AddKillCount(this);
+			string type = m_EnemyType.ToString();
+			RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
+			RewardManager.Instance.AddRewardMoney(GameInfo.GetCoin(type, GameMode.GameModeSet));
+			RewardManager.Instance.AddRewardExp(GameInfo.GetExp(type, GameMode.GameModeSet == 1));
+			SkillManager.Instance.AddActiveCount();
+			if (BrawlController.Instance.Brawler == this)
+				BrawlController.Instance.EndBrawl(null);
+			if (m_EnemyType == eEnemyType.Healer)
+				GameManager.Instance.m_Hero.Heal(GameManager.Instance.m_Hero.fLifeMax * 0.1f, true);
+			if (IsAngel)
+				GameManager.Instance.SetAngelReward();
+			if (BallWeapon != null)
+				EffectPool.Destroy(BallWeapon.ThisObject);
+			if (SpecialAttackManager.Instance.IsTheOneActive)
+				SpecialAttackManager.Instance.CheckTheOneEnd();
+
+			m_AniController.PlayAnimation("Death");
 			StreamManager.Instance.RemoveUnit(this);
 			DropHat();
+			PassWeapon(attacker as Hero);
 			DropAllWeapon();
+			GameManager.Instance.AddKillCount();
+			AchieveManager.AddKillCount(this);
 			CharacterPool.Destroy(ThisObject, 1f);
 		}
+		else
+			AddPosX(IsDirectionLeft ? 0.8f : -0.8f);
+	}
+
+	// A foe's hand weapon falls to the hero who struck it down.
+	void PassWeapon(Hero hero)
+	{
+		if (hero == null || m_CurWeapon == null || hero.CurWeapon != null || m_CurWeapon.WeaponType > Weapon.eWeaponType.Staff || BonusManager.IsActive)
+			return;
+		Weapon weapon = m_CurWeapon;
+		m_CurWeapon = null;
+		hero.AddNormalWeapon(weapon);
+		weapon.Life = 3;
+		SkillManager.Instance.CheckAndActive(Skill.eActiveType.PickWeapon, weapon);
 	}
 
 	public void DeepImpactDeath()
@@ -114,7 +156,8 @@ public class Enemy : Character
 
 	public void AssaultRigidbody_effect()
 	{
-		throw new System.NotImplementedException();
+		Life = 1;
+		GetHit(GameManager.Instance.m_Hero);
 	}
 
 	public void CreateShockEffect()
@@ -133,9 +176,43 @@ public class Enemy : Character
 		}
 	}
 
+	// Walks toward the hero at the stream's speed, throws what it carries from afar, and strikes him on reaching him.
 	void Update()
 	{
 		if (m_fHitTimer > 0f)
 			m_fHitTimer -= Time.deltaTime;
+		if (m_fAttackWait > 0f)
+			m_fAttackWait -= Time.deltaTime;
+
+		GameManager game = GameManager.Instance;
+		if (IsDeath || HasThrown || game == null || !game.m_IsGameStart || game.GameWin || game.m_IsShock || IsWeaken ||
+		    StreamManager.Instance.m_bStreamStop || BrawlController.Instance.Brawler != null && BrawlController.Instance.Brawler != this)
+			return;
+
+		float fDis = HeroDistance;
+		float fDir = Mathf.Sign(fDis);
+		if (HasThrowWeapon && Mathf.Abs(fDis) < m_fThrowRange)
+			ThrowWeapon(fDir);
+
+		if (Mathf.Abs(fDis) > m_fAttackRange)
+			AddPosX(fDir * StreamManager.Instance.Speed * Time.deltaTime);
+		else if (m_fAttackWait <= 0f && !IsHit && GameInfo.GetAttack(m_EnemyType.ToString(), false) > 0f)
+		{
+			m_fAttackWait = m_fAttackDelay;
+			m_AniController.PlayAnimation("Attack");
+			game.m_Hero.GetHit(this);
+			AddPosX(-fDir * m_fAttackRange);
+		}
+	}
+
+	void ThrowWeapon(float fDir)
+	{
+		Weapon weapon = m_ThrowWeapons[0];
+		m_ThrowWeapons.RemoveAt(0);
+		weapon.Position = Position;
+		weapon.Throw(fDir > 0 ? eDirection.Right : eDirection.Left, StreamManager.Instance.Speed + 2f);
+		weapon.SetThrowAttack(Weapon.eAttackType.AttackHero);
+		StreamManager.Instance.InsertUnit(weapon);
+		GameManager.Instance.AddInAirWeapon(weapon);
 	}
 }

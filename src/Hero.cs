@@ -1,4 +1,5 @@
-// The player's fighter: life, stance, facing, weapons in hand and the state flags of its attacks.
+// The player's fighter: life, stance, facing, weapons in hand, its strikes, misses, hurts, death and revival.
+using System.Collections;
 using UnityEngine;
 
 public class Hero : Character
@@ -21,6 +22,11 @@ public class Hero : Character
 	private float m_fSlideValue;
 	private bool m_bDirectionLeft;
 	private bool m_bFriend;
+	private float m_fMissDelay;
+	private int m_iContinueCount;
+	private int m_iContinueCash;
+	public float m_fMissDelayMax = 0.5f;
+	public float m_fStrikeRange = 0.64f;
 
 	public int MissCount { get; set; }
 	public float fLifeMax { get { return m_fLifeMax; } }
@@ -45,6 +51,9 @@ public class Hero : Character
 			m_CapoeiraBerserk = false;
 			m_fSlideValue = 0f;
 			MissCount = 0;
+			m_fMissDelay = 0f;
+			m_iContinueCount = 0;
+			m_iContinueCash = 0;
 			DropAllWeapon();
 			Flip(eDirection.Right, true);
 		}
@@ -115,19 +124,131 @@ public class Hero : Character
 			DropAllWeapon();
 	}
 
+	// A tap on one side: strike the closest foe within reach there, or miss and wait out the miss delay.
+	public void Attack(eDirection dir)
+	{
+		GameManager game = GameManager.Instance;
+		if (!game.m_IsGameStart || game.GameFinished || IsDeath || m_fMissDelay > 0f || m_CapoeiraBerserk)
+			return;
+
+		Flip(dir, false);
+		Unit target = game.GetTagetEnemy(dir);
+		if (target == null)
+		{
+			Miss();
+			return;
+		}
+
+		SkillManager.Instance.CheckAndActive(Skill.eActiveType.Attack, target, dir);
+		if (target.IsDeath)
+			return;
+		SetMove(target.Position, m_fHeroSpeed, true);
+		Enemy enemy = target as Enemy;
+		if (enemy != null)
+			SetAttack(enemy);
+		else
+			target.GetHit(this);
+	}
+
+	void Miss()
+	{
+		MissCount++;
+		m_fMissDelay = m_fMissDelayMax + PlayerInfo.Instance.m_Stat.m_fMissDelay;
+		GameManager.Instance.m_iComboCount = 0;
+		RewardManager.Instance.Perfect = false;
+		RewardManager.Instance.AddOriginScore(-Config.Instance.missScorePenalty);
+		UIFlyIn.Instance.Fly_in("Miss");
+	}
+
 	public void SetMove(Vector3 vTarget, float fSpeed, bool bAttack)
 	{
-		throw new System.NotImplementedException();
+		float fDis = vTarget.x - Position.x;
+		if (Mathf.Abs(fDis) > m_fStrikeRange)
+			AddPosX(fDis - Mathf.Sign(fDis) * m_fStrikeRange);
 	}
 
 	public void SetAttack(Enemy enemy)
 	{
-		throw new System.NotImplementedException();
+		m_AniController.SetAttackAnimation(AttackStyle, Random.Range(1, 5));
+		EffectManager.Instance.SetEffectAttack(tag, m_AttackPosition, IsDirectionLeft, false);
+		if (m_CurWeapon != null)
+		{
+			m_CurWeapon.Life -= 1;
+			if (m_CurWeapon.IsDeath)
+				DropAllWeapon();
+		}
+		enemy.GetHit(this);
+	}
+
+	public override void GetHit(Unit attacker = null)
+	{
+		if (IsDeath || m_CapoeiraBerserk || !GameManager.Instance.m_IsGameStart || SkillManager.Instance.CheckAndActive(Skill.eActiveType.Hit, attacker))
+			return;
+
+		Enemy enemy = attacker as Enemy;
+		float fDamage = enemy != null ? GameInfo.GetAttack(enemy.EnemyType.ToString(), GameMode.GameModeSet == 1) : 1f;
+		m_fLife -= fDamage * Config.Instance.DamageFactor;
+		GameManager.Instance.m_iComboCount = 0;
+		RewardManager.Instance.NoHit = false;
+		RewardManager.Instance.AddOriginScore(-Config.Instance.getHitScorePenalty);
+		TimeScaleManager.Instance.SetShake(0.2f, new Vector2(0.1f, 0.1f));
+		if (enemy != null && enemy.IsPoison)
+			PlayerInfo.Instance.IsPoisonHero = true;
+		if (IsDeath)
+			ProcessDeath();
 	}
 
 	public void ProcessDeath()
 	{
-		throw new System.NotImplementedException();
+		GameManager game = GameManager.Instance;
+		if (!game.m_IsGameStart || game.GameWin)
+			return;
+
+		game.m_IsGameStart = false;
+		if (SkillManager.Instance.CheckAndActive(Skill.eActiveType.Death))
+			return;
+
+		m_fLife = Mathf.Min(m_fLife, 0f);
+		m_AniController.PlayAnimation("Death");
+		StartCoroutine(Die());
+	}
+
+	IEnumerator Die()
+	{
+		yield return new WaitForSeconds(1f);
+
+		int iMax = GameMode.GameModeSet == 1 ? Config.Instance.maxSurvivalContinueCount : Config.Instance.maxStageContinueCount;
+		int iPrice = ContinuePrice;
+		if (m_iContinueCount >= iMax || GameMode.GameModeSet == 2 || PlayerInfo.Instance.IsGuest)
+		{
+			GameManager.Instance.GameEnd(false);
+			yield break;
+		}
+
+		UIRevival_Time revival = UIManager.PopupRevival.GetComponent<UIRevival_Time>();
+		UIManager.PopupRevival.OpenTwoBtnPopup(Locale.Get("~Revival", iPrice), (bool bOk) =>
+		{
+			revival.Clear();
+			if (bOk && PlayerInfo.Instance.m_Cash >= iPrice)
+			{
+				PlayerInfo.Instance.AddCash(-iPrice);
+				m_iContinueCount++;
+				m_iContinueCash += iPrice;
+				GameManager.Instance.StartRevival(1f);
+			}
+			else
+				GameManager.Instance.GameEnd(false);
+		});
+		revival.Init(iPrice, AdColonyAdManager.Instance.IsVideoAvailable);
+	}
+
+	public int ContinuePrice { get { return Config.Instance.continuePrice + m_iContinueCount * Config.Instance.continuePriceIncrement; } }
+	public int ContinueCash { get { return m_iContinueCash; } }
+
+	void Update()
+	{
+		if (m_fMissDelay > 0f)
+			m_fMissDelay -= Time.deltaTime;
 	}
 
 	public void StopCoroutineDie()

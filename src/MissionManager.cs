@@ -1,7 +1,7 @@
 /*
  * The player's daily missions, each a row of GameInfo.m_DailyMissionTable with the player's count.
  * CheckOutGameMission counts an action done outside a run (a clear, a purchase, an enchant) toward
- * every mission of that kind whose target is the item's type.
+ * every mission of that kind whose target is the item's type. Set takes the day's list from the server.
  */
 using System.Collections.Generic;
 
@@ -43,6 +43,19 @@ public class MissionManager
 	}
 
 	public List<Mission> m_MissionList = new List<Mission>();
+
+	// Today's missions from the server's Lobby reply, keeping the counts made since.
+	public void Set(LitJson.JsonData missions)
+	{
+		List<Mission> list = new List<Mission>();
+		foreach (LitJson.JsonData data in missions)
+		{
+			Mission old = m_MissionList.Find(x => x.m_missionID == (int)data["missionID"]);
+			if (!(bool)data["done"])
+				list.Add(new Mission((int)data["missionID"], (int)data["index"], System.Math.Max((int)data["count"], old == null ? 0 : old.m_Count)));
+		}
+		m_MissionList = list;
+	}
 
 	public void RemoveMission(Mission mission)
 	{

@@ -10,8 +10,10 @@ public class PVPManager : MonoBehaviour
 		Instance = this;
 	}
 
+	public bool IsActive { get; private set; }
+
 	public void Enter()
 	{
-		throw new System.NotImplementedException();
+		IsActive = true;
 	}
 }

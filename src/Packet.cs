@@ -1,7 +1,7 @@
 /*
  * One request to the game server: the JSON text posted to m_url, and, in the reply classes that
  * derive from it (CustomNetwork's packets), the fields the server's JSON answer fills, with its
- * ERROR code and message. offlineMode is set while the player plays offline.
+ * ERROR code and message; m_Reply keeps the whole answer. offlineMode is set while the player plays offline.
  */
 using System.Collections.Generic;
 using System.Text;
@@ -17,6 +17,7 @@ namespace HttpNetwork
 		public string LOCALIZED_ERROR_MESSAGE;
 		public string m_url;
 		public object objectToSend;
+		public LitJson.JsonData m_Reply;
 
 		private WWW m_WWW;
 

@@ -293,15 +293,63 @@ public class PlayerInfo
 			{ "m_Tutorial_SmashRound", p.m_Tutorial_SmashRound }, { "m_Tutorial_Mystique", p.m_Tutorial_Mystique },
 			{ "m_Tutorial_Artifact", p.m_Tutorial_Artifact }, { "m_Tutorial_Suvival", p.m_Tutorial_Suvival },
 			{ "m_AchievementInfos", p.m_AchievementInfos }, { "m_LeagueGrade", p.m_LeagueGrade },
-			{ "m_LeagueRank", p.m_LeagueRank }, { "m_SpecialItemRemainTime", p.m_SpecialItemRemainTime }
+			{ "m_LeagueRank", p.m_LeagueRank }, { "m_SpecialItemRemainTime", p.m_SpecialItemRemainTime },
+			{ "m_OfflinePackets", p.m_OfflinePackets }
 		}));
+	}
+
+	// Sets the fields that a server reply carries under "player" (named as Save names them; the server's
+	// own keys are skipped) and saves.
+	public void ApplyReply(HttpNetwork.Packet p)
+	{
+		if (p.m_Reply == null || !p.m_Reply.ContainsKey("player"))
+			return;
+		JsonData player = p.m_Reply["player"];
+		bool hard = m_ClearedStages == m_ClearedStages_Hard;
+		foreach (string key in player.Keys)
+		{
+			System.Reflection.FieldInfo field = GetType().GetField(key);
+			System.Reflection.PropertyInfo property = GetType().GetProperty(key);
+			if (field == null && property == null)
+				continue;
+			Type type = field != null ? field.FieldType : property.PropertyType;
+			object value = player[key] == null ? null : ((Array)JsonMapper.ToObject("[" + player[key].ToJson() + "]", type.MakeArrayType())).GetValue(0);
+			if (field != null)
+				field.SetValue(this, value);
+			else
+				property.SetValue(this, value);
+		}
+		m_ClearedStages = hard ? m_ClearedStages_Hard : m_ClearedStages_Nomal;
+		Save();
+	}
+
+	// Sends a request online; offline (guest) queues it for UIManager.ProcessOfflinePacket and
+	// answers at once, the caller having applied the change itself.
+	public void SendOrQueue(HttpNetwork.Packet packet, OnResult callback)
+	{
+		if (IsOnLine)
+		{
+			ServerManager.Network.Send(packet, callback);
+			return;
+		}
+		m_OfflinePackets.Add(packet);
+		Save();
+		if (callback != null)
+			callback(packet, true);
 	}
 
 	public static void SyncPlayerInfo(bool bShowWait = true)
 	{
 		Save();
-		if (Instance.IsOnLine)
-			throw new NotImplementedException();
+		PlayerInfo p = Instance;
+		if (p.IsOnLine)
+			ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("SyncPlayerInfo", new Dictionary<string, object> {
+				{ "playerID", p.m_PlayerID }, { "player", new Dictionary<string, object> {
+				{ "m_Stamina", p.m_Stamina }, { "m_BoosterItemInventory", p.m_BoosterItemInventory }, { "m_iUnlockStage", p.m_iUnlockStage },
+				{ "m_TutorialState", p.m_TutorialState }, { "m_Tutorial_Brawler", p.m_Tutorial_Brawler }, { "m_Tutorial_TheOne", p.m_Tutorial_TheOne },
+				{ "m_Tutorial_Angel", p.m_Tutorial_Angel }, { "m_Tutorial_SmashRound", p.m_Tutorial_SmashRound },
+				{ "m_Tutorial_Mystique", p.m_Tutorial_Mystique }, { "m_Tutorial_Artifact", p.m_Tutorial_Artifact },
+				{ "m_Tutorial_Suvival", p.m_Tutorial_Suvival }, { "m_SpecialItemRemainTime", p.m_SpecialItemRemainTime } } } }), null);
 	}
 
 	public void Reset()
@@ -516,49 +564,376 @@ public class PlayerInfo
 		return iStage <= m_ClearedStages.Count + 1;
 	}
 
-	public void CheckVersion(OnResult callback) { throw new NotImplementedException(); }
-	public void Join(string id, string pw, OnResult callback) { throw new NotImplementedException(); }
-	public void Login(string id, string pw, OnResult callback) { throw new NotImplementedException(); }
-	public void ChangeNickname(string nickname, OnResult callback) { throw new NotImplementedException(); }
-	public void Lobby(OnResult callback) { throw new NotImplementedException(); }
-	public void RefreshInfo(UIAtlasManager.eType type) { throw new NotImplementedException(); }
-	public void CharacterList(OnResult callback) { throw new NotImplementedException(); }
+	public void CheckVersion(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.CHECKVESION>("CheckVersion", new Dictionary<string, object> { { "version", ServerManager.version } }), callback);
+	}
+
+	public void Join(string id, string pw, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Join", new Dictionary<string, object> { { "id", id }, { "pw", pw } }), callback);
+	}
+
+	// Online the server checks the account and sends the stored player; a guest is logged in as is.
+	public void Login(string id, string pw, OnResult callback)
+	{
+		if (!IsOnLine)
+		{
+			m_bIsLogined = true;
+			callback(new HttpNetwork.Packet(), true);
+			return;
+		}
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Login", new Dictionary<string, object> { { "id", id }, { "pw", pw } }), (p, success) =>
+		{
+			if (success)
+			{
+				m_LoginID = id;
+				m_LoginPW = pw;
+				m_bIsLogined = true;
+				Save();
+			}
+			callback(p, success);
+		});
+	}
+
+	public void ChangeNickname(string nickname, OnResult callback)
+	{
+		if (!IsOnLine)
+		{
+			m_Nickname = nickname;
+			Save();
+		}
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("ChangeNickname", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "nickname", nickname } }), callback);
+	}
+
+	public void Lobby(OnResult callback)
+	{
+		if (IsOnLine)
+			ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Lobby", new Dictionary<string, object> { { "playerID", m_PlayerID } }), (p, success) =>
+			{
+				if (success)
+					MissionManager.Instance.Set(p.m_Reply["missions"]);
+				callback(p, success);
+			});
+	}
+
+	public void RefreshInfo(UIAtlasManager.eType type)
+	{
+		if (IsOnLine)
+			ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("RefreshInfo", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "type", type.ToString() } }), (p, success) =>
+			{
+				if (success && (type == UIAtlasManager.eType.Item || type == UIAtlasManager.eType.temp1))
+					ItemManager.CreateInven();
+			});
+	}
+
+	public void CharacterList(OnResult callback)
+	{
+		if (!IsOnLine)
+		{
+			if (callback != null)
+				callback(new HttpNetwork.Packet(), true);
+			return;
+		}
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("CharacterList", new Dictionary<string, object> { { "playerID", m_PlayerID } }), (p, success) =>
+		{
+			if (success)
+				ItemManager.CreateInven();
+			if (callback != null)
+				callback(p, success);
+		});
+	}
 	public void TreasureList(OnResult callback) { throw new NotImplementedException(); }
-	public void SendPushID(string pushID) { throw new NotImplementedException(); }
-	public void EnterGame(OnResult callback) { throw new NotImplementedException(); }
-	public void GameResult(OnResult callback) { throw new NotImplementedException(); }
-	public void InfinityTowerTopInfo(OnResult callback) { throw new NotImplementedException(); }
-	public void InfinityTowerGameStart(OnResult callback) { throw new NotImplementedException(); }
-	public void InfinityTowerGameResult(int stanceIndex, int startFloor, int endFloor, OnResult callback) { throw new NotImplementedException(); }
-	public void UnlockStageCashOpen(int index, bool bCash, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyStance(string itemIndex, OnResult callback) { throw new NotImplementedException(); }
-	public void EquipStance(int id, OnResult callback) { throw new NotImplementedException(); }
-	public void UpgradeStance(int index, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyMysticque(string itemIndex, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyMysticqueSlot(OnResult callback) { throw new NotImplementedException(); }
-	public void EquipMyticqe(int id, int slot, OnResult callback) { throw new NotImplementedException(); }
-	public void UpgradeMyticqe(int id, int priceType, float enchantFactor, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyArtifact(int grade, float discount, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyArtifactSlot(OnResult callback) { throw new NotImplementedException(); }
-	public void EquipArtifact(int id, int slot, OnResult callback) { throw new NotImplementedException(); }
-	public void UpgradeArtifact(int id, int priceType, float enchantFactor, OnResult callback) { throw new NotImplementedException(); }
-	public void SellArtifact(int id, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyBooster(int itemID, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyShopItem(int itemID, OnResult callback) { throw new NotImplementedException(); }
-	public void BuyShopItem(GooglePurchase purchase, OnResult callback) { throw new NotImplementedException(); }
-	public void LimitPackageItemTimeUpdate(int packageIndex, OnResult callback) { throw new NotImplementedException(); }
-	public void MessageList(OnResult callback) { throw new NotImplementedException(); }
-	public void MessageReceive(int messageID, OnResult callback) { throw new NotImplementedException(); }
-	public void MessageReceiveAll(OnResult callback) { throw new NotImplementedException(); }
-	public void Mission(int missionID, float factor, OnResult callback) { throw new NotImplementedException(); }
-	public void Achievement(Dictionary<string, int> progress, OnResult callback) { throw new NotImplementedException(); }
-	public void AchievementReward(int index, OnResult callback) { throw new NotImplementedException(); }
-	public void RankingList(OnResult callback) { throw new NotImplementedException(); }
-	public void RequestUserDetailInfo(int userID, OnResult callback) { throw new NotImplementedException(); }
-	public void FriendList(OnResult callback) { throw new NotImplementedException(); }
-	public void FriendSuggest(OnResult callback) { throw new NotImplementedException(); }
-	public void FriendRequest(int userID, OnResult callback) { throw new NotImplementedException(); }
-	public void FriendRequestAdmit(int userID, OnResult callback) { throw new NotImplementedException(); }
-	public void FriendDelete(int userID, OnResult callback) { throw new NotImplementedException(); }
-	public void FriendGift(int userID, OnResult callback) { throw new NotImplementedException(); }
+	public void SendPushID(string pushID)
+	{
+		GCMID = pushID;
+		if (IsOnLine)
+			ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("SendPushID", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "pushID", pushID } }), null);
+	}
+
+	// A run costs one stamina unless stamina is free.
+	public void EnterGame(OnResult callback)
+	{
+		if (!IsOnLine && !isStaminaFree)
+			AddStamina(-1);
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("EnterGame", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+	// A run's result: its money and exp are added (with level-ups), the cash paid for revivals is taken,
+	// a won stage is marked cleared with its best score, and a survival score is kept for the ranking.
+	public void GameResult(OnResult callback)
+	{
+		RewardManager reward = RewardManager.Instance;
+		GameManager game = GameManager.Instance;
+		int money = reward.RewardMoney / 1000, exp = reward.RewardExp / 100;
+		if (!IsOnLine)
+		{
+			AddMoney(money);
+			AddExp(exp);
+			if (GameMode.GameModeSet == 0 && game.GameWin && Config.Instance.wave == m_ClearedStages.Count)
+				m_ClearedStages.Add(new ClearStageInfo { isClear = 1, isPerfect = reward.Perfect ? 1 : 0, bestScore = reward.RewardScore, clearCount = 1 });
+			Save();
+		}
+		SendOrQueue(ServerManager.Network.CreatePacket<CustomNetwork.GAMERESULT>("GameResult", new Dictionary<string, object> {
+			{ "playerID", m_PlayerID }, { "mode", GameMode.GameModeSet }, { "stage", Config.Instance.wave }, { "hard", GameMode.IsHard },
+			{ "win", game.GameWin }, { "perfect", reward.Perfect }, { "score", reward.RewardScore }, { "money", money }, { "exp", exp },
+			{ "kills", game.TotalKillCount }, { "continueCash", game.m_Hero.ContinueCash } }), callback);
+	}
+
+	// The player's tower floor and the tower's top player.
+	public void InfinityTowerTopInfo(OnResult callback)
+	{
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("InfinityTowerTopInfo", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	// A tower run starts from the player's floor.
+	public void InfinityTowerGameStart(OnResult callback)
+	{
+		if (!IsOnLine)
+			InfinityUserInfo.StartFloor = InfinityUserInfo.Floor;
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("InfinityTowerGameStart", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	// The floors climbed in a tower run: the player's floor moves up and each floor's reward is added.
+	public void InfinityTowerGameResult(int stanceIndex, int startFloor, int endFloor, OnResult callback)
+	{
+		if (!IsOnLine)
+			InfinityUserInfo.Floor = Math.Max(InfinityUserInfo.Floor, endFloor);
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("InfinityTowerGameResult", new Dictionary<string, object> {
+			{ "playerID", m_PlayerID }, { "stanceIndex", stanceIndex }, { "startFloor", startFloor }, { "endFloor", endFloor } }), callback);
+	}
+	// Opens the world map gate of the achievement, for cash or as reached; the gate then counts as done.
+	public void UnlockStageCashOpen(int index, bool bCash, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("UnlockStageCashOpen", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "index", index }, { "bCash", bCash } }), (p, success) =>
+		{
+			if (success)
+				Array.Find(GameInfo.m_AchievementTable, x => x.index == index).bIsDone = true;
+			callback(p, success);
+		});
+	}
+	public void BuyStance(string itemIndex, OnResult callback)
+	{
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyStance", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "itemIndex", itemIndex } }), ItemsChanged(callback));
+	}
+
+	public void EquipStance(int id, OnResult callback)
+	{
+		if (!IsOnLine)
+			m_EquipedStance = m_StanceInfos.Find(x => x.id == id).itemIndex;
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("EquipStance", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "id", id } }), ItemsChanged(callback, true));
+	}
+
+	public void UpgradeStance(int index, OnResult callback)
+	{
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("UpgradeStance", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "index", index } }), ItemsChanged(callback));
+	}
+
+	public void BuyMysticque(string itemIndex, OnResult callback)
+	{
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyMysticque", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "itemIndex", itemIndex } }), ItemsChanged(callback));
+	}
+
+	public void BuyMysticqueSlot(OnResult callback)
+	{
+		if (!IsOnLine)
+			m_MystiqueSlot = BuySlot(GameInfo.m_MystiqueSlotLimitTable[m_MystiqueSlot + 1], m_MystiqueSlot);
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyMysticqueSlot", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void EquipMyticqe(int id, int slot, OnResult callback)
+	{
+		if (!IsOnLine)
+			Equip(m_EquipedMystiques, m_EquipedMystiquesSlot, id, slot);
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("EquipMyticqe", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "id", id }, { "slot", slot } }), ItemsChanged(callback, true));
+	}
+
+	public void UpgradeMyticqe(int id, int priceType, float enchantFactor, OnResult callback)
+	{
+		Upgrade("UpgradeMyticqe", id, priceType, enchantFactor, callback);
+	}
+
+	public void BuyArtifact(int grade, float discount, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.GATCHA>("BuyArtifact", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "grade", grade }, { "discount", (double)discount }, { "buyID", BuyID } }), ItemsChanged(callback));
+	}
+
+	public void BuyArtifactSlot(OnResult callback)
+	{
+		if (!IsOnLine)
+			m_ArtifactSlot = BuySlot(GameInfo.m_ArtifactSlotLimitTable[m_ArtifactSlot + 1], m_ArtifactSlot);
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyArtifactSlot", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void EquipArtifact(int id, int slot, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("EquipArtifact", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "id", id }, { "slot", slot } }), ItemsChanged(callback));
+	}
+
+	public void UpgradeArtifact(int id, int priceType, float enchantFactor, OnResult callback)
+	{
+		Upgrade("UpgradeArtifact", id, priceType, enchantFactor, callback);
+	}
+
+	public void SellArtifact(int id, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("SellArtifact", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "id", id } }), ItemsChanged(callback));
+	}
+
+	// A booster of kind 0 is the random one: it keeps the kind it drew in randomItemID.
+	public void BuyBooster(int itemID, OnResult callback)
+	{
+		if (!IsOnLine)
+		{
+			PayMoney(GameInfo.m_SuvivalItemTable[itemID].price);
+			AddBoosterItem(itemID, itemID == 0 ? 0 : 1);
+			if (itemID == 0)
+				m_BoosterItemInventory.Find(x => x.instantItemID == 0).randomItemID = UnityEngine.Random.Range(1, 7);
+		}
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyBooster", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "itemID", itemID } }), callback);
+	}
+
+	public void BuyShopItem(int itemID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyShopItem", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "itemID", itemID } }), callback);
+	}
+
+	public void BuyShopItem(GooglePurchase purchase, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("BuyShopItem", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "productID", purchase.productId },
+			{ "orderID", purchase.orderId }, { "purchaseToken", purchase.purchaseToken }, { "signature", purchase.signature } }), callback);
+	}
+
+	// Starts the limited package's offer countdown that UIManager draws.
+	public void LimitPackageItemTimeUpdate(int packageIndex, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("LimitPackageItemTimeUpdate", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "packageIndex", packageIndex } }), (p, success) =>
+		{
+			if (success)
+			{
+				UIManager.Instance.Timecheck._endTime = DateTime.Now.AddSeconds((int)p.m_Reply["remainSeconds"]);
+				UIManager.Instance.Timecheck.StartIconActive = true;
+			}
+			callback(p, success);
+		});
+	}
+
+	// The store requests' shared steps: the inventories (and the equipped skills) rebuilt after a
+	// change of items, online or when the request applied it offline; a slot or an equip offline.
+	OnResult ItemsChanged(OnResult callback, bool bOffline = false)
+	{
+		return (p, success) =>
+		{
+			if (success && (IsOnLine || bOffline))
+			{
+				SkillManager.Instance.Clear();
+				ItemManager.CreateInven();
+			}
+			callback(p, success);
+		};
+	}
+
+	int BuySlot(GameInfo.StancePriceInfo price, int slot)
+	{
+		bool limit = price.limitType == "Cash" || price.limitType == "Level" && m_Level < price.limitValue;
+		if ((limit ? price.limitBuyType : price.buyType) == "Cash")
+			PayCash(limit ? price.limitBuyValue : price.buyValue);
+		else
+			PayMoney(limit ? price.limitBuyValue : price.buyValue);
+		return slot + 1;
+	}
+
+	void Equip(List<int> ids, List<int> slots, int id, int slot)
+	{
+		for (int i = ids.Count - 1; i >= 0; i--)
+		{
+			if (ids[i] == id || slots[i] == slot - 1)
+			{
+				ids.RemoveAt(i);
+				slots.RemoveAt(i);
+			}
+		}
+		ids.Add(id);
+		slots.Add(slot - 1);
+	}
+
+	void Upgrade(string api, int id, int priceType, float enchantFactor, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.UPGRADEITEM>(api, new Dictionary<string, object> { { "playerID", m_PlayerID }, { "id", id }, { "priceType", priceType }, { "enchantFactor", (double)enchantFactor } }), ItemsChanged(callback));
+	}
+	public void MessageList(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.MESSAGELIST>("MessageList", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void MessageReceive(int messageID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.MESSAGELISTRECEIVE>("MessageReceive", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "messageID", messageID } }), callback);
+	}
+
+	public void MessageReceiveAll(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("MessageReceiveAll", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void Mission(int missionID, float factor, OnResult callback)
+	{
+		MissionManager.Mission mission = MissionManager.Instance.m_MissionList.Find(x => x.m_missionID == missionID);
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Mission", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "missionID", missionID }, { "factor", (double)factor }, { "count", mission.m_Count } }), callback);
+	}
+
+	public void Achievement(Dictionary<string, int> progress, OnResult callback)
+	{
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Achievement", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "progress", new Dictionary<string, int>(progress) } }), callback);
+	}
+
+	public void AchievementReward(int index, OnResult callback)
+	{
+		GameInfo.AchievementInfo info = Array.Find(GameInfo.m_AchievementTable, x => x.index == index);
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("AchievementReward", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "index", index }, { "count", AchieveManager.CheckAchievement(info, false) } }), (p, success) =>
+		{
+			if (success)
+				info.bIsDone = true;
+			callback(p, success);
+		});
+	}
+
+	public void RankingList(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.RANKLIST>("RankingList", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void RequestUserDetailInfo(int userID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<CustomNetwork.USERDETAIL>("RequestUserDetailInfo", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "targetID", userID } }), callback);
+	}
+
+	public void FriendList(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("FriendList", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void FriendSuggest(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("FriendSuggest", new Dictionary<string, object> { { "playerID", m_PlayerID } }), callback);
+	}
+
+	public void FriendRequest(int userID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("FriendRequest", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "targetID", userID } }), callback);
+	}
+
+	public void FriendRequestAdmit(int userID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("FriendRequestAdmit", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "targetID", userID } }), callback);
+	}
+
+	public void FriendDelete(int userID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("FriendDelete", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "targetID", userID } }), callback);
+	}
+
+	public void FriendGift(int userID, OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("FriendGift", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "targetID", userID } }), callback);
+	}
 }

@@ -1,4 +1,4 @@
-// One row of the stage, wave or tower sheet: the run's mode, stream tuning, enemy counts and rewards.
+// One row of the stage, wave or tower sheet: the run's mode, stream tuning, enemy count and mix, and rewards.
 using System.Collections.Generic;
 
 public class StageInfo
@@ -20,12 +20,12 @@ public class StageInfo
 	public int unlockAchievementId;
 	public int AdRevival;
 
-	public int normalCount;
-	public int colourCount;
-	public int brawlerCount;
-	public int healerCount;
-	public int poisonCount;
-	public int angelCount;
+	public int enemyCount;
+	public int enemyNormal;
+	public int enemyColour;
+	public int enemyBrawler;
+	public int enemyHealer;
+	public int enemyPoison;
 
 	public int colourMaxLifeCount;
 	public int brawlerMaxLifeCount;
@@ -67,18 +67,17 @@ public class StageInfo
 
 	public int GetStreamEnemy()
 	{
-		return normalCount + colourCount + brawlerCount + healerCount + poisonCount + angelCount;
+		return enemyCount;
 	}
 
 	public List<EnemyDesc> BuildEnemyTypeQueue()
 	{
 		List<EnemyDesc> queue = new List<EnemyDesc>();
-		AddEnemies(queue, Enemy.eEnemyType.Normal, normalCount);
-		AddEnemies(queue, Enemy.eEnemyType.Colour, colourCount);
-		AddEnemies(queue, Enemy.eEnemyType.Brawler, brawlerCount);
-		AddEnemies(queue, Enemy.eEnemyType.Healer, healerCount);
-		AddEnemies(queue, Enemy.eEnemyType.Poison, poisonCount);
-		AddEnemies(queue, Enemy.eEnemyType.Angel, angelCount);
+		AddEnemies(queue, Enemy.eEnemyType.Normal, enemyNormal);
+		AddEnemies(queue, Enemy.eEnemyType.Colour, enemyColour);
+		AddEnemies(queue, Enemy.eEnemyType.Brawler, enemyBrawler);
+		AddEnemies(queue, Enemy.eEnemyType.Healer, enemyHealer);
+		AddEnemies(queue, Enemy.eEnemyType.Poison, enemyPoison);
 
 		for (int i = queue.Count - 1; i > 0; i--)
 		{

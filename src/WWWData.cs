@@ -1,7 +1,7 @@
 /*
  * Reads one data sheet, a CSV file (a header row of field names, then one row per entry), from the
  * game's Resources/Data/ when useResources is set, otherwise from the server, and hands it to the
- * callback. Bytes is the raw file; GetInstance maps the rows onto the public fields of a type.
+ * callback (not called when the server can't be reached). Bytes is the raw file; GetInstance maps the rows onto the public fields of a type.
  */
 using System;
 using System.Collections;
@@ -64,7 +64,8 @@ public class WWWData
 		yield return www;
 		if (www.error != null)
 			Util.DebugLog("WWWData - URL:" + url + " Error : " + www.error);
-		callback(new WWWData(www.error == null ? www.bytes : new byte[0]));
+		else
+			callback(new WWWData(www.bytes));
 	}
 
 	public T GetInstance<T>()

@@ -61,9 +61,29 @@ public class Weapon : Unit
 		Position = vPos;
 	}
 
+	// A skill's weapon falls from above onto a foe in the stream and strikes it down.
 	public void WeaponRain()
 	{
-		throw new System.NotImplementedException();
+		SetWeapon(eWeaponType.Sword, Random.Range(0, 3));
+		foreach (Unit unit in StreamManager.Instance.GetEnemyList())
+		{
+			if (!unit.IsDeath && !unit.IsWeapon)
+			{
+				Position = unit.Position;
+				unit.Life = 1;
+				unit.GetHit(GameManager.Instance.m_Hero);
+				break;
+			}
+		}
+		DestroyWeapon(0.5f, false);
+	}
+
+	// Struck by the hero in flight: knocked out of the stream.
+	public override void GetHit(Unit attacker = null)
+	{
+		Life = 0;
+		GameManager.Instance.RemoveInAirWeapon(this);
+		DestroyWeapon(0, true);
 	}
 
 	public void DestroyWeapon(float fTime, bool bRemoveFromStream)
@@ -78,5 +98,11 @@ public class Weapon : Unit
 	{
 		if (m_fSpeed > 0f && !IsAttackNone)
 			AddPosX((m_bDirectionLeft ? -m_fSpeed : m_fSpeed) * Time.deltaTime);
+
+		if (IsAttackHero && !IsDeath && Mathf.Abs(HeroDistance) < 0.32f)
+		{
+			GameManager.Instance.m_Hero.GetHit(this);
+			GetHit();
+		}
 	}
 }

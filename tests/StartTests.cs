@@ -8,6 +8,7 @@ public class StartTests
 {
 	public static void Boot(bool online)
 	{
+		TestServer.ResetGame();
 		Engine.Reset();
 		Engine.PlayerPrefsPath = Path.GetTempFileName();
 		Host.Start(online);

@@ -1,10 +1,10 @@
-// Stand-in for Unity's standard-asset ImageEffectBase: holds the shader and the material made from it, and draws nothing.
+// Stand-in for Unity's standard-asset ImageEffectBase: holds the shader (a blank one where the scene would assign it) and the material made from it, and draws nothing.
 using UnityEngine;
 
 [RequireComponent(typeof(Camera))]
 public class ImageEffectBase : MonoBehaviour
 {
-	public Shader shader;
+	public Shader shader = Shader.Find("ImageEffect");
 	private Material m_Material;
 
 	protected virtual void Start()

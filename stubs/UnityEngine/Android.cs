@@ -1,10 +1,10 @@
-// Stand-in for the Unity engine's Android Java bridge: calls do nothing; they return a blank Java object where one is asked for, else the default value.
+// Stand-in for the Unity engine's Android Java bridge: calls do nothing; they return a blank Java object where one is asked for, an empty string where a string is, else the default value.
 namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
-		static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
+		static T Blank<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : typeof(T) == typeof(string) ? (T)(object)"" : default(T); }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Blank<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }

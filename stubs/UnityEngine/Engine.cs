@@ -29,7 +29,7 @@ namespace UnityEngine
 		internal static string s_LoadedLevel = "";
 		const int PlaceholderDepth = 3;
 		const int PlaceholderLength = 10;
-		static readonly HashSet<Type> s_ArtTypes = new HashSet<Type> { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Material), typeof(AnimationClip) };
+		static readonly HashSet<Type> s_ArtTypes = new HashSet<Type> { typeof(Sprite), typeof(Texture), typeof(Texture2D), typeof(AudioClip), typeof(Material), typeof(AnimationClip), typeof(Shader) };
 
 		public static bool Online;
 		public static string PlayerPrefsPath = "playerprefs.txt";
@@ -82,7 +82,10 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Running && mb.m_Started && !mb.m_Destroyed) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				if (mb.m_Running && mb.m_Started && !mb.m_Destroyed) Render(mb);
+			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Running && mb.m_Started && !mb.m_Destroyed) Call(mb, "OnGUI");
+			GUILayout.s_Pressed.Clear();
 			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in s_Destroys.ToArray())
 				if (d.Value <= Time.time) { s_Destroys.Remove(d); DestroyNow(d.Key); }
@@ -158,6 +161,18 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
 			return null;
 		}
+
+		// A camera's scripts get OnRenderImage after the frame is drawn.
+		static void Render(MonoBehaviour mb)
+		{
+			var key = (mb.GetType(), "OnRenderImage", true);
+			if (!s_Methods.TryGetValue(key, out MethodInfo m))
+				s_Methods[key] = m = mb.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+			Camera cam = (Camera)mb.m_GameObject.m_Components.Find(c => c is Camera && !c.m_Destroyed);
+			if (m != null && cam != null && cam.enabled) Run(mb, m, new object[] { new RenderTexture(), null });
+		}
+
+		public static void PressButton(string text) { GUILayout.s_Pressed.Add(text); }
 
 		internal static void Call(MonoBehaviour mb, string name)
 		{

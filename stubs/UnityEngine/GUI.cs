@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine's immediate-mode GUI and GUIText: draws nothing, buttons are never pressed.
+// Stand-in for the Unity engine's immediate-mode GUI and GUIText: draws nothing; a button is pressed in the frame after Engine.PressButton names it.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -38,7 +40,8 @@ namespace UnityEngine
 	{
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		internal static List<string> s_Pressed = new List<string>();
+		public static bool Button(string text, params GUILayoutOption[] options) { return s_Pressed.Remove(text); }
 		public static void Space(float pixels) { }
 	}
 

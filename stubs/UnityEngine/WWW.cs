@@ -1,4 +1,7 @@
 // Stand-in for the Unity engine's WWW and WWWForm: real HTTP through HttpClient, file:// from disk.
+// HostMap sends a host's requests to another "host:port" (the game server's stand-in); with
+// Engine.Online off, HTTP requests fail as with no network. A request is done when first asked
+// (isDone waits for its answer), so frames that run faster than real time still see it answered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +14,7 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		static readonly HttpClient s_Client = new HttpClient();
+		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		readonly string m_Url;
 		readonly Task m_Task;
 		byte[] m_Bytes = new byte[0];
@@ -34,7 +38,16 @@ namespace UnityEngine
 					m_Bytes = await File.ReadAllBytesAsync(new Uri(m_Url).LocalPath).ConfigureAwait(false);
 					return;
 				}
-				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, m_Url);
+				if (!Engine.Online)
+				{
+					m_Error = "Network is unreachable";
+					return;
+				}
+				Uri uri = new Uri(m_Url);
+				string mapped;
+				if (HostMap.TryGetValue(uri.Host, out mapped))
+					uri = new Uri(uri.Scheme + "://" + mapped + uri.PathAndQuery);
+				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
 				if (postData != null)
 				{
 					request.Content = new ByteArrayContent(postData);
@@ -60,7 +73,7 @@ namespace UnityEngine
 		}
 
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_Task.IsCompleted; } }
+		public bool isDone { get { return m_Task.Wait(30000); } }
 		public string error { get { return isDone ? m_Error : null; } }
 		public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
 		public string text { get { return isDone ? Encoding.UTF8.GetString(m_Bytes) : ""; } }

@@ -1,0 +1,108 @@
+// The game server stand-in's account requests: version check, join, login, nickname, lobby counts,
+// refreshes of the stored player, the client's own syncs, push id and a run's stamina.
+using LitJson;
+
+namespace GameServer
+{
+	static partial class Handlers
+	{
+		const int ID_DUPLICATION = -101, LOGIN_FAIL = -102, NOT_ENOUGH = -103, MAINTENANCE = -999;
+
+		public static void CheckVersion(Request r)
+		{
+			if (r.Server.Maintenance)
+			{
+				r.Fail(MAINTENANCE, "Maintenance");
+				r.Reply["maintenanceTime"] = 3600;
+				return;
+			}
+			r.Reply["version"] = r.Server.LatestVersion;
+			r.Reply["packageURL"] = "market://details?id=game";
+			r.Reply["loadingImage"] = JsonMapper.ToObject("[{\"i\":1,\"u\":\"http://gameapi.example/data/Loading1.png\",\"c\":\"~Loading1\"}]");
+		}
+
+		public static void Join(Request r)
+		{
+			string id = (string)r.Body["id"];
+			if (r.Store.Accounts.ContainsKey(id))
+			{
+				r.Fail(ID_DUPLICATION, "This ID is already in use.");
+				return;
+			}
+			r.Reply["playerID"] = (int)r.Store.NewPlayer(id, (string)r.Body["pw"])["m_PlayerID"];
+		}
+
+		// Sends the whole stored player.
+		public static void Login(Request r)
+		{
+			string id = (string)r.Body["id"];
+			if (!r.Store.Accounts.ContainsKey(id) || (string)r.Store.Accounts[id]["pw"] != (string)r.Body["pw"])
+			{
+				r.Fail(LOGIN_FAIL, "Wrong ID or password.");
+				return;
+			}
+			r.Body["playerID"] = (int)r.Store.Accounts[id]["playerID"];
+			Attend(r);
+			RefreshInfo(r);
+		}
+
+		public static void RefreshInfo(Request r)
+		{
+			r.Changed(new System.Collections.Generic.List<string>(r.Player.Keys).ToArray());
+		}
+
+		public static void CharacterList(Request r)
+		{
+			r.Changed("m_StanceInfos", "m_EquipedStance");
+		}
+
+		public static void ChangeNickname(Request r)
+		{
+			string nickname = (string)r.Body["nickname"];
+			foreach (string key in r.Store.Players.Keys)
+				if ((string)r.Store.Players[key]["m_Nickname"] == nickname && r.Store.Players[key] != r.Player)
+				{
+					r.Fail(ID_DUPLICATION, "This nickname is already in use.");
+					return;
+				}
+			r.Player["m_Nickname"] = nickname;
+			r.Changed("m_Nickname");
+		}
+
+		// The counts of mail and friend requests waiting, from the store's "mail" and "friendRequests" sections.
+		public static void Lobby(Request r)
+		{
+			string id = r.Player["m_PlayerID"].ToString();
+			JsonData mail = r.Store.Section("mail"), requests = r.Store.Section("friendRequests");
+			r.Player["m_messageCount"] = mail.ContainsKey(id) ? mail[id].Count : 0;
+			r.Player["m_friendRequestCount"] = requests.ContainsKey(id) ? requests[id].Count : 0;
+			r.Changed("m_messageCount", "m_friendRequestCount");
+			Missions(r);
+		}
+
+		// Keeps the fields that the client owns: stamina, boosters, tutorial flags and the like.
+		public static void SyncPlayerInfo(Request r)
+		{
+			foreach (string field in r.Body["player"].Keys)
+				r.Player[field] = r.Body["player"][field];
+		}
+
+		public static void SendPushID(Request r)
+		{
+			r.Player["GCMID"] = r.Body["pushID"];
+		}
+
+		public static void EnterGame(Request r)
+		{
+			if (r.Player.ContainsKey("isStaminaFree") && (bool)r.Player["isStaminaFree"])
+				return;
+			if ((int)r.Player["m_Stamina"] <= 0)
+			{
+				r.Fail(NOT_ENOUGH, "Not enough stamina.");
+				return;
+			}
+			r.Player["m_Stamina"] = (int)r.Player["m_Stamina"] - 1;
+			r.Changed("m_Stamina");
+		}
+	}
+}

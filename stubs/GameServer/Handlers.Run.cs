@@ -1,0 +1,113 @@
+// The game server stand-in's run requests: a run's result (rewards, level-ups, revivals paid,
+// cleared stages, survival scores) and the infinity tower's floors, top player and floor rewards.
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+
+namespace GameServer
+{
+	static partial class Handlers
+	{
+		public static void GameResult(Request r)
+		{
+			JsonData p = r.Player, b = r.Body;
+			if (Int(p["m_Cash"]) < Int(b["continueCash"]))
+			{
+				r.Fail(NOT_ENOUGH, "Not enough cash.");
+				return;
+			}
+			p["m_Cash"] = Int(p["m_Cash"]) - Int(b["continueCash"]);
+			p["m_Money"] = Int(p["m_Money"]) + Int(b["money"]);
+			AddExp(r, Int(b["exp"]));
+			if (Int(b["mode"]) == 0 && (bool)b["win"])
+				ClearStage(p[(bool)b["hard"] ? "m_ClearedStages_Hard" : "m_ClearedStages_Nomal"], Int(b["stage"]), (bool)b["perfect"], Int(b["score"]));
+			if (Int(b["mode"]) == 1)
+			{
+				JsonData scores = r.Store.Section("scores");
+				string id = p["m_PlayerID"].ToString();
+				scores[id] = scores.ContainsKey(id) ? System.Math.Max(Int(scores[id]), Int(b["score"])) : Int(b["score"]);
+				r.Reply["bestScore"] = scores[id];
+			}
+			r.Changed("m_Money", "m_Cash", "m_Level", "m_Exp", "m_ClearedStages_Nomal", "m_ClearedStages_Hard");
+		}
+
+		static void AddExp(Request r, int exp)
+		{
+			JsonData p = r.Player;
+			List<Dictionary<string, string>> levels = Sheet(r, "LevelInfo");
+			int e = Int(p["m_Exp"]) + exp, level = Int(p["m_Level"]);
+			while (level < levels.Count && e >= int.Parse(levels[level - 1]["nextExp"]))
+			{
+				e -= int.Parse(levels[level - 1]["nextExp"]);
+				p["m_Money"] = Int(p["m_Money"]) + int.Parse(levels[level - 1]["rewardValueMoney"]);
+				p["m_Cash"] = Int(p["m_Cash"]) + int.Parse(levels[level - 1]["rewardValueCash"]);
+				level++;
+			}
+			p["m_Exp"] = e;
+			p["m_Level"] = level;
+		}
+
+		static void ClearStage(JsonData stages, int stage, bool perfect, int score)
+		{
+			if (stage > stages.Count)
+				return;
+			if (stage == stages.Count)
+			{
+				JsonData clear = new JsonData();
+				clear["isClear"] = 1;
+				clear["isPerfect"] = 0;
+				clear["bestScore"] = 0;
+				clear["clearCount"] = 0;
+				stages.Add(clear);
+			}
+			JsonData info = stages[stage];
+			info["isPerfect"] = perfect ? 1 : Int(info["isPerfect"]);
+			info["bestScore"] = System.Math.Max(Int(info["bestScore"]), score);
+			info["clearCount"] = Int(info["clearCount"]) + 1;
+		}
+
+		public static void InfinityTowerTopInfo(Request r)
+		{
+			JsonData floors = r.Store.Section("towerFloors");
+			KeyValuePair<string, JsonData> top = floors.Keys.Select(k => new KeyValuePair<string, JsonData>(k, floors[k])).OrderByDescending(x => Int(x.Value)).FirstOrDefault();
+			JsonData info = TowerInfo(r);
+			info["TopFloor"] = top.Key == null ? 0 : Int(top.Value);
+			info["TopUserName"] = top.Key == null ? "" : r.Store.Player(int.Parse(top.Key))["m_Nickname"];
+			r.Changed("InfinityUserInfo");
+		}
+
+		public static void InfinityTowerGameStart(Request r)
+		{
+			JsonData info = TowerInfo(r);
+			info["StartFloor"] = info["Floor"];
+			r.Changed("InfinityUserInfo");
+		}
+
+		// Each floor climbed gives the reward of its row in the tower sheet.
+		public static void InfinityTowerGameResult(Request r)
+		{
+			JsonData p = r.Player, info = TowerInfo(r);
+			int start = Int(info["Floor"]), end = Int(r.Body["endFloor"]);
+			List<Dictionary<string, string>> floors = Sheet(r, "NewTowerStage");
+			for (int floor = start; floor < end && floor < floors.Count; floor++)
+			{
+				string field = floors[floor]["rewardType1"] == "Cash" ? "m_Cash" : floors[floor]["rewardType1"] == "Stamina" ? "m_Stamina" : "m_Money";
+				p[field] = Int(p[field]) + int.Parse(floors[floor]["rewardValue1"]);
+			}
+			if (end > start)
+			{
+				info["Floor"] = end;
+				r.Store.Section("towerFloors")[p["m_PlayerID"].ToString()] = end;
+			}
+			info["CompleteTower"] = Int(info["Floor"]) >= floors.Count;
+			r.Changed("InfinityUserInfo", "m_Money", "m_Cash", "m_Stamina");
+		}
+
+		static JsonData TowerInfo(Request r)
+		{
+			if (!r.Player.ContainsKey("InfinityUserInfo"))
+				r.Player["InfinityUserInfo"] = JsonMapper.ToObject("{\"Floor\":0,\"StartFloor\":0,\"TopFloor\":0,\"TopUserName\":\"\",\"CompleteTower\":false}");
+			return r.Player["InfinityUserInfo"];
+		}
+	}
+}

@@ -1,0 +1,393 @@
+// The game server stand-in's social requests: mail, friends, ranking and league, daily missions,
+// achievements, and the attendance and notice given at login. Mail, friends, scores and the like
+// are kept in store sections by player id; a reward is added to the stored player once.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using LitJson;
+
+namespace GameServer
+{
+	static partial class Handlers
+	{
+		const int ALREADY_DONE = -301, NOT_FOUND = -302;
+
+		// giftType (UIAtlasManager.eType) of a mail to the stored player's field it adds to.
+		static readonly Dictionary<int, string> s_GiftFields = new Dictionary<int, string> {
+			{ 0, "m_Money" }, { 1, "m_Cash" }, { 2, "m_Stamina" }, { 6, "m_lotteryPoint" }, { 7, "m_Exp" }, { 9, "m_lotteryHighCoupon" }, { 10, "m_lotteryCoupon" } };
+
+		public static void MessageList(Request r)
+		{
+			r.Reply["messages"] = List(r, "mail", Id(r));
+		}
+
+		public static void MessageReceive(Request r)
+		{
+			JsonData mail = List(r, "mail", Id(r));
+			JsonData message = mail.Cast<JsonData>().FirstOrDefault(x => Int(x["messageID"]) == Int(r.Body["messageID"]));
+			if (message == null)
+			{
+				r.Fail(ALREADY_DONE, "This mail has already been received.");
+				return;
+			}
+			Receive(r, message);
+			r.Reply["itemOriginalID"] = message["itemID"];
+			Lobby(r);
+		}
+
+		public static void MessageReceiveAll(Request r)
+		{
+			foreach (JsonData message in List(r, "mail", Id(r)).Cast<JsonData>().ToList())
+				Receive(r, message);
+			Lobby(r);
+		}
+
+		// Attendance (one stamp a day, its reward sent as mail), the notice and the league; called by
+		// Login. Whether today was stamped and the notice are for this login only, not stored.
+		static void Attend(Request r)
+		{
+			JsonData days = r.Store.Section("attendDays"), notice = r.Store.Section("notice"), reply = new JsonData();
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			reply["m_Attend"] = !days.ContainsKey(Id(r)) || (string)days[Id(r)] != today;
+			if ((bool)reply["m_Attend"])
+			{
+				days[Id(r)] = today;
+				List<Dictionary<string, string>> table = Sheet(r, "Attend");
+				int count = Field(r, "m_AttendCount") % table.Count + 1;
+				Dictionary<string, string> row = table[count - 1];
+				string type = row["type"];
+				bool booster = type.StartsWith("Booster");
+				int gift = booster ? 8 : type == "Item" ? 3 : s_GiftFields.First(x => x.Value == "m_" + type).Key;
+				int value = int.Parse(row["value"]);
+				SendMail(r, Id(r), gift, booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0, type == "Item" ? 1 : value, null, "~AttendReward");
+				r.Player["m_AttendCount"] = count;
+				r.Player["m_AttendRemainDays"] = table.Count - count;
+			}
+			reply["m_bShowNotice"] = notice.ContainsKey("text");
+			reply["m_NoticeText"] = notice.ContainsKey("text") ? notice["text"] : "";
+			reply["m_NoticeTexUrl"] = notice.ContainsKey("url") ? notice["url"] : "";
+			r.Reply["player"] = reply;
+			r.Player["m_LeagueGrade"] = League(r.Player);
+		}
+
+		// Today's daily missions with the player's counts, under Reply["missions"]; called by Lobby.
+		static void Missions(Request r)
+		{
+			JsonData missions = r.Store.Section("missions");
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			if (!missions.ContainsKey(Id(r)) || (string)missions[Id(r)]["day"] != today)
+			{
+				missions[Id(r)] = JsonMapper.ToObject("{\"list\":[]}");
+				missions[Id(r)]["day"] = today;
+				foreach (Dictionary<string, string> row in Sheet(r, "DailyMission"))
+				{
+					JsonData mission = JsonMapper.ToObject("{\"count\":0,\"done\":false}");
+					mission["missionID"] = int.Parse(row["index"]);
+					mission["index"] = int.Parse(row["index"]);
+					missions[Id(r)]["list"].Add(mission);
+				}
+			}
+			r.Reply["missions"] = JsonMapper.ToObject(missions[Id(r)]["list"].ToJson());
+		}
+
+		// A daily mission's reward, times the day's factor, once, when its count reached the target.
+		public static void Mission(Request r)
+		{
+			JsonData mission = r.Store.Section("missions")[Id(r)]["list"].Cast<JsonData>().First(x => Int(x["missionID"]) == Int(r.Body["missionID"]));
+			Dictionary<string, string> row = Row(r, "DailyMission", "index", mission["index"].ToString());
+			if ((bool)mission["done"] || Int(r.Body["count"]) < int.Parse(row["targetValue"]))
+			{
+				r.Fail(ALREADY_DONE, (bool)mission["done"] ? "This reward has already been received." : "This mission is not complete.");
+				return;
+			}
+			mission["done"] = true;
+			mission["count"] = r.Body["count"];
+			int value = (int)(int.Parse(row["rewardValue1"]) * Num(r.Body["factor"]));
+			if (row["rewardType"] == "Mystique" || row["rewardType"] == "Artifact" || row["rewardType"] == "Stance")
+				r.Changed(Add(r, row["rewardValue1"]));
+			else
+				r.Changed(Add(r, s_GiftFields.First(x => x.Value == "m_" + row["rewardType"]).Key, value));
+		}
+
+		// Keeps the highest progress of each achievement type.
+		public static void Achievement(Request r)
+		{
+			foreach (string type in r.Body["progress"].Keys)
+				if (!r.Player["m_AchievementInfos"].ContainsKey(type) || Int(r.Player["m_AchievementInfos"][type]) < Int(r.Body["progress"][type]))
+					r.Player["m_AchievementInfos"][type] = Int(r.Body["progress"][type]);
+			r.Changed("m_AchievementInfos");
+		}
+
+		// An achievement's cash reward, once, when its progress reached the step.
+		public static void AchievementReward(Request r)
+		{
+			Dictionary<string, string> row = Row(r, "Achievement", "index", r.Body["index"].ToString());
+			JsonData done = List(r, "achievementsDone", Id(r));
+			if (done.Cast<JsonData>().Any(x => Int(x) == Int(r.Body["index"])) || Int(r.Body["count"]) < float.Parse(row["step"]))
+			{
+				r.Fail(ALREADY_DONE, "This reward can't be received.");
+				return;
+			}
+			done.Add(Int(r.Body["index"]));
+			r.Changed(Add(r, 1, int.Parse(row["reward"])));
+		}
+
+		// The players of the player's league by their stored score.
+		public static void RankingList(Request r)
+		{
+			JsonData scores = r.Store.Section("scores");
+			JsonData ranking = new JsonData();
+			ranking.SetJsonType(JsonType.Array);
+			foreach (JsonData player in Players(r).Where(x => League(x) == Field(r, "m_LeagueGrade"))
+				.OrderByDescending(x => scores.ContainsKey(x["m_PlayerID"].ToString()) ? Int(scores[x["m_PlayerID"].ToString()]) : 0))
+			{
+				JsonData info = Simple(r, player);
+				info["rank"] = ranking.Count + 1;
+				ranking.Add(info);
+			}
+			r.Reply["ranking"] = ranking;
+			r.Reply["league"] = new JsonData();
+			r.Reply["league"]["grade"] = Field(r, "m_LeagueGrade");
+			r.Reply["league"]["rank"] = ranking.Cast<JsonData>().First(x => Int(x["userID"]) == Int(r.Player["m_PlayerID"]))["rank"];
+			r.Reply["nextLeagueTime"] = (int)(DateTime.Today.AddDays(((int)DayOfWeek.Monday - (int)DateTime.Today.DayOfWeek + 6) % 7 + 1) - DateTime.Now).TotalSeconds;
+			r.Changed("m_LeagueGrade");
+		}
+
+		public static void RequestUserDetailInfo(Request r)
+		{
+			JsonData user = r.Store.Player(Int(r.Body["targetID"]));
+			JsonData detail = new JsonData();
+			detail["nickname"] = user["m_Nickname"];
+			detail["level"] = user["m_Level"];
+			detail["leagueGrade"] = League(user);
+			detail["character"] = Short(Stance(user));
+			detail["skills"] = Shorts(user, "m_MystiqueInfos", "m_EquipedMystiques");
+			detail["treasures"] = Shorts(user, "m_ArtifactInfos", "m_EquipedArtifacts");
+			r.Reply["detail"] = detail;
+		}
+
+		public static void FriendList(Request r)
+		{
+			r.Reply["player"] = new JsonData();
+			r.Reply["player"]["m_FriendInfos"] = Users(r, List(r, "friends", Id(r)));
+			r.Reply["player"]["m_FriendRequestInfos"] = Users(r, List(r, "friendRequests", Id(r)));
+			r.Reply["player"]["m_friendRequestCount"] = List(r, "friendRequests", Id(r)).Count;
+		}
+
+		// Up to ten players who are neither the player, a friend, nor asked either way.
+		public static void FriendSuggest(Request r)
+		{
+			JsonData known = new JsonData();
+			known.SetJsonType(JsonType.Array);
+			foreach (JsonData player in Players(r))
+				if (Int(player["m_PlayerID"]) != Int(r.Player["m_PlayerID"]) && !Known(r, Int(player["m_PlayerID"])) && known.Count < 10)
+					known.Add(Int(player["m_PlayerID"]));
+			r.Reply["player"] = new JsonData();
+			r.Reply["player"]["m_FriendFindInfos"] = Users(r, known);
+		}
+
+		// Asks another player: the request waits in that player's list.
+		public static void FriendRequest(Request r)
+		{
+			int target = Int(r.Body["targetID"]);
+			if (r.Store.Player(target) == null || Known(r, target))
+				r.Fail(ALREADY_DONE, "You can't ask this player.");
+			else
+				List(r, "friendRequests", target.ToString()).Add(Int(r.Player["m_PlayerID"]));
+		}
+
+		// Accepts a waiting request: each player becomes the other's friend.
+		public static void FriendRequestAdmit(Request r)
+		{
+			int target = Int(r.Body["targetID"]);
+			if (!Remove(List(r, "friendRequests", Id(r)), target))
+			{
+				r.Fail(NOT_FOUND, "This request is no longer waiting.");
+				return;
+			}
+			List(r, "friends", Id(r)).Add(target);
+			List(r, "friends", target.ToString()).Add(Int(r.Player["m_PlayerID"]));
+			Remove(List(r, "friendRequests", target.ToString()), Int(r.Player["m_PlayerID"]));
+		}
+
+		// Ends a friendship on both sides, or denies a waiting request.
+		public static void FriendDelete(Request r)
+		{
+			int target = Int(r.Body["targetID"]);
+			if (!Remove(List(r, "friends", Id(r)), target) & !Remove(List(r, "friendRequests", Id(r)), target))
+				r.Fail(NOT_FOUND, "This player is not your friend.");
+			Remove(List(r, "friends", target.ToString()), Int(r.Player["m_PlayerID"]));
+		}
+
+		// One stamina to a friend's mail, once a day for each friend.
+		public static void FriendGift(Request r)
+		{
+			string target = r.Body["targetID"].ToString();
+			JsonData gifts = r.Store.Section("friendGifts");
+			if (!gifts.ContainsKey(Id(r)))
+				gifts[Id(r)] = new JsonData();
+			if (!List(r, "friends", Id(r)).Cast<JsonData>().Any(x => x.ToString() == target)
+				|| gifts[Id(r)].ContainsKey(target) && DateTime.Parse((string)gifts[Id(r)][target]).AddDays(1) > DateTime.Now)
+			{
+				r.Fail(ALREADY_DONE, "You can't send a gift to this player now.");
+				return;
+			}
+			gifts[Id(r)][target] = DateTime.Now.ToString("s");
+			SendMail(r, target, 2, 0, 1, (string)r.Player["m_Nickname"], "~FriendGift");
+		}
+
+		static IEnumerable<JsonData> Players(Request r)
+		{
+			return r.Store.Players.Keys.Select(id => r.Store.Players[id]);
+		}
+
+		static string Id(Request r)
+		{
+			return r.Player["m_PlayerID"].ToString();
+		}
+
+		// A player's list in a store section, made empty the first time.
+		static JsonData List(Request r, string section, string id)
+		{
+			JsonData lists = r.Store.Section(section);
+			if (!lists.ContainsKey(id))
+			{
+				lists[id] = new JsonData();
+				lists[id].SetJsonType(JsonType.Array);
+			}
+			return lists[id];
+		}
+
+		static bool Remove(JsonData list, int id)
+		{
+			JsonData found = list.Cast<JsonData>().FirstOrDefault(x => Int(x) == id);
+			if (found != null)
+				((IList)list).Remove(found);
+			return found != null;
+		}
+
+		static bool Known(Request r, int id)
+		{
+			return List(r, "friends", Id(r)).Cast<JsonData>().Concat(List(r, "friendRequests", Id(r)).Cast<JsonData>()).Any(x => Int(x) == id)
+				|| List(r, "friendRequests", id.ToString()).Cast<JsonData>().Any(x => x.ToString() == Id(r));
+		}
+
+		static int League(JsonData player)
+		{
+			return player.ContainsKey("m_LeagueGrade") && Int(player["m_LeagueGrade"]) != 0 ? Int(player["m_LeagueGrade"]) : 5;
+		}
+
+		static void SendMail(Request r, string to, int giftType, int itemID, int amount, string nickname, string text)
+		{
+			JsonData counter = r.Store.Section("mailIDs");
+			counter["last"] = counter.ContainsKey("last") ? Int(counter["last"]) + 1 : 1;
+			JsonData message = new JsonData();
+			message["messageID"] = counter["last"];
+			message["giftType"] = giftType;
+			message["itemID"] = itemID;
+			message["amount"] = amount;
+			if (nickname != null)
+				message["nickname"] = nickname;
+			message["text"] = text;
+			message["receiveLimitTime"] = 30 * 24 * 3600;
+			List(r, "mail", to).Add(message);
+		}
+
+		// Takes a message out of the player's mail and adds its gift to the stored player.
+		static void Receive(Request r, JsonData message)
+		{
+			((IList)List(r, "mail", Id(r))).Remove(message);
+			int gift = Int(message["giftType"]);
+			if (gift == 3 || gift == 4 || gift == 5 || gift == 12)
+				r.Changed(Add(r, message["itemID"].ToString()));
+			else if (gift == 8)
+			{
+				JsonData booster = r.Player["m_BoosterItemInventory"].Cast<JsonData>().FirstOrDefault(x => Int(x["instantItemID"]) == Int(message["itemID"]));
+				if (booster == null)
+				{
+					booster = JsonMapper.ToObject("{\"amount\":0,\"randomItemID\":0}");
+					booster["instantItemID"] = Int(message["itemID"]);
+					r.Player["m_BoosterItemInventory"].Add(booster);
+				}
+				booster["amount"] = Int(booster["amount"]) + Int(message["amount"]);
+				r.Changed("m_BoosterItemInventory");
+			}
+			else if (s_GiftFields.ContainsKey(gift))
+				r.Changed(Add(r, gift, Int(message["amount"])));
+		}
+
+		static string Add(Request r, int giftType, int amount)
+		{
+			string field = s_GiftFields[giftType];
+			r.Player[field] = Field(r, field) + amount;
+			return field;
+		}
+
+		// Adds an item of the Item sheet to the player's list of its type.
+		static string Add(Request r, string itemIndex)
+		{
+			string list = "m_" + Row(r, "Item", "index", itemIndex)["itemType"] + "Infos";
+			AddItem(r, list, itemIndex);
+			return list;
+		}
+
+		static JsonData Users(Request r, JsonData ids)
+		{
+			JsonData users = new JsonData();
+			users.SetJsonType(JsonType.Array);
+			JsonData gifts = r.Store.Section("friendGifts");
+			foreach (JsonData id in ids)
+			{
+				JsonData player = r.Store.Player(Int(id)), info = Simple(r, player), user = new JsonData();
+				user["m_iUserID"] = info["userID"];
+				user["m_NickName"] = info["nickname"];
+				user["m_ilevel"] = info["level"];
+				user["m_iScore"] = info["score"];
+				user["m_StanceInfo"] = Stance(player);
+				if (gifts.ContainsKey(Id(r)) && gifts[Id(r)].ContainsKey(id.ToString()))
+					user["m_PresentDate"] = gifts[Id(r)][id.ToString()];
+				users.Add(user);
+			}
+			return users;
+		}
+
+		// A player as CustomNetwork.RankInfo has it.
+		static JsonData Simple(Request r, JsonData player)
+		{
+			JsonData scores = r.Store.Section("scores"), info = new JsonData();
+			info["userID"] = player["m_PlayerID"];
+			info["nickname"] = player["m_Nickname"];
+			info["level"] = player["m_Level"];
+			info["score"] = scores.ContainsKey(player["m_PlayerID"].ToString()) ? scores[player["m_PlayerID"].ToString()] : 0;
+			info["character"] = Short(Stance(player));
+			return info;
+		}
+
+		static JsonData Stance(JsonData player)
+		{
+			return player["m_StanceInfos"].Cast<JsonData>().First(x => (string)x["itemIndex"] == (string)player["m_EquipedStance"]);
+		}
+
+		// An item as CustomNetwork.ServerItemInfo has it.
+		static JsonData Short(JsonData item)
+		{
+			JsonData info = new JsonData();
+			info["i"] = item["id"];
+			info["o"] = item["itemIndex"];
+			info["l"] = item["level"];
+			info["t"] = item["trainValue"];
+			return info;
+		}
+
+		static JsonData Shorts(JsonData player, string list, string equiped)
+		{
+			JsonData items = new JsonData();
+			items.SetJsonType(JsonType.Array);
+			foreach (JsonData item in player[list])
+				if (player[equiped].Cast<JsonData>().Any(x => Int(x) == Int(item["id"])))
+					items.Add(Short(item));
+			return items;
+		}
+	}
+}

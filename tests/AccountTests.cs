@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class AccountTests
+{
+	static HttpNetwork.Packet Answer(Action<PlayerInfo.OnResult> request)
+	{
+		HttpNetwork.Packet answer = null;
+		request((p, success) => answer = p);
+		TestServer.Run(() => answer != null);
+		return answer;
+	}
+
+	static void OpenLogin(TestServer server)
+	{
+		server.Boot(true);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+	}
+
+	[Fact]
+	public void VersionCheckAnswersAndTheLoginGoesOn()
+	{
+		using TestServer server = new TestServer();
+		OpenLogin(server);
+		TestServer.Run(() => PlayerInfo.Instance.m_bIsLogined);
+		Assert.Equal("market://details?id=game", PlayerInfo.Instance.m_ApplicationOpenURL);
+		Assert.Single(GameInfo.m_LoadingData);
+	}
+
+	[Fact]
+	public void MaintenanceShowsTheNoticeAndNoLogin()
+	{
+		using TestServer server = new TestServer(maintenance: true);
+		OpenLogin(server);
+		Engine.Run(1f);
+		Assert.Contains(Host.Screen(), text => text.ToLower().Contains("maintenance"));
+		Assert.False(PlayerInfo.Instance.m_bIsLogined);
+		Assert.Equal(0, server.Server.Store.Accounts.Count);
+	}
+
+	[Fact]
+	public void GoogleSignInJoinsLogsInAndReachesTheLobby()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		Assert.Equal("GameScene01_test1", Application.loadedLevelName);
+		Assert.Equal((int)server.Server.Store.Accounts["LocalPlayer"]["playerID"], PlayerInfo.Instance.m_PlayerID);
+		Assert.Equal("Player", (string)server.Player["m_Nickname"]);
+		Assert.Equal(1000, PlayerInfo.Instance.m_Money);
+	}
+
+	[Fact]
+	public void DuplicateJoinAndWrongPasswordAreRefused()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		Assert.Equal((int)CustomNetwork.NetworkError.ID_DUPLICATION, Answer(cb => PlayerInfo.Instance.Join("LocalPlayer", "x", cb)).ERROR);
+		Assert.Equal((int)CustomNetwork.NetworkError.LOGIN_FAIL, Answer(cb => PlayerInfo.Instance.Login("LocalPlayer", "x", cb)).ERROR);
+		Assert.Equal(1, server.Server.Store.Accounts.Count);
+	}
+
+	[Fact]
+	public void NicknameChangeIsStoredOnTheServer()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		Host.Execute("click m_NickName", TextWriter.Null);
+		Host.Execute("input m_Nick Kim", TextWriter.Null);
+		Host.Execute("click Panel_NickName/Btn_Ok", TextWriter.Null);
+		TestServer.Run(() => (string)server.Player["m_Nickname"] == "Kim");
+		Engine.Step();
+		Assert.Contains("Kim", Host.Screen());
+	}
+
+	[Fact]
+	public void OnlineTheSheetsComeFromTheServer()
+	{
+		string data = Directory.CreateTempSubdirectory().FullName;
+		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Data")))
+			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+		File.WriteAllText(Path.Combine(data, "Config.csv"), File.ReadAllText(Path.Combine(data, "Config.csv")).Replace(",300,", ",240,"));
+		using TestServer server = new TestServer(dataDir: data);
+		server.Login();
+		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
+		Assert.Equal(240f, Config.Instance.staminaPerSec);
+		Assert.Contains("Tip: tap the side an enemy comes from.", Host.Screen());
+	}
+
+	[Fact]
+	public void OfflineAGuestStartsWithTheShippedSheets()
+	{
+		using TestServer server = new TestServer();
+		server.Boot(false);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		Host.Execute("call UILogin.GuestLogin", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
+		Assert.Equal(300f, Config.Instance.staminaPerSec);
+		Assert.Equal(0, server.Server.Store.Accounts.Count);
+	}
+
+	[Fact]
+	public void ARequestMadeOfflineReachesTheServerAfterTheNextLogin()
+	{
+		using TestServer server = new TestServer();
+		server.Boot(false);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		Host.Execute("call UILogin.GuestLogin", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Engine.Run(1f);
+		Host.Execute("click m_NickName", TextWriter.Null);
+		Host.Execute("input m_Nick Kim", TextWriter.Null);
+		Host.Execute("click Panel_NickName/Btn_Ok", TextWriter.Null);
+		Assert.Single(PlayerInfo.Instance.m_OfflinePackets);
+
+		server.Login();
+		TestServer.Run(() => PlayerInfo.Instance.m_OfflinePackets.Count == 0);
+		TestServer.Run(() => (string)server.Player["m_Nickname"] == "Kim");
+	}
+}

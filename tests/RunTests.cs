@@ -1,0 +1,170 @@
+// The run: a stage entered from the lobby and fought with left/right taps until won or lost, revival,
+// pause, The One, survival and a tower floor, each checked on the screen and the server's stored player.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class RunTests
+{
+	// Logs a new player in (tutorial done) and starts a run as the start button does.
+	static TestServer Start(UIManager.eStoreType type, int map)
+	{
+		TestServer server = new TestServer();
+		server.Login();
+		PlayerInfo p = PlayerInfo.Instance;
+		p.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
+		p.m_Tutorial_Brawler = p.m_Tutorial_TheOne = p.m_Tutorial_Angel = p.m_Tutorial_SmashRound = p.m_Tutorial_Suvival = true;
+		UIManager.Instance.m_StoreType = type;
+		UIManager.Instance.m_iMapStart = map;
+		UIManager.Instance.UI_GameStart3();
+		TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
+		return server;
+	}
+
+	static GameManager Game { get { return GameManager.Instance; } }
+
+	// Taps each side that has a foe in reach, until the condition holds.
+	static void Fight(Func<bool> until)
+	{
+		TestServer.Run(() =>
+		{
+			if (Game.GetTagetEnemy(Unit.eDirection.Left) != null)
+				Host.Execute("touch left", TextWriter.Null);
+			if (Game.GetTagetEnemy(Unit.eDirection.Right) != null)
+				Host.Execute("touch right", TextWriter.Null);
+			return until();
+		});
+	}
+
+	[Fact]
+	public void StageFoughtWithTapsIsWonAndRewarded()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		int money = (int)server.Player["m_Money"];
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		Engine.Step();
+		Assert.True(Game.GameWin);
+		Assert.Equal(10, Game.TotalKillCount);
+		Assert.Contains("VICTORY", Host.Screen());
+		TestServer.Run(() => (int)server.Player["m_Money"] > money);
+		Assert.Equal(money + RewardManager.Instance.RewardMoney / 1000, (int)server.Player["m_Money"]);
+		Assert.Equal(1, server.Player["m_ClearedStages_Nomal"].Count);
+		Host.Execute("click Btn_Next", TextWriter.Null);
+		TestServer.Run(() => Game.m_IsGameStart);
+		Assert.Equal(1, Config.Instance.wave);
+		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
+	}
+
+	[Fact]
+	public void HeroKilledByFoesIsRevivedForCashThenTheRunEnds()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		int cash = (int)server.Player["m_Cash"];
+		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.True(Game.m_Hero.IsDeath);
+		UIManager.PopupRevival.OnClickOk();
+		Assert.False(Game.m_Hero.IsDeath);
+		Assert.Equal(cash - 3, (int)PlayerInfo.Instance.m_Cash);
+		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
+		UIManager.PopupRevival.OnClickCancel();
+		TestServer.Run(() => UIManager.Instance.m_UIResult.activeSelf);
+		Engine.Step();
+		Assert.False(Game.GameWin);
+		Assert.Contains("DEFEAT", Host.Screen());
+		Assert.Equal(cash - 3, (int)server.Player["m_Cash"]);
+		Assert.Equal(0, server.Player["m_ClearedStages_Nomal"].Count);
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		Assert.True(UIManager.Instance.m_Lobby_WorldMap.activeSelf);
+	}
+
+	[Fact]
+	public void PauseStopsTheRunAndQuitReturnsToTheMap()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		Engine.Run(3f);
+		Host.Execute("call UIManager.Pause_Game", TextWriter.Null);
+		float x = Game.m_StreamManager.GetEnemyList()[0].Position.x;
+		Engine.Run(2f);
+		Assert.Equal(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
+		Host.Execute("click Btn_Continue", TextWriter.Null);
+		Engine.Run(1f);
+		Assert.NotEqual(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
+		Host.Execute("call UIManager.Pause_Game", TextWriter.Null);
+		Host.Execute("call UIManager.Quit_Game", TextWriter.Null);
+		Assert.False(Game.m_IsGameStart);
+		Assert.True(UIManager.Instance.m_Lobby_WorldMap.activeSelf);
+	}
+
+	[Fact]
+	public void CombosFillTheOneAndAnUpwardFlickStartsIt()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 5);
+		Fight(() => UIUnitController.Instance.m_AniTheOneGage.fillAmount >= 0.33f && !BrawlController.IsBrawling);
+		Host.Execute("drag 200", TextWriter.Null);
+		Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
+		Assert.True(Game.m_StreamManager.m_bStreamStop);
+		int kills = Game.TotalKillCount;
+		Fight(() => !SpecialAttackManager.Instance.IsTheOneActive);
+		Assert.True(Game.TotalKillCount > kills);
+	}
+
+	[Fact]
+	public void SurvivalRunEndsAtDeathAndKeepsItsBestScore()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
+		Assert.Equal(1, GameMode.GameModeSet);
+		Fight(() => Game.TotalKillCount >= 12);
+		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
+		UIManager.PopupRevival.OnClickCancel();
+		TestServer.Run(() => UIManager.Instance.m_UIResult.activeSelf);
+		TestServer.Run(() => server.Server.Store.Section("scores").ContainsKey(PlayerInfo.Instance.m_PlayerID.ToString()));
+		Assert.Equal(RewardManager.Instance.RewardScore, (int)server.Server.Store.Section("scores")[PlayerInfo.Instance.m_PlayerID.ToString()]);
+		Assert.Contains(Game.TotalKillCount.ToString(), Host.Screen());
+	}
+
+	[Fact]
+	public void TowerFloorsClimbedMoveTheFloorUpAndPayTheirRewards()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		int money = (int)server.Player["m_Money"], stamina = (int)server.Player["m_Stamina"];
+		bool done = false;
+		PlayerInfo.Instance.InfinityTowerGameStart((p, ok) =>
+			PlayerInfo.Instance.InfinityTowerGameResult(1, PlayerInfo.Instance.InfinityUserInfo.StartFloor, 2, (p2, ok2) =>
+				PlayerInfo.Instance.InfinityTowerTopInfo((p3, ok3) => done = ok3)));
+		TestServer.Run(() => done);
+		Assert.Equal(2, PlayerInfo.Instance.InfinityUserInfo.Floor);
+		Assert.Equal(2, PlayerInfo.Instance.InfinityUserInfo.TopFloor);
+		Assert.Equal(money + 1000, (int)server.Player["m_Money"]);
+		Assert.Equal(stamina + 5, (int)server.Player["m_Stamina"]);
+	}
+
+	[Fact]
+	public void TapWithNoFoeInReachIsAMissAndWaitsOutTheMissDelay()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		Host.Execute("touch left", TextWriter.Null);
+		Assert.Equal(1, Game.m_Hero.MissCount);
+		Assert.True(UIUnitController.Instance.m_Effect_Button_Click_Left.activeSelf);
+		Assert.False(RewardManager.Instance.Perfect);
+		Host.Execute("touch right", TextWriter.Null);
+		Assert.Equal(1, Game.m_Hero.MissCount);
+		Engine.Run(1f);
+		Host.Execute("touch right", TextWriter.Null);
+		Assert.Equal(2, Game.m_Hero.MissCount);
+	}
+
+	[Fact]
+	public void AFoeStruckAgainAfterItsDeathCountsOnce()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		TestServer.Run(() => Game.GetTagetEnemy(Unit.eDirection.Left) != null);
+		Enemy enemy = (Enemy)Game.GetTagetEnemy(Unit.eDirection.Left);
+		Host.Execute("touch left", TextWriter.Null);
+		Assert.True(enemy.IsDeath);
+		enemy.GetHit(Game.m_Hero);
+		Assert.Equal(1, Game.KillCount);
+		Assert.Equal(100, RewardManager.Instance.RewardScore);
+	}
+}

@@ -1,0 +1,155 @@
+// The stores: boosters before a run, stances, mystiques, artifacts and the cash shop, each bought
+// through the store's own buttons and checked on the server's stored player.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	// Answers the open two-button popup with OK and waits until the request it sends is answered.
+	static void Confirm(System.Func<bool> answered)
+	{
+		UIManager.PopupDialog.OnClickOk();
+		TestServer.Run(answered);
+	}
+
+	// Gives the player money and cash, on the server and in the client, as earned elsewhere.
+	static void Give(TestServer server, int money, int cash)
+	{
+		server.Player["m_Money"] = money;
+		server.Player["m_Cash"] = cash;
+		PlayerInfo.Instance.m_Money = money;
+		PlayerInfo.Instance.m_Cash = cash;
+	}
+
+	// Logs a new player in and waits for the game scene that the lobby loads behind it.
+	static void Enter(TestServer server)
+	{
+		server.Login();
+		TestServer.Run(() => UIManager.Instance.m_SceneLoad && StoreItemManager.Instance != null);
+	}
+
+	[Fact]
+	public void BoosterBoughtAndStageStartedWithStaminaSpent()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		int stamina = (int)server.Player["m_Stamina"];
+		UIManager.Instance.OpenShop(true, 1, 1);
+		Engine.Step();
+		Host.Execute("call StoreItem.BuyHpUp", System.IO.TextWriter.Null);
+		Host.Execute("call StoreItem.BuySelectItem", System.IO.TextWriter.Null);
+		TestServer.Run(() => PlayerInfo.Instance.m_BoosterItemInventory.Count == 1);
+		Assert.Equal(500, (int)server.Player["m_Money"]);
+		Assert.Equal(1, (int)server.Player["m_BoosterItemInventory"][0]["amount"]);
+		Host.Execute("call StoreItem.StartNoodles", System.IO.TextWriter.Null);
+		TestServer.Run(() => (int)server.Player["m_Stamina"] == stamina - 1);
+		TestServer.Run(() => !UIManager.Instance.m_Lobby.activeSelf);
+	}
+
+	static UIStance Stance(string name)
+	{
+		UIManager.Instance.m_Lobby_Stance.SetActive(true);
+		Engine.Step();
+		return Object.FindObjectsOfType<UIStance>().First(x => x.m_LabelName.text == Locale.Get(name));
+	}
+
+	[Fact]
+	public void StanceBoughtEquippedAndUpgraded()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		Give(server, 5000, 100);
+		UIStance drunken = Stance("Drunken Fist");
+		drunken.BuyStance();
+		Confirm(() => PlayerInfo.Instance.IsBoughtStance("2"));
+		Assert.Equal(70, (int)server.Player["m_Cash"]);
+		Assert.Equal(Locale.Get("FistBuySuccess", Locale.Get("Drunken Fist")), UIManager.PopupDialog.m_LabelText.text);
+		UIManager.PopupDialog.OnClickOk();
+		drunken.EquipStance();
+		TestServer.Run(() => PlayerInfo.Instance.m_EquipedStance == "2");
+		Assert.Equal("2", (string)server.Player["m_EquipedStance"]);
+		UIManager.PopupDialog.OnClickOk();
+		drunken.OpenStanceInfo();
+		UIManager.PopupItemInfo.OnClickEnchant();
+		Confirm(() => ItemManager.m_Stances["2"].m_UserInfo.level == 2);
+		Assert.Equal(5000 - 1200, (int)server.Player["m_Money"]);
+		Assert.Equal(2, (int)server.Player["m_StanceInfos"][1]["level"]);
+	}
+
+	[Fact]
+	public void StanceRefusedByTheServerWhenCashIsShort()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		PlayerInfo.Instance.m_Cash = 100;
+		Stance("Drunken Fist").BuyStance();
+		Confirm(() => UIManager.PopupDialog.m_OneBtn.activeSelf);
+		Assert.Equal("Not enough jade.", UIManager.PopupDialog.m_LabelText.text);
+		Assert.Equal(10, (int)server.Player["m_Cash"]);
+		Assert.Equal(1, server.Player["m_StanceInfos"].Count);
+	}
+
+	[Fact]
+	public void MystiqueBoughtAndEquipped()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		UIManager.Instance.UISet_MystiqueStore();
+		UI_SkillStore.Instance.OpenInventory_Change1();
+		Engine.Step();
+		UISlotMystique slot = Object.FindObjectsOfType<UISlotMystique>().First(x => x.m_Item.m_Info.index == "100");
+		slot.OnClickBuy();
+		Confirm(() => PlayerInfo.Instance.m_MystiqueInfos.Count == 1);
+		Assert.Equal(0, (int)server.Player["m_Money"]);
+		slot.OnClickEquip();
+		TestServer.Run(() => PlayerInfo.Instance.m_EquipedMystiques.Count == 1);
+		Assert.Equal((int)server.Player["m_MystiqueInfos"][0]["id"], (int)server.Player["m_EquipedMystiques"][0]);
+		Assert.Equal(0, (int)server.Player["m_EquipedMystiquesSlot"][0]);
+	}
+
+	[Fact]
+	public void ArtifactDrawnEnchantedAndSold()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		Give(server, 10000, 10);
+		UIManager.Instance.UISet_ArtifactStore();
+		UI_SkillStore.Instance.OpenItemBuy();
+		Engine.Step();
+		UI_ShopItem_Buy.Instance.NomalBuyItem();
+		Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
+		Assert.Equal(8000, (int)server.Player["m_Money"]);
+		Item item = ItemManager.m_Artifacts.Values.First();
+		UI_SkillStore.Instance.OnClickEnchant();
+		Engine.Step();
+		Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
+		UIManager.PopupItemInfo.OnClickEnchant();
+		UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
+		Confirm(() => (int)server.Player["m_Money"] == 8000 - item.EnchantPrice);
+		UI_SkillStore.Instance.OpenInventory_Change1();
+		Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
+		UIManager.PopupItemInfo.OnClickSell();
+		Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
+		Assert.Equal(8000 - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
+		Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
+	}
+
+	[Fact]
+	public void CashShopSellsGoldForJadeAndItsInAppPurchaseIsAnsweredUnpaid()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		UIManager.Instance.OpenCashShop_Money();
+		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == Locale.Get("Gold") + "5000").OnClick();
+		Confirm(() => PlayerInfo.Instance.m_Money == 6000);
+		Assert.Equal(0, (int)server.Player["m_Cash"]);
+		UIManager.PopupDialog.OnClickOk();
+		UIManager.Instance.OpenCashShop_Cash();
+		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == Locale.Get("Jade") + "100").OnClick();
+		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
+		Engine.Run(1f);
+		Assert.Equal(0, (int)server.Player["m_Cash"]);
+		Assert.Equal(0, PlayerInfo.Instance.m_Cash);
+	}
+}

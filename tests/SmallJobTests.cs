@@ -1,0 +1,155 @@
+// The small jobs: options, ads, links out, panels, screen effects and cameras, debug tools.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SmallJobTests
+{
+	[Fact]
+	public void OptionsTurnSoundAndPushOffVibrateAndKeepItAfterARestart()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			Assert.True(BGMManager.Instance.m_BGMAudioSource.isPlaying);
+			Host.Execute("click Button_Option", TextWriter.Null);
+			UIOption option = UnityEngine.Object.FindObjectOfType<UIOption>();
+			bool push = PlayerInfo.Instance.isStaminaLacalPushOn;
+			Host.Execute("click bgSoundToggle", TextWriter.Null);
+			Host.Execute("click effectSoundToggle", TextWriter.Null);
+			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			int vibrations = Engine.Vibrations;
+			option.m_vibrateSlider.value = 1f;
+			Host.Execute("call UIOption.SetVibrate", TextWriter.Null);
+			Assert.Equal("OFF", option.bgSoundLabel.text);
+			Assert.Equal(0f, BGMManager.Instance.m_BGMAudioSource.volume);
+			Assert.Equal(vibrations + 1, Engine.Vibrations);
+
+			server.Boot(true);
+			Assert.False(PlayerInfo.Instance.isBGSoundOn);
+			Assert.False(PlayerInfo.Instance.isEffectSoundOn);
+			Assert.NotEqual(push, PlayerInfo.Instance.isStaminaLacalPushOn);
+			Assert.Equal(50, PlayerInfo.Instance.m_iVibrateValue);
+			Assert.Equal(0f, BGMManager.Instance.m_BGMAudioSource.volume);
+		}
+	}
+
+	[Fact]
+	public void AdsPreloadInTheLobbyAndARevivalVideoRevivesTheHero()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			Assert.True(InterstitialAd.Instance.IsLoaded());
+			Assert.True(BannerAd.bannerView.isLoaded);
+			PlayerInfo.Instance.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
+			UIManager.Instance.UI_GameStart3();
+			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
+			GameManager.Instance.m_Hero.ProcessDeath();
+			Engine.Run(1.5f);
+			Host.Execute("click m_RevivalBtn", TextWriter.Null);
+			Assert.False(UIManager.PopupRevival.gameObject.activeSelf);
+			Assert.True(GameManager.Instance.m_Hero.Life > 0f);
+			Assert.True(GameManager.Instance.m_IsGameStart);
+		}
+	}
+
+	[Fact]
+	public void AnAdFreePlayerGetsNoAds()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			server.Player["isAdFree"] = true;
+			server.Login();
+			Assert.True(PlayerInfo.Instance.isAdFree);
+			Assert.False(InterstitialAd.Instance.IsLoaded());
+			Assert.Null(BannerAd.bannerView);
+		}
+	}
+
+	[Fact]
+	public void TheServiceCentreButtonOpensItsPage()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			Host.Execute("click Button_Option", TextWriter.Null);
+			Host.Execute("click Btn_ServiceCenter", TextWriter.Null);
+			Assert.Equal("http://www.naver.com/", Engine.OpenedUrls[Engine.OpenedUrls.Count - 1]);
+		}
+	}
+
+	[Fact]
+	public void TheOptionPanelOpensClosesAndAutoCloses()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			TestServer.Run(() => UIManager.Instance.m_SceneLoad);
+			GameObject panel = GameObject.Find("Button_Option").GetComponent<OpenUI>().m_OpenUI;
+			Host.Execute("click Button_Option", TextWriter.Null);
+			Assert.True(panel.activeSelf);
+			Host.Execute("click Button_OptionClose", TextWriter.Null);
+			Engine.Run(0.3f);
+			Assert.False(panel.activeSelf);
+			panel.AddComponent<AutoCloseUI>().m_fCloseTime = 1f;
+			Host.Execute("click Button_Option", TextWriter.Null);
+			Assert.True(panel.activeSelf);
+			Engine.Run(1.1f);
+			Assert.False(panel.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void RetroFilmEffectRendersAndShakesTheCameraThatFollowsTheHero()
+	{
+		StartTests.Boot(false);
+		new GameObject("SkillManager").AddComponent<SkillManager>();
+		new GameObject("Hero").transform.position = new Vector3(2f, 0f, 0f);
+		GameObject camera = new GameObject("Main Camera");
+		camera.AddComponent<FollowPlayer>();
+		camera.AddComponent<RetroFilmEffect>();
+		bool shaken = false;
+		for (int i = 0; i < 200; i++)
+		{
+			Engine.Step();
+			shaken |= camera.transform.position.y < 0f;
+		}
+		Assert.True(shaken);
+		Assert.Equal(2f, camera.transform.position.x);
+	}
+
+	[Fact]
+	public void CheatTakesEnemiesOutOfTheConfigAndKeepsTheHeroAlive()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			TestServer.Run(() => UIManager.Instance.m_SceneLoad);
+			Assert.NotEqual(0, Config.Instance.enemyMaxCount);
+			new GameObject("Cheat").AddComponent<Cheat>().aniTypeIndex = 0;
+			Engine.Step();
+			Assert.Equal(0, Config.Instance.enemyMaxCount);
+			Assert.Equal(0f, Config.Instance.probabilityDeathFly);
+			Assert.Equal(1000f, GameManager.Instance.m_Hero.Life);
+		}
+	}
+
+	[Fact]
+	public void TheShaderTestScreenSwapsTheSpritesToMobileShaders()
+	{
+		StartTests.Boot(false);
+		MobileShaderTest screen = new GameObject("MobileShaderTest").AddComponent<MobileShaderTest>();
+		SpriteRenderer fist = screen.m_fist.AddComponent<SpriteRenderer>();
+		fist.sharedMaterial = new Material(screen.normal[1]);
+		Engine.Run(0.5f);
+		Engine.PressButton("ToggleShader");
+		Engine.Step();
+		Assert.Equal(screen.mobile[1], fist.sharedMaterial.shader);
+		Assert.Equal(1f, Time.timeScale);
+		Engine.PressButton("Pause");
+		Engine.Step();
+		Assert.Equal(0.001f, Time.timeScale);
+	}
+}

@@ -1,0 +1,221 @@
+// Jobs 7 and 20-25: notices and daily events, mail, missions, achievements, attendance, ranking and
+// friends, each from a player logged in to the server stand-in, and the rules that a reward comes once.
+using System;
+using System.IO;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests
+{
+	static int Money(TestServer server)
+	{
+		return (int)server.Player["m_Money"];
+	}
+
+	// Waits for the answer of the request a call made.
+	static void Answered(Func<bool> condition)
+	{
+		TestServer.Run(condition);
+	}
+
+	static JsonData NewPlayer(TestServer server, string id, string nickname)
+	{
+		JsonData player = server.Server.Store.NewPlayer(id, "pw");
+		player["m_Nickname"] = nickname;
+		return player;
+	}
+
+	static JsonData Mail(TestServer server, JsonData player)
+	{
+		JsonData mail = server.Server.Store.Section("mail");
+		return mail.ContainsKey(player["m_PlayerID"].ToString()) ? mail[player["m_PlayerID"].ToString()] : JsonMapper.ToObject("[]");
+	}
+
+	[Fact]
+	public void NoticeThenAttendanceThenDailyEventShowInTheLobby()
+	{
+		using TestServer server = new TestServer();
+		server.Server.Store.Section("notice")["text"] = "Double gold this weekend";
+		server.Login();
+		UIManager ui = UIManager.Instance;
+		PlayerInfo.Instance.m_TutorialState = 4;
+
+		Host.Execute("call UIManager.SetNoticePopup", TextWriter.Null);
+		Assert.Contains("Double gold this weekend", Host.Screen());
+
+		Host.Execute("call UIMainLobbyBG.OnclickHideNotice", TextWriter.Null);
+		Assert.True(ui.m_AttendCheck.gameObject.activeSelf);
+
+		UI_Event daily = ui.m_DailyEventPopup.GetComponent<UI_Event>();
+		daily.dayType = (DaliyEventManager.eDaliyEventType)Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)).Cast<int>()
+			.First(t => DaliyEventManager.Instance.IsDaliyEventActive((DaliyEventManager.eDaliyEventType)t));
+		ui.SetDailyEventPopup();
+		Engine.Step();
+		Assert.True(ui.m_DailyEventPopup.activeSelf);
+		Assert.NotEmpty(daily.text.text);
+	}
+
+	[Fact]
+	public void MailListsTheAttendancePresentAndReceivingItAddsItsMoney()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		int before = Money(server);
+		UI_Mail mail = UIManager.Instance.m_UIPresent.GetComponent<UI_Mail>();
+
+		Host.Execute("click Button_Mail", TextWriter.Null);
+		Answered(() => mail.m_MessageTitleLable.text.EndsWith("(1)"));
+		Engine.Step();
+		UI_MessageInfo message = mail.m_MessageItem_Panel.GetComponentInChildren<UI_MessageInfo>();
+		Assert.Equal("1000", message.m_Message_IconAmount.text);
+
+		Host.Execute("click m_MessageGetReward", TextWriter.Null);
+		Answered(() => Money(server) == before + 1000);
+		Assert.Equal(0, Mail(server, server.Player).Count);
+		Assert.Equal(before + 1000, PlayerInfo.Instance.m_Money);
+	}
+
+	[Fact]
+	public void AttendanceStampsTheDayOnceAndSendsItsRewardAsMail()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		PlayerInfo.Instance.m_TutorialState = 4;
+
+		UIManager.Instance.SetAttendCheck();
+		Assert.True(UIManager.Instance.m_AttendCheck.gameObject.activeSelf);
+		Assert.Equal(1, PlayerInfo.Instance.m_AttendCount);
+		Assert.Equal("1000", UIManager.Instance.m_AttendCheck.m_Slots[0].m_LabelValue.text);
+		Assert.Equal(1, Mail(server, server.Player).Count);
+
+		bool done = false;
+		PlayerInfo.Instance.Login(PlayerInfo.Instance.m_LoginID, PlayerInfo.Instance.m_LoginPW, (p, success) => done = success);
+		Answered(() => done);
+		Assert.False(PlayerInfo.Instance.m_Attend);
+		Assert.Equal(1, PlayerInfo.Instance.m_AttendCount);
+		Assert.Equal(1, Mail(server, server.Player).Count);
+	}
+
+	[Fact]
+	public void AFinishedDailyMissionGivesItsRewardOnce()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		Answered(() => MissionManager.Instance.m_MissionList.Count > 0);
+		for (int i = 0; i < 3; i++)
+			MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Clear, null);
+		int before = Money(server);
+		UI_Mission missions = UIManager.Instance.m_Mission;
+
+		Host.Execute("click Button_Mission", TextWriter.Null);
+		Engine.Step();
+		Assert.True(missions.m_Grid.GetComponentInChildren<UI_MissionInfo>().m_bSuccess);
+		Host.Execute("click m_MissionButtion_Icon", TextWriter.Null);
+		float factor = DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.DaliyMissionRewardUp) ? DaliyEventManager.Instance.GetFactor() : 1f;
+		Answered(() => Money(server) == before + (int)(1000 * factor));
+		Assert.DoesNotContain(MissionManager.Instance.m_MissionList, m => m.m_missionID == 1);
+
+		bool? again = null;
+		MissionManager.Instance.m_MissionList.Add(new MissionManager.Mission(1, 1, 3));
+		PlayerInfo.Instance.Mission(1, 1f, (p, success) => again = success);
+		Answered(() => again != null);
+		Assert.False(again);
+		Assert.Equal(before + (int)(1000 * factor), Money(server));
+	}
+
+	[Fact]
+	public void AnAchievementIsReportedToPlayGamesAndItsRewardGivenOnce()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		int cash = (int)server.Player["m_Cash"];
+
+		AchieveManager.AddAchievementStep(AchieveManager.eType.Kill, 100);
+		Answered(() => GooglePlayGames.PlayGamesPlatform.Instance.m_Progress.ContainsKey("ach_kill_100"));
+		Assert.Equal(100, (int)server.Player["m_AchievementInfos"]["Kill"]);
+
+		Host.Execute("click Button_Mission", TextWriter.Null);
+		Engine.Step();
+		Host.Execute("click m_ToggleAchieve", TextWriter.Null);
+		Host.Execute("click m_MissionButtion_Icon", TextWriter.Null);
+		Answered(() => (int)server.Player["m_Cash"] == cash + 10);
+
+		bool? again = null;
+		PlayerInfo.Instance.AchievementReward(5, (p, success) => again = success);
+		Answered(() => again != null);
+		Assert.False(again);
+		Assert.Equal(cash + 10, (int)server.Player["m_Cash"]);
+	}
+
+	[Fact]
+	public void TheRankingListsTheLeagueByStoredScore()
+	{
+		using TestServer server = new TestServer();
+		JsonData rival = NewPlayer(server, "rival", "Rival");
+		server.Login();
+		JsonData scores = server.Server.Store.Section("scores");
+		scores[rival["m_PlayerID"].ToString()] = 9000;
+		scores[PlayerInfo.Instance.m_PlayerID.ToString()] = 12000;
+		UIRanking ranking = UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>();
+		Answered(() => ItemManager.m_Stances.Count > 0);
+
+		ranking.ShowRank();
+		Answered(() => PlayerInfo.Instance.m_RankingList.Count == 2);
+		Assert.Equal(new[] { 12000, 9000 }, PlayerInfo.Instance.m_RankingList.Select(u => u.m_iScore));
+		Assert.Equal("Rival", PlayerInfo.Instance.m_RankingList[1].m_NickName);
+		Assert.Equal(1, PlayerInfo.Instance.m_LeagueRank);
+		Assert.Contains("12,000", Host.Screen());
+		Assert.Contains(Locale.Get("Bronze") + " " + Locale.Get("~League"), Host.Screen());
+	}
+
+	[Fact]
+	public void AFriendRequestIsAcceptedOnBothSidesAndAGiftLandsInTheFriendsMail()
+	{
+		using TestServer server = new TestServer();
+		JsonData asker = NewPlayer(server, "asker", "Asker"), stranger = NewPlayer(server, "stranger", "Stranger");
+		server.Login();
+		string me = PlayerInfo.Instance.m_PlayerID.ToString(), askerID = asker["m_PlayerID"].ToString();
+		server.Server.Store.Section("friendRequests")[me] = JsonMapper.ToObject("[" + askerID + "]");
+
+		Host.Execute("click Button_Friend", TextWriter.Null);
+		Answered(() => PlayerInfo.Instance.m_FriendRequestInfos.Count == 1);
+		Host.Execute("click m_ToggleWait", TextWriter.Null);
+		Host.Execute("click m_BtnRequestAdmit", TextWriter.Null);
+		Answered(() => server.Server.Store.Section("friends").ContainsKey(askerID));
+		Assert.Equal(askerID, server.Server.Store.Section("friends")[me][0].ToString());
+		Assert.Equal(me, server.Server.Store.Section("friends")[askerID][0].ToString());
+
+		Host.Execute("click m_ToggleFriend", TextWriter.Null);
+		Host.Execute("click m_BtnGift", TextWriter.Null);
+		Answered(() => Mail(server, asker).Count == 1);
+		Assert.Equal(PlayerInfo.Instance.m_Nickname, (string)Mail(server, asker)[0]["nickname"]);
+
+		Host.Execute("click m_ToggleFind", TextWriter.Null);
+		Answered(() => PlayerInfo.Instance.m_FriendFindInfos.Count == 1);
+		Assert.Contains("Stranger", Host.Screen());
+		Host.Execute("click m_BtnRequest", TextWriter.Null);
+		Answered(() => server.Server.Store.Section("friendRequests").ContainsKey(stranger["m_PlayerID"].ToString()));
+	}
+
+	[Fact]
+	public void ASecondGiftToTheSameFriendOnTheSameDayIsRefused()
+	{
+		using TestServer server = new TestServer();
+		JsonData friend = NewPlayer(server, "friend", "Friend");
+		server.Login();
+		string me = PlayerInfo.Instance.m_PlayerID.ToString(), friendID = friend["m_PlayerID"].ToString();
+		server.Server.Store.Section("friends")[me] = JsonMapper.ToObject("[" + friendID + "]");
+		server.Server.Store.Section("friends")[friendID] = JsonMapper.ToObject("[" + me + "]");
+
+		bool? first = null, second = null;
+		PlayerInfo.Instance.FriendGift(int.Parse(friendID), (p, success) => first = success);
+		Answered(() => first != null);
+		PlayerInfo.Instance.FriendGift(int.Parse(friendID), (p, success) => second = success);
+		Answered(() => second != null);
+		Assert.True(first);
+		Assert.False(second);
+		Assert.Equal(1, Mail(server, friend).Count);
+	}
+}
