@@ -78,10 +78,12 @@ public static class Host
 			Component component = FindComponent(parts[0].Substring(0, dot));
 			if (component == null) { output.WriteLine("no active " + parts[0].Substring(0, dot)); break; }
 			MethodInfo method = component.GetType().GetMethod(parts[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (method == null) { output.WriteLine("no method " + parts[0]); break; }
 			object[] args = parts.Length > 1
 				? new object[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) }
 				: new object[0];
-			method.Invoke(component, args);
+			try { method.Invoke(component, args); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			Engine.Step();
 			break;
 		case "key":

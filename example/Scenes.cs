@@ -207,6 +207,36 @@ public static class Scenes
 		Root<UIAtlasManager>("UIAtlasManager");
 		BuildStores(ui);
 		BuildSocial(ui);
+		BuildTower(ui);
+	}
+
+	// The infinity tower: the lobby's tower button, the tower panel with the top player, the floor
+	// list (rows from a template), start and back buttons, and the tower result's labels and buttons.
+	static void BuildTower(UIManager ui)
+	{
+		Button(Child(ui.m_InfinityButton, "Btn_InfinityTower"), ui, "InfinityTowerStartGame");
+		GameObject panel = ui.m_InfinityTowerItemShop;
+		panel.name = "Panel_InfiniteTower";
+		UI_InfinityTower_Lobby tower = panel.AddComponent<UI_InfinityTower_Lobby>();
+		tower.m_StanceEnchant.transform.parent = Child(panel, "StanceEnchantBG").transform;
+		foreach (string label in new[] { "05_Label_TopITNick", "06_Label_TopITFloor", "07_Label_TopIT" })
+			Child(tower.TopInfinityTower, label, typeof(UILabel));
+		Button(tower.StartBtn.gameObject, tower, "InfinityGameStart");
+		BackButton(panel);
+		UI_InfinityTowerScroll scroll = Child(panel, "FloorScroll", typeof(UI_InfinityTowerScroll)).GetComponent<UI_InfinityTowerScroll>();
+		Object.DestroyImmediate(scroll.scrollView.gameObject);
+		scroll.scrollView = scroll.gameObject.AddComponent<UIScrollView2>();
+		scroll.scrollView.cellHeight = 100f;
+		cUIScrollListBase floor = scroll.scrollViewTempGo.AddComponent<cUIScrollListBase>();
+		Child(floor.FloorObject, "14_Label_RankingDigit", typeof(UILabel));
+		Child(floor.FloorObject, "15_Sprite_ModeIcon", typeof(UISprite));
+
+		Ui_InfinityTower_Result result = ui.m_InfinityResult.GetComponent<Ui_InfinityTower_Result>();
+		Child(result.m_LastFloor, "09_Label_FloorTitle", typeof(UILabel));
+		Child(result.m_LastFloor, "09_Label_FloorDigit", typeof(UILabel));
+		foreach (UISprite reward in result.m_Result_Sprite)
+			Child(reward.gameObject, "14_Label_FistRewardDigit", typeof(UILabel));
+		Button(Child(ui.m_InfinityResult, "Btn_OK"), ui, "Result_OK");
 	}
 
 	// The lobby's buttons to mail, missions and friends, their tabs, the rows of their lists with

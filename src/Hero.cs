@@ -229,7 +229,12 @@ public class Hero : Character
 		UIManager.PopupRevival.OpenTwoBtnPopup(Locale.Get("~Revival", iPrice), (bool bOk) =>
 		{
 			revival.Clear();
-			if (bOk && PlayerInfo.Instance.m_Cash >= iPrice)
+			if (bOk && AdColonyAdManager.Instance.IsAdRevival)
+			{
+				m_iContinueCount++;
+				GameManager.Instance.StartRevival(1f);
+			}
+			else if (bOk && PlayerInfo.Instance.m_Cash >= iPrice)
 			{
 				PlayerInfo.Instance.AddCash(-iPrice);
 				m_iContinueCount++;

@@ -643,7 +643,16 @@ public class PlayerInfo
 				callback(p, success);
 		});
 	}
-	public void TreasureList(OnResult callback) { throw new NotImplementedException(); }
+	public void TreasureList(OnResult callback)
+	{
+		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("TreasureList", new Dictionary<string, object> { { "playerID", m_PlayerID } }), (p, success) =>
+		{
+			if (success)
+				ItemManager.CreateInven();
+			if (callback != null)
+				callback(p, success);
+		});
+	}
 	public void SendPushID(string pushID)
 	{
 		GCMID = pushID;

@@ -47,8 +47,10 @@ public class SmallJobTests
 			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
 			GameManager.Instance.m_Hero.ProcessDeath();
 			Engine.Run(1.5f);
+			long cash = PlayerInfo.Instance.m_Cash;
 			Host.Execute("click m_RevivalBtn", TextWriter.Null);
 			Assert.False(UIManager.PopupRevival.gameObject.activeSelf);
+			Assert.Equal(cash, PlayerInfo.Instance.m_Cash);
 			Assert.True(GameManager.Instance.m_Hero.Life > 0f);
 			Assert.True(GameManager.Instance.m_IsGameStart);
 		}

@@ -56,6 +56,11 @@ namespace GameServer
 			r.Changed("m_StanceInfos", "m_EquipedStance");
 		}
 
+		public static void TreasureList(Request r)
+		{
+			r.Changed("m_ArtifactInfos", "m_EquipedArtifacts", "m_EquipedArtifactsSlot");
+		}
+
 		public static void ChangeNickname(Request r)
 		{
 			string nickname = (string)r.Body["nickname"];
