@@ -107,6 +107,25 @@ public static class Host
 			string[] field = arg.Split(' ', 2);
 			Find(field[0]).GetComponent<UIInput>().value = field.Length > 1 ? field[1] : "";
 			break;
+		case "button":
+			Engine.PressButton(arg);
+			Engine.Step();
+			Engine.Step();
+			break;
+		case "set":
+			string[] setting = arg.Split(' ', 2);
+			int fieldDot = setting[0].IndexOf('.');
+			Component owner = FindComponent(setting[0].Substring(0, fieldDot));
+			if (owner == null) { output.WriteLine("no active " + setting[0].Substring(0, fieldDot)); break; }
+			FieldInfo info = owner.GetType().GetField(setting[0].Substring(fieldDot + 1));
+			info.SetValue(owner, Convert.ChangeType(setting[1], info.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			Engine.Step();
+			break;
+		case "load":
+			Engine.LoadScene(arg);
+			Engine.Step();
+			Engine.Step();
+			break;
 		case "show":
 			foreach (string text in Screen()) output.WriteLine(text);
 			break;

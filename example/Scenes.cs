@@ -11,6 +11,7 @@ public static class Scenes
 		Engine.RegisterScene("SplashScene01", BuildSplash);
 		Engine.RegisterScene("GameScene01_test1", BuildLobby);
 		Engine.RegisterScene("GameScene01_test2", BuildGame);
+		Engine.RegisterScene("MobileShaderTest", BuildShaderTest);
 	}
 
 	static T Root<T>(string name) where T : Component
@@ -119,9 +120,13 @@ public static class Scenes
 		nick.gameObject.SetActive(false);
 		Button(Child(nick.gameObject, "Btn_Ok"), nick, "OnClickNickName");
 		lobby.m_NickName.gameObject.AddComponent<OpenUI>().m_OpenUI = nick.gameObject;
+		GameObject voice = Child(lobby.gameObject, "Character_Voice", typeof(AudioSource));
+		voice.AddComponent<PlayRandomSound>().clips = new[] { new AudioClip { name = "voice_01" }, new AudioClip { name = "voice_02" }, new AudioClip { name = "voice_03" } };
+		Button(voice, voice.GetComponent<PlayRandomSound>(), "Play");
 
 		UIWorldMap map = Carry<UIWorldMap>(ui, "m_Lobby_WorldMap");
 		BackButton(map.gameObject);
+		map.gameObject.AddComponent<SelectBGMPlayer>();
 		Child(map.btn_NormalMode.gameObject, "17_Checkmark_ADD");
 		Child(map.btn_HardMode.gameObject, "15_Checkmark_ADD");
 		Button(map.btn_NormalMode.gameObject, map, "SetHardMode");
@@ -160,6 +165,7 @@ public static class Scenes
 		Child(inGame, "Guide", typeof(UIGuide));
 		Child(inGame, "Guide_Smash", typeof(UIGuide_Smash));
 		Child(inGame, "TempGuide", typeof(UITempGuide));
+		inGame.AddComponent<InGameBGMPlayer>();
 		TutorialUICustom tutorial = Root<TutorialUICustom>("TutorialUICustom");
 		foreach (GameObject guide in tutorial.m_StepGuides)
 		{
@@ -196,6 +202,10 @@ public static class Scenes
 		option.name = "Panel_Option";
 		Child(option.gameObject, "Button_OptionClose", typeof(CloseUI)).GetComponent<CloseUI>().m_CloseUI = option.gameObject;
 		Button(Child(option.gameObject, "Btn_ServiceCenter"), ui, "Open_ServiceCenter");
+		Child(option.gameObject, "Btn_Homepage", typeof(OpenURLOnClick1)).GetComponent<OpenURLOnClick1>().url = "http://www.naver.com/";
+		GooglePlusOne plusOne = Child(option.gameObject, "Btn_GooglePlusOne", typeof(UIButton), typeof(UIToggle), typeof(GooglePlusOne)).GetComponent<GooglePlusOne>();
+		plusOne.onAni = "PlusOne_On";
+		plusOne.offAni = "PlusOne_Off";
 		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton").AddComponent<ClickAnimation>();
 		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton").AddComponent<ClickAnimation>();
 		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton").AddComponent<ClickAnimation>();
@@ -217,6 +227,7 @@ public static class Scenes
 		Button(Child(ui.m_InfinityButton, "Btn_InfinityTower"), ui, "InfinityTowerStartGame");
 		GameObject panel = ui.m_InfinityTowerItemShop;
 		panel.name = "Panel_InfiniteTower";
+		panel.transform.parent = ui.m_Lobby.transform;
 		UI_InfinityTower_Lobby tower = panel.AddComponent<UI_InfinityTower_Lobby>();
 		tower.m_StanceEnchant.transform.parent = Child(panel, "StanceEnchantBG").transform;
 		foreach (string label in new[] { "05_Label_TopITNick", "06_Label_TopITFloor", "07_Label_TopIT" })
@@ -361,6 +372,9 @@ public static class Scenes
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
 		BackButton(draw.gameObject);
+		MovePanel toMail = Child(draw.gameObject, "Btn_MailBack", typeof(MovePanel)).GetComponent<MovePanel>();
+		toMail.m_NowPanel = draw.gameObject;
+		toMail.m_BeforPanel = ui.m_UIPresent;
 		skill.m_UIItemEnchant.gameObject.SetActive(false);
 		foreach (GameObject shown in new[] { skill.m_UIItemEnchant.m_EnchantWait, skill.m_UIItemEnchant.m_EnchantSuccess, skill.m_UIItemEnchant.m_EnchantFail })
 			shown.SetActive(false);
@@ -427,7 +441,11 @@ public static class Scenes
 		Carry<CheckTheOneFlick>(unit, "m_TheOne_Touch");
 		Root<UIEffect>("UIEffect").m_Victory.SetActive(false);
 		Root<UIFlyIn>("UIFlyIn");
-		Root<UITheOne>("UITheOne");
+		Root<UITheOne>("UITheOne").m_TheOneArrow.AddComponent<ResetEffectBGM>();
+		UIGuide_Smash smash = Root<UIGuide_Smash>("Guide_Smash");
+		foreach (GameObject go in new[] { smash.m_TargetImg1, smash.m_TargetImg2, smash.m_TargetClickEffect }) go.SetActive(false);
+		Button(smash.m_TargetImg1, smash, "ClickSmash");
+		Root<Cheat>("Cheat");
 		Root<UIScore>("UIScore");
 		Root<UIInGame_SlotManager>("UIInGame_SlotManager");
 		UIManager ui = UIManager.Instance;
@@ -440,5 +458,23 @@ public static class Scenes
 		hud.m_LabelMoney.transform.parent = Child(hud.gameObject, "Money").transform;
 		hud.m_FeverBar.transform.parent = Child(hud.gameObject, "Fever/Gage").transform;
 		hud.gameObject.SetActive(true);
+		BuildTowerGame(game);
+	}
+
+	// A tower run's floor reward popup with its OK button, and a round banner for every mode.
+	static void BuildTowerGame(GameManager game)
+	{
+		Button(Child(game.m_InfinityTowerRewardPop, "Btn_RewardOk"), game.m_InfinityTowerRewardPop.AddComponent<UI_ShopItem_BuyResult>(), "InfinityResultPopOk");
+		System.Array.Resize(ref Object.FindObjectOfType<UIEffect>().m_UIThrillSprite, System.Enum.GetValues(typeof(GameMode.eMode)).Length);
+	}
+
+	// The shader test screen: blood and fist effects (a fist with and without an Animator) whose
+	// sprites use the normal shaders, and the mobile set to swap in.
+	static void BuildShaderTest()
+	{
+		MobileShaderTest screen = Root<MobileShaderTest>("MobileShaderTest");
+		foreach (GameObject effect in new[] { screen.m_blood, screen.m_fist, screen.m_fistNoAnimator })
+			effect.AddComponent<SpriteRenderer>().sharedMaterial = new Material(screen.normal[0]);
+		screen.m_fist.AddComponent<Animator>();
 	}
 }

@@ -132,6 +132,8 @@ public class Enemy : Character
 			GameManager.Instance.AddKillCount();
 			AchieveManager.AddKillCount(this);
 			CharacterPool.Destroy(ThisObject, 1f);
+			if (FeverManager.Instance.CheckActive())
+				FeverManager.Instance.Setup();
 		}
 		else
 			AddPosX(IsDirectionLeft ? 0.8f : -0.8f);

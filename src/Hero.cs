@@ -128,7 +128,7 @@ public class Hero : Character
 	public void Attack(eDirection dir)
 	{
 		GameManager game = GameManager.Instance;
-		if (!game.m_IsGameStart || game.GameFinished || IsDeath || m_fMissDelay > 0f || m_CapoeiraBerserk)
+		if (!game.m_IsGameStart || game.GameFinished || IsDeath || m_fMissDelay > 0f || m_CapoeiraBerserk || SpecialAttackManager.Instance.m_fAttDelay > 0f)
 			return;
 
 		Flip(dir, false);
@@ -140,7 +140,8 @@ public class Hero : Character
 		}
 
 		SkillManager.Instance.CheckAndActive(Skill.eActiveType.Attack, target, dir);
-		if (target.IsDeath)
+		SpecialAttackManager.Instance.CheckActive(dir, target);
+		if (target.IsDeath || SpecialAttackManager.Instance.IsSmashActive)
 			return;
 		SetMove(target.Position, m_fHeroSpeed, true);
 		Enemy enemy = target as Enemy;
@@ -153,6 +154,7 @@ public class Hero : Character
 	void Miss()
 	{
 		MissCount++;
+		SpecialAttackManager.Instance.AttackCountClear();
 		m_fMissDelay = m_fMissDelayMax + PlayerInfo.Instance.m_Stat.m_fMissDelay;
 		GameManager.Instance.m_iComboCount = 0;
 		RewardManager.Instance.Perfect = false;
@@ -250,10 +252,15 @@ public class Hero : Character
 	public int ContinuePrice { get { return Config.Instance.continuePrice + m_iContinueCount * Config.Instance.continuePriceIncrement; } }
 	public int ContinueCash { get { return m_iContinueCash; } }
 
+	// The survival styles drain life over time: Config.hpConsume seconds per life point; GameManager ends the run below zero.
 	void Update()
 	{
 		if (m_fMissDelay > 0f)
 			m_fMissDelay -= Time.deltaTime;
+		GameManager game = GameManager.Instance;
+		if (GameMode.m_Style != default(GameMode.Style) && game.m_IsGameStart && !game.GameWin && !StreamManager.Instance.m_bStreamStop &&
+		    !BonusManager.IsSetup && !BonusManager.IsActive && !FeverManager.IsSetup && !FeverManager.IsActive && !TutorialUICustom.Instance.m_InGameActive && !m_CapoeiraBerserk)
+			m_fLife -= Time.deltaTime / Config.Instance.hpConsume;
 	}
 
 	public void StopCoroutineDie()

@@ -370,6 +370,7 @@ public class UI_InfinityTower_Lobby : MonoBehaviour
 			{
 				GAHelper.GAScreen("InfinityT Enter",0);
 				EndFloor = PlayerInfo.Instance.InfinityUserInfo.Floor;
+				UIManager.Instance.m_iMapStart = EndFloor;
 				UIManager.Instance.m_StoreType = UIManager.eStoreType.InfinityTower;
 				UIManager.Instance.UI_GameStart3();
 			}

@@ -49,6 +49,12 @@ public class Weapon : Unit
 	public void Throw(eDirection dir, float fSpeed)
 	{
 		m_bDirectionLeft = dir == eDirection.Left;
+		if (m_WeaponType == eWeaponType.Cannon_ball)
+		{
+			// The raid boss fires it from its side (dir), where the stream spawns, toward the hero.
+			Position = StreamManager.Instance.CreateEnemyPosition(GameManager.Instance.m_Hero.Position, (int)dir);
+			m_bDirectionLeft = !m_bDirectionLeft;
+		}
 		m_fSpeed = fSpeed;
 		ThisTransform.parent = null;
 		ThisObject.SetActive(true);
@@ -78,10 +84,12 @@ public class Weapon : Unit
 		DestroyWeapon(0.5f, false);
 	}
 
-	// Struck by the hero in flight: knocked out of the stream.
+	// Struck by the hero in flight: knocked out of the stream; a cannon ball struck back counts as a kill.
 	public override void GetHit(Unit attacker = null)
 	{
 		Life = 0;
+		if (attacker != null && m_WeaponType == eWeaponType.Cannon_ball)
+			GameManager.Instance.AddKillCount();
 		GameManager.Instance.RemoveInAirWeapon(this);
 		DestroyWeapon(0, true);
 	}

@@ -7,14 +7,21 @@ using Xunit;
 
 public class RunTests
 {
-	// Logs a new player in (tutorial done) and starts a run as the start button does.
-	static TestServer Start(UIManager.eStoreType type, int map)
+	// Logs a new player in, tutorial done.
+	static TestServer Login()
 	{
 		TestServer server = new TestServer();
 		server.Login();
 		PlayerInfo p = PlayerInfo.Instance;
 		p.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
 		p.m_Tutorial_Brawler = p.m_Tutorial_TheOne = p.m_Tutorial_Angel = p.m_Tutorial_SmashRound = p.m_Tutorial_Suvival = true;
+		return server;
+	}
+
+	// Logs a new player in and starts a run as the start button does.
+	static TestServer Start(UIManager.eStoreType type, int map)
+	{
+		TestServer server = Login();
 		UIManager.Instance.m_StoreType = type;
 		UIManager.Instance.m_iMapStart = map;
 		UIManager.Instance.UI_GameStart3();
@@ -124,20 +131,28 @@ public class RunTests
 	}
 
 	[Fact]
-	public void TowerFloorsClimbedMoveTheFloorUpAndPayTheirRewards()
+	public void TowerFloorWonFromTheLobbyIsStoredAndRewarded()
 	{
-		using TestServer server = new TestServer();
-		server.Login();
-		int money = (int)server.Player["m_Money"], stamina = (int)server.Player["m_Stamina"];
-		bool done = false;
-		PlayerInfo.Instance.InfinityTowerGameStart((p, ok) =>
-			PlayerInfo.Instance.InfinityTowerGameResult(1, PlayerInfo.Instance.InfinityUserInfo.StartFloor, 2, (p2, ok2) =>
-				PlayerInfo.Instance.InfinityTowerTopInfo((p3, ok3) => done = ok3)));
-		TestServer.Run(() => done);
-		Assert.Equal(2, PlayerInfo.Instance.InfinityUserInfo.Floor);
-		Assert.Equal(2, PlayerInfo.Instance.InfinityUserInfo.TopFloor);
+		using TestServer server = Login();
+		int money = (int)server.Player["m_Money"];
+		Host.Execute("click Btn_InfinityTower", TextWriter.Null);
+		TestServer.Run(() => Host.Screen().Contains("Floor 0") && Host.Screen().Contains("Floor 1"));
+		Host.Execute("click StartBtn", TextWriter.Null);
+		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
+		Assert.Equal(2, GameMode.GameModeSet);
+		Fight(() => Game.m_InfinityTowerRewardPop.activeSelf);
+		Assert.Equal(1, UI_InfinityTower_Lobby.Instance.EndFloor);
+		Host.Execute("click Btn_RewardOk", TextWriter.Null);
+		TestServer.Run(() => Config.Instance.wave == 1 && Game.m_IsGameStart);
+		TestServer.Run(() => UIManager.Instance.m_InfinityResult.activeSelf);
+		TestServer.Run(() => (int)server.Player["InfinityUserInfo"]["Floor"] == 1);
 		Assert.Equal(money + 1000, (int)server.Player["m_Money"]);
-		Assert.Equal(stamina + 5, (int)server.Player["m_Stamina"]);
+		Assert.Contains("+1000", Host.Screen());
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		TestServer.Run(() => PlayerInfo.Instance.InfinityUserInfo.TopFloor == 1);
+		Engine.Step();
+		Assert.True(UIManager.Instance.m_InfinityTowerItemShop.activeInHierarchy);
+		Assert.DoesNotContain("Floor 0", Host.Screen());
 	}
 
 	[Fact]
@@ -166,5 +181,33 @@ public class RunTests
 		enemy.GetHit(Game.m_Hero);
 		Assert.Equal(1, Game.KillCount);
 		Assert.Equal(100, RewardManager.Instance.RewardScore);
+	}
+
+	[Fact]
+	public void StrikesToOneSideStartASmashThatATapOnTheTargetLands()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
+		Fight(() => SpecialAttackManager.Instance.IsSmashActive);
+		Enemy target = (Enemy)Game.m_Hero.temp_AssaultTaget;
+		Assert.False(target.IsDeath);
+		Assert.True(Game.m_StreamManager.m_bStreamStop);
+		int score = RewardManager.Instance.RewardScore;
+		Host.Execute("click Guide_Smash/m_TargetImg1", TextWriter.Null);
+		Assert.Contains("BAD", Host.Screen());
+		TestServer.Run(() => !SpecialAttackManager.Instance.IsSmashActive);
+		Assert.True(target.IsDeath);
+		Assert.False(Game.m_StreamManager.m_bStreamStop);
+		Assert.True(RewardManager.Instance.RewardScore > score);
+	}
+
+	[Fact]
+	public void SurvivalLifeDrainsOverTimeUntilItEndsTheRun()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
+		Engine.Run(2f);
+		Assert.Equal(Game.m_Hero.fLifeMax - 2f / Config.Instance.hpConsume, Game.m_Hero.Life, 1);
+		Fight(() => UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.Equal(Game.m_StreamManager.EnemyMax, Game.TotalKillCount);
+		Assert.True(Game.m_Hero.IsDeath);
 	}
 }

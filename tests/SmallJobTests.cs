@@ -71,6 +71,44 @@ public class SmallJobTests
 	}
 
 	[Fact]
+	public void TheLobbyVoicePlaysAClipTheWorldMapPlaysTheSelectMusicAndTheOnesEndRestoresIt()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			TestServer.Run(() => UIManager.Instance.m_SceneLoad);
+			Host.Execute("click Character_Voice", TextWriter.Null);
+			AudioSource voice = GameObject.Find("Character_Voice").GetComponent<AudioSource>();
+			Assert.Contains(voice.clip, GameObject.Find("Character_Voice").GetComponent<PlayRandomSound>().clips);
+			BGMManager.Instance.SetBGM("music1");
+			Host.Execute("click Btn_Stage", TextWriter.Null);
+			Assert.Equal("select", BGMManager.Instance.m_BGMAudioSource.clip.name);
+			float volume = BGMManager.Instance.m_BGMAudioSource.volume;
+			BGMManager.Instance.SetBGMContorl(0f);
+			Host.Execute("call UITheOne.SetTheOneArrowobjActive True", TextWriter.Null);
+			Host.Execute("call UITheOne.SetTheOneArrowobjActive False", TextWriter.Null);
+			Assert.Equal(volume, BGMManager.Instance.m_BGMAudioSource.volume);
+		}
+	}
+
+	[Fact]
+	public void TheHomepageButtonOpensItsPageAndThePlusOneButtonAnimatesItsState()
+	{
+		using (TestServer server = new TestServer())
+		{
+			server.Login();
+			Host.Execute("click Button_Option", TextWriter.Null);
+			Host.Execute("click Btn_Homepage", TextWriter.Null);
+			Assert.Equal("http://www.naver.com/", Engine.OpenedUrls[Engine.OpenedUrls.Count - 1]);
+			Animation plusOne = Object.FindObjectOfType<GooglePlusOne>().animation;
+			Host.Execute("click Btn_GooglePlusOne", TextWriter.Null);
+			Assert.True(plusOne["PlusOne_On"].enabled);
+			Host.Execute("click Btn_GooglePlusOne", TextWriter.Null);
+			Assert.True(plusOne["PlusOne_Off"].enabled);
+		}
+	}
+
+	[Fact]
 	public void TheServiceCentreButtonOpensItsPage()
 	{
 		using (TestServer server = new TestServer())
@@ -130,8 +168,7 @@ public class SmallJobTests
 			server.Login();
 			TestServer.Run(() => UIManager.Instance.m_SceneLoad);
 			Assert.NotEqual(0, Config.Instance.enemyMaxCount);
-			new GameObject("Cheat").AddComponent<Cheat>().aniTypeIndex = 0;
-			Engine.Step();
+			Host.Execute("set Cheat.aniTypeIndex 0", TextWriter.Null);
 			Assert.Equal(0, Config.Instance.enemyMaxCount);
 			Assert.Equal(0f, Config.Instance.probabilityDeathFly);
 			Assert.Equal(1000f, GameManager.Instance.m_Hero.Life);
@@ -142,16 +179,13 @@ public class SmallJobTests
 	public void TheShaderTestScreenSwapsTheSpritesToMobileShaders()
 	{
 		StartTests.Boot(false);
-		MobileShaderTest screen = new GameObject("MobileShaderTest").AddComponent<MobileShaderTest>();
-		SpriteRenderer fist = screen.m_fist.AddComponent<SpriteRenderer>();
-		fist.sharedMaterial = new Material(screen.normal[1]);
+		Host.Execute("load MobileShaderTest", TextWriter.Null);
+		MobileShaderTest screen = Object.FindObjectOfType<MobileShaderTest>();
 		Engine.Run(0.5f);
-		Engine.PressButton("ToggleShader");
-		Engine.Step();
-		Assert.Equal(screen.mobile[1], fist.sharedMaterial.shader);
+		Host.Execute("button ToggleShader", TextWriter.Null);
+		Assert.Equal(screen.mobile[0], screen.m_fist.GetComponent<SpriteRenderer>().sharedMaterial.shader);
 		Assert.Equal(1f, Time.timeScale);
-		Engine.PressButton("Pause");
-		Engine.Step();
+		Host.Execute("button Pause", TextWriter.Null);
 		Assert.Equal(0.001f, Time.timeScale);
 	}
 }

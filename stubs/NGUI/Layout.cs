@@ -114,6 +114,7 @@ public class UIScrollView : MonoBehaviour
 
 	public void ResetPosition()
 	{
+		if (mPanel == null) Awake();
 		SetDragAmount(0f, 0f, false);
 		transform.localPosition = mStartPosition;
 		mPanel.clipOffset = mStartOffset;
