@@ -57,6 +57,7 @@ public class TestServer : IDisposable
 			foreach (Type type in types)
 				if (type.TypeInitializer != null)
 					((Action)Activator.CreateInstance(typeof(Action), null, type.TypeInitializer.MethodHandle.GetFunctionPointer()))();
+		UnityEngine.Random.seed = 1;
 	}
 
 	// Boots online, taps the title: the login screen checks the version, signs in with Google, joins
