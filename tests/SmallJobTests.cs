@@ -92,7 +92,7 @@ public class SmallJobTests
 	}
 
 	[Fact]
-	public void TheHomepageButtonOpensItsPageAndThePlusOneButtonAnimatesItsState()
+	public void TheHomepageAndServiceCentreButtonsOpenTheirPagesAndThePlusOneButtonAnimatesItsState()
 	{
 		using (TestServer server = new TestServer())
 		{
@@ -105,16 +105,7 @@ public class SmallJobTests
 			Assert.True(plusOne["PlusOne_On"].enabled);
 			Host.Execute("click Btn_GooglePlusOne", TextWriter.Null);
 			Assert.True(plusOne["PlusOne_Off"].enabled);
-		}
-	}
-
-	[Fact]
-	public void TheServiceCentreButtonOpensItsPage()
-	{
-		using (TestServer server = new TestServer())
-		{
-			server.Login();
-			Host.Execute("click Button_Option", TextWriter.Null);
+			Engine.OpenedUrls.Clear();
 			Host.Execute("click Btn_ServiceCenter", TextWriter.Null);
 			Assert.Equal("http://www.naver.com/", Engine.OpenedUrls[Engine.OpenedUrls.Count - 1]);
 		}
