@@ -3,7 +3,7 @@
  * as JSON text with the player's "userID" first; Send posts it, and Update, run each frame by
  * ServerManager, hands each answered request's reply (the JSON filling a packet of the type it was
  * created as, the whole answer in m_Reply, its "player" fields applied to PlayerInfo on success) to
- * its callback, with success when ERROR is NONE. The nested classes are the replies and the records in them.
+ * its callback, one request after another, with success when ERROR is NONE. The nested classes are the replies and the records in them.
  */
 using System.Collections.Generic;
 using HttpNetwork;
@@ -146,18 +146,19 @@ public class CustomNetwork
 
 	public void Send(Packet packet, PlayerInfo.OnResult callback)
 	{
-		packet.GetWWW();
 		m_Requests.Add(new Request { packet = packet, callback = callback });
 	}
 
 	public void Update()
 	{
-		foreach (Request request in m_Requests.ToArray())
+		// One request at a time, in the order sent, so that the server applies them in that order.
+		while (m_Requests.Count > 0)
 		{
+			Request request = m_Requests[0];
 			WWW www = request.packet.GetWWW();
 			if (!www.isDone)
-				continue;
-			m_Requests.Remove(request);
+				return;
+			m_Requests.RemoveAt(0);
 
 			Packet reply = request.packet;
 			if (www.error != null)
