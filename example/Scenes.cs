@@ -10,7 +10,7 @@ public static class Scenes
 	{
 		Engine.RegisterScene("SplashScene01", BuildSplash);
 		Engine.RegisterScene("GameScene01_test1", BuildLobby);
-		Engine.RegisterScene("GameScene01_test2", BuildGame);
+		Engine.RegisterScene("GameScene01_test2", () => { });
 		Engine.RegisterScene("MobileShaderTest", BuildShaderTest);
 	}
 
@@ -92,6 +92,7 @@ public static class Scenes
 
 	static void BuildLobby()
 	{
+		GameManager game = BuildGame();
 		UIManager ui = Root<UIManager>("UIManager");
 		foreach (UI_Popup popup in new[] { ui.m_Popup, ui.m_EXIT_Popup, ui.m_PopupRevival }) Popup(popup);
 		foreach (Component closed in new Component[] { ui.m_ItemPopup, ui.m_UserPopup, ui.m_AttendCheck, ui.m_Mission, ui.m_CashStore, ui.m_SkillStore, ui.m_WaitPopup, ui.m_TotalRank, ui.m_InGame_Pause })
@@ -218,6 +219,7 @@ public static class Scenes
 		BuildStores(ui);
 		BuildSocial(ui);
 		BuildTower(ui);
+		BuildGameUI(game, ui);
 	}
 
 	// The infinity tower: the lobby's tower button, the tower panel with the top player, the floor
@@ -401,7 +403,8 @@ public static class Scenes
 		info.SetValue(owner, go);
 	}
 
-	static void BuildGame()
+	// The run's roots, built before the lobby's UIManager so that they start before it.
+	static GameManager BuildGame()
 	{
 		GameManager game = Root<GameManager>("GameManager");
 		StreamManager stream = game.m_StreamManager;
@@ -448,7 +451,12 @@ public static class Scenes
 		Root<Cheat>("Cheat");
 		Root<UIScore>("UIScore");
 		Root<UIInGame_SlotManager>("UIInGame_SlotManager");
-		UIManager ui = UIManager.Instance;
+		return game;
+	}
+
+	// The run's screens under the UIManager: the result with its buttons, the HUD, the tower's popup.
+	static void BuildGameUI(GameManager game, UIManager ui)
+	{
 		ui.m_UIResult.AddComponent<UIPanel_ResultControl>();
 		Button(Child(ui.m_UIResult, "Btn_OK"), ui, "Result_OK");
 		Button(Child(ui.m_UIResult, "Btn_Next"), ui, "NextStageStart");

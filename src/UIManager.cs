@@ -817,7 +817,7 @@ public class UIManager : MonoBehaviour
             UIGuide.Instance.SetVisible(bShow);
 		}
 
-		if(!bShow && GameManager.Instance != null && m_Hero != null)
+		if(!bShow && m_Hero != null)
 		{
             BonusManager.Instance.EndBonus();
             m_Hero.Init(PlayerInfo.Instance.m_Stat.m_fLife, false);
