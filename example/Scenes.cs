@@ -10,6 +10,8 @@ public static class Scenes
 	{
 		Engine.RegisterScene("SplashScene01", BuildSplash);
 		Engine.RegisterScene("GameScene01_test1", BuildLobby);
+		// The lobby scene holds the run's roots too, as UIManager.Start reads GameManager and
+		// StoreItemManager; the stage scene loaded beside it carries only art.
 		Engine.RegisterScene("GameScene01_test2", () => { });
 		Engine.RegisterScene("MobileShaderTest", BuildShaderTest);
 	}
