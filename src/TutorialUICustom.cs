@@ -1,6 +1,9 @@
 /*
  * Keeps the tutorial's place and shows its guides. m_TutorialStep runs the beginner tutorial (the
- * first battle, then the stance) and the Mystique and Artifact store tutorials; m_SuvivalStepType
+ * first battle, then the stance) and the Mystique and Artifact store tutorials. In the first battle
+ * the stream waits: its start and attack steps each send in a foe (StreamManager.SetTutorialEnemy),
+ * a foe coming into reach moves it on (GameManager), and the WhoIsTheOne guide's button ends it;
+ * m_SuvivalStepType
  * runs the survival one. Each step may have a guide object in m_StepGuides (by step) or
  * m_SuvivalGuides; the one-shot battle guides (brawler, The One, angel, smash round) stop the
  * stream until their button is clicked. Finished parts are saved in PlayerInfo.
@@ -55,10 +58,20 @@ public class TutorialUICustom : MonoBehaviour
 
 	GameObject m_CurGuide;
 	bool m_bInGameGuide;
+	int m_iTutorialEnemy = -1;
 
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	void Update()
+	{
+		if (m_iTutorialEnemy >= 0)
+		{
+			StreamManager.Instance.SetTutorialEnemy(m_iTutorialEnemy);
+			m_iTutorialEnemy = -1;
+		}
 	}
 
 	public bool IsDone()
@@ -201,6 +214,10 @@ public class TutorialUICustom : MonoBehaviour
 		{
 			ArtifactNextStep();
 		}
+		else if (m_TutorialStep == eTutorialStep.WhoIsTheOne)
+		{
+			NextStep();
+		}
 		else
 		{
 			ShowGuide(null);
@@ -226,6 +243,10 @@ public class TutorialUICustom : MonoBehaviour
 		{
 			m_InGameActive = true;
 			m_bInGameStage = true;
+			// The stream waits while the tutorial is on: each of its first two steps sends in its own foe,
+			// on the next frame, as a step may move on while the enemy list is being walked.
+			if (step <= eTutorialStep.InGameAttack && GameManager.Instance.m_IsGameStart)
+				m_iTutorialEnemy = (int)step - 1;
 		}
 		else if (step == eTutorialStep.InGameEnd)
 		{

@@ -63,6 +63,29 @@ public class RunTests
 		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
 	}
 
+	// A new player's first stage: the tutorial's first two steps each send in a foe, which moves it on as
+	// it comes into reach; the third step's guide ends it, and the stream goes on to a won stage.
+	[Fact]
+	public void NewPlayersFirstStageRunsTheBeginnerTutorialThenIsWon()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		UIManager.Instance.m_StoreType = UIManager.eStoreType.Stage;
+		UIManager.Instance.m_iMapStart = 0;
+		UIManager.Instance.UI_GameStart3();
+		TutorialUICustom tutorial = TutorialUICustom.Instance;
+		TestServer.Run(() => tutorial.m_TutorialStep == TutorialUICustom.eTutorialStep.InGameAttack);
+		Assert.Equal(2, Game.m_StreamManager.GetEnemyList().Count);
+		Fight(() => tutorial.m_TutorialStep == TutorialUICustom.eTutorialStep.WhoIsTheOne);
+		Fight(() => Game.m_StreamManager.GetEnemyList().Count == 0);
+		Assert.Equal(0, Game.KillCount);
+		Host.Execute("click Btn_Next", TextWriter.Null);
+		Assert.False(tutorial.m_InGameActive);
+		TestServer.Run(() => (int)server.Player["m_TutorialState"] == TutorialManager.TutorialType.BeginnerBattle);
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		Assert.True(Game.GameWin);
+	}
+
 	[Fact]
 	public void HeroKilledByFoesIsRevivedForCashThenTheRunEnds()
 	{
