@@ -8,6 +8,9 @@ public static class Scenes
 {
 	public static void Register()
 	{
+		// The project's script execution order: UIManager starts after the scripts of its scene, whose
+		// instances its Start reads (the lobby's character, the atlas manager, the run's managers).
+		Engine.ExecutionOrder[typeof(UIManager)] = 100;
 		Engine.RegisterScene("SplashScene01", BuildSplash);
 		Engine.RegisterScene("GameScene01_test1", BuildLobby);
 		// The lobby scene holds the run's roots too, as UIManager.Start reads GameManager and
@@ -166,7 +169,6 @@ public static class Scenes
 
 		GameObject inGame = ui.m_InGameUI;
 		Child(inGame, "Guide", typeof(UIGuide));
-		Child(inGame, "Guide_Smash", typeof(UIGuide_Smash));
 		Child(inGame, "TempGuide", typeof(UITempGuide));
 		inGame.AddComponent<InGameBGMPlayer>();
 		TutorialUICustom tutorial = Root<TutorialUICustom>("TutorialUICustom");
@@ -216,6 +218,8 @@ public static class Scenes
 		revival.m_UI_Popup = ui.m_PopupRevival;
 		Button(revival.m_RevivalBtn, revival, "ADShow");
 		Root<AdColonyAdManager>("AdColonyAdManager");
+		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+		new GameObject("UI Root", typeof(UIRoot));
 		new GameObject("UI Root Camera", typeof(Camera), typeof(UICamera));
 		Root<UIAtlasManager>("UIAtlasManager");
 		BuildStores(ui);

@@ -53,7 +53,8 @@ public class PlayerInfo
 
 		public bool IsFullEnchant
 		{
-			get { return level > GameInfo.m_EnchantPriceTable.Length; }
+			// False before the sheets are loaded (Save writes this too, and may run before them).
+			get { return GameInfo.m_EnchantPriceTable != null && level > GameInfo.m_EnchantPriceTable.Length; }
 		}
 	}
 
@@ -579,6 +580,9 @@ public class PlayerInfo
 	{
 		if (!IsOnLine)
 		{
+			// A guest's data starts with the basic stance, equipped, as a new account on the server does.
+			if (m_StanceInfos.Count == 0)
+				m_StanceInfos.Add(new ItemUserInfo { id = 1, itemIndex = m_EquipedStance });
 			m_bIsLogined = true;
 			callback(new HttpNetwork.Packet(), true);
 			return;

@@ -90,7 +90,7 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void OfflineAGuestStartsWithTheShippedSheets()
+	public void OfflineAGuestPlaysASurvivalRunOnTheShippedSheetsThenIsBackAtTheTitle()
 	{
 		using TestServer server = new TestServer();
 		server.Boot(false);
@@ -101,6 +101,11 @@ public class AccountTests
 		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
 		Assert.Equal(300f, Config.Instance.staminaPerSec);
 		Assert.Equal(0, server.Server.Store.Accounts.Count);
+		TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
+		Assert.Equal(1, GameMode.GameModeSet);
+		TestServer.Run(() => UIManager.Instance.m_UIResult.activeSelf);
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "SplashScene01");
 	}
 
 	[Fact]

@@ -37,6 +37,9 @@ namespace UnityEngine
 		public static bool QuitRequested;
 		public static int Vibrations;
 		public static TextWriter Log = Console.Out;
+		// The project's script execution order, set by the host: a type with a higher number gets its
+		// Start, Update and LateUpdate after the others in each frame (0 when unset).
+		public static Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
 		public static IEnumerable<GameObject> Roots { get { return s_Objects.FindAll(go => go.transform.m_Parent == null); } }
 
@@ -236,10 +239,22 @@ namespace UnityEngine
 			if (!go.Live) StopCoroutines(co => co.m_Owner == mb);
 		}
 
+		static int Order(MonoBehaviour mb)
+		{
+			int order;
+			return ExecutionOrder.TryGetValue(mb.GetType(), out order) ? order : 0;
+		}
+
+		static void AddBehaviour(MonoBehaviour mb)
+		{
+			int order = Order(mb);
+			s_Behaviours.Insert(s_Behaviours.FindLastIndex(b => Order(b) <= order) + 1, mb);
+		}
+
 		internal static void OnAdded(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) s_Behaviours.Add(mb);
+			if (mb != null) AddBehaviour(mb);
 			Fill(c);
 			if (mb != null && s_Defer == 0 && !c.m_GameObject.m_Asset) SyncBehaviour(mb);
 		}
@@ -464,7 +479,7 @@ namespace UnityEngine
 			Transform t = copy.transform;
 			if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
 			foreach (Object o in map.Values)
-				if (o is MonoBehaviour mb) s_Behaviours.Add(mb);
+				if (o is MonoBehaviour mb) AddBehaviour(mb);
 			Sync(copy);
 			return map[original];
 		}
