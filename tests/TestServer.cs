@@ -37,8 +37,8 @@ public class TestServer : IDisposable
 	// (PlayerPrefs empty at the first boot, kept by the next).
 	public void Boot(bool online)
 	{
-		ResetGame();
 		Engine.Reset();
+		ResetGame();
 		Engine.PlayerPrefsPath = m_PrefsPath;
 		Host.Start(online, Address);
 	}
