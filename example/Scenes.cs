@@ -394,6 +394,8 @@ public static class Scenes
 		Object.DestroyImmediate(unit.m_PackagePopup.gameObject);
 		unit.m_PackagePopup = ui.m_PackgePopup.GetComponent<UICashPackagePopup>();
 		unit.m_SpecialPopup.gameObject.SetActive(false);
+		Object.DestroyImmediate(unit.m_Unit_Special.gameObject);
+		unit.m_Unit_Special = Child(unit.m_Special, "Unit_Special", typeof(UICashShopUnit_Special)).GetComponent<UICashShopUnit_Special>();
 		BackButton(cash.gameObject);
 	}
 

@@ -151,5 +151,7 @@ public class ShopTests
 		Engine.Run(1f);
 		Assert.Equal(0, (int)server.Player["m_Cash"]);
 		Assert.Equal(0, PlayerInfo.Instance.m_Cash);
+		UIManager.Instance.OpenCashShop_Special();
+		Assert.Contains("Monthly Pass", Host.Screen());
 	}
 }
