@@ -139,7 +139,7 @@ public class UI_OPMainLobby_Character : MonoBehaviour
 
     void Update()
     {
-        if (GameInfo.IsLoaded && PlayerInfo.Instance.m_bIsLogined && ItemManager.m_Stances.Count > 0)
+        if (GameInfo.IsLoaded && PlayerInfo.Instance.m_bIsLogined)
         {
             if (bStart)
             {
