@@ -411,7 +411,8 @@ public static class Scenes
 		info.SetValue(owner, go);
 	}
 
-	// The run's roots, built before the lobby's UIManager so that they start before it.
+	// The run's roots, built ahead of the lobby's, so that each frame they start and update before
+	// the lobby's scripts (the tutorial's steps follow GameManager's zone check within a frame).
 	static GameManager BuildGame()
 	{
 		GameManager game = Root<GameManager>("GameManager");
