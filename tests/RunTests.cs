@@ -93,6 +93,7 @@ public class RunTests
 		int cash = (int)server.Player["m_Cash"];
 		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
 		Assert.True(Game.m_Hero.IsDeath);
+		Assert.Contains("Revive for 3 jade?", Host.Screen());
 		UIManager.PopupRevival.OnClickOk();
 		Assert.False(Game.m_Hero.IsDeath);
 		Assert.Equal(cash - 3, (int)PlayerInfo.Instance.m_Cash);
