@@ -27,11 +27,11 @@ public class BonusManager : MonoBehaviour
 		m_iActivePoint = 0;
 	}
 
+	// A survival kill past the stage's foes: the bonus phase, endless and speeding, starts with the first.
 	public void AddActivePoint()
 	{
 		m_iActivePoint++;
-		if (m_iActivePoint >= Config.Instance.bonusCountMax)
-			EndBonus();
+		m_bActive = true;
 	}
 
 	public void EndBonus()

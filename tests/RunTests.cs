@@ -223,14 +223,18 @@ public class RunTests
 		Assert.True(RewardManager.Instance.RewardScore > score);
 	}
 
+	// Life drains until the stage's foes are beaten; then the bonus phase sends in ever faster foes without end.
 	[Fact]
-	public void SurvivalLifeDrainsOverTimeUntilItEndsTheRun()
+	public void SurvivalLifeDrainsThenFoesKeepComingFasterPastTheStagesCount()
 	{
 		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
 		Engine.Run(2f);
 		Assert.Equal(Game.m_Hero.fLifeMax - 2f / Config.Instance.hpConsume, Game.m_Hero.Life, 1);
-		Fight(() => UIManager.PopupRevival.gameObject.activeSelf);
-		Assert.Equal(Game.m_StreamManager.EnemyMax, Game.TotalKillCount);
-		Assert.True(Game.m_Hero.IsDeath);
+		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10 || UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.True(Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10);
+		Assert.True(BonusManager.IsActive);
+		float speed = Game.m_StreamManager.Speed;
+		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 20);
+		Assert.True(Game.m_StreamManager.Speed > speed);
 	}
 }
