@@ -122,6 +122,7 @@ public static class Scenes
 		Child(lobby.obj_100_Sprite_440, "12_Sprite_ExpBG/16_Label_ExpDigit", typeof(UILabel));
 		lobby.m_StanceEnchant.transform.parent = Child(lobby.gameObject, "StanceEnchantBG").transform;
 		Button(Child(lobby.m_StartBtns, "Btn_Stage"), ui, "SetStoreType_Stage");
+		Button(Child(lobby.m_StartBtns, "Btn_Survival"), ui, "SetStoreType_Survival");
 		UINickName nick = Child(lobby.gameObject, "Panel_NickName").AddComponent<UINickName>();
 		nick.gameObject.SetActive(false);
 		Button(Child(nick.gameObject, "Btn_Ok"), nick, "OnClickNickName");
@@ -297,6 +298,20 @@ public static class Scenes
 		StoreItem store = ui.m_Lobby_GameStore.GetComponent<StoreItem>();
 		Object.DestroyImmediate(store.m_UIRanking.gameObject);
 		store.m_UIRanking = ranking;
+
+		// The store's start opens the pick of a friend for the run (it closes at once for a stage); its start begins the run.
+		GameObject selectGo = Child(ui.m_Lobby_GameStore, "Panel_FriendSelect");
+		selectGo.SetActive(false);
+		UIFriendSelect select = selectGo.AddComponent<UIFriendSelect>();
+		select.m_Noodles.SetActive(false);
+		select.m_Template.SetActive(false);
+		select.m_Template.AddComponent<UIUserInfoPanel>();
+		Child(select.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
+		UIFriendSelectBtnControl pick = select.m_Template.AddComponent<UIFriendSelectBtnControl>();
+		pick.m_ToggleSelect.onChange.Add(new EventDelegate(pick, "OnToogleSelect"));
+		Button(Child(selectGo, "Btn_GameStart"), select, "UI_GameStart3");
+		ui.m_Lobby_GameStore_StartButton.gameObject.AddComponent<OpenUI>().m_OpenUI = selectGo;
+		BackButton(selectGo);
 
 		Root<OpenUI>("Button_Mail").m_OpenUI = ui.m_UIPresent;
 		Root<OpenUI>("Button_Mission").m_OpenUI = mission.gameObject;

@@ -139,10 +139,22 @@ public class RunTests
 		Assert.True(Game.TotalKillCount > kills);
 	}
 
+	// Survival from the lobby: its button opens the survival store, whose start opens the friend pick, whose start begins the run.
+	static TestServer StartSurvival()
+	{
+		TestServer server = Login();
+		Host.Execute("click Btn_Survival", TextWriter.Null);
+		Host.Execute("click m_Lobby_GameStore_StartButton", TextWriter.Null);
+		TestServer.Run(() => UnityEngine.Object.FindObjectOfType<UIFriendSelect>() != null && !UIManager.Instance.m_WaitPopup.gameObject.activeSelf);
+		Host.Execute("click Btn_GameStart", TextWriter.Null);
+		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
+		return server;
+	}
+
 	[Fact]
 	public void SurvivalRunEndsAtDeathAndKeepsItsBestScore()
 	{
-		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
+		using TestServer server = StartSurvival();
 		Assert.Equal(1, GameMode.GameModeSet);
 		Fight(() => Game.TotalKillCount >= 12);
 		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
