@@ -296,6 +296,8 @@ public static class Scenes
 		Child(ranking.m_MyRankInfo.m_TrainStar, "51_Label_GradeDigit", typeof(UILabel));
 		Carry<UIRankReward>(ranking, "rankPanel");
 		StoreItem store = ui.m_Lobby_GameStore.GetComponent<StoreItem>();
+		// The store is part of the lobby: hidden with it for a run, it shows the ranking anew on the return.
+		store.transform.parent = ui.m_Lobby.transform;
 		Object.DestroyImmediate(store.m_UIRanking.gameObject);
 		store.m_UIRanking = ranking;
 

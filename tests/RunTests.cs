@@ -163,6 +163,10 @@ public class RunTests
 		TestServer.Run(() => server.Server.Store.Section("scores").ContainsKey(PlayerInfo.Instance.m_PlayerID.ToString()));
 		Assert.Equal(RewardManager.Instance.RewardScore, (int)server.Server.Store.Section("scores")[PlayerInfo.Instance.m_PlayerID.ToString()]);
 		Assert.Contains(Game.TotalKillCount.ToString(), Host.Screen());
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		UIRanking ranking = UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>();
+		TestServer.Run(() => ranking.m_MyRankInfo.m_Info.m_iScore == RewardManager.Instance.RewardScore);
+		Assert.Contains(RewardManager.Instance.RewardScore.ToString("#,##0"), Host.Screen());
 	}
 
 	[Fact]
