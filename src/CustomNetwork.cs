@@ -83,6 +83,7 @@ public class CustomNetwork
 
 	public class GAMERESULT : Packet
 	{
+		public int bestScore;
 	}
 
 	public class RANKLIST : Packet

@@ -689,7 +689,17 @@ public class PlayerInfo
 		SendOrQueue(ServerManager.Network.CreatePacket<CustomNetwork.GAMERESULT>("GameResult", new Dictionary<string, object> {
 			{ "playerID", m_PlayerID }, { "mode", GameMode.GameModeSet }, { "stage", Config.Instance.wave }, { "hard", GameMode.IsHard },
 			{ "win", game.GameWin }, { "perfect", reward.Perfect }, { "score", reward.RewardScore }, { "money", money }, { "exp", exp },
-			{ "kills", game.TotalKillCount }, { "continueCash", game.m_Hero.ContinueCash } }), callback);
+			{ "kills", game.TotalKillCount }, { "continueCash", game.m_Hero.ContinueCash } }), (p, success) =>
+		{
+			// A survival score goes to the Play Games leaderboards: the best one kept by the server to the total
+			// board, the run's to its stance's board (each board keeps its best).
+			if (success && GameMode.GameModeSet == 1)
+			{
+				Social.ReportScore(((CustomNetwork.GAMERESULT)p).bestScore, Util.leaderboardIDs[0], delegate { });
+				Social.ReportScore(reward.RewardScore, Util.leaderboardIDs[GameInfo.m_StanceList.IndexOf(m_EquipedStance) + 1], delegate { });
+			}
+			callback(p, success);
+		});
 	}
 
 	// The player's tower floor and the tower's top player.

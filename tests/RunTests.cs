@@ -167,6 +167,12 @@ public class RunTests
 		UIRanking ranking = UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>();
 		TestServer.Run(() => ranking.m_MyRankInfo.m_Info.m_iScore == RewardManager.Instance.RewardScore);
 		Assert.Contains(RewardManager.Instance.RewardScore.ToString("#,##0"), Host.Screen());
+		UI_TotalRank total = UIManager.Instance.m_TotalRank;
+		Host.Execute("click Button_TotalRank", TextWriter.Null);
+		Host.Execute("click Btn_Total", TextWriter.Null);
+		Engine.Run(0.2f);
+		Assert.Equal(RewardManager.Instance.RewardScore.ToString(), total.totalScoreLabel.text);
+		Assert.Equal("1", total.totalRankLabel.text);
 	}
 
 	[Fact]
