@@ -22,6 +22,7 @@ public class Hero : Character
 	private float m_fSlideValue;
 	private bool m_bDirectionLeft;
 	private bool m_bFriend;
+	private bool m_bFriendUsed;
 	private float m_fMissDelay;
 	private int m_iContinueCount;
 	private int m_iContinueCash;
@@ -47,7 +48,7 @@ public class Hero : Character
 
 		if (bFirst)
 		{
-			m_bFriend = false;
+			m_bFriend = m_bFriendUsed = false;
 			m_CapoeiraBerserk = false;
 			m_fSlideValue = 0f;
 			MissCount = 0;
@@ -218,6 +219,15 @@ public class Hero : Character
 	IEnumerator Die()
 	{
 		yield return new WaitForSeconds(1f);
+
+		// The friend picked for the run takes over at the hero's first fall; at the friend's, the hero is back.
+		if (PlayerInfo.Instance.m_PlayFriend != null && !m_bFriendUsed && GameMode.GameModeSet == 1)
+		{
+			m_bFriendUsed = true;
+			GameManager.Instance.ChangeFriendCharcter();
+			yield break;
+		}
+		RestoreFriendCharacter();
 
 		int iMax = GameMode.GameModeSet == 1 ? Config.Instance.maxSurvivalContinueCount : Config.Instance.maxStageContinueCount;
 		int iPrice = ContinuePrice;

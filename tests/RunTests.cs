@@ -2,6 +2,7 @@
 // pause, The One, survival and a tower floor, each checked on the screen and the server's stored player.
 using System;
 using System.IO;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -140,12 +141,14 @@ public class RunTests
 	}
 
 	// Survival from the lobby: its button opens the survival store, whose start opens the friend pick, whose start begins the run.
-	static TestServer StartSurvival()
+	static TestServer StartSurvival(TestServer server = null, bool pickFriend = false)
 	{
-		TestServer server = Login();
+		server = server ?? Login();
 		Host.Execute("click Btn_Survival", TextWriter.Null);
 		Host.Execute("click m_Lobby_GameStore_StartButton", TextWriter.Null);
 		TestServer.Run(() => UnityEngine.Object.FindObjectOfType<UIFriendSelect>() != null && !UIManager.Instance.m_WaitPopup.gameObject.activeSelf);
+		if (pickFriend)
+			Host.Execute("click m_ToggleSelect", TextWriter.Null);
 		Host.Execute("click Btn_GameStart", TextWriter.Null);
 		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
 		return server;
@@ -173,6 +176,29 @@ public class RunTests
 		Engine.Run(0.2f);
 		Assert.Equal(RewardManager.Instance.RewardScore.ToString(), total.totalScoreLabel.text);
 		Assert.Equal("1", total.totalRankLabel.text);
+	}
+
+	// Job 25: a friend picked for a survival run comes in, with the friend's stance and equipped mystique, when the hero falls.
+	[Fact]
+	public void AFriendPickedForSurvivalTakesOverWhenTheHeroFalls()
+	{
+		using TestServer server = Login();
+		JsonData friend = server.Server.Store.NewPlayer("friend", "pw");
+		friend["m_StanceInfos"] = JsonMapper.ToObject("[{\"id\":50,\"itemIndex\":\"2\",\"level\":1,\"trainValue\":0}]");
+		friend["m_EquipedStance"] = "2";
+		friend["m_MystiqueInfos"] = JsonMapper.ToObject("[{\"id\":51,\"itemIndex\":\"103\",\"level\":1,\"trainValue\":0}]");
+		friend["m_EquipedMystiques"] = JsonMapper.ToObject("[51]");
+		server.Server.Store.Section("friends")[PlayerInfo.Instance.m_PlayerID.ToString()] = JsonMapper.ToObject("[" + friend["m_PlayerID"] + "]");
+		StartSurvival(server, true);
+		Assert.Equal(friend["m_PlayerID"].ToString(), PlayerInfo.Instance.m_PlayFriend.m_iUserID.ToString());
+		TestServer.Run(() => Game.m_Hero.IsDeath);
+		TestServer.Run(() => !Game.m_Hero.IsDeath && Game.m_IsGameStart);
+		Assert.False(UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.Equal(Character.eStyle.Drunken, Game.m_Hero.AttackStyle);
+		Assert.Contains(SkillManager.Instance.m_SkillList, skill => skill.Info.index == "Heal");
+		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.Equal(Character.eStyle.Mantis, Game.m_Hero.AttackStyle);
+		Assert.DoesNotContain(SkillManager.Instance.m_SkillList, skill => skill.Info.index == "Heal");
 	}
 
 	[Fact]

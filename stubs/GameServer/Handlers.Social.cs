@@ -345,6 +345,8 @@ namespace GameServer
 				user["m_ilevel"] = info["level"];
 				user["m_iScore"] = info["score"];
 				user["m_StanceInfo"] = Stance(player);
+				user["m_MystiqueInfos"] = Equiped(player, "m_MystiqueInfos", "m_EquipedMystiques");
+				user["m_ArtifactInfos"] = Equiped(player, "m_ArtifactInfos", "m_EquipedArtifacts");
 				if (gifts.ContainsKey(Id(r)) && gifts[Id(r)].ContainsKey(id.ToString()))
 					user["m_PresentDate"] = gifts[Id(r)][id.ToString()];
 				users.Add(user);
@@ -384,9 +386,19 @@ namespace GameServer
 		{
 			JsonData items = new JsonData();
 			items.SetJsonType(JsonType.Array);
+			foreach (JsonData item in Equiped(player, list, equiped))
+				items.Add(Short(item));
+			return items;
+		}
+
+		// The player's items of that list that the player has equipped.
+		static JsonData Equiped(JsonData player, string list, string equiped)
+		{
+			JsonData items = new JsonData();
+			items.SetJsonType(JsonType.Array);
 			foreach (JsonData item in player[list])
 				if (player[equiped].Cast<JsonData>().Any(x => Int(x) == Int(item["id"])))
-					items.Add(Short(item));
+					items.Add(item);
 			return items;
 		}
 	}
