@@ -184,6 +184,8 @@ public static class Scenes
 			guide.SetActive(false);
 			Button(Child(guide, "Btn_Next"), ui, "CheckTut");
 		}
+		// The first battle's last guide shows its reward, the start skill, above the button that ends it.
+		tutorial.m_StepGuides[(int)TutorialUICustom.eTutorialStep.WhoIsTheOne].AddComponent<UI_Tutorial_Reward>();
 		foreach (TutorialUICustom.eTutorialStep step in new[] { TutorialUICustom.eTutorialStep.InGameEnd, TutorialUICustom.eTutorialStep.ArtifactEnd })
 		{
 			UI_Tutorial_Reward reward = tutorial.m_StepGuides[(int)step].AddComponent<UI_Tutorial_Reward>();

@@ -80,9 +80,15 @@ public class RunTests
 		Fight(() => tutorial.m_TutorialStep == TutorialUICustom.eTutorialStep.WhoIsTheOne);
 		Fight(() => Game.m_StreamManager.GetEnemyList().Count == 0);
 		Assert.Equal(0, Game.KillCount);
+		Assert.Contains(Locale.Get(GameInfo.m_ItemTable[Config.Instance.startSkill].name), Host.Screen());
+		int money = (int)server.Player["m_Money"], cash = (int)server.Player["m_Cash"];
 		Host.Execute("click Btn_Next", TextWriter.Null);
 		Assert.False(tutorial.m_InGameActive);
 		TestServer.Run(() => (int)server.Player["m_TutorialState"] == TutorialManager.TutorialType.BeginnerBattle);
+		Assert.Equal(money + Config.Instance.tutorial1GoldReward + Config.Instance.tutorial2GoldReward, (int)server.Player["m_Money"]);
+		Assert.Equal(cash + Config.Instance.tutorial2CashReward, (int)server.Player["m_Cash"]);
+		Assert.Equal(Config.Instance.startSkill, (string)server.Player["m_MystiqueInfos"][0]["itemIndex"]);
+		TestServer.Run(() => PlayerInfo.Instance.m_Cash == cash + Config.Instance.tutorial2CashReward);
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Assert.True(Game.GameWin);
 	}

@@ -85,9 +85,19 @@ namespace GameServer
 			Missions(r);
 		}
 
-		// Keeps the fields that the client owns: stamina, boosters, tutorial flags and the like.
+		// Keeps the fields that the client owns: stamina, boosters, tutorial flags and the like. The end of the
+		// beginner battle (the tutorial state reaching 1) gives, once, the start skill and the tutorial's money and jade.
 		public static void SyncPlayerInfo(Request r)
 		{
+			if (Int(r.Player["m_TutorialState"]) < 1 && Int(r.Body["player"]["m_TutorialState"]) >= 1)
+			{
+				var config = Sheet(r, "Config")[0];
+				for (int i = 0; i < int.Parse(config["tutorial1ItemReward"]); i++)
+					Add(r, config["startSkill"]);
+				r.Player["m_Money"] = Field(r, "m_Money") + int.Parse(config["tutorial1GoldReward"]) + int.Parse(config["tutorial2GoldReward"]);
+				r.Player["m_Cash"] = Field(r, "m_Cash") + int.Parse(config["tutorial2CashReward"]);
+				r.Changed("m_Money", "m_Cash", "m_MystiqueInfos");
+			}
 			foreach (string field in r.Body["player"].Keys)
 				r.Player[field] = r.Body["player"][field];
 		}
