@@ -421,6 +421,8 @@ public class GameManager : MonoBehaviour
 
 		UIGuide.Instance.SetLeftOn (m_ClosestBlueList.Count > 0);
 		UIGuide.Instance.SetRightOn (m_ClosestRedList.Count > 0);
+		UITempGuide.Instance.SetLeftOn (m_ClosestBlueList.Count > 0);
+		UITempGuide.Instance.SetRightOn (m_ClosestRedList.Count > 0);
 	}
 
 	public Unit GetTagetEnemy (Unit.eDirection dir, bool bUseWeapon = true)

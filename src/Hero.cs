@@ -24,6 +24,7 @@ public class Hero : Character
 	private bool m_bFriend;
 	private bool m_bFriendUsed;
 	private float m_fMissDelay;
+	private float m_fGuideTime;
 	private int m_iContinueCount;
 	private int m_iContinueCash;
 	public float m_fMissDelayMax = 0.5f;
@@ -161,6 +162,15 @@ public class Hero : Character
 		RewardManager.Instance.Perfect = false;
 		RewardManager.Instance.AddOriginScore(-Config.Instance.missScorePenalty);
 		UIFlyIn.Instance.Fly_in("Miss");
+		SetGuideState(UIGuide.eGuideState.Miss, m_fMissDelay);
+	}
+
+	// The guides (UIGuide, UITempGuide) show a miss or a hit for a while, then the foes in reach again.
+	void SetGuideState(UIGuide.eGuideState state, float fTime)
+	{
+		m_fGuideTime = fTime;
+		UIGuide.Instance.SetGuideState(state);
+		UITempGuide.Instance.SetGuideState((UITempGuide.eGuideState)state);
 	}
 
 	public void SetMove(Vector3 vTarget, float fSpeed, bool bAttack)
@@ -195,6 +205,7 @@ public class Hero : Character
 		RewardManager.Instance.NoHit = false;
 		RewardManager.Instance.AddOriginScore(-Config.Instance.getHitScorePenalty);
 		TimeScaleManager.Instance.SetShake(0.2f, new Vector2(0.1f, 0.1f));
+		SetGuideState(UIGuide.eGuideState.Hit, m_fMissDelayMax);
 		if (enemy != null && enemy.IsPoison)
 			PlayerInfo.Instance.IsPoisonHero = true;
 		if (IsDeath)
@@ -267,6 +278,8 @@ public class Hero : Character
 	{
 		if (m_fMissDelay > 0f)
 			m_fMissDelay -= Time.deltaTime;
+		if (m_fGuideTime > 0f && (m_fGuideTime -= Time.deltaTime) <= 0f)
+			SetGuideState(UIGuide.eGuideState.Normal, 0f);
 		GameManager game = GameManager.Instance;
 		if (GameMode.m_Style != default(GameMode.Style) && game.m_IsGameStart && !game.GameWin && !StreamManager.Instance.m_bStreamStop &&
 		    !BonusManager.IsSetup && !BonusManager.IsActive && !FeverManager.IsSetup && !FeverManager.IsActive && !TutorialUICustom.Instance.m_InGameActive && !m_CapoeiraBerserk)

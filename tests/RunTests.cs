@@ -238,13 +238,18 @@ public class RunTests
 		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
 		Host.Execute("touch left", TextWriter.Null);
 		Assert.Equal(1, Game.m_Hero.MissCount);
+		Assert.True(UIGuide.Instance.m_Miss.activeSelf && UITempGuide.Instance.m_Miss.activeSelf);
 		Assert.True(UIUnitController.Instance.m_Effect_Button_Click_Left.activeSelf);
 		Assert.False(RewardManager.Instance.Perfect);
 		Host.Execute("touch right", TextWriter.Null);
 		Assert.Equal(1, Game.m_Hero.MissCount);
 		Engine.Run(1f);
+		Assert.False(UIGuide.Instance.m_Miss.activeSelf || UITempGuide.Instance.m_Miss.activeSelf);
 		Host.Execute("touch right", TextWriter.Null);
 		Assert.Equal(2, Game.m_Hero.MissCount);
+		TestServer.Run(() => !RewardManager.Instance.NoHit);
+		Assert.True(UIGuide.Instance.m_Hit.activeSelf);
+		Assert.Equal(Color.red, UITempGuide.Instance.m_Center.color);
 	}
 
 	[Fact]
