@@ -253,6 +253,8 @@ public class TutorialUICustom : MonoBehaviour
 			m_InGameActive = false;
 			PlayerInfo.Instance.m_TutorialState = TutorialManager.TutorialType.BeginnerBattle;
 			PlayerInfo.SyncPlayerInfo();
+			// The server gives the battle's rewards with that sync; the start skill joins the inventory.
+			PlayerInfo.Instance.RefreshInfo(UIAtlasManager.eType.Item);
 		}
 		else if ((step == eTutorialStep.StanceEnd || step == eTutorialStep.Mystique) && m_Tutorial_TempBtn != null)
 		{

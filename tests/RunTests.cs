@@ -2,6 +2,7 @@
 // pause, The One, survival and a tower floor, each checked on the screen and the server's stored player.
 using System;
 using System.IO;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -88,7 +89,8 @@ public class RunTests
 		Assert.Equal(money + Config.Instance.tutorial1GoldReward + Config.Instance.tutorial2GoldReward, (int)server.Player["m_Money"]);
 		Assert.Equal(cash + Config.Instance.tutorial2CashReward, (int)server.Player["m_Cash"]);
 		Assert.Equal(Config.Instance.startSkill, (string)server.Player["m_MystiqueInfos"][0]["itemIndex"]);
-		TestServer.Run(() => PlayerInfo.Instance.m_Cash == cash + Config.Instance.tutorial2CashReward);
+		TestServer.Run(() => ItemManager.m_Mystiques.Values.Any(item => item.m_Info.index == Config.Instance.startSkill));
+		Assert.Equal(cash + Config.Instance.tutorial2CashReward, PlayerInfo.Instance.m_Cash);
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Assert.True(Game.GameWin);
 	}
