@@ -123,6 +123,8 @@ public static class Scenes
 		lobby.m_StanceEnchant.transform.parent = Child(lobby.gameObject, "StanceEnchantBG").transform;
 		Button(Child(lobby.m_StartBtns, "Btn_Stage"), ui, "SetStoreType_Stage");
 		Button(Child(lobby.m_StartBtns, "Btn_Survival"), ui, "SetStoreType_Survival");
+		// The survival store hides the start buttons; the lobby's start button shows them again.
+		Child(lobby.gameObject, "Btn_Start", typeof(OpenUI)).GetComponent<OpenUI>().m_OpenUI = lobby.m_StartBtns;
 		UINickName nick = Child(lobby.gameObject, "Panel_NickName").AddComponent<UINickName>();
 		nick.gameObject.SetActive(false);
 		Button(Child(nick.gameObject, "Btn_Ok"), nick, "OnClickNickName");

@@ -184,6 +184,9 @@ public class RunTests
 		Engine.Run(0.2f);
 		Assert.Equal(RewardManager.Instance.RewardScore.ToString(), total.totalScoreLabel.text);
 		Assert.Equal("1", total.totalRankLabel.text);
+		Host.Execute("click m_Lobby_GameStore/Btn_Back", TextWriter.Null);
+		Host.Execute("click Btn_Start", TextWriter.Null);
+		Assert.NotNull(Host.Find("Btn_Stage"));
 	}
 
 	// Job 25: a friend picked for a survival run comes in, with the friend's stance and equipped mystique, when the hero falls.
