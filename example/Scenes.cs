@@ -122,6 +122,9 @@ public static class Scenes
 		Child(lobby.obj_100_Sprite_440, "12_Sprite_ExpBG/16_Label_ExpDigit", typeof(UILabel));
 		lobby.m_StanceEnchant.transform.parent = Child(lobby.gameObject, "StanceEnchantBG").transform;
 		Button(Child(lobby.m_StartBtns, "Btn_Stage"), ui, "SetStoreType_Stage");
+		Button(Child(lobby.m_StartBtns, "Btn_Survival"), ui, "SetStoreType_Survival");
+		// The survival store hides the start buttons; the lobby's start button shows them again.
+		Child(lobby.gameObject, "Btn_Start", typeof(OpenUI)).GetComponent<OpenUI>().m_OpenUI = lobby.m_StartBtns;
 		UINickName nick = Child(lobby.gameObject, "Panel_NickName").AddComponent<UINickName>();
 		nick.gameObject.SetActive(false);
 		Button(Child(nick.gameObject, "Btn_Ok"), nick, "OnClickNickName");
@@ -183,6 +186,8 @@ public static class Scenes
 			guide.SetActive(false);
 			Button(Child(guide, "Btn_Next"), ui, "CheckTut");
 		}
+		// The first battle's last guide shows its reward, the start skill, above the button that ends it.
+		tutorial.m_StepGuides[(int)TutorialUICustom.eTutorialStep.WhoIsTheOne].AddComponent<UI_Tutorial_Reward>();
 		foreach (TutorialUICustom.eTutorialStep step in new[] { TutorialUICustom.eTutorialStep.InGameEnd, TutorialUICustom.eTutorialStep.ArtifactEnd })
 		{
 			UI_Tutorial_Reward reward = tutorial.m_StepGuides[(int)step].AddComponent<UI_Tutorial_Reward>();
@@ -295,9 +300,28 @@ public static class Scenes
 		Child(ranking.m_MyRankInfo.m_TrainStar, "51_Label_GradeDigit", typeof(UILabel));
 		Carry<UIRankReward>(ranking, "rankPanel");
 		StoreItem store = ui.m_Lobby_GameStore.GetComponent<StoreItem>();
+		// The store is part of the lobby: hidden with it for a run, it shows the ranking anew on the return.
+		store.transform.parent = ui.m_Lobby.transform;
 		Object.DestroyImmediate(store.m_UIRanking.gameObject);
 		store.m_UIRanking = ranking;
 
+		// The store's start opens the pick of a friend for the run (it closes at once for a stage); its start begins the run.
+		GameObject selectGo = Child(ui.m_Lobby_GameStore, "Panel_FriendSelect");
+		selectGo.SetActive(false);
+		UIFriendSelect select = selectGo.AddComponent<UIFriendSelect>();
+		select.m_Noodles.SetActive(false);
+		select.m_Template.SetActive(false);
+		select.m_Template.AddComponent<UIUserInfoPanel>();
+		Child(select.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
+		UIFriendSelectBtnControl pick = select.m_Template.AddComponent<UIFriendSelectBtnControl>();
+		pick.m_ToggleSelect.onChange.Add(new EventDelegate(pick, "OnToogleSelect"));
+		Button(Child(selectGo, "Btn_GameStart"), select, "UI_GameStart3");
+		ui.m_Lobby_GameStore_StartButton.gameObject.AddComponent<OpenUI>().m_OpenUI = selectGo;
+		BackButton(selectGo);
+
+		// The lobby's leaderboards: the total one's button opens Play Games' board and shows the player's rank and score there.
+		Root<OpenUI>("Button_TotalRank").m_OpenUI = ui.m_TotalRank.gameObject;
+		Button(Child(ui.m_TotalRank.gameObject, "Btn_Total"), ui.m_TotalRank, "OpenLeaderboardTotal");
 		Root<OpenUI>("Button_Mail").m_OpenUI = ui.m_UIPresent;
 		Root<OpenUI>("Button_Mission").m_OpenUI = mission.gameObject;
 		Root<OpenUI>("Button_Friend").m_OpenUI = ui.m_Lobby_Friend;

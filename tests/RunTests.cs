@@ -2,6 +2,8 @@
 // pause, The One, survival and a tower floor, each checked on the screen and the server's stored player.
 using System;
 using System.IO;
+using System.Linq;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -79,9 +81,16 @@ public class RunTests
 		Fight(() => tutorial.m_TutorialStep == TutorialUICustom.eTutorialStep.WhoIsTheOne);
 		Fight(() => Game.m_StreamManager.GetEnemyList().Count == 0);
 		Assert.Equal(0, Game.KillCount);
+		Assert.Contains(Locale.Get(GameInfo.m_ItemTable[Config.Instance.startSkill].name), Host.Screen());
+		int money = (int)server.Player["m_Money"], cash = (int)server.Player["m_Cash"];
 		Host.Execute("click Btn_Next", TextWriter.Null);
 		Assert.False(tutorial.m_InGameActive);
 		TestServer.Run(() => (int)server.Player["m_TutorialState"] == TutorialManager.TutorialType.BeginnerBattle);
+		Assert.Equal(money + Config.Instance.tutorial1GoldReward + Config.Instance.tutorial2GoldReward, (int)server.Player["m_Money"]);
+		Assert.Equal(cash + Config.Instance.tutorial2CashReward, (int)server.Player["m_Cash"]);
+		Assert.Equal(Config.Instance.startSkill, (string)server.Player["m_MystiqueInfos"][0]["itemIndex"]);
+		TestServer.Run(() => ItemManager.m_Mystiques.Values.Any(item => item.m_Info.index == Config.Instance.startSkill));
+		Assert.Equal(cash + Config.Instance.tutorial2CashReward, PlayerInfo.Instance.m_Cash);
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Assert.True(Game.GameWin);
 	}
@@ -140,10 +149,24 @@ public class RunTests
 		Assert.True(Game.TotalKillCount > kills);
 	}
 
+	// Survival from the lobby: its button opens the survival store, whose start opens the friend pick, whose start begins the run.
+	static TestServer StartSurvival(TestServer server = null, bool pickFriend = false)
+	{
+		server = server ?? Login();
+		Host.Execute("click Btn_Survival", TextWriter.Null);
+		Host.Execute("click m_Lobby_GameStore_StartButton", TextWriter.Null);
+		TestServer.Run(() => UnityEngine.Object.FindObjectOfType<UIFriendSelect>() != null && !UIManager.Instance.m_WaitPopup.gameObject.activeSelf);
+		if (pickFriend)
+			Host.Execute("click m_ToggleSelect", TextWriter.Null);
+		Host.Execute("click Btn_GameStart", TextWriter.Null);
+		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
+		return server;
+	}
+
 	[Fact]
 	public void SurvivalRunEndsAtDeathAndKeepsItsBestScore()
 	{
-		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
+		using TestServer server = StartSurvival();
 		Assert.Equal(1, GameMode.GameModeSet);
 		Fight(() => Game.TotalKillCount >= 12);
 		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
@@ -152,6 +175,42 @@ public class RunTests
 		TestServer.Run(() => server.Server.Store.Section("scores").ContainsKey(PlayerInfo.Instance.m_PlayerID.ToString()));
 		Assert.Equal(RewardManager.Instance.RewardScore, (int)server.Server.Store.Section("scores")[PlayerInfo.Instance.m_PlayerID.ToString()]);
 		Assert.Contains(Game.TotalKillCount.ToString(), Host.Screen());
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		UIRanking ranking = UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>();
+		TestServer.Run(() => ranking.m_MyRankInfo.m_Info.m_iScore == RewardManager.Instance.RewardScore);
+		Assert.Contains(RewardManager.Instance.RewardScore.ToString("#,##0"), Host.Screen());
+		UI_TotalRank total = UIManager.Instance.m_TotalRank;
+		Host.Execute("click Button_TotalRank", TextWriter.Null);
+		Host.Execute("click Btn_Total", TextWriter.Null);
+		Engine.Run(0.2f);
+		Assert.Equal(RewardManager.Instance.RewardScore.ToString(), total.totalScoreLabel.text);
+		Assert.Equal("1", total.totalRankLabel.text);
+		Host.Execute("click m_Lobby_GameStore/Btn_Back", TextWriter.Null);
+		Host.Execute("click Btn_Start", TextWriter.Null);
+		Assert.NotNull(Host.Find("Btn_Stage"));
+	}
+
+	// Job 25: a friend picked for a survival run comes in, with the friend's stance and equipped mystique, when the hero falls.
+	[Fact]
+	public void AFriendPickedForSurvivalTakesOverWhenTheHeroFalls()
+	{
+		using TestServer server = Login();
+		JsonData friend = server.Server.Store.NewPlayer("friend", "pw");
+		friend["m_StanceInfos"] = JsonMapper.ToObject("[{\"id\":50,\"itemIndex\":\"2\",\"level\":1,\"trainValue\":0}]");
+		friend["m_EquipedStance"] = "2";
+		friend["m_MystiqueInfos"] = JsonMapper.ToObject("[{\"id\":51,\"itemIndex\":\"103\",\"level\":1,\"trainValue\":0}]");
+		friend["m_EquipedMystiques"] = JsonMapper.ToObject("[51]");
+		server.Server.Store.Section("friends")[PlayerInfo.Instance.m_PlayerID.ToString()] = JsonMapper.ToObject("[" + friend["m_PlayerID"] + "]");
+		StartSurvival(server, true);
+		Assert.Equal(friend["m_PlayerID"].ToString(), PlayerInfo.Instance.m_PlayFriend.m_iUserID.ToString());
+		TestServer.Run(() => Game.m_Hero.IsDeath);
+		TestServer.Run(() => !Game.m_Hero.IsDeath && Game.m_IsGameStart);
+		Assert.False(UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.Equal(Character.eStyle.Drunken, Game.m_Hero.AttackStyle);
+		Assert.Contains(SkillManager.Instance.m_SkillList, skill => skill.Info.index == "Heal");
+		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.Equal(Character.eStyle.Mantis, Game.m_Hero.AttackStyle);
+		Assert.DoesNotContain(SkillManager.Instance.m_SkillList, skill => skill.Info.index == "Heal");
 	}
 
 	[Fact]
@@ -185,13 +244,18 @@ public class RunTests
 		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
 		Host.Execute("touch left", TextWriter.Null);
 		Assert.Equal(1, Game.m_Hero.MissCount);
+		Assert.True(UIGuide.Instance.m_Miss.activeSelf && UITempGuide.Instance.m_Miss.activeSelf);
 		Assert.True(UIUnitController.Instance.m_Effect_Button_Click_Left.activeSelf);
 		Assert.False(RewardManager.Instance.Perfect);
 		Host.Execute("touch right", TextWriter.Null);
 		Assert.Equal(1, Game.m_Hero.MissCount);
 		Engine.Run(1f);
+		Assert.False(UIGuide.Instance.m_Miss.activeSelf || UITempGuide.Instance.m_Miss.activeSelf);
 		Host.Execute("touch right", TextWriter.Null);
 		Assert.Equal(2, Game.m_Hero.MissCount);
+		TestServer.Run(() => !RewardManager.Instance.NoHit);
+		Assert.True(UIGuide.Instance.m_Hit.activeSelf);
+		Assert.Equal(Color.red, UITempGuide.Instance.m_Center.color);
 	}
 
 	[Fact]
@@ -224,14 +288,18 @@ public class RunTests
 		Assert.True(RewardManager.Instance.RewardScore > score);
 	}
 
+	// Life drains until the stage's foes are beaten; then the bonus phase sends in ever faster foes without end.
 	[Fact]
-	public void SurvivalLifeDrainsOverTimeUntilItEndsTheRun()
+	public void SurvivalLifeDrainsThenFoesKeepComingFasterPastTheStagesCount()
 	{
 		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
 		Engine.Run(2f);
 		Assert.Equal(Game.m_Hero.fLifeMax - 2f / Config.Instance.hpConsume, Game.m_Hero.Life, 1);
-		Fight(() => UIManager.PopupRevival.gameObject.activeSelf);
-		Assert.Equal(Game.m_StreamManager.EnemyMax, Game.TotalKillCount);
-		Assert.True(Game.m_Hero.IsDeath);
+		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10 || UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.True(Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10);
+		Assert.True(BonusManager.IsActive);
+		float speed = Game.m_StreamManager.Speed;
+		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 20);
+		Assert.True(Game.m_StreamManager.Speed > speed);
 	}
 }
