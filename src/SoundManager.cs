@@ -19,17 +19,18 @@ public class SoundManager : MonoBehaviour
 		return System.Array.Find(m_Clips, clip => clip.name == name);
 	}
 
-	public void SoundPlay(string name, int iChannel = 0)
+	// iIndex picks a numbered variant of the sound (a round's start sound by its mode); 0 or -1 the sound itself.
+	public void SoundPlay(string name, int iIndex = 0)
 	{
 		if (!PlayerInfo.Instance.isEffectSoundOn)
 			return;
 
-		AudioSource source = iChannel >= 0 ? m_Channels[iChannel] : System.Array.Find(m_Channels, channel => !channel.isPlaying);
+		AudioSource source = System.Array.Find(m_Channels, channel => !channel.isPlaying);
 		if (source == null)
 			source = m_Channels[m_Channels.Length - 1];
 
 		source.Stop();
-		source.clip = GetAudioClip(name);
+		source.clip = GetAudioClip(iIndex > 0 ? name + iIndex : name);
 		source.Play();
 	}
 

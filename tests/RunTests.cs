@@ -178,6 +178,17 @@ public class RunTests
 		Assert.DoesNotContain("Floor 0", Host.Screen());
 	}
 
+	// Stage 9's smash round, a mode numbered past the sound channels, starts with its round's start sound and is won by its count.
+	[Fact]
+	public void SmashRoundStageStartsAndIsWon()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 8);
+		Assert.Equal(GameMode.eMode.SmashRound, GameMode.m_Mode);
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		Assert.True(Game.GameWin);
+		Assert.Equal(Game.m_StreamManager.DropObjMax, Game.KillCount);
+	}
+
 	[Fact]
 	public void TapWithNoFoeInReachIsAMissAndWaitsOutTheMissDelay()
 	{
