@@ -463,7 +463,7 @@ public static class Scenes
 		return game;
 	}
 
-	// The run's screens under the UIManager: the result with its buttons, the HUD, the tower's popup.
+	// The run's screens under the UIManager: the result with its buttons, the HUD in the in-game UI, the tower's popup.
 	static void BuildGameUI(GameManager game, UIManager ui)
 	{
 		ui.m_UIResult.AddComponent<UIPanel_ResultControl>();
@@ -474,6 +474,7 @@ public static class Scenes
 		hud.m_LabelScore.transform.parent = Child(hud.gameObject, "Score").transform;
 		hud.m_LabelMoney.transform.parent = Child(hud.gameObject, "Money").transform;
 		hud.m_FeverBar.transform.parent = Child(hud.gameObject, "Fever/Gage").transform;
+		hud.transform.parent = ui.m_InGameUI.transform;
 		hud.gameObject.SetActive(true);
 		BuildTowerGame(game);
 	}

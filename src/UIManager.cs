@@ -1268,13 +1268,14 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the lobby and world map and puts the skill slots into their in-game layout when the
-    /// slot manager exists.
+    /// Hides the lobby and world map, shows the in-game UI and puts the skill slots into their
+    /// in-game layout when the slot manager exists.
     /// </summary>
     public void SetGameStartUI()
 	{
         m_Lobby.SetActive(false);
         m_Lobby_WorldMap.SetActive(false);
+        ShowInGameUI(true);
     	if(UIInGame_SlotManager.Instance != null)
     		UIInGame_SlotManager.Instance.SetUIInSlot(true);
 

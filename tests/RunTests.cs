@@ -49,6 +49,7 @@ public class RunTests
 	{
 		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
 		int money = (int)server.Player["m_Money"];
+		Assert.True(UIGuide.Instance.gameObject.activeInHierarchy);
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Engine.Step();
 		Assert.True(Game.GameWin);
