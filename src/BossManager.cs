@@ -1,4 +1,5 @@
-// The boss rounds: whether a boss is on and the boss's total life that the HUD bar measures.
+// The boss rounds: whether a boss is on and the boss's lives that the HUD bar measures; a boss round's stream brings
+// the one boss, a colour foe that gets up again until its lives are spent.
 using UnityEngine;
 
 public class BossManager : MonoBehaviour
@@ -20,6 +21,8 @@ public class BossManager : MonoBehaviour
 	{
 		m_bActive = true;
 		Life = Config.m_CurInfo.colourMaxLifeCount;
+		if (GameMode.m_Mode == GameMode.eMode.BossRound)
+			StreamManager.Instance.SetStreamEnemy(1);
 	}
 
 	public void End()

@@ -103,6 +103,11 @@ public class Enemy : Character
 
 		m_fHitTimer = m_fHitTimerMax;
 		Life -= 1;
+		if (IsDeath && BossLife > 0)
+		{
+			BossLife -= 1;
+			Life = BossManager.Instance.Life;
+		}
 		if (IsBrawler && !BrawlController.IsBrawling && !IsDeath)
 			BrawlController.Instance.StartBrawl(this);
 

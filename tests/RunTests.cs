@@ -190,6 +190,21 @@ public class RunTests
 		Assert.Equal(Game.m_StreamManager.DropObjMax, Game.KillCount);
 	}
 
+	// Stage 10's boss round brings one boss, which gets up again for each of its lives; the boss bar falls with them.
+	[Fact]
+	public void BossBarFallsAsTheBossIsHitUntilTheStageIsWon()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 9);
+		UISprite bar = UIHUD.Instance.m_BossLifeBar;
+		TestServer.Run(() => bar.fillAmount == 1f);
+		Fight(() => bar.fillAmount < 1f);
+		Assert.Equal(1f - 1f / BossManager.Instance.Life, bar.fillAmount, 3);
+		Assert.Single(Game.m_StreamManager.GetEnemyList());
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		Assert.True(Game.GameWin);
+		Assert.Equal(1, Game.TotalKillCount);
+	}
+
 	[Fact]
 	public void TapWithNoFoeInReachIsAMissAndWaitsOutTheMissDelay()
 	{
