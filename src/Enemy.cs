@@ -201,8 +201,24 @@ public class Enemy : Character
 		if (HasThrowWeapon && Mathf.Abs(fDis) < m_fThrowRange)
 			ThrowWeapon(fDir);
 
-		if (Mathf.Abs(fDis) > m_fAttackRange)
-			AddPosX(fDir * StreamManager.Instance.Speed * Time.deltaTime);
+		// A ribbon foe runs in while it is the next to come; coming into reach, it stops there for its wait if its
+		// line is clear, else it loses its hat.
+		float fSpeed = StreamManager.Instance.Speed;
+		if (m_bRibbonActive && !m_bRibbonHold)
+		{
+			if (game.CheckInGuide(this))
+			{
+				m_bRibbonActive = false;
+				game.CheckRibbonActive(this);
+			}
+			else if (game.IsFastApproach(this))
+				fSpeed *= 2f;
+		}
+
+		if (m_fRibbonWait > 0f)
+			m_fRibbonWait -= Time.deltaTime;
+		else if (Mathf.Abs(fDis) > m_fAttackRange)
+			AddPosX(fDir * fSpeed * Time.deltaTime);
 		else if (m_fAttackWait <= 0f && !IsHit && GameInfo.GetAttack(m_EnemyType.ToString(), false) > 0f)
 		{
 			m_fAttackWait = m_fAttackDelay;

@@ -179,15 +179,14 @@ public class RunTests
 		Assert.DoesNotContain("Floor 0", Host.Screen());
 	}
 
-	// Stage 9's smash round, a mode numbered past the sound channels, starts with its round's start sound and is won by its count.
+	// Tower floor 5's light sword round, a mode numbered past the sound channels, starts with its round's start sound and is won.
 	[Fact]
-	public void SmashRoundStageStartsAndIsWon()
+	public void LightSwordRoundFloorStartsAndIsWon()
 	{
-		using TestServer server = Start(UIManager.eStoreType.Stage, 8);
-		Assert.Equal(GameMode.eMode.SmashRound, GameMode.m_Mode);
-		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
-		Assert.True(Game.GameWin);
-		Assert.Equal(Game.m_StreamManager.DropObjMax, Game.KillCount);
+		using TestServer server = Start(UIManager.eStoreType.InfinityTower, 4);
+		Assert.Equal(GameMode.eMode.LightSwordRound, GameMode.m_Mode);
+		Fight(() => Game.m_InfinityTowerRewardPop.activeSelf);
+		Assert.Equal(Game.m_StreamManager.EnemyMax, Game.KillCount);
 	}
 
 	// Stage 10's boss round brings one boss, which gets up again for each of its lives; the boss bar falls with them.
@@ -203,6 +202,31 @@ public class RunTests
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Assert.True(Game.GameWin);
 		Assert.Equal(1, Game.TotalKillCount);
+	}
+
+	// A hat foe runs in at twice the stream's speed while it is the next to come, and stops for a second as it comes into reach.
+	[Fact]
+	public void HatFoeRunsInAndStopsAsItComesIntoReach()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		Enemy hat = null;
+		Fight(() => (hat = (Enemy)Game.m_StreamManager.GetEnemyList().Find(u => u is Enemy e && e.CurHat != null && Game.IsFastApproach(e))) != null);
+		float x = hat.Position.x;
+		Engine.Step();
+		Assert.Equal(2 * Game.m_StreamManager.Speed * Time.deltaTime, Math.Abs(hat.Position.x - x), 3);
+		Unit.eDirection other = hat.IsDirectionLeft ? Unit.eDirection.Left : Unit.eDirection.Right;
+		TestServer.Run(() =>
+		{
+			if (Game.GetTagetEnemy(other) != null)
+				Host.Execute("touch " + other.ToString().ToLower(), TextWriter.Null);
+			return hat.m_bRibbonHold;
+		});
+		Assert.NotNull(hat.CurHat);
+		x = hat.Position.x;
+		Engine.Run(0.5f);
+		Assert.Equal(x, hat.Position.x);
+		Engine.Run(1f);
+		Assert.NotEqual(x, hat.Position.x);
 	}
 
 	[Fact]
