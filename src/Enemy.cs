@@ -183,7 +183,7 @@ public class Enemy : Character
 		}
 	}
 
-	// Walks toward the hero at the stream's speed, throws what it carries from afar, and strikes him on reaching him.
+	// Walks toward the hero at the stream's speed, throws what it carries (a ball too) from afar, and strikes him on reaching him.
 	void Update()
 	{
 		if (m_fHitTimer > 0f)
@@ -200,6 +200,11 @@ public class Enemy : Character
 		float fDir = Mathf.Sign(fDis);
 		if (HasThrowWeapon && Mathf.Abs(fDis) < m_fThrowRange)
 			ThrowWeapon(fDir);
+		if (BallWeapon != null && Mathf.Abs(fDis) < m_fThrowRange)
+		{
+			BallWeapon.Throw(this, StreamManager.Instance.Speed + 2f);
+			BallWeapon = null;
+		}
 
 		// A ribbon foe runs in while it is the next to come; coming into reach, it stops there for its wait if its
 		// line is clear, else it loses its hat.

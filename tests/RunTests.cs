@@ -229,6 +229,28 @@ public class RunTests
 		Assert.NotEqual(x, hat.Position.x);
 	}
 
+	// A foe carrying a ball throws it as it nears: loose, it halves the stream's speed, comes into reach as a target
+	// and, struck back, strikes down a foe in its way.
+	[Fact]
+	public void BallThrownByAFoeIsStruckBackIntoTheStream()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		StageInfo stage = Config.m_CurInfo;
+		stage.throwWeaponRate = stage.ballRate = 100;
+		Fight(() => Game.m_StreamManager.GetBall != null);
+		stage.throwWeaponRate = stage.ballRate = 0;
+		Ball ball = Game.m_StreamManager.GetBall;
+		Fight(() => ball.IsActive);
+		Engine.Step();
+		Assert.Equal(Game.m_StreamManager.TopSpeed / 2f, Game.m_StreamManager.Speed);
+		Unit.eDirection side = ball.HeroDistance > 0 ? Unit.eDirection.Left : Unit.eDirection.Right;
+		TestServer.Run(() => Game.GetTagetEnemy(side) == ball);
+		int kills = Game.KillCount;
+		Host.Execute("touch " + side.ToString().ToLower(), TextWriter.Null);
+		TestServer.Run(() => Game.m_StreamManager.GetBall == null);
+		Assert.Equal(kills + 1, Game.KillCount);
+	}
+
 	[Fact]
 	public void TapWithNoFoeInReachIsAMissAndWaitsOutTheMissDelay()
 	{
