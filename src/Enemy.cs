@@ -103,6 +103,11 @@ public class Enemy : Character
 
 		m_fHitTimer = m_fHitTimerMax;
 		Life -= 1;
+		if (IsDeath && BossLife > 0)
+		{
+			BossLife -= 1;
+			Life = BossManager.Instance.Life;
+		}
 		if (IsBrawler && !BrawlController.IsBrawling && !IsDeath)
 			BrawlController.Instance.StartBrawl(this);
 
@@ -178,7 +183,7 @@ public class Enemy : Character
 		}
 	}
 
-	// Walks toward the hero at the stream's speed, throws what it carries from afar, and strikes him on reaching him.
+	// Walks toward the hero at the stream's speed, throws what it carries (a ball too) from afar, and strikes him on reaching him.
 	void Update()
 	{
 		if (m_fHitTimer > 0f)
@@ -195,9 +200,30 @@ public class Enemy : Character
 		float fDir = Mathf.Sign(fDis);
 		if (HasThrowWeapon && Mathf.Abs(fDis) < m_fThrowRange)
 			ThrowWeapon(fDir);
+		if (BallWeapon != null && Mathf.Abs(fDis) < m_fThrowRange)
+		{
+			BallWeapon.Throw(this, StreamManager.Instance.Speed + 2f);
+			BallWeapon = null;
+		}
 
-		if (Mathf.Abs(fDis) > m_fAttackRange)
-			AddPosX(fDir * StreamManager.Instance.Speed * Time.deltaTime);
+		// A ribbon foe runs in while it is the next to come; coming into reach, it stops there for its wait if its
+		// line is clear, else it loses its hat.
+		float fSpeed = StreamManager.Instance.Speed;
+		if (m_bRibbonActive && !m_bRibbonHold)
+		{
+			if (game.CheckInGuide(this))
+			{
+				m_bRibbonActive = false;
+				game.CheckRibbonActive(this);
+			}
+			else if (game.IsFastApproach(this))
+				fSpeed *= 2f;
+		}
+
+		if (m_fRibbonWait > 0f)
+			m_fRibbonWait -= Time.deltaTime;
+		else if (Mathf.Abs(fDis) > m_fAttackRange)
+			AddPosX(fDir * fSpeed * Time.deltaTime);
 		else if (m_fAttackWait <= 0f && !IsHit && GameInfo.GetAttack(m_EnemyType.ToString(), false) > 0f)
 		{
 			m_fAttackWait = m_fAttackDelay;

@@ -51,6 +51,7 @@ public class RunTests
 	{
 		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
 		int money = (int)server.Player["m_Money"];
+		Assert.True(UIGuide.Instance.gameObject.activeInHierarchy);
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Engine.Step();
 		Assert.True(Game.GameWin);
@@ -236,6 +237,78 @@ public class RunTests
 		Engine.Step();
 		Assert.True(UIManager.Instance.m_InfinityTowerItemShop.activeInHierarchy);
 		Assert.DoesNotContain("Floor 0", Host.Screen());
+	}
+
+	// Tower floor 5's light sword round, a mode numbered past the sound channels, starts with its round's start sound and is won.
+	[Fact]
+	public void LightSwordRoundFloorStartsAndIsWon()
+	{
+		using TestServer server = Start(UIManager.eStoreType.InfinityTower, 4);
+		Assert.Equal(GameMode.eMode.LightSwordRound, GameMode.m_Mode);
+		Fight(() => Game.m_InfinityTowerRewardPop.activeSelf);
+		Assert.Equal(Game.m_StreamManager.EnemyMax, Game.KillCount);
+	}
+
+	// Stage 10's boss round brings one boss, which gets up again for each of its lives; the boss bar falls with them.
+	[Fact]
+	public void BossBarFallsAsTheBossIsHitUntilTheStageIsWon()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 9);
+		UISprite bar = UIHUD.Instance.m_BossLifeBar;
+		TestServer.Run(() => bar.fillAmount == 1f);
+		Fight(() => bar.fillAmount < 1f);
+		Assert.Equal(1f - 1f / BossManager.Instance.Life, bar.fillAmount, 3);
+		Assert.Single(Game.m_StreamManager.GetEnemyList());
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		Assert.True(Game.GameWin);
+		Assert.Equal(1, Game.TotalKillCount);
+	}
+
+	// A hat foe runs in at twice the stream's speed while it is the next to come, and stops for a second as it comes into reach.
+	[Fact]
+	public void HatFoeRunsInAndStopsAsItComesIntoReach()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		Enemy hat = null;
+		Fight(() => (hat = (Enemy)Game.m_StreamManager.GetEnemyList().Find(u => u is Enemy e && e.CurHat != null && Game.IsFastApproach(e))) != null);
+		float x = hat.Position.x;
+		Engine.Step();
+		Assert.Equal(2 * Game.m_StreamManager.Speed * Time.deltaTime, Math.Abs(hat.Position.x - x), 3);
+		Unit.eDirection other = hat.IsDirectionLeft ? Unit.eDirection.Left : Unit.eDirection.Right;
+		TestServer.Run(() =>
+		{
+			if (Game.GetTagetEnemy(other) != null)
+				Host.Execute("touch " + other.ToString().ToLower(), TextWriter.Null);
+			return hat.m_bRibbonHold;
+		});
+		Assert.NotNull(hat.CurHat);
+		x = hat.Position.x;
+		Engine.Run(0.5f);
+		Assert.Equal(x, hat.Position.x);
+		Engine.Run(1f);
+		Assert.NotEqual(x, hat.Position.x);
+	}
+
+	// A foe carrying a ball throws it as it nears: loose, it halves the stream's speed, comes into reach as a target
+	// and, struck back, strikes down a foe in its way.
+	[Fact]
+	public void BallThrownByAFoeIsStruckBackIntoTheStream()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		StageInfo stage = Config.m_CurInfo;
+		stage.throwWeaponRate = stage.ballRate = 100;
+		Fight(() => Game.m_StreamManager.GetBall != null);
+		stage.throwWeaponRate = stage.ballRate = 0;
+		Ball ball = Game.m_StreamManager.GetBall;
+		Fight(() => ball.IsActive);
+		Engine.Step();
+		Assert.Equal(Game.m_StreamManager.TopSpeed / 2f, Game.m_StreamManager.Speed);
+		Unit.eDirection side = ball.HeroDistance > 0 ? Unit.eDirection.Left : Unit.eDirection.Right;
+		TestServer.Run(() => Game.GetTagetEnemy(side) == ball);
+		int kills = Game.KillCount;
+		Host.Execute("touch " + side.ToString().ToLower(), TextWriter.Null);
+		TestServer.Run(() => Game.m_StreamManager.GetBall == null);
+		Assert.Equal(kills + 1, Game.KillCount);
 	}
 
 	[Fact]
