@@ -677,6 +677,7 @@ public class PlayerInfo
 	{
 		RewardManager reward = RewardManager.Instance;
 		GameManager game = GameManager.Instance;
+		reward.Execute();
 		int money = reward.RewardMoney / 1000, exp = reward.RewardExp / 100;
 		if (!IsOnLine)
 		{

@@ -2,15 +2,16 @@
 // pause, The One, survival and a tower floor, each checked on the screen and the server's stored player.
 using System;
 using System.IO;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
 public class RunTests
 {
-	// Logs a new player in, tutorial done.
-	static TestServer Login()
+	// Logs a new player in (or the server's player in again), tutorial done.
+	static TestServer Login(TestServer server = null)
 	{
-		TestServer server = new TestServer();
+		server ??= new TestServer();
 		server.Login();
 		PlayerInfo p = PlayerInfo.Instance;
 		p.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
@@ -21,7 +22,11 @@ public class RunTests
 	// Logs a new player in and starts a run as the start button does.
 	static TestServer Start(UIManager.eStoreType type, int map)
 	{
-		TestServer server = Login();
+		return Start(Login(), type, map);
+	}
+
+	static TestServer Start(TestServer server, UIManager.eStoreType type, int map)
+	{
 		UIManager.Instance.m_StoreType = type;
 		UIManager.Instance.m_iMapStart = map;
 		UIManager.Instance.UI_GameStart3();
@@ -44,10 +49,17 @@ public class RunTests
 		});
 	}
 
+	// A returning player, stored with Capoeira (money +10%) equipped and 10 exp short of level 2, wins the
+	// first stage (10 foes: 100 money, 20 exp): the server stores the raised money and the level-up's reward.
 	[Fact]
 	public void StageFoughtWithTapsIsWonAndRewarded()
 	{
-		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		using TestServer server = Login();
+		server.Player["m_StanceInfos"].Add(JsonMapper.ToObject("{\"id\":2,\"itemIndex\":\"6\",\"level\":1,\"trainValue\":0}"));
+		server.Player["m_EquipedStance"] = "6";
+		server.Player["m_Exp"] = 110;
+		Login(server);
+		Start(server, UIManager.eStoreType.Stage, 0);
 		int money = (int)server.Player["m_Money"];
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Engine.Step();
@@ -55,7 +67,8 @@ public class RunTests
 		Assert.Equal(10, Game.TotalKillCount);
 		Assert.Contains("VICTORY", Host.Screen());
 		TestServer.Run(() => (int)server.Player["m_Money"] > money);
-		Assert.Equal(money + RewardManager.Instance.RewardMoney / 1000, (int)server.Player["m_Money"]);
+		Assert.Equal(money + 110 + 500, (int)server.Player["m_Money"]);
+		Assert.Equal(2, (int)server.Player["m_Level"]);
 		Assert.Equal(1, server.Player["m_ClearedStages_Nomal"].Count);
 		Host.Execute("click Btn_Next", TextWriter.Null);
 		TestServer.Run(() => Game.m_IsGameStart);
