@@ -678,6 +678,7 @@ public class PlayerInfo
 		RewardManager reward = RewardManager.Instance;
 		GameManager game = GameManager.Instance;
 		reward.Execute();
+		UIPanel_ResultControl.m_iLevel = m_Level;
 		int money = reward.RewardMoney / 1000, exp = reward.RewardExp / 100;
 		if (!IsOnLine)
 		{

@@ -10,12 +10,8 @@ public class UIPanel_ResultControl : MonoBehaviour
 	public UILabel m_LabelMoney;
 	public UILabel m_LabelExp;
 
-	private int m_iLevel;
-
-	void OnEnable()
-	{
-		m_iLevel = PlayerInfo.Instance.m_Level;
-	}
+	// The level before the run's result: kept as the result is sent, since its reply raises the level before the panel opens.
+	public static int m_iLevel;
 
 	void Update()
 	{
