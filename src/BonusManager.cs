@@ -25,6 +25,12 @@ public class BonusManager : MonoBehaviour
 		m_bSetup = false;
 		m_bActive = true;
 		m_iActivePoint = 0;
+		// The hero fights the round with its weapon, held as on a revival during the round (GameManager.StartRevival).
+		Weapon weapon = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
+		weapon.SetWeapon(m_BonusType);
+		GameManager.Instance.m_Hero.AddNormalWeapon(weapon);
+		weapon.Life = 100000;
+		weapon.ThisObject.SetActive(false);
 	}
 
 	public void AddActivePoint()

@@ -77,6 +77,21 @@ public class RunTests
 		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
 	}
 
+	// A bonus round (the fourth hard stage, nunchaku) hands the hero its weapon for the round's fight
+	// (effect sound off: the round's start sound asks for a channel the sound manager may lack).
+	[Fact]
+	public void BonusRoundArmsTheHeroWithItsWeapon()
+	{
+		using TestServer server = Login();
+		GameMode.IsHard = true;
+		PlayerInfo.Instance.isEffectSoundOn = false;
+		Start(server, UIManager.eStoreType.Stage, 3);
+		Assert.True(BonusManager.IsActive);
+		Assert.Equal(Weapon.eWeaponType.Nunchaku, Game.m_Hero.CurWeapon?.WeaponType);
+		Fight(() => Game.TotalKillCount >= 3);
+		Assert.Equal(Weapon.eWeaponType.Nunchaku, Game.m_Hero.CurWeapon?.WeaponType);
+	}
+
 	// A new player's first stage: the tutorial's first two steps each send in a foe, which moves it on as
 	// it comes into reach; the third step's guide ends it, and the stream goes on to a won stage.
 	[Fact]
