@@ -9,10 +9,10 @@ using Xunit;
 
 public class RunTests
 {
-	// Logs a new player in, tutorial done.
-	static TestServer Login()
+	// Logs a new player in (or the server's player in again), tutorial done.
+	static TestServer Login(TestServer server = null)
 	{
-		TestServer server = new TestServer();
+		server ??= new TestServer();
 		server.Login();
 		PlayerInfo p = PlayerInfo.Instance;
 		p.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
@@ -23,7 +23,11 @@ public class RunTests
 	// Logs a new player in and starts a run as the start button does.
 	static TestServer Start(UIManager.eStoreType type, int map)
 	{
-		TestServer server = Login();
+		return Start(Login(), type, map);
+	}
+
+	static TestServer Start(TestServer server, UIManager.eStoreType type, int map)
+	{
 		UIManager.Instance.m_StoreType = type;
 		UIManager.Instance.m_iMapStart = map;
 		UIManager.Instance.UI_GameStart3();
@@ -46,10 +50,17 @@ public class RunTests
 		});
 	}
 
+	// A returning player, stored with Capoeira (money +10%) equipped and 10 exp short of level 2, wins the
+	// first stage (10 foes: 100 money, 20 exp): the server stores the raised money and the level-up's reward, and the level-up popup opens.
 	[Fact]
 	public void StageFoughtWithTapsIsWonAndRewarded()
 	{
-		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		using TestServer server = Login();
+		server.Player["m_StanceInfos"].Add(JsonMapper.ToObject("{\"id\":2,\"itemIndex\":\"6\",\"level\":1,\"trainValue\":0}"));
+		server.Player["m_EquipedStance"] = "6";
+		server.Player["m_Exp"] = 110;
+		Login(server);
+		Start(server, UIManager.eStoreType.Stage, 0);
 		int money = (int)server.Player["m_Money"];
 		Assert.True(UIGuide.Instance.gameObject.activeInHierarchy);
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
@@ -58,12 +69,29 @@ public class RunTests
 		Assert.Equal(10, Game.TotalKillCount);
 		Assert.Contains("VICTORY", Host.Screen());
 		TestServer.Run(() => (int)server.Player["m_Money"] > money);
-		Assert.Equal(money + RewardManager.Instance.RewardMoney / 1000, (int)server.Player["m_Money"]);
+		Assert.Equal(money + 110 + 500, (int)server.Player["m_Money"]);
+		Assert.Equal(2, (int)server.Player["m_Level"]);
+		Assert.True(UIManager.Instance.m_Levelup_Popup.activeSelf);
 		Assert.Equal(1, server.Player["m_ClearedStages_Nomal"].Count);
 		Host.Execute("click Btn_Next", TextWriter.Null);
 		TestServer.Run(() => Game.m_IsGameStart);
 		Assert.Equal(1, Config.Instance.wave);
 		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
+	}
+
+	// A bonus round (the fourth hard stage, nunchaku) hands the hero its weapon for the round's fight
+	// (effect sound off: the round's start sound asks for a channel the sound manager may lack).
+	[Fact]
+	public void BonusRoundArmsTheHeroWithItsWeapon()
+	{
+		using TestServer server = Login();
+		GameMode.IsHard = true;
+		PlayerInfo.Instance.isEffectSoundOn = false;
+		Start(server, UIManager.eStoreType.Stage, 3);
+		Assert.True(BonusManager.IsActive);
+		Assert.Equal(Weapon.eWeaponType.Nunchaku, Game.m_Hero.CurWeapon?.WeaponType);
+		Fight(() => Game.TotalKillCount >= 3);
+		Assert.Equal(Weapon.eWeaponType.Nunchaku, Game.m_Hero.CurWeapon?.WeaponType);
 	}
 
 	// A new player's first stage: the tutorial's first two steps each send in a foe, which moves it on as
