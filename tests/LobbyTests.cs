@@ -73,6 +73,8 @@ public class LobbyTests
 		Assert.Equal("1/2", map.m_WorldNum.text);
 		Assert.Equal(new[] { "03_Scenario_Icon_BossStar_01", "03_Scenario_Icon_BossStar_01", "03_Scenario_Icon_BossStar_02" }, Array.ConvertAll(map.m_StageButtons[0].m_ClearLevel, x => x.spriteName));
 		Assert.True(map.m_StageButtons[1].m_PerfectMark.activeSelf);
+		Assert.Equal("Icon_StageMob", map.m_StageButtons[0].bgSprite.spriteName);
+		Assert.False(map.m_StageButtons[0].specialStageSprite.enabled);
 
 		Click("btn_HardMode");
 		Assert.True(GameMode.IsHard);
