@@ -94,6 +94,30 @@ public class RunTests
 		Assert.Equal(Weapon.eWeaponType.Nunchaku, Game.m_Hero.CurWeapon?.WeaponType);
 	}
 
+	// The first stage cleared a third time reaches its second grade: a second star and the grade's booster;
+	// the stars of all stages reach the gate's 20, which opens on the map.
+	[Fact]
+	public void StageClearedAThirdTimeEarnsAStarThatOpensTheStarGate()
+	{
+		using TestServer server = Login();
+		server.Player["m_ClearedStages_Nomal"] = JsonMapper.ToObject("[{\"isClear\":1,\"isPerfect\":0,\"bestScore\":0,\"clearCount\":2}"
+			+ string.Concat(Enumerable.Repeat(",{\"isClear\":2,\"isPerfect\":0,\"bestScore\":0,\"clearCount\":3}", 9)) + "]");
+		UIManager.Instance.m_StoreType = UIManager.eStoreType.Stage;
+		UIManager.Instance.m_iMapStart = 0;
+		UIManager.Instance.UI_GameStart3();
+		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		TestServer.Run(() => PlayerInfo.Instance.m_ClearedStages_Nomal.Count == 10);
+		Assert.Equal(2, PlayerInfo.Instance.m_ClearedStages_Nomal[0].isClear);
+		Assert.Equal(1, PlayerInfo.Instance.m_BoosterItemInventory.Find(x => x.instantItemID == 1).amount);
+		Assert.Equal(20, PlayerInfo.Instance.m_AchievementInfos["Star"]);
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		UIWorldMap_LockInfo gate = UIWorldMap.Instance.m_UIWorldMap_LockInfo;
+		TestServer.Run(() => gate.m_Open_Nomal.activeInHierarchy);
+		Host.Execute("click m_Open_Nomal", TextWriter.Null);
+		TestServer.Run(() => server.Player.ContainsKey("m_iUnlockStage") && (int)server.Player["m_iUnlockStage"] == 2);
+	}
+
 	// A new player's first stage: the tutorial's first two steps each send in a foe, which moves it on as
 	// it comes into reach; the third step's guide ends it, and the stream goes on to a won stage.
 	[Fact]
@@ -197,6 +221,7 @@ public class RunTests
 	{
 		using TestServer server = StartSurvival();
 		Assert.Equal(1, GameMode.GameModeSet);
+		Assert.Equal(Config.Instance.startStamina, (int)server.Player["m_Stamina"]);
 		Fight(() => Game.TotalKillCount >= 12);
 		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
 		UIManager.PopupRevival.OnClickCancel();
