@@ -1,7 +1,8 @@
 /*
  * The player's daily missions, each a row of GameInfo.m_DailyMissionTable with the player's count.
  * CheckOutGameMission counts an action done outside a run (a clear, a purchase, an enchant) toward
- * every mission of that kind whose target is the item's type. Set takes the day's list from the server.
+ * every mission of that kind whose target is "All" or the item's type (for a clear, the stage's number).
+ * Set takes the day's list from the server.
  */
 using System.Collections.Generic;
 
@@ -64,9 +65,10 @@ public class MissionManager
 
 	public void CheckOutGameMission(eMissionType2 type, GameInfo.ItemInfo item)
 	{
+		string target = item != null ? item.itemType : (Config.Instance.wave + 1).ToString();
 		foreach (Mission mission in m_MissionList)
 		{
-			if (mission.m_Info.missionType2 == type.ToString() && (item == null || mission.m_Info.target == item.itemType))
+			if (mission.m_Info.missionType2 == type.ToString() && (mission.m_Info.target == "All" || mission.m_Info.target == target))
 			{
 				mission.m_Count++;
 				mission.m_bSuccess = mission.m_Count >= mission.m_Info.targetValue;

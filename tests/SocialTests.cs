@@ -106,6 +106,7 @@ public class SocialTests
 		Answered(() => MissionManager.Instance.m_MissionList.Count > 0);
 		for (int i = 0; i < 3; i++)
 			MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Clear, null);
+		Assert.False(MissionManager.Instance.m_MissionList.Find(m => m.m_Info.index == 70).m_bSuccess);
 		int before = Money(server);
 		UI_Mission missions = UIManager.Instance.m_Mission;
 
