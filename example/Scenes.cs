@@ -259,7 +259,8 @@ public static class Scenes
 	}
 
 	// The lobby's buttons to mail, missions and friends, their tabs, the rows of their lists with
-	// the rows' buttons, as their templates carry them, and the survival store's ranking.
+	// the rows' buttons, as their templates carry them, the notice of a finished mission and the
+	// survival store's ranking.
 	static void BuildSocial(UIManager ui)
 	{
 		UI_Mail mail = ui.m_UIPresent.GetComponent<UI_Mail>();
@@ -277,6 +278,7 @@ public static class Scenes
 		Button(missionInfo.m_MissionButtion_Icon.gameObject, missionInfo, "OnClickReward");
 		Tab(mission.m_MissionToggle, 2, mission, "SetMissionList").startsActive = true;
 		Tab(mission.m_ToggleAchieve, 2, mission, "SetAchieveList");
+		Root<UI_Mission_Notice>("UI_Mission_Notice");
 
 		UIFriend friend = ui.m_Lobby_Friend.GetComponent<UIFriend>();
 		UIRanking ranking = ui.m_Lobby_Ranking.GetComponent<UIRanking>();

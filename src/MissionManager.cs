@@ -2,7 +2,8 @@
  * The player's daily missions, each a row of GameInfo.m_DailyMissionTable with the player's count.
  * CheckOutGameMission counts an action done outside a run (a clear, a purchase, an enchant) toward
  * every mission of that kind whose target is "All" or the item's type (for a clear, the stage's number).
- * Set takes the day's list from the server.
+ * Set takes the day's list from the server, which counts the runs' kills and scores and the check-in;
+ * UI_Mission_Notice tells of each mission finished.
  */
 using System.Collections.Generic;
 
@@ -53,7 +54,11 @@ public class MissionManager
 		{
 			Mission old = m_MissionList.Find(x => x.m_missionID == (int)data["missionID"]);
 			if (!(bool)data["done"])
-				list.Add(new Mission((int)data["missionID"], (int)data["index"], System.Math.Max((int)data["count"], old == null ? 0 : old.m_Count)));
+			{
+				Mission mission = old ?? new Mission((int)data["missionID"], (int)data["index"], (int)data["count"]);
+				Count(mission, System.Math.Max((int)data["count"], mission.m_Count));
+				list.Add(mission);
+			}
 		}
 		m_MissionList = list;
 	}
@@ -69,10 +74,17 @@ public class MissionManager
 		foreach (Mission mission in m_MissionList)
 		{
 			if (mission.m_Info.missionType2 == type.ToString() && (mission.m_Info.target == "All" || mission.m_Info.target == target))
-			{
-				mission.m_Count++;
-				mission.m_bSuccess = mission.m_Count >= mission.m_Info.targetValue;
-			}
+				Count(mission, mission.m_Count + 1);
 		}
+	}
+
+	// Sets a mission's count; the mission notice tells of a mission that this finishes.
+	void Count(Mission mission, int count)
+	{
+		bool done = mission.m_bSuccess;
+		mission.m_Count = count;
+		mission.m_bSuccess = count >= mission.m_Info.targetValue;
+		if (!done && mission.m_bSuccess && UI_Mission_Notice.Instance != null)
+			UI_Mission_Notice.Instance.Show_MissionNotice(UIAtlasManager.Instance.GetMissionIcon(mission.m_Info.missionType1), mission.m_Info.localizedDesc);
 	}
 }

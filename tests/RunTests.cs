@@ -63,6 +63,19 @@ public class RunTests
 		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
 	}
 
+	// Job 21: a won stage's kills count toward the day's kill mission, which the server keeps over a relaunch.
+	[Fact]
+	public void AStageRunMovesTheKillMissionAndARelaunchKeepsIt()
+	{
+		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		Func<bool> killed = () => MissionManager.Instance.m_MissionList.Exists(m => m.m_Info.index == 2 && m.m_Count == 10);
+		TestServer.Run(killed);
+		server.Login();
+		TestServer.Run(killed);
+	}
+
 	// A new player's first stage: the tutorial's first two steps each send in a foe, which moves it on as
 	// it comes into reach; the third step's guide ends it, and the stream goes on to a won stage.
 	[Fact]

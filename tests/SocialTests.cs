@@ -107,6 +107,7 @@ public class SocialTests
 		for (int i = 0; i < 3; i++)
 			MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Clear, null);
 		Assert.False(MissionManager.Instance.m_MissionList.Find(m => m.m_Info.index == 70).m_bSuccess);
+		Assert.Equal(GameInfo.m_DailyMissionTable[1].localizedDesc, UI_Mission_Notice.Instance.m_Text.text);
 		int before = Money(server);
 		UI_Mission missions = UIManager.Instance.m_Mission;
 

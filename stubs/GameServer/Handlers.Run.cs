@@ -1,5 +1,5 @@
 // The game server stand-in's run requests: a run's result (rewards, level-ups, revivals paid,
-// cleared stages, survival scores) and the infinity tower's floors, top player and floor rewards.
+// cleared stages, survival scores, the daily missions' clears, kills and scores) and the infinity tower's floors, top player and floor rewards.
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
@@ -20,7 +20,12 @@ namespace GameServer
 			p["m_Money"] = Int(p["m_Money"]) + Int(b["money"]);
 			AddExp(r, Int(b["exp"]));
 			if (Int(b["mode"]) == 0 && (bool)b["win"])
+			{
 				ClearStage(p[(bool)b["hard"] ? "m_ClearedStages_Hard" : "m_ClearedStages_Nomal"], Int(b["stage"]), (bool)b["perfect"], Int(b["score"]));
+				CountMissions(r, "Stage", "Clear", (Int(b["stage"]) + 1).ToString(), 1);
+			}
+			CountMissions(r, Int(b["mode"]) == 0 ? "Stage" : "Survivor", "Kill", null, Int(b["kills"]));
+			CountMissions(r, Int(b["mode"]) == 0 ? "Stage" : "Survivor", "Score", null, Int(b["score"]));
 			if (Int(b["mode"]) == 1)
 			{
 				JsonData scores = r.Store.Section("scores");

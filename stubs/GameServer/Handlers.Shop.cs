@@ -42,7 +42,10 @@ namespace GameServer
 		{
 			string index = (string)r.Body["itemIndex"];
 			if (Buy(r, Sheet(r, "StancePrice").First(x => x["type"] == "Mystique" && x["index"] == index), false))
+			{
 				AddItem(r, "m_MystiqueInfos", index);
+				CountMissions(r, "Shop", "Buy", "Mystique", 1);
+			}
 			r.Changed("m_Money", "m_Cash", "m_MystiqueInfos");
 		}
 
@@ -104,6 +107,7 @@ namespace GameServer
 				r.Reply["buyID"] = item["id"];
 				r.Reply["itemID"] = item["id"];
 				r.Reply["itemOriginalID"] = int.Parse(won["itemIndex"]);
+				CountMissions(r, "Shop", "Buy", "Artifact", 1);
 			}
 			r.Changed(new[] { "m_Money", "m_Cash", "m_lotteryPoint", "m_lotteryCoupon", "m_lotteryHighCoupon", "m_ArtifactInfos" }.Where(r.Player.ContainsKey).ToArray());
 		}
@@ -215,6 +219,10 @@ namespace GameServer
 				if (up)
 					item["level"] = Int(item["level"]) + 1;
 				r.Reply["upgrade"] = up ? 1 : 0;
+				string itemType = Row(r, "Item", "index", (string)item["itemIndex"])["itemType"];
+				CountMissions(r, "Shop", "Enchant", itemType, 1);
+				if (Int(item["level"]) > Sheet(r, "EnchantPrice").Count)
+					CountMissions(r, "Shop", "EnchantFull", itemType, 1);
 			}
 			r.Changed("m_Money", "m_Cash", list);
 		}

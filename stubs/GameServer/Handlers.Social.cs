@@ -63,6 +63,7 @@ namespace GameServer
 				SendMail(r, Id(r), gift, booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0, type == "Item" ? 1 : value, null, "~AttendReward");
 				r.Player["m_AttendCount"] = count;
 				r.Player["m_AttendRemainDays"] = table.Count - count;
+				CountMissions(r, "Event", "Attend", null, 1);
 			}
 			reply["m_bShowNotice"] = notice.ContainsKey("text");
 			reply["m_NoticeText"] = notice.ContainsKey("text") ? notice["text"] : "";
@@ -73,6 +74,24 @@ namespace GameServer
 
 		// Today's daily missions with the player's counts, under Reply["missions"]; called by Lobby.
 		static void Missions(Request r)
+		{
+			r.Reply["missions"] = JsonMapper.ToObject(Store.Json(TodayMissions(r)));
+		}
+
+		// Counts an action toward today's missions of its kind whose target is "All" or this one; a score
+		// counts as the day's best.
+		static void CountMissions(Request r, string type1, string type2, string target, int amount)
+		{
+			foreach (JsonData mission in TodayMissions(r))
+			{
+				Dictionary<string, string> row = Row(r, "DailyMission", "index", mission["index"].ToString());
+				if (row["missionType1"] == type1 && row["missionType2"] == type2 && (row["target"] == "All" || row["target"] == target))
+					mission["count"] = type2 == "Score" ? Math.Max(Int(mission["count"]), amount) : Int(mission["count"]) + amount;
+			}
+		}
+
+		// The player's missions of today, made anew each day.
+		static JsonData TodayMissions(Request r)
 		{
 			JsonData missions = r.Store.Section("missions");
 			string today = DateTime.Now.ToString("yyyy-MM-dd");
@@ -88,7 +107,7 @@ namespace GameServer
 					missions[Id(r)]["list"].Add(mission);
 				}
 			}
-			r.Reply["missions"] = JsonMapper.ToObject(missions[Id(r)]["list"].ToJson());
+			return missions[Id(r)]["list"];
 		}
 
 		// A daily mission's reward, times the day's factor, once, when its count reached the target.
