@@ -575,7 +575,8 @@ public class PlayerInfo
 		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Join", new Dictionary<string, object> { { "id", id }, { "pw", pw } }), callback);
 	}
 
-	// Online the server checks the account and sends the stored player; a guest is logged in as is.
+	// Online the server checks the account and sends the stored player with the achievements it has claimed;
+	// a guest is logged in as is.
 	public void Login(string id, string pw, OnResult callback)
 	{
 		if (!IsOnLine)
@@ -594,6 +595,8 @@ public class PlayerInfo
 				m_LoginID = id;
 				m_LoginPW = pw;
 				m_bIsLogined = true;
+				foreach (JsonData index in p.m_Reply["achievementsDone"])
+					Array.Find(GameInfo.m_AchievementTable, x => x.index == (int)index).bIsDone = true;
 				Save();
 			}
 			callback(p, success);

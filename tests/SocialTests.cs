@@ -149,6 +149,9 @@ public class SocialTests
 		Answered(() => again != null);
 		Assert.False(again);
 		Assert.Equal(cash + 10, (int)server.Player["m_Cash"]);
+
+		server.Login();
+		Assert.True(Array.Find(GameInfo.m_AchievementTable, a => a.index == 5).bIsDone);
 	}
 
 	[Fact]

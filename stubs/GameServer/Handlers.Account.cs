@@ -32,7 +32,7 @@ namespace GameServer
 			r.Reply["playerID"] = (int)r.Store.NewPlayer(id, (string)r.Body["pw"])["m_PlayerID"];
 		}
 
-		// Sends the whole stored player.
+		// Sends the whole stored player and the achievements whose reward it has received.
 		public static void Login(Request r)
 		{
 			string id = (string)r.Body["id"];
@@ -44,6 +44,7 @@ namespace GameServer
 			r.Body["playerID"] = (int)r.Store.Accounts[id]["playerID"];
 			Attend(r);
 			RefreshInfo(r);
+			r.Reply["achievementsDone"] = List(r, "achievementsDone", Id(r));
 		}
 
 		public static void RefreshInfo(Request r)
