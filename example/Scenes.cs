@@ -199,7 +199,10 @@ public static class Scenes
 		Carry<Ui_InfinityTower_Result>(ui, "m_InfinityResult");
 		Carry<UICashPackagePopup>(ui, "m_PackgePopup");
 		Carry<UI_Event>(ui, "m_DailyEventPopup");
-		Carry<UI_NoticeInfo>(ui, "m_UIImageNotice");
+		UI_NoticeInfo notice = Carry<UI_NoticeInfo>(ui, "m_UIImageNotice");
+		Button(Child(notice.gameObject, "Btn_View"), notice, "ViewNotice");
+		BackButton(notice.gameObject);
+		Button(Child(notice.gameObject, "Btn_Back"), ui, "SetSpecialPopup");
 		Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup");
 		Carry<ReporterGUI>(ui, "m_reporter");
 		Carry<UIHUD>(ui, "m_InGame_HUD");

@@ -265,6 +265,7 @@ public class PlayerInfo
 	public bool m_bShowNotice;
 	public string m_NoticeText = string.Empty;
 	public string m_NoticeTexUrl = string.Empty;
+	public NoticeInfo m_NoticeInfo;
 	public bool m_bShowSpecial;
 	public string m_SpecialItemRemainTime = string.Empty;
 

@@ -1834,6 +1834,7 @@ public class UIManager : MonoBehaviour
     {
         if (string.IsNullOrEmpty(PlayerInfo.Instance.m_NoticeTexUrl) == false)
         {
+            m_UIImageNotice.GetComponent<UI_NoticeInfo>().m_NoticeInfos = PlayerInfo.Instance.m_NoticeInfo;
             m_UIImageNotice.SetActive(true);
         }
         else

@@ -38,6 +38,7 @@ public class SocialTests
 	{
 		using TestServer server = new TestServer();
 		server.Server.Store.Section("notice")["text"] = "Double gold this weekend";
+		server.Server.Store.Section("notice")["url"] = "http://gameapi.example/notice";
 		server.Login();
 		UIManager ui = UIManager.Instance;
 		PlayerInfo.Instance.m_TutorialState = 4;
@@ -47,6 +48,12 @@ public class SocialTests
 
 		Host.Execute("call UIMainLobbyBG.OnclickHideNotice", TextWriter.Null);
 		Assert.True(ui.m_AttendCheck.gameObject.activeSelf);
+
+		Host.Execute("call UIManager.SetImageNoticePopup", TextWriter.Null);
+		Engine.Step();
+		Assert.Equal("Double gold this weekend", ui.m_UIImageNotice.GetComponent<UI_NoticeInfo>().m_Notice_Text.text);
+		Host.Execute("click m_UIImageNotice/Btn_View", TextWriter.Null);
+		Assert.Contains("http://gameapi.example/notice", Engine.OpenedUrls);
 
 		UI_Event daily = ui.m_DailyEventPopup.GetComponent<UI_Event>();
 		daily.dayType = (DaliyEventManager.eDaliyEventType)Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)).Cast<int>()

@@ -43,8 +43,9 @@ namespace GameServer
 			Lobby(r);
 		}
 
-		// Attendance (one stamp a day, its reward sent as mail), the notice and the league; called by
-		// Login. Whether today was stamped and the notice are for this login only, not stored.
+		// Attendance (one stamp a day, its reward sent as mail), the notice (its text, link and date, for the
+		// image notice too) and the league; called by Login. Whether today was stamped and the notice are
+		// for this login only, not stored.
 		static void Attend(Request r)
 		{
 			JsonData days = r.Store.Section("attendDays"), notice = r.Store.Section("notice"), reply = new JsonData();
@@ -68,6 +69,10 @@ namespace GameServer
 			reply["m_bShowNotice"] = notice.ContainsKey("text");
 			reply["m_NoticeText"] = notice.ContainsKey("text") ? notice["text"] : "";
 			reply["m_NoticeTexUrl"] = notice.ContainsKey("url") ? notice["url"] : "";
+			reply["m_NoticeInfo"] = new JsonData();
+			reply["m_NoticeInfo"]["title"] = reply["m_NoticeText"];
+			reply["m_NoticeInfo"]["url"] = reply["m_NoticeTexUrl"];
+			reply["m_NoticeInfo"]["createDate"] = notice.ContainsKey("date") ? notice["date"] : DateTime.Today.ToString("s");
 			r.Reply["player"] = reply;
 			r.Player["m_LeagueGrade"] = League(r.Player);
 		}
