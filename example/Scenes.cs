@@ -204,7 +204,10 @@ public static class Scenes
 		Carry<Ui_InfinityTower_Result>(ui, "m_InfinityResult");
 		Carry<UICashPackagePopup>(ui, "m_PackgePopup");
 		Carry<UI_Event>(ui, "m_DailyEventPopup");
-		Carry<UI_NoticeInfo>(ui, "m_UIImageNotice");
+		UI_NoticeInfo notice = Carry<UI_NoticeInfo>(ui, "m_UIImageNotice");
+		Button(Child(notice.gameObject, "Btn_View"), notice, "ViewNotice");
+		BackButton(notice.gameObject);
+		Button(Child(notice.gameObject, "Btn_Back"), ui, "SetSpecialPopup");
 		Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup");
 		Carry<ReporterGUI>(ui, "m_reporter");
 		Carry<UIHUD>(ui, "m_InGame_HUD");
@@ -264,7 +267,8 @@ public static class Scenes
 	}
 
 	// The lobby's buttons to mail, missions and friends, their tabs, the rows of their lists with
-	// the rows' buttons, as their templates carry them, and the survival store's ranking.
+	// the rows' buttons, as their templates carry them, the notice of a finished mission and the
+	// survival store's ranking.
 	static void BuildSocial(UIManager ui)
 	{
 		UI_Mail mail = ui.m_UIPresent.GetComponent<UI_Mail>();
@@ -282,6 +286,7 @@ public static class Scenes
 		Button(missionInfo.m_MissionButtion_Icon.gameObject, missionInfo, "OnClickReward");
 		Tab(mission.m_MissionToggle, 2, mission, "SetMissionList").startsActive = true;
 		Tab(mission.m_ToggleAchieve, 2, mission, "SetAchieveList");
+		Root<UI_Mission_Notice>("UI_Mission_Notice");
 
 		UIFriend friend = ui.m_Lobby_Friend.GetComponent<UIFriend>();
 		UIRanking ranking = ui.m_Lobby_Ranking.GetComponent<UIRanking>();

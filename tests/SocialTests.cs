@@ -38,6 +38,7 @@ public class SocialTests
 	{
 		using TestServer server = new TestServer();
 		server.Server.Store.Section("notice")["text"] = "Double gold this weekend";
+		server.Server.Store.Section("notice")["url"] = "http://gameapi.example/notice";
 		server.Login();
 		UIManager ui = UIManager.Instance;
 		PlayerInfo.Instance.m_TutorialState = 4;
@@ -47,6 +48,12 @@ public class SocialTests
 
 		Host.Execute("call UIMainLobbyBG.OnclickHideNotice", TextWriter.Null);
 		Assert.True(ui.m_AttendCheck.gameObject.activeSelf);
+
+		Host.Execute("call UIManager.SetImageNoticePopup", TextWriter.Null);
+		Engine.Step();
+		Assert.Equal("Double gold this weekend", ui.m_UIImageNotice.GetComponent<UI_NoticeInfo>().m_Notice_Text.text);
+		Host.Execute("click m_UIImageNotice/Btn_View", TextWriter.Null);
+		Assert.Contains("http://gameapi.example/notice", Engine.OpenedUrls);
 
 		UI_Event daily = ui.m_DailyEventPopup.GetComponent<UI_Event>();
 		daily.dayType = (DaliyEventManager.eDaliyEventType)Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)).Cast<int>()
@@ -106,6 +113,8 @@ public class SocialTests
 		Answered(() => MissionManager.Instance.m_MissionList.Count > 0);
 		for (int i = 0; i < 3; i++)
 			MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Clear, null);
+		Assert.False(MissionManager.Instance.m_MissionList.Find(m => m.m_Info.index == 70).m_bSuccess);
+		Assert.Equal(GameInfo.m_DailyMissionTable[1].localizedDesc, UI_Mission_Notice.Instance.m_Text.text);
 		int before = Money(server);
 		UI_Mission missions = UIManager.Instance.m_Mission;
 
@@ -147,6 +156,9 @@ public class SocialTests
 		Answered(() => again != null);
 		Assert.False(again);
 		Assert.Equal(cash + 10, (int)server.Player["m_Cash"]);
+
+		server.Login();
+		Assert.True(Array.Find(GameInfo.m_AchievementTable, a => a.index == 5).bIsDone);
 	}
 
 	[Fact]
