@@ -83,7 +83,7 @@ public class LobbyTests
 		Assert.True(GameMode.IsHard);
 		Assert.True(map.m_StageButtons[0].m_HardModeMark.activeSelf);
 		Click("m_StageButtons[1]");
-		Assert.Contains("ThunderStormRound(2)", Host.Screen());
+		Assert.Contains("Thunderstorm round(2)", Host.Screen());
 	}
 
 	[Fact]

@@ -51,7 +51,8 @@ public class RunTests
 	}
 
 	// A returning player, stored with Capoeira (money +10%) equipped and 10 exp short of level 2, wins the
-	// first stage (10 foes: 100 money, 20 exp): the server stores the raised money and the level-up's reward, and the level-up popup opens.
+	// first stage (10 foes: 100 money, 20 exp): the server stores the raised money, the first clear's 300 and the level-up's reward,
+	// and the level-up popup opens.
 	[Fact]
 	public void StageFoughtWithTapsIsWonAndRewarded()
 	{
@@ -69,7 +70,7 @@ public class RunTests
 		Assert.Equal(10, Game.TotalKillCount);
 		Assert.Contains("VICTORY", Host.Screen());
 		TestServer.Run(() => (int)server.Player["m_Money"] > money);
-		Assert.Equal(money + 110 + 500, (int)server.Player["m_Money"]);
+		Assert.Equal(money + 110 + 300 + 500, (int)server.Player["m_Money"]);
 		Assert.Equal(2, (int)server.Player["m_Level"]);
 		Assert.True(UIManager.Instance.m_Levelup_Popup.activeSelf);
 		Assert.Equal(1, server.Player["m_ClearedStages_Nomal"].Count);
