@@ -198,7 +198,10 @@ public static class Scenes
 		Carry<UI_Complete>(ui, "m_Complete");
 		Carry<Ui_InfinityTower_Result>(ui, "m_InfinityResult");
 		Carry<UICashPackagePopup>(ui, "m_PackgePopup");
-		Carry<UI_Event>(ui, "m_DailyEventPopup");
+		ui.m_DailyEventPopup.SetActive(false);
+		foreach (DaliyEventManager.eDaliyEventType type in System.Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)))
+			Child(ui.m_DailyEventPopup, "Event_" + type, typeof(UI_Event)).GetComponent<UI_Event>().dayType = type;
+		BackButton(ui.m_DailyEventPopup);
 		UI_NoticeInfo notice = Carry<UI_NoticeInfo>(ui, "m_UIImageNotice");
 		Button(Child(notice.gameObject, "Btn_View"), notice, "ViewNotice");
 		BackButton(notice.gameObject);

@@ -55,12 +55,11 @@ public class SocialTests
 		Host.Execute("click m_UIImageNotice/Btn_View", TextWriter.Null);
 		Assert.Contains("http://gameapi.example/notice", Engine.OpenedUrls);
 
-		UI_Event daily = ui.m_DailyEventPopup.GetComponent<UI_Event>();
-		daily.dayType = (DaliyEventManager.eDaliyEventType)Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)).Cast<int>()
-			.First(t => DaliyEventManager.Instance.IsDaliyEventActive((DaliyEventManager.eDaliyEventType)t));
 		ui.SetDailyEventPopup();
 		Engine.Step();
 		Assert.True(ui.m_DailyEventPopup.activeSelf);
+		UI_Event daily = Assert.Single(ui.m_DailyEventPopup.GetComponentsInChildren<UI_Event>());
+		Assert.True(DaliyEventManager.Instance.IsDaliyEventActive(daily.dayType));
 		Assert.NotEmpty(daily.text.text);
 	}
 
