@@ -104,6 +104,7 @@ public static class Scenes
 			closed.gameObject.SetActive(false);
 		foreach (GameObject closed in new[] { ui.m_Lobby_GameStore, ui.m_UIResult, ui.m_UISkillStore, ui.m_ItemInfoPopup, ui.m_BM_Enchant_Popup, ui.m_InfinityTowerItemShop, ui.m_LimitPackageIcon, ui.m_LimitCloseNotice })
 			closed.SetActive(false);
+		BackButton(ui.m_AttendCheck.gameObject);
 		Child(ui.m_BM_Enchant_Popup, "Continue/02_Sprite_InBG");
 		Child(ui.m_BM_Enchant_Popup, "Continue/v460");
 		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Continue"), ui, "Continue_Game").AddComponent<UIEscUnit>();

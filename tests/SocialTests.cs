@@ -49,13 +49,13 @@ public class SocialTests
 		Host.Execute("call UIMainLobbyBG.OnclickHideNotice", TextWriter.Null);
 		Assert.True(ui.m_AttendCheck.gameObject.activeSelf);
 
-		Host.Execute("call UIManager.SetImageNoticePopup", TextWriter.Null);
-		Engine.Step();
+		Host.Execute("click m_AttendCheck/Btn_Back", TextWriter.Null);
+		Assert.False(ui.m_AttendCheck.gameObject.activeSelf);
 		Assert.Equal("Double gold this weekend", ui.m_UIImageNotice.GetComponent<UI_NoticeInfo>().m_Notice_Text.text);
 		Host.Execute("click m_UIImageNotice/Btn_View", TextWriter.Null);
 		Assert.Contains("http://gameapi.example/notice", Engine.OpenedUrls);
 
-		ui.SetDailyEventPopup();
+		Host.Execute("click m_UIImageNotice/Btn_Back", TextWriter.Null);
 		Engine.Step();
 		Assert.True(ui.m_DailyEventPopup.activeSelf);
 		UI_Event daily = Assert.Single(ui.m_DailyEventPopup.GetComponentsInChildren<UI_Event>());
@@ -100,7 +100,7 @@ public class SocialTests
 		PlayerInfo.Instance.Login(PlayerInfo.Instance.m_LoginID, PlayerInfo.Instance.m_LoginPW, (p, success) => done = success);
 		Answered(() => done);
 		Assert.False(PlayerInfo.Instance.m_Attend);
-		Assert.Equal(1, PlayerInfo.Instance.m_AttendCount);
+		Assert.False(UIManager.Instance.CheckAttend());
 		Assert.Equal(1, Mail(server, server.Player).Count);
 	}
 

@@ -32,7 +32,8 @@ namespace GameServer
 			r.Reply["playerID"] = (int)r.Store.NewPlayer(id, (string)r.Body["pw"])["m_PlayerID"];
 		}
 
-		// Sends the whole stored player and the achievements whose reward it has received.
+		// Sends the whole stored player and the achievements whose reward it has received; the attendance
+		// count only on the login that stamps the day (a count above 0 is a day to report).
 		public static void Login(Request r)
 		{
 			string id = (string)r.Body["id"];
@@ -44,6 +45,8 @@ namespace GameServer
 			r.Body["playerID"] = (int)r.Store.Accounts[id]["playerID"];
 			Attend(r);
 			RefreshInfo(r);
+			if (!(bool)r.Reply["player"]["m_Attend"])
+				r.Reply["player"]["m_AttendCount"] = 0;
 			r.Reply["achievementsDone"] = List(r, "achievementsDone", Id(r));
 		}
 
