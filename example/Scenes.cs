@@ -104,6 +104,7 @@ public static class Scenes
 			closed.gameObject.SetActive(false);
 		foreach (GameObject closed in new[] { ui.m_Lobby_GameStore, ui.m_UIResult, ui.m_UISkillStore, ui.m_ItemInfoPopup, ui.m_BM_Enchant_Popup, ui.m_InfinityTowerItemShop, ui.m_LimitPackageIcon, ui.m_LimitCloseNotice })
 			closed.SetActive(false);
+		BackButton(ui.m_AttendCheck.gameObject);
 		Child(ui.m_BM_Enchant_Popup, "Continue/02_Sprite_InBG");
 		Child(ui.m_BM_Enchant_Popup, "Continue/v460");
 		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Continue"), ui, "Continue_Game").AddComponent<UIEscUnit>();
@@ -203,7 +204,10 @@ public static class Scenes
 		Carry<UI_Complete>(ui, "m_Complete");
 		Carry<Ui_InfinityTower_Result>(ui, "m_InfinityResult");
 		Carry<UICashPackagePopup>(ui, "m_PackgePopup");
-		Carry<UI_Event>(ui, "m_DailyEventPopup");
+		ui.m_DailyEventPopup.SetActive(false);
+		foreach (DaliyEventManager.eDaliyEventType type in System.Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)))
+			Child(ui.m_DailyEventPopup, "Event_" + type, typeof(UI_Event)).GetComponent<UI_Event>().dayType = type;
+		BackButton(ui.m_DailyEventPopup);
 		UI_NoticeInfo notice = Carry<UI_NoticeInfo>(ui, "m_UIImageNotice");
 		Button(Child(notice.gameObject, "Btn_View"), notice, "ViewNotice");
 		BackButton(notice.gameObject);
