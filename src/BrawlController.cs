@@ -34,8 +34,12 @@ public class BrawlController : MonoBehaviour
 			EndBrawl(null);
 	}
 
+	// A brawl won (its brawler struck down) pays the free attack's bonus for the hits it took.
 	public void EndBrawl(Enemy winner)
 	{
+		if (m_Brawler != null && m_Brawler.IsDeath)
+			SpecialAttackManager.Instance.SpecialAttackReward(SpecialAttackManager.eType.FreeAttack);
+		SpecialAttackManager.Instance.Clear();
 		m_bBrawling = false;
 		m_Brawler = null;
 		Speed = 0f;

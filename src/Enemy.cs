@@ -105,6 +105,8 @@ public class Enemy : Character
 		Life -= 1;
 		if (IsBrawler && !BrawlController.IsBrawling && !IsDeath)
 			BrawlController.Instance.StartBrawl(this);
+		if (BrawlController.Instance.Brawler == this)
+			SpecialAttackManager.Instance.m_fAssaultHitCount++;
 
 		if (IsDeath)
 		{

@@ -159,6 +159,12 @@ public class RunTests
 	public void CombosFillTheOneAndAnUpwardFlickStartsIt()
 	{
 		using TestServer server = Start(UIManager.eStoreType.Stage, 5);
+		Fight(() => BrawlController.IsBrawling);
+		Enemy brawler = BrawlController.Instance.Brawler;
+		float hits = SpecialAttackManager.Instance.m_fAssaultHitCount + brawler.Life;
+		int score = RewardManager.Instance.RewardScore;
+		Fight(() => brawler.IsDeath);
+		Assert.True(RewardManager.Instance.RewardScore - score >= 500 * hits * Config.Instance.scpecialFreeAttackFactor);
 		Fight(() => UIUnitController.Instance.m_AniTheOneGage.fillAmount >= 0.33f && !BrawlController.IsBrawling);
 		Host.Execute("drag 200", TextWriter.Null);
 		Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
