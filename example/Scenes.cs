@@ -440,7 +440,11 @@ public static class Scenes
 		effects.m_GrayMode.SetActive(false);
 		game.m_Hero.name = "Hero";
 		Root<TimeScaleManager>("TimeScaleManager");
-		Root<BackgroundManager>("BackgroundManager");
+		// The One's backdrop carries the joker's swirling mask on its sprite's atlas.
+		GameObject theOne = Root<BackgroundManager>("BackgroundManager").m_TheOne;
+		theOne.AddComponent<UISprite>().atlas = theOne.AddComponent<UIAtlas>();
+		theOne.GetComponent<UIAtlas>().spriteMaterial = new Material((Shader)null);
+		theOne.AddComponent<JokerEffect>();
 		Root<AutoPlayer>("AutoPlayer");
 		Root<PVPManager>("PVPManager");
 		Root<SoundManager>("SoundManager");

@@ -111,7 +111,10 @@ public class Enemy : Character
 		if (IsDeath)
 		{
 			string type = m_EnemyType.ToString();
-			RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
+			if (SpecialAttackManager.Instance.IsTheOneActive)
+				SpecialAttackManager.Instance.SpecialAttackReward(SpecialAttackManager.eType.TheOne, GameInfo.GetScore(type, GameMode.GameModeSet == 1));
+			else
+				RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
 			RewardManager.Instance.AddRewardMoney(GameInfo.GetCoin(type, GameMode.GameModeSet));
 			RewardManager.Instance.AddRewardExp(GameInfo.GetExp(type, GameMode.GameModeSet == 1));
 			SkillManager.Instance.AddActiveCount();

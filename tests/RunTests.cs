@@ -170,6 +170,12 @@ public class RunTests
 		Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
 		Assert.True(Game.m_StreamManager.m_bStreamStop);
 		int kills = Game.TotalKillCount;
+		string side = Game.GetTagetEnemy(Unit.eDirection.Left) != null ? "left" : "right";
+		Enemy target = (Enemy)Game.GetTagetEnemy(side == "left" ? Unit.eDirection.Left : Unit.eDirection.Right);
+		score = RewardManager.Instance.RewardScore;
+		TestServer.Run(() => target.IsDeath || !Host.Execute("touch " + side, TextWriter.Null));
+		Assert.Equal(score + (int)(GameInfo.GetScore(target.EnemyType.ToString(), false) * Config.Instance.scpecialTheOneFactor), RewardManager.Instance.RewardScore);
+		Assert.NotEqual(Vector2.zero, BackgroundManager.Instance.m_TheOne.GetComponent<UISprite>().atlas.spriteMaterial.GetTextureOffset("_Mask"));
 		Fight(() => !SpecialAttackManager.Instance.IsTheOneActive);
 		Assert.True(Game.TotalKillCount > kills);
 	}
