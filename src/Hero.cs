@@ -157,6 +157,7 @@ public class Hero : Character
 		SpecialAttackManager.Instance.AttackCountClear();
 		m_fMissDelay = m_fMissDelayMax + PlayerInfo.Instance.m_Stat.m_fMissDelay;
 		GameManager.Instance.m_iComboCount = 0;
+		UIEffect.Instance.SetEndComboEffect();
 		RewardManager.Instance.Perfect = false;
 		RewardManager.Instance.AddOriginScore(-Config.Instance.missScorePenalty);
 		UIFlyIn.Instance.Fly_in("Miss");
@@ -191,6 +192,7 @@ public class Hero : Character
 		float fDamage = enemy != null ? GameInfo.GetAttack(enemy.EnemyType.ToString(), GameMode.GameModeSet == 1) : 1f;
 		m_fLife -= fDamage * Config.Instance.DamageFactor;
 		GameManager.Instance.m_iComboCount = 0;
+		UIEffect.Instance.SetEndComboEffect();
 		RewardManager.Instance.NoHit = false;
 		RewardManager.Instance.AddOriginScore(-Config.Instance.getHitScorePenalty);
 		TimeScaleManager.Instance.SetShake(0.2f, new Vector2(0.1f, 0.1f));

@@ -94,6 +94,7 @@ public class RewardManager : MonoBehaviour
     	
     	m_iTotScore = PlayerInfo.Instance.AddEncryptionValue(m_iTotScore, score);
 		m_iBonusScore += score;
+		UIEffect.Instance.SetAddScoreText(score);
     }
     
     public void AddOriginScore(float points)
@@ -120,6 +121,7 @@ public class RewardManager : MonoBehaviour
 	
 	public void AddScore()
 	{
+		UIEffect.Instance.SetScoreText(m_iCurScore);
 	}
 	
     public void AddRewardMoney(int iMoney)

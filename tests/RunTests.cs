@@ -61,6 +61,8 @@ public class RunTests
 		Login(server);
 		Start(server, UIManager.eStoreType.Stage, 0);
 		int money = (int)server.Player["m_Money"];
+		Fight(() => Game.m_iComboCount >= 5);
+		Assert.Contains("+25", Host.Screen());
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Engine.Step();
 		Assert.True(Game.GameWin);
@@ -245,6 +247,11 @@ public class RunTests
 		enemy.GetHit(Game.m_Hero);
 		Assert.Equal(1, Game.KillCount);
 		Assert.Equal(100, RewardManager.Instance.RewardScore);
+		Assert.NotEqual(1f, UIEffect.Instance.m_Combo_Scale_Obj.transform.localScale.x);
+		Host.Execute("touch left", TextWriter.Null);
+		Assert.Equal(1, Game.m_Hero.MissCount);
+		Assert.Equal(1f, UIEffect.Instance.m_Combo_Scale_Obj.transform.localScale.x);
+		Assert.Contains("-50", Host.Screen());
 	}
 
 	[Fact]
