@@ -110,11 +110,16 @@ public class Enemy : Character
 		}
 		if (IsBrawler && !BrawlController.IsBrawling && !IsDeath)
 			BrawlController.Instance.StartBrawl(this);
+		if (BrawlController.Instance.Brawler == this)
+			SpecialAttackManager.Instance.m_fAssaultHitCount++;
 
 		if (IsDeath)
 		{
 			string type = m_EnemyType.ToString();
-			RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
+			if (SpecialAttackManager.Instance.IsTheOneActive)
+				SpecialAttackManager.Instance.SpecialAttackReward(SpecialAttackManager.eType.TheOne, GameInfo.GetScore(type, GameMode.GameModeSet == 1));
+			else
+				RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
 			RewardManager.Instance.AddRewardMoney(GameInfo.GetCoin(type, GameMode.GameModeSet));
 			RewardManager.Instance.AddRewardExp(GameInfo.GetExp(type, GameMode.GameModeSet == 1));
 			SkillManager.Instance.AddActiveCount();

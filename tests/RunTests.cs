@@ -64,6 +64,8 @@ public class RunTests
 		Start(server, UIManager.eStoreType.Stage, 0);
 		int money = (int)server.Player["m_Money"];
 		Assert.True(UIGuide.Instance.gameObject.activeInHierarchy);
+		Fight(() => Game.m_iComboCount >= 5);
+		Assert.Contains("+25", Host.Screen());
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Engine.Step();
 		Assert.True(Game.GameWin);
@@ -80,14 +82,12 @@ public class RunTests
 		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
 	}
 
-	// A bonus round (the fourth hard stage, nunchaku) hands the hero its weapon for the round's fight
-	// (effect sound off: the round's start sound asks for a channel the sound manager may lack).
+	// A bonus round (the fourth hard stage, nunchaku) hands the hero its weapon for the round's fight.
 	[Fact]
 	public void BonusRoundArmsTheHeroWithItsWeapon()
 	{
 		using TestServer server = Login();
 		GameMode.IsHard = true;
-		PlayerInfo.Instance.isEffectSoundOn = false;
 		Start(server, UIManager.eStoreType.Stage, 3);
 		Assert.True(BonusManager.IsActive);
 		Assert.Equal(Weapon.eWeaponType.Nunchaku, Game.m_Hero.CurWeapon?.WeaponType);
@@ -207,11 +207,23 @@ public class RunTests
 	public void CombosFillTheOneAndAnUpwardFlickStartsIt()
 	{
 		using TestServer server = Start(UIManager.eStoreType.Stage, 5);
+		Fight(() => BrawlController.IsBrawling);
+		Enemy brawler = BrawlController.Instance.Brawler;
+		float hits = SpecialAttackManager.Instance.m_fAssaultHitCount + brawler.Life;
+		int score = RewardManager.Instance.RewardScore;
+		Fight(() => brawler.IsDeath);
+		Assert.True(RewardManager.Instance.RewardScore - score >= 500 * hits * Config.Instance.scpecialFreeAttackFactor);
 		Fight(() => UIUnitController.Instance.m_AniTheOneGage.fillAmount >= 0.33f && !BrawlController.IsBrawling);
 		Host.Execute("drag 200", TextWriter.Null);
 		Assert.True(SpecialAttackManager.Instance.IsTheOneActive);
 		Assert.True(Game.m_StreamManager.m_bStreamStop);
 		int kills = Game.TotalKillCount;
+		string side = Game.GetTagetEnemy(Unit.eDirection.Left) != null ? "left" : "right";
+		Enemy target = (Enemy)Game.GetTagetEnemy(side == "left" ? Unit.eDirection.Left : Unit.eDirection.Right);
+		score = RewardManager.Instance.RewardScore;
+		TestServer.Run(() => target.IsDeath || !Host.Execute("touch " + side, TextWriter.Null));
+		Assert.Equal(score + (int)(GameInfo.GetScore(target.EnemyType.ToString(), false) * Config.Instance.scpecialTheOneFactor), RewardManager.Instance.RewardScore);
+		Assert.NotEqual(Vector2.zero, BackgroundManager.Instance.m_TheOne.GetComponent<UISprite>().atlas.spriteMaterial.GetTextureOffset("_Mask"));
 		Fight(() => !SpecialAttackManager.Instance.IsTheOneActive);
 		Assert.True(Game.TotalKillCount > kills);
 	}
@@ -409,6 +421,11 @@ public class RunTests
 		enemy.GetHit(Game.m_Hero);
 		Assert.Equal(1, Game.KillCount);
 		Assert.Equal(100, RewardManager.Instance.RewardScore);
+		Assert.NotEqual(1f, UIEffect.Instance.m_Combo_Scale_Obj.transform.localScale.x);
+		Host.Execute("touch left", TextWriter.Null);
+		Assert.Equal(1, Game.m_Hero.MissCount);
+		Assert.Equal(1f, UIEffect.Instance.m_Combo_Scale_Obj.transform.localScale.x);
+		Assert.Contains("-50", Host.Screen());
 	}
 
 	[Fact]
