@@ -2,6 +2,8 @@
 // pause, The One, survival and a tower floor, each checked on the screen and the server's stored player.
 using System;
 using System.IO;
+using System.Linq;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -55,12 +57,36 @@ public class RunTests
 		Assert.Equal(10, Game.TotalKillCount);
 		Assert.Contains("VICTORY", Host.Screen());
 		TestServer.Run(() => (int)server.Player["m_Money"] > money);
-		Assert.Equal(money + RewardManager.Instance.RewardMoney / 1000, (int)server.Player["m_Money"]);
+		Assert.Equal(money + RewardManager.Instance.RewardMoney / 1000 + Config.m_Stages[0].gradeRewardValue1, (int)server.Player["m_Money"]);
 		Assert.Equal(1, server.Player["m_ClearedStages_Nomal"].Count);
 		Host.Execute("click Btn_Next", TextWriter.Null);
 		TestServer.Run(() => Game.m_IsGameStart);
 		Assert.Equal(1, Config.Instance.wave);
 		Assert.Equal(15, Game.m_StreamManager.EnemyMax);
+	}
+
+	// The first stage cleared a third time reaches its second grade: a second star and the grade's booster;
+	// the stars of all stages reach the gate's 20, which opens on the map.
+	[Fact]
+	public void StageClearedAThirdTimeEarnsAStarThatOpensTheStarGate()
+	{
+		using TestServer server = Login();
+		server.Player["m_ClearedStages_Nomal"] = JsonMapper.ToObject("[{\"isClear\":1,\"isPerfect\":0,\"bestScore\":0,\"clearCount\":2}"
+			+ string.Concat(Enumerable.Repeat(",{\"isClear\":2,\"isPerfect\":0,\"bestScore\":0,\"clearCount\":3}", 9)) + "]");
+		UIManager.Instance.m_StoreType = UIManager.eStoreType.Stage;
+		UIManager.Instance.m_iMapStart = 0;
+		UIManager.Instance.UI_GameStart3();
+		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
+		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
+		TestServer.Run(() => PlayerInfo.Instance.m_ClearedStages_Nomal.Count == 10);
+		Assert.Equal(2, PlayerInfo.Instance.m_ClearedStages_Nomal[0].isClear);
+		Assert.Equal(1, PlayerInfo.Instance.m_BoosterItemInventory.Find(x => x.instantItemID == 1).amount);
+		Assert.Equal(20, PlayerInfo.Instance.m_AchievementInfos["Star"]);
+		Host.Execute("click Btn_OK", TextWriter.Null);
+		UIWorldMap_LockInfo gate = UIWorldMap.Instance.m_UIWorldMap_LockInfo;
+		TestServer.Run(() => gate.m_Open_Nomal.activeInHierarchy);
+		Host.Execute("click m_Open_Nomal", TextWriter.Null);
+		TestServer.Run(() => server.Player.ContainsKey("m_iUnlockStage") && (int)server.Player["m_iUnlockStage"] == 2);
 	}
 
 	// A new player's first stage: the tutorial's first two steps each send in a foe, which moves it on as

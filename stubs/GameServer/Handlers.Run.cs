@@ -20,7 +20,7 @@ namespace GameServer
 			p["m_Money"] = Int(p["m_Money"]) + Int(b["money"]);
 			AddExp(r, Int(b["exp"]));
 			if (Int(b["mode"]) == 0 && (bool)b["win"])
-				ClearStage(p[(bool)b["hard"] ? "m_ClearedStages_Hard" : "m_ClearedStages_Nomal"], Int(b["stage"]), (bool)b["perfect"], Int(b["score"]));
+				ClearStage(r, (bool)b["hard"], Int(b["stage"]), (bool)b["perfect"], Int(b["score"]));
 			if (Int(b["mode"]) == 1)
 			{
 				JsonData scores = r.Store.Section("scores");
@@ -47,8 +47,11 @@ namespace GameServer
 			p["m_Level"] = level;
 		}
 
-		static void ClearStage(JsonData stages, int stage, bool perfect, int score)
+		// A stage's stars (isClear) are the grades whose clear count it has reached; each grade gives its
+		// reward once, and the stars of all stages are the progress of the "Star" achievement.
+		static void ClearStage(Request r, bool hard, int stage, bool perfect, int score)
 		{
+			JsonData stages = r.Player[hard ? "m_ClearedStages_Hard" : "m_ClearedStages_Nomal"];
 			if (stage > stages.Count)
 				return;
 			if (stage == stages.Count)
@@ -64,6 +67,21 @@ namespace GameServer
 			info["isPerfect"] = perfect ? 1 : Int(info["isPerfect"]);
 			info["bestScore"] = System.Math.Max(Int(info["bestScore"]), score);
 			info["clearCount"] = Int(info["clearCount"]) + 1;
+			Dictionary<string, string> row = Sheet(r, "Stage").Where(x => x["isHard"] == (hard ? "1" : "0")).ElementAt(stage);
+			for (int grade = 1; grade <= 3; grade++)
+				if (Int(info["clearCount"]) == int.Parse(row["gradeReward" + grade + "Count"]))
+				{
+					info["isClear"] = grade;
+					string type = row["gradeRewardType" + grade];
+					int value = int.Parse(row["gradeRewardValue" + grade]);
+					JsonData gift = new JsonData();
+					gift["giftType"] = type.StartsWith("Booster") ? 8 : type == "Item" ? 3 : type == "Cash" ? 1 : 0;
+					gift["itemID"] = type.StartsWith("Booster") ? int.Parse(type.Substring(7)) : value;
+					gift["amount"] = value;
+					Receive(r, gift);
+				}
+			r.Player["m_AchievementInfos"]["Star"] = new[] { "m_ClearedStages_Nomal", "m_ClearedStages_Hard" }.Sum(x => r.Player[x].Cast<JsonData>().Sum(c => Int(c["isClear"])));
+			r.Changed("m_AchievementInfos");
 		}
 
 		public static void InfinityTowerTopInfo(Request r)
