@@ -46,7 +46,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void WorldMapShowsStagesStarsAndLocksAndTheGateOpensForJade()
+	public void WorldMapShowsStagesStarsAndLocksAndTheGateOpensForJadeForGood()
 	{
 		using TestServer server = new TestServer();
 		Lobby(server);
@@ -66,8 +66,11 @@ public class LobbyTests
 		TestServer.Run(() => gate.m_Open_Nomal.activeInHierarchy);
 		Assert.Equal(10, (int)server.Player["m_Cash"]);
 		Assert.Equal(10, PlayerInfo.Instance.m_Cash);
-		Click("m_Open_Nomal");
-		TestServer.Run(() => server.Player.ContainsKey("m_iUnlockStage") && (int)server.Player["m_iUnlockStage"] == 2);
+		Lobby(server);
+		Click("Btn_Stage");
+		map = UIWorldMap.Instance;
+		Assert.Equal("2/2", map.m_WorldNum.text);
+		Assert.False(map.m_UIWorldMap_LockInfo.gameObject.activeInHierarchy);
 
 		Click("m_LeftMapButton");
 		Assert.Equal("1/2", map.m_WorldNum.text);

@@ -1,5 +1,7 @@
 // The game server stand-in's lobby requests: opening a world map gate (an achievement with an unlock
-// price) for cash, or once the player's progress in its achievement has reached the step.
+// price) for cash, which keeps its page open, or once the player's progress in its achievement has
+// reached the step.
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -12,11 +14,12 @@ namespace GameServer
 		{
 			var gate = Row(r, "Achievement", "index", r.Body["index"].ToString());
 			JsonData progress = r.Player["m_AchievementInfos"];
-			if ((bool)r.Body["bCash"])
-				Pay(r, "Cash", int.Parse(gate["unlockcash"]));
-			else if (!progress.ContainsKey(gate["type"]) || Int(progress[gate["type"]]) < float.Parse(gate["step"]))
+			// A gate bought with jade stays open: the page of its stage counts as unlocked.
+			if ((bool)r.Body["bCash"] && Pay(r, "Cash", int.Parse(gate["unlockcash"])))
+				r.Player["m_iUnlockStage"] = System.Math.Max(Field(r, "m_iUnlockStage"), (int.Parse(Row(r, "Stage", "unlockAchievementId", gate["index"])["index"]) - 1) / 10 + 1);
+			else if (!(bool)r.Body["bCash"] && (!progress.ContainsKey(gate["type"]) || Int(progress[gate["type"]]) < float.Parse(gate["step"])))
 				r.Fail(GateClosed, "The gate is not open yet.");
-			r.Changed("m_Cash");
+			r.Changed(new[] { "m_Cash", "m_iUnlockStage" }.Where(r.Player.ContainsKey).ToArray());
 		}
 	}
 }
