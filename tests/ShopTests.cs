@@ -30,7 +30,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void BoosterBoughtAndStageStartedWithStaminaSpent()
+	public void BoosterBoughtAndStageStartedWithStaminaAndBoosterSpent()
 	{
 		using TestServer server = new TestServer();
 		Enter(server);
@@ -45,6 +45,9 @@ public class ShopTests
 		Host.Execute("call StoreItem.StartNoodles", System.IO.TextWriter.Null);
 		TestServer.Run(() => (int)server.Player["m_Stamina"] == stamina - 1);
 		TestServer.Run(() => !UIManager.Instance.m_Lobby.activeSelf);
+		Assert.True(StoreItemManager.Instance.m_bHpUpItemUse);
+		Assert.Equal(0, (int)server.Player["m_BoosterItemInventory"][0]["amount"]);
+		Assert.Equal(0, PlayerInfo.Instance.m_BoosterItemInventory[0].amount);
 	}
 
 	static UIStance Stance(string name)

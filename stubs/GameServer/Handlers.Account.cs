@@ -1,5 +1,6 @@
 // The game server stand-in's account requests: version check, join, login, nickname, lobby counts,
-// refreshes of the stored player, the client's own syncs, push id and a run's stamina.
+// refreshes of the stored player, the client's own syncs, push id and a run's stamina and boosters.
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -97,17 +98,24 @@ namespace GameServer
 			r.Player["GCMID"] = r.Body["pushID"];
 		}
 
+		// A run costs one stamina unless stamina is free, and uses up one of each booster in "useItems"
+		// (the random booster, kind 0, gives up the kind it drew).
 		public static void EnterGame(Request r)
 		{
-			if (r.Player.ContainsKey("isStaminaFree") && (bool)r.Player["isStaminaFree"])
-				return;
-			if ((int)r.Player["m_Stamina"] <= 0)
+			bool free = r.Player.ContainsKey("isStaminaFree") && (bool)r.Player["isStaminaFree"];
+			if (!free && (int)r.Player["m_Stamina"] <= 0)
 			{
 				r.Fail(NOT_ENOUGH, "Not enough stamina.");
 				return;
 			}
-			r.Player["m_Stamina"] = (int)r.Player["m_Stamina"] - 1;
-			r.Changed("m_Stamina");
+			if (!free)
+				r.Player["m_Stamina"] = (int)r.Player["m_Stamina"] - 1;
+			foreach (JsonData id in r.Body["useItems"].Cast<JsonData>())
+			{
+				JsonData booster = r.Player["m_BoosterItemInventory"].Cast<JsonData>().First(x => Int(x["instantItemID"]) == Int(id));
+				booster[Int(id) == 0 ? "randomItemID" : "amount"] = Int(id) == 0 ? 0 : Int(booster["amount"]) - 1;
+			}
+			r.Changed("m_Stamina", "m_BoosterItemInventory");
 		}
 	}
 }
