@@ -664,14 +664,14 @@ public class PlayerInfo
 			ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("SendPushID", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "pushID", pushID } }), null);
 	}
 
-	// A run costs one stamina unless stamina is free; online it uses up the boosters that
-	// StoreItemManager.CheckStartItem applied to it.
+	// A stage run (mode 0; survival costs none) costs one stamina unless stamina is free; online it
+	// uses up the boosters that StoreItemManager.CheckStartItem applied to it.
 	public void EnterGame(OnResult callback)
 	{
-		if (!IsOnLine && !isStaminaFree)
+		if (!IsOnLine && !isStaminaFree && GameMode.GameModeSet == 0)
 			AddStamina(-1);
 		List<int> useItems = IsOnLine ? StoreItemManager.Instance.GetUseItemList() : new List<int>();
-		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("EnterGame", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "useItems", useItems } }), callback);
+		SendOrQueue(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("EnterGame", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "mode", GameMode.GameModeSet }, { "useItems", useItems } }), callback);
 	}
 	// A run's result: its money and exp are added (with level-ups), the cash paid for revivals is taken,
 	// a won stage is marked cleared with its best score, and a survival score is kept for the ranking.

@@ -170,6 +170,7 @@ public class RunTests
 	{
 		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
 		Assert.Equal(1, GameMode.GameModeSet);
+		Assert.Equal(Config.Instance.startStamina, (int)server.Player["m_Stamina"]);
 		Fight(() => Game.TotalKillCount >= 12);
 		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
 		UIManager.PopupRevival.OnClickCancel();

@@ -98,11 +98,11 @@ namespace GameServer
 			r.Player["GCMID"] = r.Body["pushID"];
 		}
 
-		// A run costs one stamina unless stamina is free, and uses up one of each booster in "useItems"
+		// A stage run (mode 0; survival costs none) costs one stamina unless stamina is free, and uses up one of each booster in "useItems"
 		// (the random booster, kind 0, gives up the kind it drew).
 		public static void EnterGame(Request r)
 		{
-			bool free = r.Player.ContainsKey("isStaminaFree") && (bool)r.Player["isStaminaFree"];
+			bool free = Int(r.Body["mode"]) != 0 || r.Player.ContainsKey("isStaminaFree") && (bool)r.Player["isStaminaFree"];
 			if (!free && (int)r.Player["m_Stamina"] <= 0)
 			{
 				r.Fail(NOT_ENOUGH, "Not enough stamina.");
