@@ -430,7 +430,7 @@ public class PlayerInfo
 	public void AddStamina(int iStamina)
 	{
 		m_Stamina += iStamina;
-		Save();
+		SyncPlayerInfo();
 	}
 
 	public void UpdateStamina()

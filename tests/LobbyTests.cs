@@ -29,7 +29,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void LobbyShowsLevelMoneyStaminaTimerAndTheEquippedStance()
+	public void LobbyShowsLevelMoneyStaminaTimerAndTheEquippedStanceAndKeepsRefilledStamina()
 	{
 		using TestServer server = new TestServer();
 		Lobby(server);
@@ -43,6 +43,12 @@ public class LobbyTests
 		Assert.Matches("^0[45]:[0-5][0-9]$", bg.m_StaminaTimeLabel.text);
 		Assert.Equal("Mantis_effect", UI_OPMainLobby_Character.Instance.m_StanceEffect.spriteName);
 		Assert.Contains("Player", Host.Screen());
+		Config.Instance.staminaPerSec = 1;
+		TestServer.Run(() => PlayerInfo.Instance.m_Stamina == 3);
+		Config.Instance.staminaPerSec = 300;
+		TestServer.Run(() => (int)server.Player["m_Stamina"] == 3);
+		Lobby(server);
+		Assert.Equal(3, PlayerInfo.Instance.m_Stamina);
 	}
 
 	[Fact]
