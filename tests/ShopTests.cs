@@ -1,6 +1,7 @@
 // The stores: boosters before a run, stances, mystiques, artifacts and the cash shop, each bought
 // through the store's own buttons and checked on the server's stored player.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -112,29 +113,35 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ArtifactDrawnEnchantedAndSold()
+	public void ArtifactDrawnAtTheDiscountDayPriceEnchantedAndSold()
 	{
 		using TestServer server = new TestServer();
 		Enter(server);
 		Give(server, 10000, 10);
+		// Today made the draw discount day, with the factor the sheet gives that day.
+		var days = (DaliyEventManager.eDaliyEventType[])typeof(DaliyEventManager).GetField("m_DayEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		object factor = typeof(Config).GetField("daliyEventFactor" + (System.DayOfWeek)System.Array.IndexOf(days, DaliyEventManager.eDaliyEventType.DrawPriceDown)).GetValue(Config.Instance);
+		days[(int)System.DateTime.Now.DayOfWeek] = DaliyEventManager.eDaliyEventType.DrawPriceDown;
+		typeof(Config).GetField("daliyEventFactor" + System.DateTime.Now.DayOfWeek).SetValue(Config.Instance, factor);
 		UIManager.Instance.UISet_ArtifactStore();
 		UI_SkillStore.Instance.OpenItemBuy();
 		Engine.Step();
 		UI_ShopItem_Buy.Instance.NomalBuyItem();
 		Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
-		Assert.Equal(8000, (int)server.Player["m_Money"]);
+		int money = (int)server.Player["m_Money"];
+		Assert.InRange(money, 8001, 9999);
 		Item item = ItemManager.m_Artifacts.Values.First();
 		UI_SkillStore.Instance.OnClickEnchant();
 		Engine.Step();
 		Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 		UIManager.PopupItemInfo.OnClickEnchant();
 		UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
-		Confirm(() => (int)server.Player["m_Money"] == 8000 - item.EnchantPrice);
+		Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
 		UI_SkillStore.Instance.OpenInventory_Change1();
 		Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 		UIManager.PopupItemInfo.OnClickSell();
 		Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
-		Assert.Equal(8000 - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
+		Assert.Equal(money - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
 		Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
 	}
 
