@@ -575,7 +575,8 @@ public class PlayerInfo
 		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Join", new Dictionary<string, object> { { "id", id }, { "pw", pw } }), callback);
 	}
 
-	// Online the server checks the account and sends the stored player; a guest is logged in as is.
+	// Online the server checks the account and sends the stored player, and the special offer is shown
+	// once (UISpecialItemPopUp); a guest is logged in as is.
 	public void Login(string id, string pw, OnResult callback)
 	{
 		if (!IsOnLine)
@@ -594,6 +595,7 @@ public class PlayerInfo
 				m_LoginID = id;
 				m_LoginPW = pw;
 				m_bIsLogined = true;
+				m_bShowSpecial = true;
 				Save();
 			}
 			callback(p, success);

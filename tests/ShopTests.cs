@@ -51,6 +51,22 @@ public class ShopTests
 		Assert.Equal(0, PlayerInfo.Instance.m_BoosterItemInventory[0].amount);
 	}
 
+	// A returning player's first login of a day: closing the attendance check shows the special offer,
+	// which stays open.
+	[Fact]
+	public void SpecialOfferShowsAfterTheAttendanceAtLogin()
+	{
+		using TestServer server = new TestServer();
+		Enter(server);
+		server.Player["m_TutorialState"] = 4;
+		((System.Collections.IDictionary)server.Server.Store.Section("attendDays")).Clear();
+		Enter(server);
+		Assert.True(UIManager.Instance.m_AttendCheck.gameObject.activeSelf);
+		UIManager.Instance.m_AttendCheck.gameObject.SetActive(false);
+		Engine.Step();
+		Assert.True(UIManager.Instance.m_SpecialPopup.activeSelf);
+	}
+
 	static UIStance Stance(string name)
 	{
 		UIManager.Instance.m_Lobby_Stance.SetActive(true);
