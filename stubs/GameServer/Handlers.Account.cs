@@ -98,8 +98,8 @@ namespace GameServer
 			r.Player["GCMID"] = r.Body["pushID"];
 		}
 
-		// A stage run (mode 0; survival costs none) costs one stamina unless stamina is free, and uses up one of each booster in "useItems"
-		// (the random booster, kind 0, gives up the kind it drew).
+		// A stage run (mode 0; survival costs none) costs one stamina unless stamina is free; a run uses
+		// up one of each booster in "useItems" (the random booster, kind 0, gives up the kind it drew).
 		public static void EnterGame(Request r)
 		{
 			bool free = Int(r.Body["mode"]) != 0 || r.Player.ContainsKey("isStaminaFree") && (bool)r.Player["isStaminaFree"];

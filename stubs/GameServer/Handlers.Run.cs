@@ -48,7 +48,8 @@ namespace GameServer
 		}
 
 		// A stage's stars (isClear) are the grades whose clear count it has reached; each grade gives its
-		// reward once, and the stars of all stages are the progress of the "Star" achievement.
+		// reward once (added as a mail's gift is), and the stars of all stages are the progress of the
+		// "Star" achievement.
 		static void ClearStage(Request r, bool hard, int stage, bool perfect, int score)
 		{
 			JsonData stages = r.Player[hard ? "m_ClearedStages_Hard" : "m_ClearedStages_Nomal"];
