@@ -431,7 +431,7 @@ public class PlayerInfo
 	public void AddStamina(int iStamina)
 	{
 		m_Stamina += iStamina;
-		Save();
+		SyncPlayerInfo();
 	}
 
 	public void UpdateStamina()
@@ -576,8 +576,8 @@ public class PlayerInfo
 		ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("Join", new Dictionary<string, object> { { "id", id }, { "pw", pw } }), callback);
 	}
 
-	// Online the server checks the account and sends the stored player with the achievements it has claimed;
-	// a guest is logged in as is.
+	// Online the server checks the account and sends the stored player with the achievements it has claimed,
+	// and the special offer is shown once (UISpecialItemPopUp); a guest is logged in as is.
 	public void Login(string id, string pw, OnResult callback)
 	{
 		if (!IsOnLine)
@@ -598,6 +598,7 @@ public class PlayerInfo
 				m_bIsLogined = true;
 				foreach (JsonData index in p.m_Reply["achievementsDone"])
 					Array.Find(GameInfo.m_AchievementTable, x => x.index == (int)index).bIsDone = true;
+				m_bShowSpecial = true;
 				Save();
 			}
 			callback(p, success);
