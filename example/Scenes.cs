@@ -212,7 +212,7 @@ public static class Scenes
 		Button(Child(notice.gameObject, "Btn_View"), notice, "ViewNotice");
 		BackButton(notice.gameObject);
 		Button(Child(notice.gameObject, "Btn_Back"), ui, "SetSpecialPopup");
-		Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup");
+		BackButton(Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup").gameObject);
 		Carry<ReporterGUI>(ui, "m_reporter");
 		Carry<UIHUD>(ui, "m_InGame_HUD");
 		UIOption option = Carry<UIOption>(Root<OpenUI>("Button_Option"), "m_OpenUI");

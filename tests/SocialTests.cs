@@ -56,6 +56,8 @@ public class SocialTests
 		Assert.Contains("http://gameapi.example/notice", Engine.OpenedUrls);
 
 		Host.Execute("click m_UIImageNotice/Btn_Back", TextWriter.Null);
+		Assert.True(ui.m_SpecialPopup.activeSelf);
+		Host.Execute("click m_SpecialPopup/Btn_Back", TextWriter.Null);
 		Engine.Step();
 		Assert.True(ui.m_DailyEventPopup.activeSelf);
 		UI_Event daily = Assert.Single(ui.m_DailyEventPopup.GetComponentsInChildren<UI_Event>());
