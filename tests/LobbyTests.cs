@@ -129,7 +129,6 @@ public class LobbyTests
 	{
 		using TestServer server = new TestServer();
 		Lobby(server);
-		Engine.QuitRequested = false;
 		ServerSets(server, p => p["m_TutorialState"] = 4, () => PlayerInfo.Instance.m_TutorialState == 4);
 		Click("Btn_Stage");
 		Click("m_StageButtons[0]");

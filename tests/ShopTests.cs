@@ -137,28 +137,37 @@ public class ShopTests
 		// Today made the draw discount day, with the factor the sheet gives that day.
 		var days = (DaliyEventManager.eDaliyEventType[])typeof(DaliyEventManager).GetField("m_DayEvents", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		object factor = typeof(Config).GetField("daliyEventFactor" + (System.DayOfWeek)System.Array.IndexOf(days, DaliyEventManager.eDaliyEventType.DrawPriceDown)).GetValue(Config.Instance);
+		// The table is static readonly, which a boot's reset doesn't renew: it is put back at the end.
+		DaliyEventManager.eDaliyEventType today = days[(int)System.DateTime.Now.DayOfWeek];
 		days[(int)System.DateTime.Now.DayOfWeek] = DaliyEventManager.eDaliyEventType.DrawPriceDown;
-		typeof(Config).GetField("daliyEventFactor" + System.DateTime.Now.DayOfWeek).SetValue(Config.Instance, factor);
-		UIManager.Instance.UISet_ArtifactStore();
-		UI_SkillStore.Instance.OpenItemBuy();
-		Engine.Step();
-		UI_ShopItem_Buy.Instance.NomalBuyItem();
-		Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
-		int money = (int)server.Player["m_Money"];
-		Assert.InRange(money, 8001, 9999);
-		Item item = ItemManager.m_Artifacts.Values.First();
-		UI_SkillStore.Instance.OnClickEnchant();
-		Engine.Step();
-		Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
-		UIManager.PopupItemInfo.OnClickEnchant();
-		UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
-		Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
-		UI_SkillStore.Instance.OpenInventory_Change1();
-		Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
-		UIManager.PopupItemInfo.OnClickSell();
-		Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
-		Assert.Equal(money - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
-		Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
+		try
+		{
+			typeof(Config).GetField("daliyEventFactor" + System.DateTime.Now.DayOfWeek).SetValue(Config.Instance, factor);
+			UIManager.Instance.UISet_ArtifactStore();
+			UI_SkillStore.Instance.OpenItemBuy();
+			Engine.Step();
+			UI_ShopItem_Buy.Instance.NomalBuyItem();
+			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
+			int money = (int)server.Player["m_Money"];
+			Assert.InRange(money, 8001, 9999);
+			Item item = ItemManager.m_Artifacts.Values.First();
+			UI_SkillStore.Instance.OnClickEnchant();
+			Engine.Step();
+			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
+			UIManager.PopupItemInfo.OnClickEnchant();
+			UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
+			Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
+			UI_SkillStore.Instance.OpenInventory_Change1();
+			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
+			UIManager.PopupItemInfo.OnClickSell();
+			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
+			Assert.Equal(money - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
+			Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
+		}
+		finally
+		{
+			days[(int)System.DateTime.Now.DayOfWeek] = today;
+		}
 	}
 
 	[Fact]

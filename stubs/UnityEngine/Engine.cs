@@ -112,6 +112,7 @@ namespace UnityEngine
 			s_Loads.Clear();
 			s_Defer = 0;
 			s_LoadedLevel = "";
+			QuitRequested = false;
 			Input.Reset();
 			Time.Reset();
 			Resources.s_Cache.Clear();
