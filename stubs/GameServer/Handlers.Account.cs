@@ -127,7 +127,10 @@ namespace GameServer
 			foreach (JsonData id in r.Body["useItems"].Cast<JsonData>())
 			{
 				JsonData booster = r.Player["m_BoosterItemInventory"].Cast<JsonData>().First(x => Int(x["instantItemID"]) == Int(id));
-				booster[Int(id) == 0 ? "randomItemID" : "amount"] = Int(id) == 0 ? 0 : Int(booster["amount"]) - 1;
+				if (Int(id) == 0)
+					booster["randomItemID"] = 0;
+				else
+					booster["amount"] = Int(booster["amount"]) - 1;
 			}
 			r.Changed("m_Stamina", "m_BoosterItemInventory");
 		}

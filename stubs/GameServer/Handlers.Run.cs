@@ -78,13 +78,7 @@ namespace GameServer
 				if (Int(info["clearCount"]) == int.Parse(row["gradeReward" + grade + "Count"]))
 				{
 					info["isClear"] = grade;
-					string type = row["gradeRewardType" + grade];
-					int value = int.Parse(row["gradeRewardValue" + grade]);
-					JsonData gift = new JsonData();
-					gift["giftType"] = type.StartsWith("Booster") ? 8 : type == "Item" ? 3 : type == "Cash" ? 1 : 0;
-					gift["itemID"] = type.StartsWith("Booster") ? int.Parse(type.Substring(7)) : value;
-					gift["amount"] = value;
-					Receive(r, gift);
+					Receive(r, Gift(row["gradeRewardType" + grade], int.Parse(row["gradeRewardValue" + grade])));
 				}
 			r.Player["m_AchievementInfos"]["Star"] = new[] { "m_ClearedStages_Nomal", "m_ClearedStages_Hard" }.Sum(x => r.Player[x].Cast<JsonData>().Sum(c => Int(c["isClear"])));
 			r.Changed("m_AchievementInfos");

@@ -57,11 +57,8 @@ namespace GameServer
 				List<Dictionary<string, string>> table = Sheet(r, "Attend");
 				int count = Field(r, "m_AttendCount") % table.Count + 1;
 				Dictionary<string, string> row = table[count - 1];
-				string type = row["type"];
-				bool booster = type.StartsWith("Booster");
-				int gift = booster ? 8 : type == "Item" ? 3 : s_GiftFields.First(x => x.Value == "m_" + type).Key;
-				int value = int.Parse(row["value"]);
-				SendMail(r, Id(r), gift, booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0, type == "Item" ? 1 : value, null, "~AttendReward");
+				JsonData gift = Gift(row["type"], int.Parse(row["value"]));
+				SendMail(r, Id(r), Int(gift["giftType"]), Int(gift["itemID"]), Int(gift["amount"]), null, "~AttendReward");
 				r.Player["m_AttendCount"] = count;
 				r.Player["m_AttendRemainDays"] = table.Count - count;
 				CountMissions(r, "Event", "Attend", null, 1);
@@ -300,6 +297,17 @@ namespace GameServer
 		static int League(JsonData player)
 		{
 			return player.ContainsKey("m_LeagueGrade") && Int(player["m_LeagueGrade"]) != 0 ? Int(player["m_LeagueGrade"]) : 5;
+		}
+
+		// A sheet's reward (a type such as Money, Gold, Cash, Item or Booster<n>, and its value) as a mail's gift.
+		static JsonData Gift(string type, int value)
+		{
+			bool booster = type.StartsWith("Booster");
+			JsonData gift = new JsonData();
+			gift["giftType"] = booster ? 8 : type == "Item" ? 3 : s_GiftFields.First(x => x.Value == "m_" + (type == "Gold" ? "Money" : type)).Key;
+			gift["itemID"] = booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0;
+			gift["amount"] = type == "Item" ? 1 : value;
+			return gift;
 		}
 
 		static void SendMail(Request r, string to, int giftType, int itemID, int amount, string nickname, string text)
