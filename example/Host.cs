@@ -55,6 +55,12 @@ public static class Host
 		return null;
 	}
 
+	static object Parse(string text, Type type)
+	{
+		if (type.IsEnum) return Enum.Parse(type, text);
+		return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
 	// Runs one command; returns false on quit.
 	public static bool Execute(string line, TextWriter output)
 	{
@@ -80,7 +86,7 @@ public static class Host
 			MethodInfo method = component.GetType().GetMethod(parts[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (method == null) { output.WriteLine("no method " + parts[0]); break; }
 			object[] args = parts.Length > 1
-				? new object[] { Convert.ChangeType(parts[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) }
+				? new object[] { Parse(parts[1], method.GetParameters()[0].ParameterType) }
 				: new object[0];
 			try { method.Invoke(component, args); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -105,7 +111,9 @@ public static class Host
 			break;
 		case "input":
 			string[] field = arg.Split(' ', 2);
-			Find(field[0]).GetComponent<UIInput>().value = field.Length > 1 ? field[1] : "";
+			GameObject box = Find(field[0]);
+			if (box == null) { output.WriteLine("no active object " + field[0]); break; }
+			box.GetComponent<UIInput>().value = field.Length > 1 ? field[1] : "";
 			break;
 		case "button":
 			Engine.PressButton(arg);
@@ -117,8 +125,12 @@ public static class Host
 			int fieldDot = setting[0].IndexOf('.');
 			Component owner = FindComponent(setting[0].Substring(0, fieldDot));
 			if (owner == null) { output.WriteLine("no active " + setting[0].Substring(0, fieldDot)); break; }
-			FieldInfo info = owner.GetType().GetField(setting[0].Substring(fieldDot + 1));
-			info.SetValue(owner, Convert.ChangeType(setting[1], info.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			string member = setting[0].Substring(fieldDot + 1);
+			FieldInfo info = owner.GetType().GetField(member);
+			PropertyInfo property = owner.GetType().GetProperty(member);
+			if (info != null) info.SetValue(owner, Parse(setting[1], info.FieldType));
+			else if (property != null && property.CanWrite) property.SetValue(owner, Parse(setting[1], property.PropertyType));
+			else { output.WriteLine("no field " + setting[0]); break; }
 			Engine.Step();
 			break;
 		case "load":
