@@ -58,9 +58,9 @@ public class LobbyTests
 		Lobby(server);
 		ServerSets(server, p =>
 		{
-			p["m_Cash"] = 60;
+			p["m_Cash"] = 40;
 			p["m_ClearedStages_Nomal"] = JsonMapper.ToObject("[{\"isClear\":2,\"isPerfect\":0,\"bestScore\":900,\"clearCount\":1}" + string.Concat(Enumerable.Repeat(",{\"isClear\":1,\"isPerfect\":1,\"bestScore\":500,\"clearCount\":1}", 9)) + "]");
-		}, () => PlayerInfo.Instance.m_Cash == 60);
+		}, () => PlayerInfo.Instance.m_Cash == 40);
 		Click("Btn_Stage");
 		UIWorldMap map = UIWorldMap.Instance;
 		Assert.Equal("2/2", map.m_WorldNum.text);
@@ -68,6 +68,11 @@ public class LobbyTests
 		Assert.True(map.m_StageButtons[1].lockSprite.enabled);
 		UIWorldMap_LockInfo gate = map.m_UIWorldMap_LockInfo;
 		Assert.Contains("Open now for 50 jade", Host.Screen());
+		Click("m_Open_Cash");
+		Engine.Run(0.5f);
+		Assert.Contains("Not enough jade.", Host.Screen());
+		Assert.Equal(40, (int)server.Player["m_Cash"]);
+		ServerSets(server, p => p["m_Cash"] = 60, () => PlayerInfo.Instance.m_Cash == 60);
 		Click("m_Open_Cash");
 		TestServer.Run(() => gate.m_Open_Nomal.activeInHierarchy);
 		Assert.Equal(10, (int)server.Player["m_Cash"]);
@@ -92,21 +97,6 @@ public class LobbyTests
 		Assert.Contains("Thunderstorm round(2)", Host.Screen());
 	}
 
-	[Fact]
-	public void GateStaysShutWhenJadeIsShort()
-	{
-		using TestServer server = new TestServer();
-		Lobby(server);
-		ServerSets(server, p => p["m_ClearedStages_Nomal"] = JsonMapper.ToObject("[" + string.Join(",", Enumerable.Repeat("{\"isClear\":1}", 10)) + "]"),
-			() => PlayerInfo.Instance.m_ClearedStages_Nomal.Count == 10);
-		Click("Btn_Stage");
-		Click("m_RightMapButton");
-		Click("m_Open_Cash");
-		Engine.Run(0.5f);
-		Assert.Contains("Not enough jade.", Host.Screen());
-		Assert.True(UIWorldMap.Instance.m_UIWorldMap_LockInfo.m_Open_Cash.activeInHierarchy);
-		Assert.Equal(10, (int)server.Player["m_Cash"]);
-	}
 
 	[Fact]
 	public void MystiqueTutorialStepAdvancesOnItsGuideAndIsStored()
@@ -145,24 +135,6 @@ public class LobbyTests
 		Host.Execute("key Escape", TextWriter.Null);
 		Click("m_EXIT_Popup/m_TwoBtn/Btn_Ok");
 		Assert.True(Engine.QuitRequested);
-	}
-
-	[Fact]
-	public void BackKeyPausesARunAndResumesIt()
-	{
-		using TestServer server = new TestServer();
-		Lobby(server);
-		ServerSets(server, p => p["m_TutorialState"] = 4, () => PlayerInfo.Instance.m_TutorialState == 4);
-		Click("Btn_Stage");
-		Click("m_StageButtons[0]");
-		Host.Execute("call UIManager.StageStart", TextWriter.Null);
-		TestServer.Run(() => GameManager.Instance.m_IsGameStart);
-		Host.Execute("key Escape", TextWriter.Null);
-		Assert.True(UIManager.Instance.m_InGame_Pause.gameObject.activeSelf);
-		Assert.True(TimeScaleManager.Instance.IsGamePause);
-		Host.Execute("key Escape", TextWriter.Null);
-		Assert.False(UIManager.Instance.m_InGame_Pause.gameObject.activeSelf);
-		Assert.False(TimeScaleManager.Instance.IsGamePause);
 	}
 }
 

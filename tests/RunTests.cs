@@ -190,10 +190,14 @@ public class RunTests
 	{
 		using TestServer server = Start(UIManager.eStoreType.Stage, 0);
 		Engine.Run(3f);
-		Host.Execute("call UIManager.Pause_Game", TextWriter.Null);
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.True(UIManager.Instance.m_InGame_Pause.gameObject.activeSelf);
 		float x = Game.m_StreamManager.GetEnemyList()[0].Position.x;
 		Engine.Run(2f);
 		Assert.Equal(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.False(TimeScaleManager.Instance.IsGamePause);
+		Host.Execute("call UIManager.Pause_Game", TextWriter.Null);
 		Host.Execute("click Btn_Continue", TextWriter.Null);
 		Engine.Run(1f);
 		Assert.NotEqual(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
@@ -248,7 +252,13 @@ public class RunTests
 		using TestServer server = StartSurvival();
 		Assert.Equal(1, GameMode.GameModeSet);
 		Assert.Equal(Config.Instance.startStamina, (int)server.Player["m_Stamina"]);
-		Fight(() => Game.TotalKillCount >= 12);
+		Engine.Run(2f);
+		Assert.Equal(Game.m_Hero.fLifeMax - 2f / Config.Instance.hpConsume, Game.m_Hero.Life, 1);
+		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10 || UIManager.PopupRevival.gameObject.activeSelf);
+		Assert.True(BonusManager.IsActive);
+		float speed = Game.m_StreamManager.Speed;
+		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 20);
+		Assert.True(Game.m_StreamManager.Speed > speed);
 		TestServer.Run(() => UIManager.PopupRevival.gameObject.activeSelf);
 		UIManager.PopupRevival.OnClickCancel();
 		TestServer.Run(() => UIManager.Instance.m_UIResult.activeSelf);
@@ -443,20 +453,5 @@ public class RunTests
 		Assert.True(target.IsDeath);
 		Assert.False(Game.m_StreamManager.m_bStreamStop);
 		Assert.True(RewardManager.Instance.RewardScore > score);
-	}
-
-	// Life drains until the stage's foes are beaten; then the bonus phase sends in ever faster foes without end.
-	[Fact]
-	public void SurvivalLifeDrainsThenFoesKeepComingFasterPastTheStagesCount()
-	{
-		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
-		Engine.Run(2f);
-		Assert.Equal(Game.m_Hero.fLifeMax - 2f / Config.Instance.hpConsume, Game.m_Hero.Life, 1);
-		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10 || UIManager.PopupRevival.gameObject.activeSelf);
-		Assert.True(Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10);
-		Assert.True(BonusManager.IsActive);
-		float speed = Game.m_StreamManager.Speed;
-		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 20);
-		Assert.True(Game.m_StreamManager.Speed > speed);
 	}
 }

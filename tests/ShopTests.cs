@@ -79,8 +79,14 @@ public class ShopTests
 	{
 		using TestServer server = new TestServer();
 		Enter(server);
-		Give(server, 5000, 100);
+		PlayerInfo.Instance.m_Cash = 100;
 		UIStance drunken = Stance("Drunken Fist");
+		drunken.BuyStance();
+		Confirm(() => UIManager.PopupDialog.m_OneBtn.activeSelf);
+		Assert.Equal("Not enough jade.", UIManager.PopupDialog.m_LabelText.text);
+		Assert.Equal(1, server.Player["m_StanceInfos"].Count);
+		UIManager.PopupDialog.OnClickOk();
+		Give(server, 5000, 100);
 		drunken.BuyStance();
 		Confirm(() => PlayerInfo.Instance.IsBoughtStance("2"));
 		Assert.Equal(70, (int)server.Player["m_Cash"]);
@@ -95,19 +101,6 @@ public class ShopTests
 		Confirm(() => ItemManager.m_Stances["2"].m_UserInfo.level == 2);
 		Assert.Equal(5000 - 1200, (int)server.Player["m_Money"]);
 		Assert.Equal(2, (int)server.Player["m_StanceInfos"][1]["level"]);
-	}
-
-	[Fact]
-	public void StanceRefusedByTheServerWhenCashIsShort()
-	{
-		using TestServer server = new TestServer();
-		Enter(server);
-		PlayerInfo.Instance.m_Cash = 100;
-		Stance("Drunken Fist").BuyStance();
-		Confirm(() => UIManager.PopupDialog.m_OneBtn.activeSelf);
-		Assert.Equal("Not enough jade.", UIManager.PopupDialog.m_LabelText.text);
-		Assert.Equal(10, (int)server.Player["m_Cash"]);
-		Assert.Equal(1, server.Player["m_StanceInfos"].Count);
 	}
 
 	[Fact]

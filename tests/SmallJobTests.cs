@@ -53,15 +53,6 @@ public class SmallJobTests
 			Assert.Equal(cash, PlayerInfo.Instance.m_Cash);
 			Assert.True(GameManager.Instance.m_Hero.Life > 0f);
 			Assert.True(GameManager.Instance.m_IsGameStart);
-		}
-	}
-
-	[Fact]
-	public void AnAdFreePlayerGetsNoAds()
-	{
-		using (TestServer server = new TestServer())
-		{
-			server.Login();
 			server.Player["isAdFree"] = true;
 			server.Login();
 			Assert.True(PlayerInfo.Instance.isAdFree);

@@ -204,31 +204,16 @@ public class SocialTests
 		Host.Execute("click m_BtnGift", TextWriter.Null);
 		Answered(() => Mail(server, asker).Count == 1);
 		Assert.Equal(PlayerInfo.Instance.m_Nickname, (string)Mail(server, asker)[0]["nickname"]);
+		bool? again = null;
+		PlayerInfo.Instance.FriendGift(int.Parse(askerID), (p, success) => again = success);
+		Answered(() => again != null);
+		Assert.False(again);
+		Assert.Equal(1, Mail(server, asker).Count);
 
 		Host.Execute("click m_ToggleFind", TextWriter.Null);
 		Answered(() => PlayerInfo.Instance.m_FriendFindInfos.Count == 1);
 		Assert.Contains("Stranger", Host.Screen());
 		Host.Execute("click m_BtnRequest", TextWriter.Null);
 		Answered(() => server.Server.Store.Section("friendRequests").ContainsKey(stranger["m_PlayerID"].ToString()));
-	}
-
-	[Fact]
-	public void ASecondGiftToTheSameFriendOnTheSameDayIsRefused()
-	{
-		using TestServer server = new TestServer();
-		JsonData friend = NewPlayer(server, "friend", "Friend");
-		server.Login();
-		string me = PlayerInfo.Instance.m_PlayerID.ToString(), friendID = friend["m_PlayerID"].ToString();
-		server.Server.Store.Section("friends")[me] = JsonMapper.ToObject("[" + friendID + "]");
-		server.Server.Store.Section("friends")[friendID] = JsonMapper.ToObject("[" + me + "]");
-
-		bool? first = null, second = null;
-		PlayerInfo.Instance.FriendGift(int.Parse(friendID), (p, success) => first = success);
-		Answered(() => first != null);
-		PlayerInfo.Instance.FriendGift(int.Parse(friendID), (p, success) => second = success);
-		Answered(() => second != null);
-		Assert.True(first);
-		Assert.False(second);
-		Assert.Equal(1, Mail(server, friend).Count);
 	}
 }
