@@ -308,6 +308,13 @@ public static class Scenes
 		Tab(friend.m_ToggleFind, 1, friend, "SetUIStateStranger");
 		Child(ranking.m_MyRankInfo.m_TrainStar, "51_Label_GradeDigit", typeof(UILabel));
 		Carry<UIRankReward>(ranking, "rankPanel");
+		// The last league's reward and the class change, closed at load; the reward's OK goes on to the class change.
+		foreach (Component popup in new Component[] { ranking.m_Reward, ranking.m_ClassUp, ranking.m_ClassDown })
+		{
+			popup.gameObject.SetActive(false);
+			BackButton(popup.gameObject);
+		}
+		Button(Child(ranking.m_Reward.gameObject, "Btn_Back"), ranking, "OnClassChange");
 		StoreItem store = ui.m_Lobby_GameStore.GetComponent<StoreItem>();
 		// The store is part of the lobby: hidden with it for a run, it shows the ranking anew on the return.
 		store.transform.parent = ui.m_Lobby.transform;

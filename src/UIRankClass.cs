@@ -1,4 +1,5 @@
-// The popup that tells the player the league changed: the last league and the league now.
+// The popup that tells the player the league changed: the last league and the league now (none when it
+// stayed, as UIRanking.OnClassChange follows every last league's reward).
 using UnityEngine;
 
 public class UIRankClass : MonoBehaviour
@@ -9,6 +10,8 @@ public class UIRankClass : MonoBehaviour
 
 	public void Show(int iLastLeague, bool bDown)
 	{
+		if (iLastLeague == PlayerInfo.Instance.m_LeagueGrade)
+			return;
 		m_LabelLastLeague.text = LeagueName(iLastLeague);
 		m_LabelCurLeague.text = LeagueName(PlayerInfo.Instance.m_LeagueGrade);
 		m_LabelDesc.text = Locale.Get(bDown ? "~LeagueDown" : "~LeagueUp");

@@ -181,6 +181,45 @@ public class SocialTests
 		Assert.Equal(1, PlayerInfo.Instance.m_LeagueRank);
 		Assert.Contains("12,000", Host.Screen());
 		Assert.Contains(Locale.Get("Bronze") + " " + Locale.Get("~League"), Host.Screen());
+
+		// The week is over: the next list closes the league, pays the first place's reward and moves both up.
+		int money = Money(server);
+		server.Server.Store.Section("league")["start"] = DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd");
+		ranking.ShowRank();
+		Answered(() => ranking.m_Reward.gameObject.activeSelf);
+		Assert.Contains(Locale.Get("~rankOrder", "1"), ranking.m_Reward.m_LabelOrder.text);
+		Assert.Equal(money + 10000, Money(server));
+		Assert.Equal(money + 10000, PlayerInfo.Instance.m_Money);
+		Assert.Equal(4, PlayerInfo.Instance.m_LeagueGrade);
+		Assert.Equal(4, (int)rival["m_LeagueGrade"]);
+		Host.Execute("click m_Reward/Btn_Back", TextWriter.Null);
+		Assert.False(ranking.m_Reward.gameObject.activeSelf);
+		Assert.Contains(Locale.Get("~LeagueUp"), Host.Screen());
+		Assert.Contains(Locale.Get("Silver") + " " + Locale.Get("~League"), Host.Screen());
+		ranking.ShowRank();
+		Answered(() => PlayerInfo.Instance.m_RankingList.All(u => u.m_iScore == 0));
+		Assert.Equal(money + 10000, Money(server));
+	}
+
+	// A league's close moves a player with no score of the week down: no reward, the class change at once.
+	[Fact]
+	public void APlayerWithNoScoreMovesDownWhenTheLeagueCloses()
+	{
+		using TestServer server = new TestServer();
+		server.Login();
+		server.Player["m_LeagueGrade"] = 3;
+		server.Server.Store.Section("league")["start"] = DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd");
+		UIRanking ranking = UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>();
+		Answered(() => ItemManager.m_Stances.Count > 0);
+		int money = Money(server);
+
+		ranking.ShowRank();
+		Answered(() => ranking.m_ClassDown.gameObject.activeSelf);
+		Assert.Equal(4, PlayerInfo.Instance.m_LeagueGrade);
+		Assert.False(ranking.m_Reward.gameObject.activeSelf);
+		Assert.False(ranking.m_ClassUp.gameObject.activeSelf);
+		Assert.Contains(Locale.Get("~LeagueDown"), Host.Screen());
+		Assert.Equal(money, Money(server));
 	}
 
 	[Fact]

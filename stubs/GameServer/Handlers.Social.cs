@@ -154,9 +154,11 @@ namespace GameServer
 			r.Changed(Add(r, 1, int.Parse(row["reward"])));
 		}
 
-		// The players of the player's league by their stored score.
+		// The players of the player's league by their stored score, and once after a league closed, the
+		// player's last league (its grade and the player's rank there, 0 for none) with its reward paid.
 		public static void RankingList(Request r)
 		{
+			CloseLeague(r);
 			JsonData scores = r.Store.Section("scores");
 			JsonData ranking = new JsonData();
 			ranking.SetJsonType(JsonType.Array);
@@ -171,8 +173,57 @@ namespace GameServer
 			r.Reply["league"] = new JsonData();
 			r.Reply["league"]["grade"] = Field(r, "m_LeagueGrade");
 			r.Reply["league"]["rank"] = ranking.Cast<JsonData>().First(x => Int(x["userID"]) == Int(r.Player["m_PlayerID"]))["rank"];
-			r.Reply["nextLeagueTime"] = (int)(DateTime.Today.AddDays(((int)DayOfWeek.Monday - (int)DateTime.Today.DayOfWeek + 6) % 7 + 1) - DateTime.Now).TotalSeconds;
+			r.Reply["nextLeagueTime"] = (int)(DateTime.Parse((string)r.Store.Section("league")["start"]).AddDays(7) - DateTime.Now).TotalSeconds;
 			r.Changed("m_LeagueGrade");
+			JsonData last = r.Store.Section("lastLeague");
+			if (!last.ContainsKey(Id(r)))
+				return;
+			r.Reply["lastLeague"] = last[Id(r)];
+			((IDictionary)last).Remove(Id(r));
+			int rank = Int(r.Reply["lastLeague"]["rank"]);
+			if (rank == 0)
+				return;
+			// The reward of the rank as UIRankResult reads the sheet, added as a mail's gift is; as that adds a
+			// booster to the client's own inventory too, the reply leaves the stored one out.
+			Dictionary<string, string> row = Row(r, "Rank", "index", r.Reply["lastLeague"]["grade"].ToString());
+			string[] reward = row[rank <= 3 ? new[] { "first", "second", "third" }[rank - 1] : rank < 11 ? "tenthOver" : rank < 51 ? "fiftiethOver" : "hundredthOver"].Split(' ');
+			Receive(r, Gift(reward[0], int.Parse(reward[1])));
+			((IDictionary)r.Reply["player"]).Remove("m_BoosterItemInventory");
+		}
+
+		// Closes the league once the week begun at the store's league start is over: in each grade the players
+		// with a score rank by it; the sheet's first `up` go a grade up, those past `down` or with no score a
+		// grade down (as UIUserInfoPanel marks them), within the sheet's grades. Each player whose rank or grade
+		// counts keeps the last league for the next ranking list; the scores and the week start anew.
+		static void CloseLeague(Request r)
+		{
+			JsonData league = r.Store.Section("league"), scores = r.Store.Section("scores");
+			string monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7)).ToString("yyyy-MM-dd");
+			if (!league.ContainsKey("start"))
+				league["start"] = monday;
+			if (DateTime.Parse((string)league["start"]).AddDays(7) > DateTime.Now)
+				return;
+			List<Dictionary<string, string>> grades = Sheet(r, "Rank");
+			foreach (IGrouping<int, JsonData> group in Players(r).GroupBy(League).ToList())
+			{
+				Dictionary<string, string> row = grades.First(x => int.Parse(x["index"]) == group.Key);
+				List<JsonData> ranked = group.Where(x => scores.ContainsKey(x["m_PlayerID"].ToString())).OrderByDescending(x => Int(scores[x["m_PlayerID"].ToString()])).ToList();
+				foreach (JsonData player in group)
+				{
+					int rank = ranked.IndexOf(player) + 1;
+					int grade = rank != 0 && rank <= int.Parse(row["up"]) ? group.Key - 1 : rank == 0 || rank > int.Parse(row["down"]) ? group.Key + 1 : group.Key;
+					grade = grades.Any(x => int.Parse(x["index"]) == grade) ? grade : group.Key;
+					if (rank == 0 && grade == group.Key)
+						continue;
+					JsonData last = new JsonData();
+					last["grade"] = group.Key;
+					last["rank"] = rank;
+					r.Store.Section("lastLeague")[player["m_PlayerID"].ToString()] = last;
+					player["m_LeagueGrade"] = grade;
+				}
+			}
+			r.Store.Root["scores"] = JsonMapper.ToObject("{}");
+			league["start"] = monday;
 		}
 
 		public static void RequestUserDetailInfo(Request r)
