@@ -307,7 +307,12 @@ public static class Scenes
 		Tab(friend.m_ToggleWait, 1, friend, "SetUIStateWaitRequest");
 		Tab(friend.m_ToggleFind, 1, friend, "SetUIStateStranger");
 		Child(ranking.m_MyRankInfo.m_TrainStar, "51_Label_GradeDigit", typeof(UILabel));
-		Carry<UIRankReward>(ranking, "rankPanel");
+		// The league's reward table, opened from the ranking, with its row template's widgets.
+		UIRankReward table = Carry<UIRankReward>(ranking, "rankPanel");
+		Object.DestroyImmediate(table.template.gameObject);
+		table.template = Child(table.gameObject, "RewardUnit", typeof(UIRankRewardUnit)).GetComponent<UIRankRewardUnit>();
+		Button(Child(ranking.gameObject, "Btn_League"), ranking, "OnClickLeague");
+		BackButton(table.gameObject);
 		// The last league's reward and the class change, closed at load; the reward's OK goes on to the class change.
 		foreach (Component popup in new Component[] { ranking.m_Reward, ranking.m_ClassUp, ranking.m_ClassDown })
 		{

@@ -181,6 +181,10 @@ public class SocialTests
 		Assert.Equal(1, PlayerInfo.Instance.m_LeagueRank);
 		Assert.Contains("12,000", Host.Screen());
 		Assert.Contains(Locale.Get("Bronze") + " " + Locale.Get("~League"), Host.Screen());
+		Host.Execute("click Btn_League", TextWriter.Null);
+		Assert.Equal(GameInfo.m_RankInfoTable.Length, ranking.rankPanel.GetComponent<UIRankReward>().m_Grid.transform.childCount);
+		Assert.Contains(Locale.Get("Legend"), Host.Screen());
+		Host.Execute("click rankPanel/Btn_Back", TextWriter.Null);
 
 		// The week is over: the next list closes the league, pays the first place's reward and moves both up.
 		int money = Money(server);
