@@ -343,6 +343,7 @@ public static class Scenes
 		// The lobby's leaderboards: the total one's button opens Play Games' board and shows the player's rank and score there.
 		Root<OpenUI>("Button_TotalRank").m_OpenUI = ui.m_TotalRank.gameObject;
 		Button(Child(ui.m_TotalRank.gameObject, "Btn_Total"), ui.m_TotalRank, "OpenLeaderboardTotal");
+		BackButton(ui.m_TotalRank.gameObject);
 		Root<OpenUI>("Button_Mail").m_OpenUI = ui.m_UIPresent;
 		Root<OpenUI>("Button_Mission").m_OpenUI = mission.gameObject;
 		Root<OpenUI>("Button_Friend").m_OpenUI = ui.m_Lobby_Friend;

@@ -265,6 +265,9 @@ public class RunTests
 		Engine.Run(0.2f);
 		Assert.Equal(RewardManager.Instance.RewardScore.ToString(), total.totalScoreLabel.text);
 		Assert.Equal("1", total.totalRankLabel.text);
+		Assert.Equal(GameInfo.m_StanceList.Count, total.rankParent.childCount);
+		Host.Execute("click m_TotalRank/Btn_Back", TextWriter.Null);
+		Assert.False(total.gameObject.activeSelf);
 		Host.Execute("click m_Lobby_GameStore/Btn_Back", TextWriter.Null);
 		Host.Execute("click Btn_Start", TextWriter.Null);
 		Assert.NotNull(Host.Find("Btn_Stage"));
