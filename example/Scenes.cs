@@ -307,7 +307,19 @@ public static class Scenes
 		Tab(friend.m_ToggleWait, 1, friend, "SetUIStateWaitRequest");
 		Tab(friend.m_ToggleFind, 1, friend, "SetUIStateStranger");
 		Child(ranking.m_MyRankInfo.m_TrainStar, "51_Label_GradeDigit", typeof(UILabel));
-		Carry<UIRankReward>(ranking, "rankPanel");
+		// The league's reward table, opened from the ranking, with its row template's widgets.
+		UIRankReward table = Carry<UIRankReward>(ranking, "rankPanel");
+		Object.DestroyImmediate(table.template.gameObject);
+		table.template = Child(table.gameObject, "RewardUnit", typeof(UIRankRewardUnit)).GetComponent<UIRankRewardUnit>();
+		Button(Child(ranking.gameObject, "Btn_League"), ranking, "OnClickLeague");
+		BackButton(table.gameObject);
+		// The last league's reward and the class change, closed at load; the reward's OK goes on to the class change.
+		foreach (Component popup in new Component[] { ranking.m_Reward, ranking.m_ClassUp, ranking.m_ClassDown })
+		{
+			popup.gameObject.SetActive(false);
+			BackButton(popup.gameObject);
+		}
+		Button(Child(ranking.m_Reward.gameObject, "Btn_Back"), ranking, "OnClassChange");
 		StoreItem store = ui.m_Lobby_GameStore.GetComponent<StoreItem>();
 		// The store is part of the lobby: hidden with it for a run, it shows the ranking anew on the return.
 		store.transform.parent = ui.m_Lobby.transform;
@@ -331,6 +343,7 @@ public static class Scenes
 		// The lobby's leaderboards: the total one's button opens Play Games' board and shows the player's rank and score there.
 		Root<OpenUI>("Button_TotalRank").m_OpenUI = ui.m_TotalRank.gameObject;
 		Button(Child(ui.m_TotalRank.gameObject, "Btn_Total"), ui.m_TotalRank, "OpenLeaderboardTotal");
+		BackButton(ui.m_TotalRank.gameObject);
 		Root<OpenUI>("Button_Mail").m_OpenUI = ui.m_UIPresent;
 		Root<OpenUI>("Button_Mission").m_OpenUI = mission.gameObject;
 		Root<OpenUI>("Button_Friend").m_OpenUI = ui.m_Lobby_Friend;
