@@ -43,6 +43,8 @@ public static class Host
 		{
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) lines.Add(label.text);
+			foreach (GUIText guiText in go.GetComponents<GUIText>())
+				if (guiText.enabled && guiText.text != "") lines.Add(guiText.text);
 		}
 		return lines;
 	}

@@ -92,7 +92,7 @@ public static class Scenes
 		splash.m_Title.SetActive(false);
 		Carry<UILogin>(splash, "m_LoginUI");
 		Popup(splash.m_LoginUI.GetComponent<UILogin>().PopupDialog);
-		Carry<ReporterGUI>(splash, "m_reporter");
+		Carry<ReporterGUI>(splash, "m_reporter").gameObject.AddComponent<GUIText>().gameObject.AddComponent<HUDFPS>();
 	}
 
 	static void BuildLobby()
@@ -213,7 +213,7 @@ public static class Scenes
 		BackButton(notice.gameObject);
 		Button(Child(notice.gameObject, "Btn_Back"), ui, "SetSpecialPopup");
 		BackButton(Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup").gameObject);
-		Carry<ReporterGUI>(ui, "m_reporter");
+		Carry<ReporterGUI>(ui, "m_reporter").gameObject.AddComponent<GUIText>().gameObject.AddComponent<HUDFPS>();
 		Carry<UIHUD>(ui, "m_InGame_HUD");
 		UIOption option = Carry<UIOption>(Root<OpenUI>("Button_Option"), "m_OpenUI");
 		option.name = "Panel_Option";

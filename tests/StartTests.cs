@@ -30,5 +30,12 @@ public class StartTests
 		Host.Execute("click SplashManager", TextWriter.Null);
 		Assert.True(splash.m_LoginUI.activeSelf);
 		Assert.Contains("~OfflinePlay", Host.Screen());
+		Assert.DoesNotContain(Host.Screen(), text => text.EndsWith(" FPS"));
+
+		// A tester's account (user code 3) sees the frame rate from the next start on.
+		PlayerInfo.Instance.m_UserCode = 3;
+		Host.Execute("load SplashScene01", TextWriter.Null);
+		Engine.Run(1f);
+		Assert.Contains("30.00 FPS", Host.Screen());
 	}
 }
