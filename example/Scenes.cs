@@ -90,8 +90,15 @@ public static class Scenes
 		splash.m_Logo1.SetActive(false);
 		splash.m_Logo2.SetActive(false);
 		splash.m_Title.SetActive(false);
-		Carry<UILogin>(splash, "m_LoginUI");
-		Popup(splash.m_LoginUI.GetComponent<UILogin>().PopupDialog);
+		UILogin login = Carry<UILogin>(splash, "m_LoginUI");
+		Popup(login.PopupDialog);
+		// The login panel, shown when there is no Play Games sign-in, and the join panel that it opens.
+		login.m_PanelLogin.SetActive(false);
+		login.m_PanelJoin.SetActive(false);
+		Button(Child(login.m_PanelLogin, "Btn_Login"), login, "Login");
+		Button(Child(login.m_PanelLogin, "Btn_Guest"), login, "GuestLogin");
+		Child(login.m_PanelLogin, "Btn_Join", typeof(OpenUI)).GetComponent<OpenUI>().m_OpenUI = login.m_PanelJoin;
+		Button(Child(login.m_PanelJoin, "Btn_Ok"), login, "Join");
 		Carry<ReporterGUI>(splash, "m_reporter").gameObject.AddComponent<GUIText>().gameObject.AddComponent<HUDFPS>();
 	}
 
@@ -226,6 +233,7 @@ public static class Scenes
 		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton").AddComponent<ClickAnimation>();
 		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton").AddComponent<ClickAnimation>();
 		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton").AddComponent<ClickAnimation>();
+		Button(option.m_BtnLogout.gameObject, ui, "LogOut");
 		UIRevival_Time revival = ui.m_PopupRevival.gameObject.AddComponent<UIRevival_Time>();
 		revival.m_UI_Popup = ui.m_PopupRevival;
 		Button(revival.m_RevivalBtn, revival, "ADShow");

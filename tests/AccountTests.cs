@@ -50,6 +50,14 @@ public class AccountTests
 		Assert.Equal((int)server.Server.Store.Accounts["LocalPlayer"]["playerID"], PlayerInfo.Instance.m_PlayerID);
 		Assert.Equal("Player", (string)server.Player["m_Nickname"]);
 		Assert.Equal(1000, PlayerInfo.Instance.m_Money);
+
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Step();
+		Assert.Equal("SplashScene01", Application.loadedLevelName);
+		Assert.Equal(-1, PlayerInfo.Instance.m_PlayerID);
+		Assert.False(Social.localUser.authenticated);
 	}
 
 	[Fact]
@@ -96,7 +104,7 @@ public class AccountTests
 		server.Boot(false);
 		Engine.Run(6f);
 		Host.Execute("click SplashManager", TextWriter.Null);
-		Host.Execute("call UILogin.GuestLogin", TextWriter.Null);
+		Host.Execute("click Btn_Guest", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
 		Assert.Equal(300f, Config.Instance.staminaPerSec);
