@@ -13,9 +13,10 @@ public class AccountTests
 		return answer;
 	}
 
-	static void OpenLogin(TestServer server)
+	static void OpenLogin(TestServer server, bool playGames = true)
 	{
 		server.Boot(true);
+		GooglePlayGames.PlayGamesPlatform.SignInFails = !playGames;
 		Engine.Run(6f);
 		Host.Execute("click SplashManager", TextWriter.Null);
 	}
@@ -58,6 +59,41 @@ public class AccountTests
 		Assert.Equal("SplashScene01", Application.loadedLevelName);
 		Assert.Equal(-1, PlayerInfo.Instance.m_PlayerID);
 		Assert.False(Social.localUser.authenticated);
+	}
+
+	// On a device without Play Games the login panel stays: an ID joined there is kept across a restart,
+	// and after a log out the ID and password log in again.
+	[Fact]
+	public void WithoutPlayGamesAnIdIsJoinedKeptAcrossARestartAndLoggedInAgain()
+	{
+		using TestServer server = new TestServer();
+		OpenLogin(server, playGames: false);
+		Engine.Run(1f);
+		Host.Execute("click Btn_Join", TextWriter.Null);
+		Host.Execute("input m_JoinID kim", TextWriter.Null);
+		Host.Execute("input m_JoinPW pw1", TextWriter.Null);
+		Host.Execute("input m_JoinConfirmPW pw1", TextWriter.Null);
+		Host.Execute("click m_PanelJoin/Btn_Ok", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		int playerID = (int)server.Server.Store.Accounts["kim"]["playerID"];
+		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
+
+		OpenLogin(server, playGames: false);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
+
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		Engine.Run(1f);
+		Host.Execute("input m_LabelID kim", TextWriter.Null);
+		Host.Execute("input m_LabelPW pw1", TextWriter.Null);
+		Host.Execute("click Btn_Login", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
+		Assert.Single(server.Server.Store.Accounts);
 	}
 
 	[Fact]

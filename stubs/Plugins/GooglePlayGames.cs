@@ -1,4 +1,5 @@
-// Stand-in for the Google Play Games plug-in: a social platform whose local player always signs in and whose reports are kept.
+// Stand-in for the Google Play Games plug-in: a social platform whose local player signs in (unless SignInFails, as on a
+// device without Play Games) and whose reports are kept.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,7 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform : ISocialPlatform
 	{
 		static PlayGamesPlatform sInstance;
+		public static bool SignInFails;
 
 		PlayGamesLocalUser mLocalUser = new PlayGamesLocalUser();
 		public Dictionary<string, double> m_Progress = new Dictionary<string, double>();
@@ -37,8 +39,8 @@ namespace GooglePlayGames
 
 		public void Authenticate(ILocalUser user, Action<bool> callback)
 		{
-			mLocalUser.authenticated = true;
-			callback(true);
+			mLocalUser.authenticated = !SignInFails;
+			callback(mLocalUser.authenticated);
 		}
 
 		public void SignOut()
