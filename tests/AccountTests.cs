@@ -37,7 +37,7 @@ public class AccountTests
 		using TestServer server = new TestServer(maintenance: true);
 		OpenLogin(server);
 		Engine.Run(1f);
-		Assert.Contains(Host.Screen(), text => text.ToLower().Contains("maintenance"));
+		Assert.Contains("The server is under maintenance. Please come back in 01:00:00.", Host.Screen());
 		Assert.False(PlayerInfo.Instance.m_bIsLogined);
 		Assert.Equal(0, server.Server.Store.Accounts.Count);
 	}

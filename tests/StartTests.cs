@@ -29,7 +29,7 @@ public class StartTests
 		Assert.True(splash.m_Title.activeSelf);
 		Host.Execute("click SplashManager", TextWriter.Null);
 		Assert.True(splash.m_LoginUI.activeSelf);
-		Assert.Contains("~OfflinePlay", Host.Screen());
+		Assert.Contains("Play offline", Host.Screen());
 		Assert.DoesNotContain(Host.Screen(), text => text.EndsWith(" FPS"));
 
 		// A tester's account (user code 3) sees the frame rate from the next start on.

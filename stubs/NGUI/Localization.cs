@@ -1,4 +1,5 @@
-// Stand-in for NGUI's Localization: a key table loaded from a CSV ("KEY,<Language>..." then one row per key).
+// Stand-in for NGUI's Localization: a key table loaded from a CSV ("KEY,<Language>..." then one row per key); as in NGUI,
+// the first use with nothing loaded reads its file from Resources, which the game ships as Data/Locale.csv.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +35,11 @@ public static class Localization
 
 	public static string Get(string key)
 	{
+		if (mDictionary.Count == 0)
+		{
+			UnityEngine.TextAsset asset = UnityEngine.Resources.Load<UnityEngine.TextAsset>("Data/Locale");
+			if (asset != null && LoadCSV(asset.bytes)) language = language;
+		}
 		string[] vals;
 		if (mDictionary.TryGetValue(key, out vals) && mLanguageIndex >= 0 && mLanguageIndex < vals.Length)
 			return vals[mLanguageIndex];
