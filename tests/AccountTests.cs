@@ -43,6 +43,20 @@ public class AccountTests
 	}
 
 	[Fact]
+	public void ANewerVersionShowsTheUpdateNoticeWhichOpensTheStoreAndQuits()
+	{
+		using TestServer server = new TestServer();
+		server.Server.LatestVersion = ServerManager.version + 1;
+		OpenLogin(server);
+		Engine.Run(1f);
+		Assert.Contains("A new version is out. Please update the game.", Host.Screen());
+		Host.Execute("click m_OneBtn/Btn_Ok", TextWriter.Null);
+		Assert.Equal("market://details?id=game", Engine.OpenedUrls[Engine.OpenedUrls.Count - 1]);
+		Assert.True(Engine.QuitRequested);
+		Assert.Equal(0, server.Server.Store.Accounts.Count);
+	}
+
+	[Fact]
 	public void GoogleSignInJoinsLogsInAndReachesTheLobby()
 	{
 		using TestServer server = new TestServer();
