@@ -13,9 +13,10 @@ public class AccountTests
 		return answer;
 	}
 
-	static void OpenLogin(TestServer server)
+	static void OpenLogin(TestServer server, bool playGames = true)
 	{
 		server.Boot(true);
+		GooglePlayGames.PlayGamesPlatform.SignInFails = !playGames;
 		Engine.Run(6f);
 		Host.Execute("click SplashManager", TextWriter.Null);
 	}
@@ -36,8 +37,22 @@ public class AccountTests
 		using TestServer server = new TestServer(maintenance: true);
 		OpenLogin(server);
 		Engine.Run(1f);
-		Assert.Contains(Host.Screen(), text => text.ToLower().Contains("maintenance"));
+		Assert.Contains("The server is under maintenance. Please come back in 01:00:00.", Host.Screen());
 		Assert.False(PlayerInfo.Instance.m_bIsLogined);
+		Assert.Equal(0, server.Server.Store.Accounts.Count);
+	}
+
+	[Fact]
+	public void ANewerVersionShowsTheUpdateNoticeWhichOpensTheStoreAndQuits()
+	{
+		using TestServer server = new TestServer();
+		server.Server.LatestVersion = ServerManager.version + 1;
+		OpenLogin(server);
+		Engine.Run(1f);
+		Assert.Contains("A new version is out. Please update the game.", Host.Screen());
+		Host.Execute("click m_OneBtn/Btn_Ok", TextWriter.Null);
+		Assert.Equal("market://details?id=game", Engine.OpenedUrls[Engine.OpenedUrls.Count - 1]);
+		Assert.True(Engine.QuitRequested);
 		Assert.Equal(0, server.Server.Store.Accounts.Count);
 	}
 
@@ -50,6 +65,49 @@ public class AccountTests
 		Assert.Equal((int)server.Server.Store.Accounts["LocalPlayer"]["playerID"], PlayerInfo.Instance.m_PlayerID);
 		Assert.Equal("Player", (string)server.Player["m_Nickname"]);
 		Assert.Equal(1000, PlayerInfo.Instance.m_Money);
+
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Step();
+		Assert.Equal("SplashScene01", Application.loadedLevelName);
+		Assert.Equal(-1, PlayerInfo.Instance.m_PlayerID);
+		Assert.False(Social.localUser.authenticated);
+	}
+
+	// On a device without Play Games the login panel stays: an ID joined there is kept across a restart,
+	// and after a log out the ID and password log in again.
+	[Fact]
+	public void WithoutPlayGamesAnIdIsJoinedKeptAcrossARestartAndLoggedInAgain()
+	{
+		using TestServer server = new TestServer();
+		OpenLogin(server, playGames: false);
+		Engine.Run(1f);
+		Host.Execute("click Btn_Join", TextWriter.Null);
+		Host.Execute("input m_JoinID kim", TextWriter.Null);
+		Host.Execute("input m_JoinPW pw1", TextWriter.Null);
+		Host.Execute("input m_JoinConfirmPW pw1", TextWriter.Null);
+		Host.Execute("click m_PanelJoin/Btn_Ok", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		int playerID = (int)server.Server.Store.Accounts["kim"]["playerID"];
+		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
+
+		OpenLogin(server, playGames: false);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
+
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		Engine.Run(1f);
+		Host.Execute("input m_LabelID kim", TextWriter.Null);
+		Host.Execute("input m_LabelPW pw1", TextWriter.Null);
+		Host.Execute("click Btn_Login", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
+		Assert.Single(server.Server.Store.Accounts);
 	}
 
 	[Fact]
@@ -96,7 +154,7 @@ public class AccountTests
 		server.Boot(false);
 		Engine.Run(6f);
 		Host.Execute("click SplashManager", TextWriter.Null);
-		Host.Execute("call UILogin.GuestLogin", TextWriter.Null);
+		Host.Execute("click Btn_Guest", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
 		Assert.Equal(300f, Config.Instance.staminaPerSec);
