@@ -1,6 +1,7 @@
 /*
  * One of the three equip slots of the skill store. The slot number is counted from 1; a slot past
- * the player's opened Mystique or Artifact slots shows its lock.
+ * the player's opened Mystique or Artifact slots shows its lock. Its sub info shows an owned item's
+ * level and effect, with the button that enchants it.
  */
 using UnityEngine;
 
@@ -8,6 +9,7 @@ public class UISlotEquip : UISlot
 {
 	public int m_iSlotNum;
 	public bool m_bMystique;
+	public UIItemSubInfo m_SubInfo;
 
 	public void Set(Item item, int iSlotNum, bool bMystique)
 	{
@@ -32,5 +34,7 @@ public class UISlotEquip : UISlot
 
 		int iOpened = m_bMystique ? PlayerInfo.Instance.m_MystiqueSlot : PlayerInfo.Instance.m_ArtifactSlot;
 		SetLock(m_iSlotNum > iOpened, string.Empty);
+		if (m_SubInfo != null)
+			m_SubInfo.Set(m_Item != null && PlayerInfo.Instance.IsHaveItem(m_Item) ? m_Item : null);
 	}
 }

@@ -122,10 +122,22 @@ public class ShopTests
 		slot.OnClickBuy();
 		Confirm(() => PlayerInfo.Instance.m_MystiqueInfos.Count == 1);
 		Assert.Equal(0, (int)server.Player["m_Money"]);
+		// Chosen from the enchant button (slot number 3), the equip goes to a slot not open, and is refused.
+		UI_SkillStore.Instance.OnClickEnchant();
+		slot.OnClickEquip();
+		TestServer.Run(() => UIManager.PopupDialog.m_LabelText.text == "That slot is not open.");
+		Assert.Equal(0, server.Player["m_EquipedMystiques"].Count);
+		UI_SkillStore.Instance.OpenInventory_Change1();
 		slot.OnClickEquip();
 		TestServer.Run(() => PlayerInfo.Instance.m_EquipedMystiques.Count == 1);
 		Assert.Equal((int)server.Player["m_MystiqueInfos"][0]["id"], (int)server.Player["m_EquipedMystiques"][0]);
 		Assert.Equal(0, (int)server.Player["m_EquipedMystiquesSlot"][0]);
+		// The equipped slot's enchant button enchants it.
+		Give(server, 1000, 0);
+		UI_SkillStore.Instance.m_Slots[0].m_SubInfo.OnClickEnchant();
+		UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
+		Confirm(() => (int)server.Player["m_MystiqueInfos"][0]["level"] == 2);
+		Assert.Equal(1000 - 120, (int)server.Player["m_Money"]);
 	}
 
 	[Fact]

@@ -61,12 +61,12 @@ namespace GameServer
 
 		public static void EquipMyticqe(Request r)
 		{
-			Equip(r, "m_EquipedMystiques", "m_EquipedMystiquesSlot");
+			Equip(r, "m_EquipedMystiques", "m_EquipedMystiquesSlot", "m_MystiqueSlot");
 		}
 
 		public static void EquipArtifact(Request r)
 		{
-			Equip(r, "m_EquipedArtifacts", "m_EquipedArtifactsSlot");
+			Equip(r, "m_EquipedArtifacts", "m_EquipedArtifactsSlot", "m_ArtifactSlot");
 		}
 
 		public static void UpgradeMyticqe(Request r)
@@ -185,10 +185,16 @@ namespace GameServer
 			r.Changed("m_Money", "m_Cash", field);
 		}
 
-		// Puts item id into slot (1-based), taking it out of any other slot and whatever was there.
-		static void Equip(Request r, string ids, string slots)
+		// Puts item id into slot (1-based), taking it out of any other slot and whatever was there;
+		// a slot past the opened ones (opened) is refused.
+		static void Equip(Request r, string ids, string slots, string opened)
 		{
 			int id = Int(r.Body["id"]), slot = Int(r.Body["slot"]) - 1;
+			if (slot >= Field(r, opened))
+			{
+				r.Fail(-1, "That slot is not open.");
+				return;
+			}
 			JsonData newIds = new JsonData(), newSlots = new JsonData();
 			newIds.SetJsonType(JsonType.Array);
 			newSlots.SetJsonType(JsonType.Array);
