@@ -423,8 +423,15 @@ public static class Scenes
 		toMail.m_NowPanel = draw.gameObject;
 		toMail.m_BeforPanel = ui.m_UIPresent;
 		skill.m_UIItemEnchant.gameObject.SetActive(false);
+		// The enchant's wait, success and fail effects close after their time; the wait's close shows the result.
 		foreach (GameObject shown in new[] { skill.m_UIItemEnchant.m_EnchantWait, skill.m_UIItemEnchant.m_EnchantSuccess, skill.m_UIItemEnchant.m_EnchantFail })
+		{
 			shown.SetActive(false);
+			shown.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
+		}
+		UI_ShopItem_EnchantWait wait = skill.m_UIItemEnchant.m_EnchantWait.AddComponent<UI_ShopItem_EnchantWait>();
+		Object.DestroyImmediate(wait.m_UI_ShopItem_Enchant.gameObject);
+		wait.m_UI_ShopItem_Enchant = skill.m_UIItemEnchant;
 		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");
 		Button(skill.m_UIItemEnchant.m_CashEnchantButton, skill.m_UIItemEnchant, "CashEnchant");
 

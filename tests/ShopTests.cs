@@ -169,11 +169,21 @@ public class ShopTests
 			UIManager.PopupItemInfo.OnClickEnchant();
 			UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
 			Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
+			// The result shows after the wait, and once it closes a second enchant runs.
+			UI_ShopItem_Enchant enchant = UI_SkillStore.Instance.m_UIItemEnchant;
+			TestServer.Run(() => enchant.m_EnchantSuccess.activeSelf || enchant.m_EnchantFail.activeSelf);
+			Assert.Equal(enchant.m_EnchantSuccess.activeSelf ? 2 : 1, (int)server.Player["m_ArtifactInfos"][0]["level"]);
+			TestServer.Run(enchant.IsPossibility);
+			money = (int)server.Player["m_Money"];
+			enchant.MoneyEnchant();
+			Confirm(() => (int)server.Player["m_Money"] < money);
+			money = (int)server.Player["m_Money"];
+			TestServer.Run(enchant.IsPossibility);
 			UI_SkillStore.Instance.OpenInventory_Change1();
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 			UIManager.PopupItemInfo.OnClickSell();
 			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
-			Assert.Equal(money - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
+			Assert.Equal(money + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
 			Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
 		}
 		finally
