@@ -415,7 +415,11 @@ public static class Scenes
 		Button(draw.m_NormalItemBuyButton, draw, "NomalBuyItem");
 		Button(draw.m_RareItemBuyButton, draw, "RareBuyItem");
 		draw.m_UIBuyResult.gameObject.SetActive(false);
+		// The drawn item's info panel, with its widgets.
+		Object.DestroyImmediate(draw.m_UIBuyResult.m_Info_Panel.gameObject);
+		draw.m_UIBuyResult.m_Info_Panel = Child(draw.m_UIBuyResult.gameObject, "ItemInfo", typeof(UI_ShopItem_BookInfo)).GetComponent<UI_ShopItem_BookInfo>();
 		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
+		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
 		BackButton(draw.gameObject);

@@ -163,6 +163,10 @@ public class ShopTests
 			int money = (int)server.Player["m_Money"];
 			Assert.InRange(money, 8001, 9999);
 			Item item = ItemManager.m_Artifacts.Values.First();
+			UI_ShopItem_BuyResult result = UI_ShopItem_Buy.Instance.m_UIBuyResult;
+			TestServer.Run(() => result.gameObject.activeSelf);
+			result.OpenInfo();
+			Assert.Equal(Locale.Get(item.m_Info.name), result.m_Info_Panel.m_LabelName.text);
 			UI_SkillStore.Instance.OnClickEnchant();
 			Engine.Step();
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
