@@ -423,6 +423,19 @@ public static class Scenes
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
 		BackButton(draw.gameObject);
+		// The artifact book, which the store and the draw open: a row for every artifact, whose tap shows its info.
+		UI_ShopItem_BookList book = Carry<UI_ShopItem_BookList>(skill, "m_UIBookList");
+		BackButton(book.gameObject);
+		Object.DestroyImmediate(book.m_Info_Panel);
+		book.m_Info_Panel = book.m_BookInfo.gameObject;
+		book.m_Info_Panel.SetActive(false);
+		BackButton(book.m_Info_Panel);
+		UI_ShopItem_SelectAritifact bookRow = Carry<UI_ShopItem_SelectAritifact>(book, "m_Item");
+		bookRow.gameObject.AddComponent<UISlot>();
+		bookRow.m_UI_ShopItem_BookInfo.gameObject.SetActive(false);
+		Button(bookRow.gameObject, bookRow, "OpenInfoPanel");
+		Object.DestroyImmediate(draw.m_UIItemBookList);
+		draw.m_UIItemBookList = book.gameObject;
 		MovePanel toMail = Child(draw.gameObject, "Btn_MailBack", typeof(MovePanel)).GetComponent<MovePanel>();
 		toMail.m_NowPanel = draw.gameObject;
 		toMail.m_BeforPanel = ui.m_UIPresent;

@@ -167,6 +167,12 @@ public class ShopTests
 			TestServer.Run(() => result.gameObject.activeSelf);
 			result.OpenInfo();
 			Assert.Equal(Locale.Get(item.m_Info.name), result.m_Info_Panel.m_LabelName.text);
+			// The artifact book lists every artifact; the drawn one's info shows it owned.
+			UI_SkillStore.Instance.OpenBookObj();
+			Assert.Equal(GameInfo.m_ArtifactList.Count, UI_ShopItem_BookList.Instance.m_Grid.transform.childCount);
+			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_ItemInfo == item.m_Info).OpenInfoPanel();
+			Assert.Equal(Locale.Get("보유중"), UI_ShopItem_BookList.Instance.m_BookInfo.m_LabelEquip.text);
+			UI_ShopItem_BookList.Instance.gameObject.SetActive(false);
 			UI_SkillStore.Instance.OnClickEnchant();
 			Engine.Step();
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
