@@ -397,10 +397,11 @@ public static class Scenes
 		Button(mystique.m_BtnBuy, mystique, "OnClickBuy");
 		Button(mystique.m_BtnEquip, mystique, "OnClickEquip");
 		mystique.m_LockObj.SetActive(false);
-		// An owned mystique's level and effect with its enchant button, on its row and on the store's equip slots.
+		// An owned mystique's level and effect with its enchant button, on its row and on the store's three equip slots.
 		Object.DestroyImmediate(mystique.m_SubInfo.gameObject);
 		mystique.m_SubInfo = Child(mystique.gameObject, "SubInfo", typeof(UIItemSubInfo)).GetComponent<UIItemSubInfo>();
 		Button(mystique.m_SubInfo.m_BtnEnchant, mystique.m_SubInfo, "OnClickEnchant");
+		System.Array.Resize(ref skill.m_Slots, 3);
 		foreach (UISlotEquip slot in skill.m_Slots)
 			Button(slot.m_SubInfo.m_BtnEnchant, slot.m_SubInfo, "OnClickEnchant");
 		UIInventoryArtifact artifacts = Carry<UIInventoryArtifact>(skill, "m_UIInventoryArtifact");
