@@ -418,6 +418,13 @@ public static class Scenes
 		Button(mystique.m_BtnBuy, mystique, "OnClickBuy");
 		Button(mystique.m_BtnEquip, mystique, "OnClickEquip");
 		mystique.m_LockObj.SetActive(false);
+		// An owned mystique's level and effect with its enchant button, on its row and on the store's three equip slots.
+		Object.DestroyImmediate(mystique.m_SubInfo.gameObject);
+		mystique.m_SubInfo = Child(mystique.gameObject, "SubInfo", typeof(UIItemSubInfo)).GetComponent<UIItemSubInfo>();
+		Button(mystique.m_SubInfo.m_BtnEnchant, mystique.m_SubInfo, "OnClickEnchant");
+		System.Array.Resize(ref skill.m_Slots, 3);
+		foreach (UISlotEquip slot in skill.m_Slots)
+			Button(slot.m_SubInfo.m_BtnEnchant, slot.m_SubInfo, "OnClickEnchant");
 		UIInventoryArtifact artifacts = Carry<UIInventoryArtifact>(skill, "m_UIInventoryArtifact");
 		artifacts.m_Item_Panel.AddComponent<UIGrid>();
 		UI_ShopItem_SelectAritifact artifact = Carry<UI_ShopItem_SelectAritifact>(artifacts, "m_Item");
@@ -430,16 +437,40 @@ public static class Scenes
 		Button(draw.m_NormalItemBuyButton, draw, "NomalBuyItem");
 		Button(draw.m_RareItemBuyButton, draw, "RareBuyItem");
 		draw.m_UIBuyResult.gameObject.SetActive(false);
+		// The drawn item's info panel, with its widgets.
+		Object.DestroyImmediate(draw.m_UIBuyResult.m_Info_Panel.gameObject);
+		draw.m_UIBuyResult.m_Info_Panel = Child(draw.m_UIBuyResult.gameObject, "ItemInfo", typeof(UI_ShopItem_BookInfo)).GetComponent<UI_ShopItem_BookInfo>();
 		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
+		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
 		BackButton(draw.gameObject);
+		// The artifact book, which the store and the draw open: a row for every artifact, whose tap shows its info.
+		UI_ShopItem_BookList book = Carry<UI_ShopItem_BookList>(skill, "m_UIBookList");
+		BackButton(book.gameObject);
+		Object.DestroyImmediate(book.m_Info_Panel);
+		book.m_Info_Panel = book.m_BookInfo.gameObject;
+		book.m_Info_Panel.SetActive(false);
+		BackButton(book.m_Info_Panel);
+		UI_ShopItem_SelectAritifact bookRow = Carry<UI_ShopItem_SelectAritifact>(book, "m_Item");
+		bookRow.gameObject.AddComponent<UISlot>();
+		bookRow.m_UI_ShopItem_BookInfo.gameObject.SetActive(false);
+		Button(bookRow.gameObject, bookRow, "OpenInfoPanel");
+		Object.DestroyImmediate(draw.m_UIItemBookList);
+		draw.m_UIItemBookList = book.gameObject;
 		MovePanel toMail = Child(draw.gameObject, "Btn_MailBack", typeof(MovePanel)).GetComponent<MovePanel>();
 		toMail.m_NowPanel = draw.gameObject;
 		toMail.m_BeforPanel = ui.m_UIPresent;
 		skill.m_UIItemEnchant.gameObject.SetActive(false);
+		// The enchant's wait, success and fail effects close after their time; the wait's close shows the result.
 		foreach (GameObject shown in new[] { skill.m_UIItemEnchant.m_EnchantWait, skill.m_UIItemEnchant.m_EnchantSuccess, skill.m_UIItemEnchant.m_EnchantFail })
+		{
 			shown.SetActive(false);
+			shown.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
+		}
+		UI_ShopItem_EnchantWait wait = skill.m_UIItemEnchant.m_EnchantWait.AddComponent<UI_ShopItem_EnchantWait>();
+		Object.DestroyImmediate(wait.m_UI_ShopItem_Enchant.gameObject);
+		wait.m_UI_ShopItem_Enchant = skill.m_UIItemEnchant;
 		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");
 		Button(skill.m_UIItemEnchant.m_CashEnchantButton, skill.m_UIItemEnchant, "CashEnchant");
 

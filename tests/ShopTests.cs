@@ -115,10 +115,22 @@ public class ShopTests
 		slot.OnClickBuy();
 		Confirm(() => PlayerInfo.Instance.m_MystiqueInfos.Count == 1);
 		Assert.Equal(0, (int)server.Player["m_Money"]);
+		// Chosen from the enchant button (slot number 3), the equip goes to a slot not open, and is refused.
+		UI_SkillStore.Instance.OnClickEnchant();
+		slot.OnClickEquip();
+		TestServer.Run(() => UIManager.PopupDialog.m_LabelText.text == "That slot is not open.");
+		Assert.Equal(0, server.Player["m_EquipedMystiques"].Count);
+		UI_SkillStore.Instance.OpenInventory_Change1();
 		slot.OnClickEquip();
 		TestServer.Run(() => PlayerInfo.Instance.m_EquipedMystiques.Count == 1);
 		Assert.Equal((int)server.Player["m_MystiqueInfos"][0]["id"], (int)server.Player["m_EquipedMystiques"][0]);
 		Assert.Equal(0, (int)server.Player["m_EquipedMystiquesSlot"][0]);
+		// The equipped slot's enchant button enchants it.
+		Give(server, 1000, 0);
+		UI_SkillStore.Instance.m_Slots[0].m_SubInfo.OnClickEnchant();
+		UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
+		Confirm(() => (int)server.Player["m_MystiqueInfos"][0]["level"] == 2);
+		Assert.Equal(1000 - 120, (int)server.Player["m_Money"]);
 	}
 
 	[Fact]
@@ -144,17 +156,37 @@ public class ShopTests
 			int money = (int)server.Player["m_Money"];
 			Assert.InRange(money, 8001, 9999);
 			Item item = ItemManager.m_Artifacts.Values.First();
+			UI_ShopItem_BuyResult result = UI_ShopItem_Buy.Instance.m_UIBuyResult;
+			TestServer.Run(() => result.gameObject.activeSelf);
+			result.OpenInfo();
+			Assert.Equal(Locale.Get(item.m_Info.name), result.m_Info_Panel.m_LabelName.text);
+			// The artifact book lists every artifact; the drawn one's info shows it owned.
+			UI_SkillStore.Instance.OpenBookObj();
+			Assert.Equal(GameInfo.m_ArtifactList.Count, UI_ShopItem_BookList.Instance.m_Grid.transform.childCount);
+			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_ItemInfo == item.m_Info).OpenInfoPanel();
+			Assert.Equal(Locale.Get("보유중"), UI_ShopItem_BookList.Instance.m_BookInfo.m_LabelEquip.text);
+			UI_ShopItem_BookList.Instance.gameObject.SetActive(false);
 			UI_SkillStore.Instance.OnClickEnchant();
 			Engine.Step();
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 			UIManager.PopupItemInfo.OnClickEnchant();
 			UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
 			Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
+			// The result shows after the wait, and once it closes a second enchant runs.
+			UI_ShopItem_Enchant enchant = UI_SkillStore.Instance.m_UIItemEnchant;
+			TestServer.Run(() => enchant.m_EnchantSuccess.activeSelf || enchant.m_EnchantFail.activeSelf);
+			Assert.Equal(enchant.m_EnchantSuccess.activeSelf ? 2 : 1, (int)server.Player["m_ArtifactInfos"][0]["level"]);
+			TestServer.Run(enchant.IsPossibility);
+			money = (int)server.Player["m_Money"];
+			enchant.MoneyEnchant();
+			Confirm(() => (int)server.Player["m_Money"] < money);
+			money = (int)server.Player["m_Money"];
+			TestServer.Run(enchant.IsPossibility);
 			UI_SkillStore.Instance.OpenInventory_Change1();
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 			UIManager.PopupItemInfo.OnClickSell();
 			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
-			Assert.Equal(money - item.EnchantPrice + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
+			Assert.Equal(money + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
 			Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
 		}
 		finally
