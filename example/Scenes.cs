@@ -226,6 +226,7 @@ public static class Scenes
 		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton").AddComponent<ClickAnimation>();
 		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton").AddComponent<ClickAnimation>();
 		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton").AddComponent<ClickAnimation>();
+		option.m_vibrateSlider.onChange.Add(new EventDelegate(option, "SetVibrate"));
 		UIRevival_Time revival = ui.m_PopupRevival.gameObject.AddComponent<UIRevival_Time>();
 		revival.m_UI_Popup = ui.m_PopupRevival;
 		Button(revival.m_RevivalBtn, revival, "ADShow");

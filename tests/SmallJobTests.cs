@@ -19,8 +19,7 @@ public class SmallJobTests
 			Host.Execute("click effectSoundToggle", TextWriter.Null);
 			Host.Execute("click staminaPushToggle", TextWriter.Null);
 			int vibrations = Engine.Vibrations;
-			option.m_vibrateSlider.value = 1f;
-			Host.Execute("call UIOption.SetVibrate", TextWriter.Null);
+			Host.Execute("set UISlider.value 1", TextWriter.Null);
 			Assert.Equal("OFF", option.bgSoundLabel.text);
 			Assert.Equal(0f, BGMManager.Instance.m_BGMAudioSource.volume);
 			Assert.Equal(vibrations + 1, Engine.Vibrations);
