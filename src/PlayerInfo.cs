@@ -1,8 +1,8 @@
 /*
  * The player's own state: account, currencies, items, progress, tutorials and options. It is
- * loaded from PlayerPrefs the first time Instance is read and written back by Save. Money and cash
- * are kept encoded in memory and read back decoded. The requests to the game server report
- * through an OnResult callback.
+ * loaded from PlayerPrefs the first time Instance is read, with the device's push registration ID
+ * (GCMID), and written back by Save. Money and cash are kept encoded in memory and read back
+ * decoded. The requests to the game server report through an OnResult callback.
  */
 using System;
 using System.Collections.Generic;
@@ -164,6 +164,7 @@ public class PlayerInfo
 				string json = PlayerPrefs.GetString(SaveKey);
 				_instance = string.IsNullOrEmpty(json) ? new PlayerInfo() : JsonMapper.ToObject<PlayerInfo>(json);
 				_instance.m_ClearedStages = _instance.m_ClearedStages_Nomal;
+				_instance.GCMID = PushManager.Instance.GetRegistrationId();
 			}
 			return _instance;
 		}
@@ -664,7 +665,6 @@ public class PlayerInfo
 	}
 	public void SendPushID(string pushID)
 	{
-		GCMID = pushID;
 		if (IsOnLine)
 			ServerManager.Network.Send(ServerManager.Network.CreatePacket<HttpNetwork.Packet>("SendPushID", new Dictionary<string, object> { { "playerID", m_PlayerID }, { "pushID", pushID } }), null);
 	}

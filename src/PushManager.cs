@@ -1,6 +1,6 @@
 /*
- * The game's bridge to the device's local notifications, through its Android plug-in. Created on
- * first use and kept across scenes.
+ * The game's bridge to the device's local notifications and its push registration ID, through its
+ * Android plug-in. Created on first use and kept across scenes.
  */
 using UnityEngine;
 
@@ -23,5 +23,10 @@ public class PushManager : MonoBehaviour
 	public void CreateScheduledNotifications(string text, int iDelayMilliseconds)
 	{
 		new AndroidJavaClass("com.example.game.LocalPush").CallStatic("CreateScheduledNotifications", text, iDelayMilliseconds);
+	}
+
+	public string GetRegistrationId()
+	{
+		return new AndroidJavaClass("com.example.game.LocalPush").CallStatic<string>("GetRegistrationId");
 	}
 }

@@ -17,7 +17,15 @@ public class SmallJobTests
 			bool push = PlayerInfo.Instance.isStaminaLacalPushOn;
 			Host.Execute("click bgSoundToggle", TextWriter.Null);
 			Host.Execute("click effectSoundToggle", TextWriter.Null);
+			// Push on (a first start turns it off) sends the device's push ID; off sends none and keeps it.
 			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			TestServer.Run(() => server.Player.ContainsKey("pushID"));
+			string pushID = (string)server.Player["pushID"];
+			Assert.NotEmpty(pushID);
+			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			TestServer.Run(() => (string)server.Player["pushID"] == "");
+			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			TestServer.Run(() => (string)server.Player["pushID"] == pushID);
 			int vibrations = Engine.Vibrations;
 			Host.Execute("set UISlider.value 1", TextWriter.Null);
 			Assert.Equal("OFF", option.bgSoundLabel.text);

@@ -107,9 +107,10 @@ namespace GameServer
 				r.Player[field] = r.Body["player"][field];
 		}
 
+		// The device's push ID (empty: no push), under a key of the server's own, which no login hands back as GCMID.
 		public static void SendPushID(Request r)
 		{
-			r.Player["GCMID"] = r.Body["pushID"];
+			r.Player["pushID"] = r.Body["pushID"];
 		}
 
 		// A stage run (mode 0; survival costs none) costs one stamina unless stamina is free; a run uses
