@@ -114,6 +114,7 @@ public static class Scenes
 
 		UIMainLobbyBG bg = Carry<UIMainLobbyBG>(ui, "m_Lobby_BG", true);
 		bg.m_LevelUP_Panel.SetActive(false);
+		bg.m_LevelUP_Panel.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
 		bg.m_PanelNotice.SetActive(false);
 		UI_OPMainLobby_Character lobby = Carry<UI_OPMainLobby_Character>(ui, "m_Lobby", true);
 		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star", typeof(UISprite));
@@ -223,9 +224,15 @@ public static class Scenes
 		GooglePlusOne plusOne = Child(option.gameObject, "Btn_GooglePlusOne", typeof(UIButton), typeof(UIToggle), typeof(GooglePlusOne)).GetComponent<GooglePlusOne>();
 		plusOne.onAni = "PlusOne_On";
 		plusOne.offAni = "PlusOne_Off";
-		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton").AddComponent<ClickAnimation>();
-		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton").AddComponent<ClickAnimation>();
-		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton").AddComponent<ClickAnimation>();
+		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton");
+		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton");
+		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton");
+		foreach (UIToggle toggle in new[] { option.bgSoundToggle, option.effectSoundToggle, option.staminaPushToggle })
+		{
+			ClickAnimation click = toggle.gameObject.AddComponent<ClickAnimation>();
+			click.onAni = "Option_On";
+			click.offAni = "Option_Off";
+		}
 		option.m_vibrateSlider.onChange.Add(new EventDelegate(option, "SetVibrate"));
 		UIRevival_Time revival = ui.m_PopupRevival.gameObject.AddComponent<UIRevival_Time>();
 		revival.m_UI_Popup = ui.m_PopupRevival;
@@ -418,8 +425,15 @@ public static class Scenes
 		toMail.m_NowPanel = draw.gameObject;
 		toMail.m_BeforPanel = ui.m_UIPresent;
 		skill.m_UIItemEnchant.gameObject.SetActive(false);
+		// The enchant's wait and result close by themselves; the wait, closing, shows the result.
 		foreach (GameObject shown in new[] { skill.m_UIItemEnchant.m_EnchantWait, skill.m_UIItemEnchant.m_EnchantSuccess, skill.m_UIItemEnchant.m_EnchantFail })
+		{
 			shown.SetActive(false);
+			shown.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
+		}
+		UI_ShopItem_EnchantWait wait = skill.m_UIItemEnchant.m_EnchantWait.AddComponent<UI_ShopItem_EnchantWait>();
+		Object.DestroyImmediate(wait.m_UI_ShopItem_Enchant.gameObject);
+		wait.m_UI_ShopItem_Enchant = skill.m_UIItemEnchant;
 		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");
 		Button(skill.m_UIItemEnchant.m_CashEnchantButton, skill.m_UIItemEnchant, "CashEnchant");
 
@@ -490,6 +504,10 @@ public static class Scenes
 		unit.m_Effect_Button_Click_Right.SetActive(false);
 		Carry<CheckTheOneFlick>(unit, "m_TheOne_Touch");
 		Root<UIEffect>("UIEffect").m_Victory.SetActive(false);
+		// The effect of a friend's continue closes by itself.
+		GameObject friendEffect = Object.FindObjectOfType<UIEffect>().m_FriendContinue;
+		friendEffect.SetActive(false);
+		friendEffect.AddComponent<AutoCloseUI>().m_fCloseTime = 1.5f;
 		Root<UIFlyIn>("UIFlyIn");
 		Root<UITheOne>("UITheOne").m_TheOneArrow.AddComponent<ResetEffectBGM>();
 		UIGuide_Smash smash = Root<UIGuide_Smash>("Guide_Smash");

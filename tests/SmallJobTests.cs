@@ -128,14 +128,18 @@ public class SmallJobTests
 			GameObject panel = GameObject.Find("Button_Option").GetComponent<OpenUI>().m_OpenUI;
 			Host.Execute("click Button_Option", TextWriter.Null);
 			Assert.True(panel.activeSelf);
+			Host.Execute("click bgSoundToggle", TextWriter.Null);
+			Assert.True(panel.GetComponent<UIOption>().bgSoundToggle.GetComponent<ClickAnimation>().animation["Option_Off"].enabled);
 			Host.Execute("click Button_OptionClose", TextWriter.Null);
 			Engine.Run(0.3f);
 			Assert.False(panel.activeSelf);
-			panel.AddComponent<AutoCloseUI>().m_fCloseTime = 1f;
-			Host.Execute("click Button_Option", TextWriter.Null);
-			Assert.True(panel.activeSelf);
-			Engine.Run(1.1f);
-			Assert.False(panel.activeSelf);
+			// The lobby's level-up panel, shown once the gauge has filled, closes by itself.
+			GameObject levelUp = UIMainLobbyBG.Instance.m_LevelUP_Panel;
+			Host.Execute("call UIMainLobbyBG.Cheat_Level", TextWriter.Null);
+			Host.Execute("call UIMainLobbyBG.Cheat_Level", TextWriter.Null);
+			TestServer.Run(() => levelUp.activeSelf);
+			Engine.Run(2.1f);
+			Assert.False(levelUp.activeSelf);
 		}
 	}
 
