@@ -289,6 +289,8 @@ public static class Scenes
 		message.m_UI_Mail = mail.gameObject;
 		Button(message.m_MessageGetReward, message, "GetMessage");
 		Button(message.m_MessageDelete, message, "DeleteMessage");
+		Object.DestroyImmediate(message.m_SkillPanel);
+		message.m_SkillPanel = ui.m_SkillStore.m_UIItemBuy;
 		Button(mail.m_btn_ReceiveAll.gameObject, mail, "GetMessageAll");
 
 		UI_Mission mission = ui.m_Mission;
@@ -412,6 +414,8 @@ public static class Scenes
 		artifact.m_UI_ShopItem_BookInfo.gameObject.SetActive(false);
 		Button(artifact.gameObject, artifact, "Open_Control_Panel");
 		UI_ShopItem_Buy draw = Carry<UI_ShopItem_Buy>(skill, "m_UIItemBuy");
+		// The draw is a panel of its own beside the mail, which a draw ticket's mail opens too.
+		draw.transform.parent = ui.transform;
 		draw.m_Normaleffect.AddComponent<Animation>();
 		draw.m_RareEffect.AddComponent<Animation>();
 		Button(draw.m_NormalItemBuyButton, draw, "NomalBuyItem");

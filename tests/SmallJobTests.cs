@@ -123,6 +123,8 @@ public class SmallJobTests
 	{
 		using (TestServer server = new TestServer())
 		{
+			// A returning player whose 14th day of attendance is today: the day's draw ticket comes as mail.
+			server.Server.Store.NewPlayer("LocalPlayer", "")["m_AttendCount"] = 13;
 			server.Login();
 			TestServer.Run(() => UIManager.Instance.m_SceneLoad);
 			GameObject panel = GameObject.Find("Button_Option").GetComponent<OpenUI>().m_OpenUI;
@@ -140,6 +142,19 @@ public class SmallJobTests
 			TestServer.Run(() => levelUp.activeSelf);
 			Engine.Run(2.1f);
 			Assert.False(levelUp.activeSelf);
+			// The ticket's mail, received, moves to the draw panel, which draws an artifact; back moves to the mail.
+			GameObject mail = UIManager.Instance.m_UIPresent, draw = UIManager.Instance.m_SkillStore.m_UIItemBuy;
+			Host.Execute("click Button_Mail", TextWriter.Null);
+			TestServer.Run(() => mail.GetComponent<UI_Mail>().m_MessageTitleLable.text.EndsWith("(1)"));
+			Engine.Step();
+			Host.Execute("click m_MessageGetReward", TextWriter.Null);
+			TestServer.Run(() => draw.activeSelf);
+			Assert.False(mail.activeSelf);
+			TestServer.Run(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
+			Engine.Run(4.5f);
+			Host.Execute("click Btn_MailBack", TextWriter.Null);
+			Assert.True(mail.activeSelf);
+			Assert.False(draw.activeSelf);
 		}
 	}
 

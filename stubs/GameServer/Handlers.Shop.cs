@@ -98,18 +98,24 @@ namespace GameServer
 				paid = Field(r, "m_lotteryHighCoupon") > 0 ? Spend(r, "m_lotteryHighCoupon", 1, "") : Pay(r, "Cash", (int)(int.Parse((string)r.Store.StartConfig["rareArtifactBuyPrice"]) * discount));
 			if (paid)
 			{
-				List<Dictionary<string, string>> rows = Sheet(r, "Gambling").Where(x => x["groupID"] == "Artifact" && x["type"] == "Artifact"
-					&& (grade == 1 || Row(r, "Item", "index", x["itemIndex"])["grade"] != "C")).ToList();
-				int roll = s_Random.Next(rows.Sum(x => int.Parse(x["rate"])));
-				Dictionary<string, string> won = rows.First(x => (roll -= int.Parse(x["rate"])) < 0);
-				JsonData item = AddItem(r, "m_ArtifactInfos", won["itemIndex"]);
+				JsonData item = DrawArtifact(r, grade);
 				lastBuy[player] = item["id"];
 				r.Reply["buyID"] = item["id"];
 				r.Reply["itemID"] = item["id"];
-				r.Reply["itemOriginalID"] = int.Parse(won["itemIndex"]);
+				r.Reply["itemOriginalID"] = int.Parse((string)item["itemIndex"]);
 				CountMissions(r, "Shop", "Buy", "Artifact", 1);
 			}
 			r.Changed(new[] { "m_Money", "m_Cash", "m_lotteryPoint", "m_lotteryCoupon", "m_lotteryHighCoupon", "m_ArtifactInfos" }.Where(r.Player.ContainsKey).ToArray());
+		}
+
+		// An artifact of the Gambling sheet drawn by the rows' rates (any draw but the normal one, grade 1,
+		// leaves out grade C) and added to the player.
+		static JsonData DrawArtifact(Request r, int grade)
+		{
+			List<Dictionary<string, string>> rows = Sheet(r, "Gambling").Where(x => x["groupID"] == "Artifact" && x["type"] == "Artifact"
+				&& (grade == 1 || Row(r, "Item", "index", x["itemIndex"])["grade"] != "C")).ToList();
+			int roll = s_Random.Next(rows.Sum(x => int.Parse(x["rate"])));
+			return AddItem(r, "m_ArtifactInfos", rows.First(x => (roll -= int.Parse(x["rate"])) < 0)["itemIndex"]);
 		}
 
 		public static void SellArtifact(Request r)

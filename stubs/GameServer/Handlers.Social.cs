@@ -299,12 +299,13 @@ namespace GameServer
 			return player.ContainsKey("m_LeagueGrade") && Int(player["m_LeagueGrade"]) != 0 ? Int(player["m_LeagueGrade"]) : 5;
 		}
 
-		// A sheet's reward (a type such as Money, Gold, Cash, Item or Booster<n>, and its value) as a mail's gift.
+		// A sheet's reward (a type such as Money, Gold, Cash, Item, Booster<n> or a draw ticket, STicket or
+		// MTicket, and its value) as a mail's gift.
 		static JsonData Gift(string type, int value)
 		{
 			bool booster = type.StartsWith("Booster");
 			JsonData gift = new JsonData();
-			gift["giftType"] = booster ? 8 : type == "Item" ? 3 : s_GiftFields.First(x => x.Value == "m_" + (type == "Gold" ? "Money" : type)).Key;
+			gift["giftType"] = booster ? 8 : type == "Item" ? 3 : type == "STicket" ? 13 : type == "MTicket" ? 14 : s_GiftFields.First(x => x.Value == "m_" + (type == "Gold" ? "Money" : type)).Key;
 			gift["itemID"] = booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0;
 			gift["amount"] = type == "Item" ? 1 : value;
 			return gift;
@@ -326,13 +327,20 @@ namespace GameServer
 			List(r, "mail", to).Add(message);
 		}
 
-		// Takes a message out of the player's mail and adds its gift to the stored player.
+		// Takes a message out of the player's mail and adds its gift to the stored player; a draw ticket
+		// (13 the rare draw, 14 the normal one, as the client shows them) adds the artifact drawn, as the
+		// message's itemID.
 		static void Receive(Request r, JsonData message)
 		{
 			((IList)List(r, "mail", Id(r))).Remove(message);
 			int gift = Int(message["giftType"]);
 			if (gift == 3 || gift == 4 || gift == 5 || gift == 12)
 				r.Changed(Add(r, message["itemID"].ToString()));
+			else if (gift == 13 || gift == 14)
+			{
+				message["itemID"] = int.Parse((string)DrawArtifact(r, gift == 13 ? 2 : 1)["itemIndex"]);
+				r.Changed("m_ArtifactInfos");
+			}
 			else if (gift == 8)
 			{
 				JsonData booster = r.Player["m_BoosterItemInventory"].Cast<JsonData>().FirstOrDefault(x => Int(x["instantItemID"]) == Int(message["itemID"]));
