@@ -215,6 +215,13 @@ public static class Scenes
 		Button(Child(notice.gameObject, "Btn_Back"), ui, "SetSpecialPopup");
 		BackButton(Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup").gameObject);
 		Carry<ReporterGUI>(ui, "m_reporter");
+		// The ad test screen is one of the developers' tools: its buttons show and hide a smart and a
+		// medium banner and the interstitial's object.
+		GoogleAdsTest adsTest = Child(ui.m_reporter, "GoogleAdsTest", typeof(GoogleAdsTest)).GetComponent<GoogleAdsTest>();
+		adsTest.smartBanner.AddComponent<BannerAd>().size = BannerAd.Size.SmartBanner;
+		adsTest.midBanner.AddComponent<BannerAd>().size = BannerAd.Size.MediumRectangle;
+		foreach (GameObject ad in new[] { adsTest.smartBanner, adsTest.midBanner, adsTest.interstitial })
+			ad.SetActive(false);
 		Carry<UIHUD>(ui, "m_InGame_HUD");
 		UIOption option = Carry<UIOption>(Root<OpenUI>("Button_Option"), "m_OpenUI");
 		option.name = "Panel_Option";

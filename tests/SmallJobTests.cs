@@ -46,9 +46,15 @@ public class SmallJobTests
 	{
 		using (TestServer server = new TestServer())
 		{
+			// A developer (user code 3), whose debug tools hold the ad test screen.
+			server.Server.Store.NewPlayer("LocalPlayer", "")["m_UserCode"] = 3;
 			server.Login();
 			Assert.True(InterstitialAd.Instance.IsLoaded());
 			Assert.True(BannerAd.bannerView.isLoaded);
+			Host.Execute("button SmartBanner", TextWriter.Null);
+			Assert.True(BannerAd.bannerView.isShown);
+			Host.Execute("button SmartBanner", TextWriter.Null);
+			Assert.False(BannerAd.bannerView.isShown);
 			PlayerInfo.Instance.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
 			UIManager.Instance.UI_GameStart3();
 			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);

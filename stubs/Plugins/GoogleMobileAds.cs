@@ -32,6 +32,7 @@ namespace GoogleMobileAds.Api
 	public class BannerView
 	{
 		public bool isLoaded;
+		public bool isShown;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition adPosition)
 		{
@@ -48,10 +49,12 @@ namespace GoogleMobileAds.Api
 
 		public void Show()
 		{
+			isShown = true;
 		}
 
 		public void Hide()
 		{
+			isShown = false;
 		}
 
 		public void Destroy()
