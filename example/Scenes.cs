@@ -121,6 +121,7 @@ public static class Scenes
 
 		UIMainLobbyBG bg = Carry<UIMainLobbyBG>(ui, "m_Lobby_BG", true);
 		bg.m_LevelUP_Panel.SetActive(false);
+		bg.m_LevelUP_Panel.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
 		bg.m_PanelNotice.SetActive(false);
 		UI_OPMainLobby_Character lobby = Carry<UI_OPMainLobby_Character>(ui, "m_Lobby", true);
 		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star", typeof(UISprite));
@@ -221,6 +222,13 @@ public static class Scenes
 		Button(Child(notice.gameObject, "Btn_Back"), ui, "SetSpecialPopup");
 		BackButton(Carry<UISpecialItemPopUp>(ui, "m_SpecialPopup").gameObject);
 		Carry<ReporterGUI>(ui, "m_reporter").gameObject.AddComponent<GUIText>().gameObject.AddComponent<HUDFPS>();
+		// The ad test screen is one of the developers' tools: its buttons show and hide a smart and a
+		// medium banner and the interstitial's object.
+		GoogleAdsTest adsTest = Child(ui.m_reporter, "GoogleAdsTest", typeof(GoogleAdsTest)).GetComponent<GoogleAdsTest>();
+		adsTest.smartBanner.AddComponent<BannerAd>().size = BannerAd.Size.SmartBanner;
+		adsTest.midBanner.AddComponent<BannerAd>().size = BannerAd.Size.MediumRectangle;
+		foreach (GameObject ad in new[] { adsTest.smartBanner, adsTest.midBanner, adsTest.interstitial })
+			ad.SetActive(false);
 		Carry<UIHUD>(ui, "m_InGame_HUD");
 		UIOption option = Carry<UIOption>(Root<OpenUI>("Button_Option"), "m_OpenUI");
 		option.name = "Panel_Option";
@@ -230,10 +238,17 @@ public static class Scenes
 		GooglePlusOne plusOne = Child(option.gameObject, "Btn_GooglePlusOne", typeof(UIButton), typeof(UIToggle), typeof(GooglePlusOne)).GetComponent<GooglePlusOne>();
 		plusOne.onAni = "PlusOne_On";
 		plusOne.offAni = "PlusOne_Off";
-		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton").AddComponent<ClickAnimation>();
-		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton").AddComponent<ClickAnimation>();
-		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton").AddComponent<ClickAnimation>();
+		Button(option.bgSoundToggle.gameObject, option, "ClickBgSoundButton");
+		Button(option.effectSoundToggle.gameObject, option, "ClickEffSoundButton");
+		Button(option.staminaPushToggle.gameObject, option, "ClickStaminaLacalPushButton");
+		foreach (UIToggle toggle in new[] { option.bgSoundToggle, option.effectSoundToggle, option.staminaPushToggle })
+		{
+			ClickAnimation click = toggle.gameObject.AddComponent<ClickAnimation>();
+			click.onAni = "Option_On";
+			click.offAni = "Option_Off";
+		}
 		Button(option.m_BtnLogout.gameObject, ui, "LogOut");
+		option.m_vibrateSlider.onChange.Add(new EventDelegate(option, "SetVibrate"));
 		UIRevival_Time revival = ui.m_PopupRevival.gameObject.AddComponent<UIRevival_Time>();
 		revival.m_UI_Popup = ui.m_PopupRevival;
 		Button(revival.m_RevivalBtn, revival, "ADShow");
@@ -289,6 +304,8 @@ public static class Scenes
 		message.m_UI_Mail = mail.gameObject;
 		Button(message.m_MessageGetReward, message, "GetMessage");
 		Button(message.m_MessageDelete, message, "DeleteMessage");
+		Object.DestroyImmediate(message.m_SkillPanel);
+		message.m_SkillPanel = ui.m_SkillStore.m_UIItemBuy;
 		Button(mail.m_btn_ReceiveAll.gameObject, mail, "GetMessageAll");
 
 		UI_Mission mission = ui.m_Mission;
@@ -432,6 +449,8 @@ public static class Scenes
 		artifact.m_UI_ShopItem_BookInfo.gameObject.SetActive(false);
 		Button(artifact.gameObject, artifact, "Open_Control_Panel");
 		UI_ShopItem_Buy draw = Carry<UI_ShopItem_Buy>(skill, "m_UIItemBuy");
+		// The draw is a panel of its own beside the mail, which a draw ticket's mail opens too.
+		draw.transform.parent = ui.transform;
 		draw.m_Normaleffect.AddComponent<Animation>();
 		draw.m_RareEffect.AddComponent<Animation>();
 		Button(draw.m_NormalItemBuyButton, draw, "NomalBuyItem");
@@ -541,6 +560,10 @@ public static class Scenes
 		unit.m_Effect_Button_Click_Right.SetActive(false);
 		Carry<CheckTheOneFlick>(unit, "m_TheOne_Touch");
 		Root<UIEffect>("UIEffect").m_Victory.SetActive(false);
+		// The effect of a friend's continue closes by itself.
+		GameObject friendEffect = Object.FindObjectOfType<UIEffect>().m_FriendContinue;
+		friendEffect.SetActive(false);
+		friendEffect.AddComponent<AutoCloseUI>().m_fCloseTime = 1.5f;
 		Root<UIFlyIn>("UIFlyIn");
 		Root<UITheOne>("UITheOne").m_TheOneArrow.AddComponent<ResetEffectBGM>();
 		UIGuide_Smash smash = Root<UIGuide_Smash>("Guide_Smash");

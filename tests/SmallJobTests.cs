@@ -17,10 +17,17 @@ public class SmallJobTests
 			bool push = PlayerInfo.Instance.isStaminaLacalPushOn;
 			Host.Execute("click bgSoundToggle", TextWriter.Null);
 			Host.Execute("click effectSoundToggle", TextWriter.Null);
+			// Push on (a first start turns it off) sends the device's push ID; off sends none and keeps it.
 			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			TestServer.Run(() => server.Player.ContainsKey("pushID"));
+			string pushID = (string)server.Player["pushID"];
+			Assert.NotEmpty(pushID);
+			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			TestServer.Run(() => (string)server.Player["pushID"] == "");
+			Host.Execute("click staminaPushToggle", TextWriter.Null);
+			TestServer.Run(() => (string)server.Player["pushID"] == pushID);
 			int vibrations = Engine.Vibrations;
-			option.m_vibrateSlider.value = 1f;
-			Host.Execute("call UIOption.SetVibrate", TextWriter.Null);
+			Host.Execute("set UISlider.value 1", TextWriter.Null);
 			Assert.Equal("OFF", option.bgSoundLabel.text);
 			Assert.Equal(0f, BGMManager.Instance.m_BGMAudioSource.volume);
 			Assert.Equal(vibrations + 1, Engine.Vibrations);
@@ -39,9 +46,15 @@ public class SmallJobTests
 	{
 		using (TestServer server = new TestServer())
 		{
+			// A developer (user code 3), whose debug tools hold the ad test screen.
+			server.Server.Store.NewPlayer("LocalPlayer", "")["m_UserCode"] = 3;
 			server.Login();
 			Assert.True(InterstitialAd.Instance.IsLoaded());
 			Assert.True(BannerAd.bannerView.isLoaded);
+			Host.Execute("button SmartBanner", TextWriter.Null);
+			Assert.True(BannerAd.bannerView.isShown);
+			Host.Execute("button SmartBanner", TextWriter.Null);
+			Assert.False(BannerAd.bannerView.isShown);
 			PlayerInfo.Instance.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
 			UIManager.Instance.UI_GameStart3();
 			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
@@ -107,19 +120,38 @@ public class SmallJobTests
 	{
 		using (TestServer server = new TestServer())
 		{
+			// A returning player whose 14th day of attendance is today: the day's draw ticket comes as mail.
+			server.Server.Store.NewPlayer("LocalPlayer", "")["m_AttendCount"] = 13;
 			server.Login();
 			TestServer.Run(() => UIManager.Instance.m_SceneLoad);
 			GameObject panel = GameObject.Find("Button_Option").GetComponent<OpenUI>().m_OpenUI;
 			Host.Execute("click Button_Option", TextWriter.Null);
 			Assert.True(panel.activeSelf);
+			Host.Execute("click bgSoundToggle", TextWriter.Null);
+			Assert.True(panel.GetComponent<UIOption>().bgSoundToggle.GetComponent<ClickAnimation>().animation["Option_Off"].enabled);
 			Host.Execute("click Button_OptionClose", TextWriter.Null);
 			Engine.Run(0.3f);
 			Assert.False(panel.activeSelf);
-			panel.AddComponent<AutoCloseUI>().m_fCloseTime = 1f;
-			Host.Execute("click Button_Option", TextWriter.Null);
-			Assert.True(panel.activeSelf);
-			Engine.Run(1.1f);
-			Assert.False(panel.activeSelf);
+			// The lobby's level-up panel, shown once the gauge has filled, closes by itself.
+			GameObject levelUp = UIMainLobbyBG.Instance.m_LevelUP_Panel;
+			Host.Execute("call UIMainLobbyBG.Cheat_Level", TextWriter.Null);
+			Host.Execute("call UIMainLobbyBG.Cheat_Level", TextWriter.Null);
+			TestServer.Run(() => levelUp.activeSelf);
+			Engine.Run(2.1f);
+			Assert.False(levelUp.activeSelf);
+			// The ticket's mail, received, moves to the draw panel, which draws an artifact; back moves to the mail.
+			GameObject mail = UIManager.Instance.m_UIPresent, draw = UIManager.Instance.m_SkillStore.m_UIItemBuy;
+			Host.Execute("click Button_Mail", TextWriter.Null);
+			TestServer.Run(() => mail.GetComponent<UI_Mail>().m_MessageTitleLable.text.EndsWith("(1)"));
+			Engine.Step();
+			Host.Execute("click m_MessageGetReward", TextWriter.Null);
+			TestServer.Run(() => draw.activeSelf);
+			Assert.False(mail.activeSelf);
+			TestServer.Run(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
+			Engine.Run(4.5f);
+			Host.Execute("click Btn_MailBack", TextWriter.Null);
+			Assert.True(mail.activeSelf);
+			Assert.False(draw.activeSelf);
 		}
 	}
 
