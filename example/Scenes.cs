@@ -230,7 +230,6 @@ public static class Scenes
 		revival.m_UI_Popup = ui.m_PopupRevival;
 		Button(revival.m_RevivalBtn, revival, "ADShow");
 		Root<AdColonyAdManager>("AdColonyAdManager");
-		new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
 		new GameObject("UI Root", typeof(UIRoot));
 		new GameObject("UI Root Camera", typeof(Camera), typeof(UICamera));
 		Root<UIAtlasManager>("UIAtlasManager");
@@ -468,6 +467,11 @@ public static class Scenes
 		Root<BrawlController>("BrawlController");
 		Root<DropObjManager>("DropObjManager");
 		EffectManager effects = Root<EffectManager>("EffectManager");
+		// The battle camera follows the hero and carries the screen effects, the retro film round's off until that round.
+		GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(FollowPlayer), typeof(WaveScaleEffect));
+		camera.tag = "MainCamera";
+		Object.DestroyImmediate(effects.m_RetroFilmEffect.gameObject);
+		effects.m_RetroFilmEffect = camera.AddComponent<RetroFilmEffect>();
 		effects.m_RetroFilmEffect.enabled = false;
 		effects.m_StormEffect.enabled = false;
 		effects.m_GrayMode.SetActive(false);
