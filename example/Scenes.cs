@@ -516,6 +516,14 @@ public static class Scenes
 		hud.m_LabelMoney.transform.parent = Child(hud.gameObject, "Money").transform;
 		hud.m_FeverBar.transform.parent = Child(hud.gameObject, "Fever/Gage").transform;
 		hud.transform.parent = ui.m_InGameUI.transform;
+		// The speed round's clock swells on its animator, whose clip's events turn it red and white through the controller beside it.
+		AnimationClip countSize = new AnimationClip { name = "UI_SM_CountSize", length = 0.5f };
+		countSize.AddEvent(new AnimationEvent { functionName = "ChangeToRed", time = 0f });
+		countSize.AddEvent(new AnimationEvent { functionName = "ChangeToWhite", time = 0.5f });
+		hud.m_AnimatorSpeedMode.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { countSize } };
+		SpeedModeTimeAniController clock = hud.m_AnimatorSpeedMode.gameObject.AddComponent<SpeedModeTimeAniController>();
+		Object.DestroyImmediate(clock.uihud.gameObject);
+		clock.uihud = hud;
 		hud.gameObject.SetActive(true);
 		BuildTowerGame(game);
 	}

@@ -82,6 +82,7 @@ namespace UnityEngine
 				if (mb.m_Running && mb.m_Started && !mb.m_Destroyed) Call(mb, "Update");
 			RunInvokes();
 			RunCoroutines(false);
+			Animator.Tick();
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
 				if (mb.m_Running && mb.m_Started && !mb.m_Destroyed) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
@@ -110,6 +111,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_Loads.Clear();
+			Animator.s_Playing.Clear();
 			s_Defer = 0;
 			s_LoadedLevel = "";
 			QuitRequested = false;
@@ -211,6 +213,23 @@ namespace UnityEngine
 			foreach (Component c in go.m_Components.ToArray())
 				if (c is MonoBehaviour mb && !mb.m_Destroyed) got |= Send(mb, name, arg);
 			return got;
+		}
+
+		// An animation event calls its function on the animated object's scripts, with the event's
+		// parameter of the type the function takes.
+		internal static void Fire(GameObject go, AnimationEvent e)
+		{
+			bool got = false;
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				MethodInfo m = c is MonoBehaviour mb && !mb.m_Destroyed ? Find(mb.GetType(), e.functionName, true) : null;
+				if (m == null) continue;
+				Type t = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
+				object a = t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter : t == typeof(string) ? e.stringParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+				Run((MonoBehaviour)c, m, t == null ? null : new[] { a });
+				got = true;
+			}
+			if (!got) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + go.name + "' has no receiver!");
 		}
 
 		internal static void Sync(Behaviour b)
