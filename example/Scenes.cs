@@ -275,6 +275,8 @@ public static class Scenes
 	static void BuildSocial(UIManager ui)
 	{
 		UI_Mail mail = ui.m_UIPresent.GetComponent<UI_Mail>();
+		// The notice tab's text flows up and down by itself in its scroll view.
+		mail.m_LabelNotice.transform.parent = Child(mail.gameObject, "Scroll_Notice", typeof(UIPanel), typeof(UIScrollView), typeof(AutoFlow)).transform;
 		UI_MessageInfo message = mail.m_MessageItem.AddComponent<UI_MessageInfo>();
 		Object.DestroyImmediate(message.m_UI_Mail);
 		message.m_UI_Mail = mail.gameObject;
@@ -474,7 +476,10 @@ public static class Scenes
 		effects.m_RetroFilmEffect = camera.AddComponent<RetroFilmEffect>();
 		effects.m_RetroFilmEffect.enabled = false;
 		effects.m_StormEffect.enabled = false;
+		// The storm's rain is a particle effect in front (shown by the storm); gray mode is a camera that copies the frame through its gray material.
+		effects.m_StormEffect.m_EffectRain.AddComponent<ParticleSystem>().gameObject.AddComponent<ParticleFor2D>().gameObject.SetActive(false);
 		effects.m_GrayMode.SetActive(false);
+		effects.m_GrayMode.AddComponent<CopyRenderTarget>().target = new RenderTexture();
 		game.m_Hero.name = "Hero";
 		Root<TimeScaleManager>("TimeScaleManager");
 		// The One's backdrop carries the joker's swirling mask on its sprite's atlas.
@@ -516,6 +521,10 @@ public static class Scenes
 		hud.m_LabelMoney.transform.parent = Child(hud.gameObject, "Money").transform;
 		hud.m_FeverBar.transform.parent = Child(hud.gameObject, "Fever/Gage").transform;
 		hud.transform.parent = ui.m_InGameUI.transform;
+		// The fever bar's spark is a particle drawn in front of the HUD.
+		SetParticleSortingLayer spark = hud.m_FeverBarEffect.AddComponent<ParticleSystem>().gameObject.AddComponent<SetParticleSortingLayer>();
+		spark.sortingLayerName = "Foreground";
+		spark.sortingLayerNum = 1;
 		// The speed round's clock swells on its animator, whose clip's events turn it red and white through the controller beside it.
 		AnimationClip countSize = new AnimationClip { name = "UI_SM_CountSize", length = 0.5f };
 		countSize.AddEvent(new AnimationEvent { functionName = "ChangeToRed", time = 0f });
@@ -535,13 +544,16 @@ public static class Scenes
 		System.Array.Resize(ref Object.FindObjectOfType<UIEffect>().m_UIThrillSprite, System.Enum.GetValues(typeof(GameMode.eMode)).Length);
 	}
 
-	// The shader test screen: blood and fist effects (a fist with and without an Animator) whose
-	// sprites use the normal shaders, and the mobile set to swap in.
+	// The shader test screen: blood and fist effects (a fist with an Animator, and one played by the
+	// SpriteAnimator instead; the blood's sprites sorted in front) whose sprites use the normal shaders,
+	// and the mobile set to swap in.
 	static void BuildShaderTest()
 	{
 		MobileShaderTest screen = Root<MobileShaderTest>("MobileShaderTest");
 		foreach (GameObject effect in new[] { screen.m_blood, screen.m_fist, screen.m_fistNoAnimator })
 			effect.AddComponent<SpriteRenderer>().sharedMaterial = new Material(screen.normal[0]);
 		screen.m_fist.AddComponent<Animator>();
+		screen.m_fistNoAnimator.AddComponent<SpriteAnimator>();
+		screen.m_blood.AddComponent<SpriteOrder>();
 	}
 }
