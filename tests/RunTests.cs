@@ -21,7 +21,7 @@ public class RunTests
 	}
 
 	// Logs a new player in and starts a run as the start button does.
-	static TestServer Start(UIManager.eStoreType type, int map)
+	internal static TestServer Start(UIManager.eStoreType type, int map)
 	{
 		return Start(Login(), type, map);
 	}
@@ -38,7 +38,7 @@ public class RunTests
 	static GameManager Game { get { return GameManager.Instance; } }
 
 	// Taps each side that has a foe in reach, until the condition holds.
-	static void Fight(Func<bool> until)
+	internal static void Fight(Func<bool> until)
 	{
 		TestServer.Run(() =>
 		{

@@ -132,23 +132,24 @@ public class SmallJobTests
 		}
 	}
 
+	// A retro film round (the eighth stage) turns the effect on the main camera, which follows the hero
+	// as he closes on his foes, and the film's stutter shakes it down now and then.
 	[Fact]
 	public void RetroFilmEffectRendersAndShakesTheCameraThatFollowsTheHero()
 	{
-		StartTests.Boot(false);
-		new GameObject("SkillManager").AddComponent<SkillManager>();
-		new GameObject("Hero").transform.position = new Vector3(2f, 0f, 0f);
-		GameObject camera = new GameObject("Main Camera");
-		camera.AddComponent<FollowPlayer>();
-		camera.AddComponent<RetroFilmEffect>();
-		bool shaken = false;
-		for (int i = 0; i < 200; i++)
+		using TestServer server = RunTests.Start(UIManager.eStoreType.Stage, 7);
+		Assert.Equal(GameMode.eMode.RetroFilmRound, GameMode.m_Mode);
+		Camera camera = Camera.main;
+		Assert.True(camera.GetComponent<RetroFilmEffect>().enabled);
+		Hero hero = GameManager.Instance.m_Hero;
+		bool shaken = false, moved = false;
+		RunTests.Fight(() =>
 		{
-			Engine.Step();
+			Assert.Equal(hero.Position.x, camera.transform.position.x);
 			shaken |= camera.transform.position.y < 0f;
-		}
-		Assert.True(shaken);
-		Assert.Equal(2f, camera.transform.position.x);
+			moved |= hero.Position.x != 0f;
+			return shaken && moved;
+		});
 	}
 
 	[Fact]
