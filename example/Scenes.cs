@@ -67,10 +67,11 @@ public static class Scenes
 		Button(Child(popup.m_TwoBtn, "Btn_Cancel"), popup, "OnClickCancel").AddComponent<UIEscUnit>();
 	}
 
-	// A back button on a panel: it closes the panel, and so does the back key.
-	static void BackButton(GameObject panel)
+	// A back button on a panel (a child Btn_Back, or the button the panel has): it closes the panel, and so does the back key.
+	static void BackButton(GameObject panel, GameObject button = null)
 	{
-		CloseUI close = Child(panel, "Btn_Back", typeof(UIEscUnit)).AddComponent<CloseUI>();
+		CloseUI close = (button ?? Child(panel, "Btn_Back")).AddComponent<CloseUI>();
+		close.gameObject.AddComponent<UIEscUnit>();
 		close.m_Animator = null;
 		close.m_CloseUI = panel;
 	}
@@ -422,9 +423,15 @@ public static class Scenes
 		Object.DestroyImmediate(mystique.m_SubInfo.gameObject);
 		mystique.m_SubInfo = Child(mystique.gameObject, "SubInfo", typeof(UIItemSubInfo)).GetComponent<UIItemSubInfo>();
 		Button(mystique.m_SubInfo.m_BtnEnchant, mystique.m_SubInfo, "OnClickEnchant");
+		// A tap on an equip slot opens the inventory to choose what it holds.
 		System.Array.Resize(ref skill.m_Slots, 3);
-		foreach (UISlotEquip slot in skill.m_Slots)
-			Button(slot.m_SubInfo.m_BtnEnchant, slot.m_SubInfo, "OnClickEnchant");
+		for (int i = 0; i < skill.m_Slots.Length; i++)
+		{
+			Button(skill.m_Slots[i].gameObject, skill, "OpenInventory_Change" + (i + 1));
+			Button(skill.m_Slots[i].m_SubInfo.m_BtnEnchant, skill.m_Slots[i].m_SubInfo, "OnClickEnchant");
+		}
+		Button(skill.m_BookButton, skill, "OpenBookObj");
+		Button(skill.m_ArtifactBuyButton, skill, "OpenItemBuy");
 		UIInventoryArtifact artifacts = Carry<UIInventoryArtifact>(skill, "m_UIInventoryArtifact");
 		artifacts.m_Item_Panel.AddComponent<UIGrid>();
 		UI_ShopItem_SelectAritifact artifact = Carry<UI_ShopItem_SelectAritifact>(artifacts, "m_Item");
@@ -442,6 +449,7 @@ public static class Scenes
 		draw.m_UIBuyResult.m_Info_Panel = Child(draw.m_UIBuyResult.gameObject, "ItemInfo", typeof(UI_ShopItem_BookInfo)).GetComponent<UI_ShopItem_BookInfo>();
 		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
 		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
+		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Item"), draw.m_UIBuyResult, "OpenInfo");
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
 		BackButton(draw.gameObject);
@@ -458,6 +466,7 @@ public static class Scenes
 		Button(bookRow.gameObject, bookRow, "OpenInfoPanel");
 		Object.DestroyImmediate(draw.m_UIItemBookList);
 		draw.m_UIItemBookList = book.gameObject;
+		Button(Child(draw.gameObject, "Btn_Book"), draw, "OpenBookObj");
 		MovePanel toMail = Child(draw.gameObject, "Btn_MailBack", typeof(MovePanel)).GetComponent<MovePanel>();
 		toMail.m_NowPanel = draw.gameObject;
 		toMail.m_BeforPanel = ui.m_UIPresent;
@@ -473,6 +482,7 @@ public static class Scenes
 		wait.m_UI_ShopItem_Enchant = skill.m_UIItemEnchant;
 		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");
 		Button(skill.m_UIItemEnchant.m_CashEnchantButton, skill.m_UIItemEnchant, "CashEnchant");
+		BackButton(skill.m_UIItemEnchant.gameObject, skill.m_UIItemEnchant.m_ExitButton.gameObject);
 
 		UICashShop cash = ui.m_CashStore;
 		UICashShopUnit unit = cash.m_Template.AddComponent<UICashShopUnit>();

@@ -149,7 +149,7 @@ public class ShopTests
 		{
 			typeof(Config).GetField("daliyEventFactor" + System.DateTime.Now.DayOfWeek).SetValue(Config.Instance, factor);
 			UIManager.Instance.UISet_ArtifactStore();
-			UI_SkillStore.Instance.OpenItemBuy();
+			Host.Execute("click Panel_SkillStore/m_ArtifactBuyButton", System.IO.TextWriter.Null);
 			Engine.Step();
 			UI_ShopItem_Buy.Instance.NomalBuyItem();
 			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
@@ -158,10 +158,10 @@ public class ShopTests
 			Item item = ItemManager.m_Artifacts.Values.First();
 			UI_ShopItem_BuyResult result = UI_ShopItem_Buy.Instance.m_UIBuyResult;
 			TestServer.Run(() => result.gameObject.activeSelf);
-			result.OpenInfo();
+			Host.Execute("click Btn_Item", System.IO.TextWriter.Null);
 			Assert.Equal(Locale.Get(item.m_Info.name), result.m_Info_Panel.m_LabelName.text);
 			// The artifact book lists every artifact; the drawn one's info shows it owned.
-			UI_SkillStore.Instance.OpenBookObj();
+			Host.Execute("click Panel_SkillStore/m_BookButton", System.IO.TextWriter.Null);
 			Assert.Equal(GameInfo.m_ArtifactList.Count, UI_ShopItem_BookList.Instance.m_Grid.transform.childCount);
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_ItemInfo == item.m_Info).OpenInfoPanel();
 			Assert.Equal(Locale.Get("보유중"), UI_ShopItem_BookList.Instance.m_BookInfo.m_LabelEquip.text);
@@ -182,9 +182,9 @@ public class ShopTests
 			Confirm(() => (int)server.Player["m_Money"] < money);
 			money = (int)server.Player["m_Money"];
 			TestServer.Run(enchant.IsPossibility);
-			UI_SkillStore.Instance.OpenInventory_Change1();
+			Host.Execute("click Panel_SkillStore/m_Slots[0]", System.IO.TextWriter.Null);
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
-			UIManager.PopupItemInfo.OnClickSell();
+			Host.Execute("click m_ItemPopup/m_BtnSell", System.IO.TextWriter.Null);
 			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
 			Assert.Equal(money + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
 			Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
