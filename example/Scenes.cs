@@ -448,6 +448,10 @@ public static class Scenes
 			Button(skill.m_Slots[i].gameObject, skill, "OpenInventory_Change" + (i + 1));
 			Button(skill.m_Slots[i].m_SubInfo.m_BtnEnchant, skill.m_Slots[i].m_SubInfo, "OnClickEnchant");
 		}
+		// A locked slot's lock opens it for its price; the store's enchant button picks from the inventory what to enchant.
+		Button(skill.m_Slots[1].m_LockObj, skill, "OpenSlot1");
+		Button(skill.m_Slots[2].m_LockObj, skill, "OpenSlot2");
+		Button(Child(skillGo, "Btn_Enchant"), skill, "OnClickEnchant");
 		Button(skill.m_BookButton, skill, "OpenBookObj");
 		Button(skill.m_ArtifactBuyButton, skill, "OpenItemBuy");
 		UIInventoryArtifact artifacts = Carry<UIInventoryArtifact>(skill, "m_UIInventoryArtifact");
@@ -470,6 +474,8 @@ public static class Scenes
 		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
 		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
 		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Item"), draw.m_UIBuyResult, "OpenInfo");
+		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy");
+		Button(Child(draw.gameObject, "Btn_GiftBuy"), draw, "GiftBuyItem");
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
 		BackButton(draw.gameObject);
@@ -498,6 +504,7 @@ public static class Scenes
 			shown.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
 		}
 		UI_ShopItem_EnchantWait wait = skill.m_UIItemEnchant.m_EnchantWait.AddComponent<UI_ShopItem_EnchantWait>();
+		Button(Child(skill.m_UIItemEnchant.gameObject, "Btn_Select"), skill.m_UIItemEnchant, "SelectArtifacts");
 		Object.DestroyImmediate(wait.m_UI_ShopItem_Enchant.gameObject);
 		wait.m_UI_ShopItem_Enchant = skill.m_UIItemEnchant;
 		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");

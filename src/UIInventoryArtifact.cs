@@ -49,7 +49,7 @@ public class UIInventoryArtifact : MonoBehaviour
 		}
 
 		m_Item.SetActive(false);
-		gameObject.GetComponentInChildren<UIGrid>().Reposition();
+		m_Item_Panel.GetComponent<UIGrid>().Reposition();
 	}
 
 	public void Refresh()

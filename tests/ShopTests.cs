@@ -170,12 +170,14 @@ public class ShopTests
 			Engine.Step();
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 			UIManager.PopupItemInfo.OnClickEnchant();
+			UI_SkillStore.Instance.m_UIInventoryArtifact.SetActive(false);
 			UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
 			Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
 			// The result shows after the wait, and once it closes a second enchant runs.
 			UI_ShopItem_Enchant enchant = UI_SkillStore.Instance.m_UIItemEnchant;
 			TestServer.Run(() => enchant.m_EnchantSuccess.activeSelf || enchant.m_EnchantFail.activeSelf);
 			Assert.Equal(enchant.m_EnchantSuccess.activeSelf ? 2 : 1, (int)server.Player["m_ArtifactInfos"][0]["level"]);
+			Assert.True(enchant.m_ExitButton.enabled);
 			TestServer.Run(enchant.IsPossibility);
 			money = (int)server.Player["m_Money"];
 			enchant.MoneyEnchant();
