@@ -557,12 +557,14 @@ public static class Scenes
 		Root<BrawlController>("BrawlController");
 		Root<DropObjManager>("DropObjManager");
 		EffectManager effects = Root<EffectManager>("EffectManager");
-		// The battle camera follows the hero and carries the screen effects, the retro film round's off until that round.
+		// The battle camera follows the hero and carries the screen effects, the retro film and storm rounds' off until their round.
 		GameObject camera = new GameObject("Main Camera", typeof(Camera), typeof(FollowPlayer), typeof(WaveScaleEffect));
 		camera.tag = "MainCamera";
 		Object.DestroyImmediate(effects.m_RetroFilmEffect.gameObject);
 		effects.m_RetroFilmEffect = camera.AddComponent<RetroFilmEffect>();
 		effects.m_RetroFilmEffect.enabled = false;
+		Object.DestroyImmediate(effects.m_StormEffect.gameObject);
+		effects.m_StormEffect = camera.AddComponent<StormEffect>();
 		effects.m_StormEffect.enabled = false;
 		// The storm's rain is a particle effect in front (shown by the storm); gray mode is a camera that copies the frame through its gray material.
 		effects.m_StormEffect.m_EffectRain.AddComponent<ParticleSystem>().gameObject.AddComponent<ParticleFor2D>().gameObject.SetActive(false);
