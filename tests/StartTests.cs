@@ -6,7 +6,7 @@ using Xunit;
 
 public class StartTests
 {
-	public static void Boot(bool online)
+	internal static void Boot(bool online)
 	{
 		TestServer.ResetGame();
 		Engine.Reset();
