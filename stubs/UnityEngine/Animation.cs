@@ -9,7 +9,7 @@ namespace UnityEngine
 		public float length = 1f;
 		public WrapMode wrapMode;
 		List<AnimationEvent> m_Events = new List<AnimationEvent>();
-		public AnimationEvent[] events { get { return m_Events.ToArray(); } set { m_Events = new List<AnimationEvent>(value); } }
+		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
 		public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
 	}
 
@@ -17,10 +17,6 @@ namespace UnityEngine
 	{
 		public string functionName;
 		public float time;
-		public float floatParameter;
-		public int intParameter;
-		public string stringParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -83,7 +79,6 @@ namespace UnityEngine
 		[System.NonSerialized] AnimationClip m_Clip;
 		[System.NonSerialized] float m_Time;
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public float speed = 1f;
 
 		public void Play(string stateName)
 		{
@@ -102,10 +97,10 @@ namespace UnityEngine
 				if (a.m_Destroyed || a.m_Clip == null) { s_Playing.Remove(a); continue; }
 				if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
 				AnimationClip clip = a.m_Clip;
-				float from = a.m_Time, to = Mathf.Min(from + Time.deltaTime * a.speed, clip.length);
+				float from = a.m_Time, to = Mathf.Min(from + Time.deltaTime, clip.length);
 				bool end = to >= clip.length;
 				foreach (AnimationEvent e in clip.events)
-					if (e.time >= from && (e.time < to || end && e.time <= to) && a.m_Clip == clip) Engine.Fire(a.gameObject, e);
+					if (e.time >= from && (e.time < to || end && e.time <= to) && a.m_Clip == clip) Engine.Fire(a.gameObject, e.functionName);
 				if (a.m_Clip != clip) continue;
 				a.m_Time = end ? 0f : to;
 				if (end && clip.wrapMode != WrapMode.Loop) { a.m_Clip = null; s_Playing.Remove(a); }

@@ -215,21 +215,10 @@ namespace UnityEngine
 			return got;
 		}
 
-		// An animation event calls its function on the animated object's scripts, with the event's
-		// parameter of the type the function takes.
-		internal static void Fire(GameObject go, AnimationEvent e)
+		// An animation event calls its function on the animated object's scripts, as a message does.
+		internal static void Fire(GameObject go, string functionName)
 		{
-			bool got = false;
-			foreach (Component c in go.m_Components.ToArray())
-			{
-				MethodInfo m = c is MonoBehaviour mb && !mb.m_Destroyed ? Find(mb.GetType(), e.functionName, true) : null;
-				if (m == null) continue;
-				Type t = m.GetParameters().Length == 1 ? m.GetParameters()[0].ParameterType : null;
-				object a = t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter : t == typeof(string) ? e.stringParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
-				Run((MonoBehaviour)c, m, t == null ? null : new[] { a });
-				got = true;
-			}
-			if (!got) Debug.LogError("AnimationEvent '" + e.functionName + "' on animation '" + go.name + "' has no receiver!");
+			if (!Send(go, functionName, null)) Debug.LogError("AnimationEvent '" + functionName + "' on animation '" + go.name + "' has no receiver!");
 		}
 
 		internal static void Sync(Behaviour b)
