@@ -126,6 +126,10 @@ public class SocialTests
 		float factor = DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.DaliyMissionRewardUp) ? DaliyEventManager.Instance.GetFactor() : 1f;
 		Answered(() => Money(server) == before + (int)(1000 * factor));
 		Assert.DoesNotContain(MissionManager.Instance.m_MissionList, m => m.m_missionID == 1);
+		// The check-in mission, done at login, gives its exp (an ExpPoint reward).
+		Engine.Step();
+		Host.Execute("click m_MissionButtion_Icon", TextWriter.Null);
+		Answered(() => (int)server.Player["m_Exp"] == (int)(100 * factor));
 
 		bool? again = null;
 		MissionManager.Instance.m_MissionList.Add(new MissionManager.Mission(1, 1, 3));

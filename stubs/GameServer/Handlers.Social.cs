@@ -16,6 +16,8 @@ namespace GameServer
 		// giftType (UIAtlasManager.eType) of a mail to the stored player's field it adds to.
 		static readonly Dictionary<int, string> s_GiftFields = new Dictionary<int, string> {
 			{ 0, "m_Money" }, { 1, "m_Cash" }, { 2, "m_Stamina" }, { 6, "m_lotteryPoint" }, { 7, "m_Exp" }, { 9, "m_lotteryHighCoupon" }, { 10, "m_lotteryCoupon" } };
+		// UIAtlasManager.eType's names, in order: a sheet's reward type names its giftType.
+		static readonly string[] s_GiftTypes = { "Money", "Cash", "Stamina", "Item", "temp1", "temp2", "PresentPoint", "ExpPoint" };
 
 		public static void MessageList(Request r)
 		{
@@ -128,7 +130,7 @@ namespace GameServer
 			if (row["rewardType"] == "Mystique" || row["rewardType"] == "Artifact" || row["rewardType"] == "Stance")
 				r.Changed(Add(r, row["rewardValue1"]));
 			else
-				r.Changed(Add(r, s_GiftFields.First(x => x.Value == "m_" + row["rewardType"]).Key, value));
+				r.Changed(Add(r, Array.IndexOf(s_GiftTypes, row["rewardType"]), value));
 		}
 
 		// Keeps the highest progress of each achievement type.
