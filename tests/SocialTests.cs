@@ -171,6 +171,16 @@ public class SocialTests
 	{
 		using TestServer server = new TestServer();
 		JsonData rival = NewPlayer(server, "rival", "Rival");
+		// An online guest's ranking: the league a new player starts in, no one listed.
+		server.Boot(true);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		Host.Execute("call UILogin.GuestLogin", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>().ShowRank();
+		Answered(() => PlayerInfo.Instance.m_LeagueGrade == 5);
+		Assert.Empty(PlayerInfo.Instance.m_RankingList);
+
 		server.Login();
 		JsonData scores = server.Server.Store.Section("scores");
 		scores[rival["m_PlayerID"].ToString()] = 9000;

@@ -157,14 +157,16 @@ namespace GameServer
 		}
 
 		// The players of the player's league by their stored score, and once after a league closed, the
-		// player's last league (its grade and the player's rank there, 0 for none) with its reward paid.
+		// player's last league (its grade and the player's rank there, 0 for none) with its reward paid. A guest
+		// (no stored player) gets the league a new player starts in with no one listed: UIUserInfoPanel colours a
+		// listed player by the own grade (PlayerInfo.m_LeagueGrade), which a guest has only from this reply.
 		public static void RankingList(Request r)
 		{
 			CloseLeague(r);
 			JsonData scores = r.Store.Section("scores");
 			JsonData ranking = new JsonData();
 			ranking.SetJsonType(JsonType.Array);
-			foreach (JsonData player in Players(r).Where(x => League(x) == Field(r, "m_LeagueGrade"))
+			foreach (JsonData player in Players(r).Where(x => r.Player != null && League(x) == Field(r, "m_LeagueGrade"))
 				.OrderByDescending(x => scores.ContainsKey(x["m_PlayerID"].ToString()) ? Int(scores[x["m_PlayerID"].ToString()]) : 0))
 			{
 				JsonData info = Simple(r, player);
@@ -173,9 +175,11 @@ namespace GameServer
 			}
 			r.Reply["ranking"] = ranking;
 			r.Reply["league"] = new JsonData();
-			r.Reply["league"]["grade"] = Field(r, "m_LeagueGrade");
-			r.Reply["league"]["rank"] = ranking.Cast<JsonData>().First(x => Int(x["userID"]) == Int(r.Player["m_PlayerID"]))["rank"];
+			r.Reply["league"]["grade"] = r.Player == null ? 5 : Field(r, "m_LeagueGrade");
 			r.Reply["nextLeagueTime"] = (int)(DateTime.Parse((string)r.Store.Section("league")["start"]).AddDays(7) - DateTime.Now).TotalSeconds;
+			if (r.Player == null)
+				return;
+			r.Reply["league"]["rank"] = ranking.Cast<JsonData>().First(x => Int(x["userID"]) == Int(r.Player["m_PlayerID"]))["rank"];
 			r.Changed("m_LeagueGrade");
 			JsonData last = r.Store.Section("lastLeague");
 			if (!last.ContainsKey(Id(r)))
