@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -217,6 +218,19 @@ public class SocialTests
 		ranking.ShowRank();
 		Answered(() => PlayerInfo.Instance.m_RankingList.All(u => u.m_iScore == 0));
 		Assert.Equal(money + 10000, Money(server));
+
+		// Two more leagues close at the rival's list before the player looks: the first's result and reward wait.
+		int cash = (int)server.Player["m_Cash"];
+		server.Server.Store.Section("scores")[PlayerInfo.Instance.m_PlayerID.ToString()] = 12000;
+		for (int i = 0; i < 2; i++)
+		{
+			server.Server.Store.Section("league")["start"] = DateTime.Today.AddDays(-7).ToString("yyyy-MM-dd");
+			Assert.True(new WWW("http://" + server.Address + "/RankingList", Encoding.UTF8.GetBytes("{\"playerID\":" + rival["m_PlayerID"] + "}")).isDone);
+		}
+		ranking.ShowRank();
+		Answered(() => ranking.m_Reward.gameObject.activeSelf);
+		Assert.Contains(Locale.Get("Silver"), ranking.m_Reward.m_LabelOrder.text);
+		Assert.Equal(cash + 20, (int)server.Player["m_Cash"]);
 	}
 
 	// A league's close moves a player with no score of the week down: no reward, the class change at once.

@@ -200,7 +200,8 @@ namespace GameServer
 		// Closes the league once the week begun at the store's league start is over: in each grade the players
 		// with a score rank by it; the sheet's first `up` go a grade up, those past `down` or with no score a
 		// grade down (as UIUserInfoPanel marks them), within the sheet's grades. Each player whose rank or grade
-		// counts keeps the last league for the next ranking list; the scores and the week start anew.
+		// counts keeps the last league for the next ranking list (an earlier one not yet shown stays, with its
+		// reward, until that list shows it); the scores and the week start anew.
 		static void CloseLeague(Request r)
 		{
 			JsonData league = r.Store.Section("league"), scores = r.Store.Section("scores");
@@ -224,7 +225,8 @@ namespace GameServer
 					JsonData last = new JsonData();
 					last["grade"] = group.Key;
 					last["rank"] = rank;
-					r.Store.Section("lastLeague")[player["m_PlayerID"].ToString()] = last;
+					if (!r.Store.Section("lastLeague").ContainsKey(player["m_PlayerID"].ToString()))
+						r.Store.Section("lastLeague")[player["m_PlayerID"].ToString()] = last;
 					player["m_LeagueGrade"] = grade;
 				}
 			}
