@@ -173,6 +173,14 @@ public class SmallJobTests
 			moved |= hero.Position.x != 0f;
 			return shaken && moved;
 		});
+		// Unloading the scene mid-round turns the effect off while the FollowPlayer it reads is still there.
+		string thrown = null;
+		Application.LogCallback log = (text, stack, type) => { if (type == LogType.Exception) thrown = text; };
+		Application.logMessageReceived += log;
+		Host.Execute("load SplashScene01", TextWriter.Null);
+		Engine.Step();
+		Application.logMessageReceived -= log;
+		Assert.Null(thrown);
 	}
 
 	[Fact]

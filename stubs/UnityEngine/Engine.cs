@@ -455,6 +455,9 @@ namespace UnityEngine
 		static void DestroyTree(GameObject go)
 		{
 			foreach (Transform t in go.transform.m_Children.ToArray()) DestroyTree(t.gameObject);
+			// Every script of the object is disabled before any is destroyed, so OnDisable still finds its siblings.
+			foreach (Component c in go.m_Components.ToArray())
+				if (c is MonoBehaviour mb && mb.m_Running) { mb.m_Running = false; Call(mb, "OnDisable"); }
 			foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
 			go.m_Destroyed = true;
 		}
