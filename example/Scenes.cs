@@ -571,7 +571,10 @@ public static class Scenes
 		effects.m_GrayMode.SetActive(false);
 		effects.m_GrayMode.AddComponent<CopyRenderTarget>().target = new RenderTexture();
 		game.m_Hero.name = "Hero";
-		Root<TimeScaleManager>("TimeScaleManager");
+		// Slow motion zooms and shakes the battle camera.
+		TimeScaleManager time = Root<TimeScaleManager>("TimeScaleManager");
+		Object.DestroyImmediate(time.m_Camera.gameObject);
+		time.m_Camera = camera.GetComponent<Camera>();
 		// The One's backdrop carries the joker's swirling mask on its sprite's atlas.
 		GameObject theOne = Root<BackgroundManager>("BackgroundManager").m_TheOne;
 		theOne.AddComponent<UISprite>().atlas = theOne.AddComponent<UIAtlas>();

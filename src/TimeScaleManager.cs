@@ -15,7 +15,6 @@ public class TimeScaleManager : MonoBehaviour
 	private float m_fTargetSize;
 	private float m_fShakeTime;
 	private Vector2 m_vShake;
-	private Vector3 m_vCameraPos;
 
 	public bool IsGamePause
 	{
@@ -32,7 +31,6 @@ public class TimeScaleManager : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		m_vCameraPos = m_Camera.transform.localPosition;
 		m_fTargetSize = m_fDefaultCameraSize;
 	}
 
@@ -76,7 +74,7 @@ public class TimeScaleManager : MonoBehaviour
 		m_fShakeTime = 0f;
 		m_fTargetSize = m_fDefaultCameraSize;
 		m_Camera.orthographicSize = m_fDefaultCameraSize;
-		m_Camera.transform.localPosition = m_vCameraPos;
+		m_Camera.GetComponent<FollowPlayer>().m_vShake = Vector3.zero;
 	}
 
 	void Update()
@@ -90,13 +88,14 @@ public class TimeScaleManager : MonoBehaviour
 
 		m_Camera.orthographicSize = Mathf.Lerp(m_Camera.orthographicSize, m_fTargetSize, Mathf.Min(1f, m_fZoomSpeed * Time.unscaledDeltaTime));
 
-		Vector3 vPos = m_vCameraPos;
+		// The camera follows the hero (FollowPlayer), which adds the shake to its place.
+		Vector3 vShake = Vector3.zero;
 		if (m_fShakeTime > 0f)
 		{
 			m_fShakeTime -= Time.unscaledDeltaTime;
-			vPos.x += Random.Range(-m_vShake.x, m_vShake.x);
-			vPos.y += Random.Range(-m_vShake.y, m_vShake.y);
+			vShake.x = Random.Range(-m_vShake.x, m_vShake.x);
+			vShake.y = Random.Range(-m_vShake.y, m_vShake.y);
 		}
-		m_Camera.transform.localPosition = vPos;
+		m_Camera.GetComponent<FollowPlayer>().m_vShake = vShake;
 	}
 }

@@ -446,12 +446,16 @@ public class RunTests
 	{
 		using TestServer server = Start(UIManager.eStoreType.Survival, 0);
 		Fight(() => SpecialAttackManager.Instance.IsSmashActive);
+		// The smash zooms the battle camera in.
+		TestServer.Run(() => Camera.main.orthographicSize < 2.5f);
 		Enemy target = (Enemy)Game.m_Hero.temp_AssaultTaget;
 		Assert.False(target.IsDeath);
 		Assert.True(Game.m_StreamManager.m_bStreamStop);
 		int score = RewardManager.Instance.RewardScore;
 		Host.Execute("click Guide_Smash/m_TargetImg1", TextWriter.Null);
 		Assert.Contains("BAD", Host.Screen());
+		// Its blow shakes the camera off the hero it follows.
+		TestServer.Run(() => Camera.main.transform.position.x != Game.m_Hero.Position.x);
 		TestServer.Run(() => !SpecialAttackManager.Instance.IsSmashActive);
 		Assert.True(target.IsDeath);
 		Assert.False(Game.m_StreamManager.m_bStreamStop);
