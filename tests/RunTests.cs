@@ -313,6 +313,7 @@ public class RunTests
 		int money = (int)server.Player["m_Money"];
 		Host.Execute("click Btn_InfinityTower", TextWriter.Null);
 		TestServer.Run(() => Host.Screen().Contains("Floor 0") && Host.Screen().Contains("Floor 1"));
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<cUIScrollListBase>(), row => row.Floor_Logo.spriteName == "");
 		Host.Execute("click StartBtn", TextWriter.Null);
 		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
 		Assert.Equal(2, GameMode.GameModeSet);
@@ -331,14 +332,27 @@ public class RunTests
 		Assert.DoesNotContain("Floor 0", Host.Screen());
 	}
 
-	// Tower floor 5's light sword round, a mode numbered past the sound channels, starts with its round's start sound and is won.
+	// Tower floor 5's light sword round, a mode numbered past the sound channels, starts with its round's start sound and is won;
+	// for a player who had reached floor 4, its reward, an artifact, goes in the bag (not its number in money) as the hero falls on floor 6.
 	[Fact]
 	public void LightSwordRoundFloorStartsAndIsWon()
 	{
-		using TestServer server = Start(UIManager.eStoreType.InfinityTower, 4);
+		using TestServer server = Login();
+		server.Player["InfinityUserInfo"] = JsonMapper.ToObject("{\"Floor\":4,\"StartFloor\":0,\"TopFloor\":4,\"TopUserName\":\"\",\"CompleteTower\":false}");
+		Login(server);
+		int money = (int)server.Player["m_Money"];
+		Host.Execute("click Btn_InfinityTower", TextWriter.Null);
+		TestServer.Run(() => Host.Screen().Contains("Floor 4"));
+		Host.Execute("click StartBtn", TextWriter.Null);
+		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
 		Assert.Equal(GameMode.eMode.LightSwordRound, GameMode.m_Mode);
 		Fight(() => Game.m_InfinityTowerRewardPop.activeSelf);
 		Assert.Equal(Game.m_StreamManager.EnemyMax, Game.KillCount);
+		Host.Execute("click Btn_RewardOk", TextWriter.Null);
+		TestServer.Run(() => UIManager.Instance.m_InfinityResult.activeSelf);
+		TestServer.Run(() => (int)server.Player["InfinityUserInfo"]["Floor"] == 5);
+		Assert.Equal("202", (string)server.Player["m_ArtifactInfos"][0]["itemIndex"]);
+		Assert.Equal(money, (int)server.Player["m_Money"]);
 	}
 
 	// Stage 10's boss round brings one boss, which gets up again for each of its lives; the boss bar falls with them.

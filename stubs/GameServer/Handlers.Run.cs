@@ -101,24 +101,21 @@ namespace GameServer
 			r.Changed("InfinityUserInfo");
 		}
 
-		// Each floor climbed gives the reward of its row in the tower sheet.
+		// Each floor climbed gives the reward of its row in the tower sheet, added as a mail's gift is.
 		public static void InfinityTowerGameResult(Request r)
 		{
 			JsonData p = r.Player, info = TowerInfo(r);
 			int start = Int(info["Floor"]), end = Int(r.Body["endFloor"]);
 			List<Dictionary<string, string>> floors = Sheet(r, "NewTowerStage");
 			for (int floor = start; floor < end && floor < floors.Count; floor++)
-			{
-				string field = floors[floor]["rewardType1"] == "Cash" ? "m_Cash" : floors[floor]["rewardType1"] == "Stamina" ? "m_Stamina" : "m_Money";
-				p[field] = Int(p[field]) + int.Parse(floors[floor]["rewardValue1"]);
-			}
+				Receive(r, Gift(floors[floor]["rewardType1"], int.Parse(floors[floor]["rewardValue1"])));
 			if (end > start)
 			{
 				info["Floor"] = end;
 				r.Store.Section("towerFloors")[p["m_PlayerID"].ToString()] = end;
 			}
 			info["CompleteTower"] = Int(info["Floor"]) >= floors.Count;
-			r.Changed("InfinityUserInfo", "m_Money", "m_Cash", "m_Stamina");
+			r.Changed("InfinityUserInfo");
 		}
 
 		static JsonData TowerInfo(Request r)

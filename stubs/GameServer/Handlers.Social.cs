@@ -350,13 +350,13 @@ namespace GameServer
 			return player.ContainsKey("m_LeagueGrade") && Int(player["m_LeagueGrade"]) != 0 ? Int(player["m_LeagueGrade"]) : 5;
 		}
 
-		// A sheet's reward (a type such as Money, Gold, Cash, Item, Booster<n> or a draw ticket, STicket or
-		// MTicket, and its value) as a mail's gift.
+		// A sheet's reward (a type such as Money, Gold, Cash, Item, Booster<n>, Ticket (a draw coupon) or a
+		// draw ticket, STicket or MTicket, and its value) as a mail's gift.
 		static JsonData Gift(string type, int value)
 		{
 			bool booster = type.StartsWith("Booster");
 			JsonData gift = new JsonData();
-			gift["giftType"] = booster ? 8 : type == "Item" ? 3 : type == "STicket" ? 13 : type == "MTicket" ? 14 : s_GiftFields.First(x => x.Value == "m_" + (type == "Gold" ? "Money" : type)).Key;
+			gift["giftType"] = booster ? 8 : type == "Item" ? 3 : type == "Ticket" ? 10 : type == "STicket" ? 13 : type == "MTicket" ? 14 : s_GiftFields.First(x => x.Value == "m_" + (type == "Gold" ? "Money" : type)).Key;
 			gift["itemID"] = booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0;
 			gift["amount"] = type == "Item" ? 1 : value;
 			return gift;
