@@ -124,6 +124,10 @@ public static class Scenes
 		bg.m_LevelUP_Panel.SetActive(false);
 		bg.m_LevelUP_Panel.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
 		bg.m_PanelNotice.SetActive(false);
+		bg.m_LabelNotice.transform.parent = bg.m_PanelNotice.transform;
+		// The notice's back button closes it and goes on to the attendance sheet; so does the back key.
+		BackButton(bg.m_PanelNotice);
+		Button(Child(bg.m_PanelNotice, "Btn_Back"), bg, "OnclickHideNotice");
 		UI_OPMainLobby_Character lobby = Carry<UI_OPMainLobby_Character>(ui, "m_Lobby", true);
 		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star", typeof(UISprite));
 		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star/15_Label_GradDigit", typeof(UILabel));

@@ -46,7 +46,8 @@ public class SocialTests
 		Host.Execute("call UIManager.SetNoticePopup", TextWriter.Null);
 		Assert.Contains("Double gold this weekend", Host.Screen());
 
-		Host.Execute("call UIMainLobbyBG.OnclickHideNotice", TextWriter.Null);
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.DoesNotContain("Double gold this weekend", Host.Screen());
 		Assert.True(ui.m_AttendCheck.gameObject.activeSelf);
 
 		Host.Execute("click m_AttendCheck/Btn_Back", TextWriter.Null);
