@@ -113,6 +113,7 @@ public static class Scenes
 		foreach (GameObject closed in new[] { ui.m_Lobby_GameStore, ui.m_UIResult, ui.m_UISkillStore, ui.m_ItemInfoPopup, ui.m_BM_Enchant_Popup, ui.m_InfinityTowerItemShop, ui.m_LimitPackageIcon, ui.m_LimitCloseNotice })
 			closed.SetActive(false);
 		BackButton(ui.m_AttendCheck.gameObject);
+		BackButton(ui.m_UserPopup.gameObject);
 		Child(ui.m_BM_Enchant_Popup, "Continue/02_Sprite_InBG");
 		Child(ui.m_BM_Enchant_Popup, "Continue/v460");
 		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Continue"), ui, "Continue_Game").AddComponent<UIEscUnit>();
@@ -325,10 +326,11 @@ public static class Scenes
 
 		UIFriend friend = ui.m_Lobby_Friend.GetComponent<UIFriend>();
 		UIRanking ranking = ui.m_Lobby_Ranking.GetComponent<UIRanking>();
+		// A tap on a row of the friends or the ranking shows that player's details.
 		foreach (DListViewController list in new DListViewController[] { friend, ranking })
 		{
 			list.m_Template.SetActive(false);
-			list.m_Template.AddComponent<UIUserInfoPanel>();
+			Button(list.m_Template, list.m_Template.AddComponent<UIUserInfoPanel>(), "OnClickUserInfo");
 			Child(list.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
 		}
 		UIFriendButtonControl control = friend.m_Template.AddComponent<UIFriendButtonControl>();
@@ -367,6 +369,7 @@ public static class Scenes
 		Child(select.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
 		UIFriendSelectBtnControl pick = select.m_Template.AddComponent<UIFriendSelectBtnControl>();
 		pick.m_ToggleSelect.onChange.Add(new EventDelegate(pick, "OnToogleSelect"));
+		Button(select.m_Template, pick, "OnClickUserInfo");
 		Button(Child(selectGo, "Btn_GameStart"), select, "UI_GameStart3");
 		ui.m_Lobby_GameStore_StartButton.gameObject.AddComponent<OpenUI>().m_OpenUI = selectGo;
 		BackButton(selectGo);

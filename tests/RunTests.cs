@@ -240,7 +240,13 @@ public class RunTests
 		Host.Execute("click m_Lobby_GameStore_StartButton", TextWriter.Null);
 		TestServer.Run(() => UnityEngine.Object.FindObjectOfType<UIFriendSelect>() != null && !UIManager.Instance.m_WaitPopup.gameObject.activeSelf);
 		if (pickFriend)
+		{
+			// A tap on the friend's row shows the friend's details, which the back key closes, not the pick.
+			Host.Execute("click m_Template(Clone)", TextWriter.Null);
+			TestServer.Run(() => UIManager.PopupUserInfo.gameObject.activeSelf);
+			Host.Execute("key Escape", TextWriter.Null);
 			Host.Execute("click m_ToggleSelect", TextWriter.Null);
+		}
 		Host.Execute("click Btn_GameStart", TextWriter.Null);
 		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
 		return server;

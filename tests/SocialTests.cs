@@ -253,6 +253,13 @@ public class SocialTests
 		Answered(() => again != null);
 		Assert.False(again);
 		Assert.Equal(1, Mail(server, asker).Count);
+		// A tap on the friend's row shows the friend's details; the back key closes them, not the friends.
+		Host.Execute("click m_Template(Clone)", TextWriter.Null);
+		Answered(() => UIManager.PopupUserInfo.gameObject.activeSelf);
+		Assert.Equal("Asker", UIManager.PopupUserInfo.m_LableName.text);
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.False(UIManager.PopupUserInfo.gameObject.activeSelf);
+		Assert.True(UIManager.Instance.m_Lobby_Friend.activeSelf);
 
 		Host.Execute("click m_ToggleFind", TextWriter.Null);
 		Answered(() => PlayerInfo.Instance.m_FriendFindInfos.Count == 1);
