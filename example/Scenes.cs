@@ -438,6 +438,7 @@ public static class Scenes
 		BackButton(skillGo);
 		UIInventoryMystique mystiques = Carry<UIInventoryMystique>(skill, "m_UIInventoryMystique");
 		mystiques.m_Item_Panel.AddComponent<UIGrid>();
+		Button(Child(mystiques.gameObject, "Btn_Exit"), mystiques, "Exit").AddComponent<UIEscUnit>();
 		UISlotMystique mystique = Carry<UISlotMystique>(mystiques, "m_Item");
 		Object.DestroyImmediate(mystique.m_ParentUI.gameObject);
 		mystique.m_ParentUI = mystiques;

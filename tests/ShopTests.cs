@@ -131,6 +131,12 @@ public class ShopTests
 		UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
 		Confirm(() => (int)server.Player["m_MystiqueInfos"][0]["level"] == 2);
 		Assert.Equal(1000 - 120, (int)server.Player["m_Money"]);
+		// The back key closes the inventory, not the store, and the artifact store opens without it.
+		UI_SkillStore.Instance.OpenInventory_Change1();
+		Host.Execute("key Escape", System.IO.TextWriter.Null);
+		Assert.False(UI_SkillStore.Instance.m_UIInventoryMystique.activeSelf);
+		UIManager.Instance.UISet_ArtifactStore();
+		Assert.False(UI_SkillStore.Instance.m_UIInventoryMystique.activeSelf);
 	}
 
 	[Fact]
