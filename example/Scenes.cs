@@ -482,7 +482,10 @@ public static class Scenes
 		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
 		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
 		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Item"), draw.m_UIBuyResult, "OpenInfo");
-		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy");
+		// Retry closes the result, which the next draw opens anew with its item.
+		CloseUI retry = Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy").AddComponent<CloseUI>();
+		retry.m_Animator = null;
+		retry.m_CloseUI = draw.m_UIBuyResult.gameObject;
 		Button(Child(draw.gameObject, "Btn_GiftBuy"), draw, "GiftBuyItem");
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;

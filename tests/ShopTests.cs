@@ -196,6 +196,12 @@ public class ShopTests
 			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 0);
 			Assert.Equal(money + item.m_Info.sellPrice, (int)server.Player["m_Money"]);
 			Assert.Equal(0, server.Player["m_ArtifactInfos"].Count);
+			// A retry closes the result, which opens again with the item the server added.
+			Host.Execute("click Btn_Retry", System.IO.TextWriter.Null);
+			Assert.False(result.gameObject.activeSelf);
+			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
+			TestServer.Run(() => result.gameObject.activeSelf);
+			Assert.Equal(Locale.Get(ItemManager.m_Artifacts.Values.First().m_Info.name), result.m_ItemName.text);
 		}
 		finally
 		{
