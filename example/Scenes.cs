@@ -113,6 +113,7 @@ public static class Scenes
 		foreach (GameObject closed in new[] { ui.m_Lobby_GameStore, ui.m_UIResult, ui.m_UISkillStore, ui.m_ItemInfoPopup, ui.m_BM_Enchant_Popup, ui.m_InfinityTowerItemShop, ui.m_LimitPackageIcon, ui.m_LimitCloseNotice })
 			closed.SetActive(false);
 		BackButton(ui.m_AttendCheck.gameObject);
+		BackButton(ui.m_UserPopup.gameObject);
 		Child(ui.m_BM_Enchant_Popup, "Continue/02_Sprite_InBG");
 		Child(ui.m_BM_Enchant_Popup, "Continue/v460");
 		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Continue"), ui, "Continue_Game").AddComponent<UIEscUnit>();
@@ -124,6 +125,10 @@ public static class Scenes
 		bg.m_LevelUP_Panel.SetActive(false);
 		bg.m_LevelUP_Panel.AddComponent<AutoCloseUI>().m_fCloseTime = 2f;
 		bg.m_PanelNotice.SetActive(false);
+		bg.m_LabelNotice.transform.parent = bg.m_PanelNotice.transform;
+		// The notice's back button closes it and goes on to the attendance sheet; so does the back key.
+		BackButton(bg.m_PanelNotice);
+		Button(Child(bg.m_PanelNotice, "Btn_Back"), bg, "OnclickHideNotice");
 		UI_OPMainLobby_Character lobby = Carry<UI_OPMainLobby_Character>(ui, "m_Lobby", true);
 		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star", typeof(UISprite));
 		Child(lobby.obj_100_Sprite_440, "14_Sprite_Star/15_Label_GradDigit", typeof(UILabel));
@@ -321,10 +326,11 @@ public static class Scenes
 
 		UIFriend friend = ui.m_Lobby_Friend.GetComponent<UIFriend>();
 		UIRanking ranking = ui.m_Lobby_Ranking.GetComponent<UIRanking>();
+		// A tap on a row of the friends or the ranking shows that player's details.
 		foreach (DListViewController list in new DListViewController[] { friend, ranking })
 		{
 			list.m_Template.SetActive(false);
-			list.m_Template.AddComponent<UIUserInfoPanel>();
+			Button(list.m_Template, list.m_Template.AddComponent<UIUserInfoPanel>(), "OnClickUserInfo");
 			Child(list.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
 		}
 		UIFriendButtonControl control = friend.m_Template.AddComponent<UIFriendButtonControl>();
@@ -363,6 +369,7 @@ public static class Scenes
 		Child(select.m_Template, "m_TrainStar/51_Label_GradeDigit", typeof(UILabel));
 		UIFriendSelectBtnControl pick = select.m_Template.AddComponent<UIFriendSelectBtnControl>();
 		pick.m_ToggleSelect.onChange.Add(new EventDelegate(pick, "OnToogleSelect"));
+		Button(select.m_Template, pick, "OnClickUserInfo");
 		Button(Child(selectGo, "Btn_GameStart"), select, "UI_GameStart3");
 		ui.m_Lobby_GameStore_StartButton.gameObject.AddComponent<OpenUI>().m_OpenUI = selectGo;
 		BackButton(selectGo);
@@ -431,6 +438,7 @@ public static class Scenes
 		BackButton(skillGo);
 		UIInventoryMystique mystiques = Carry<UIInventoryMystique>(skill, "m_UIInventoryMystique");
 		mystiques.m_Item_Panel.AddComponent<UIGrid>();
+		Button(Child(mystiques.gameObject, "Btn_Exit"), mystiques, "Exit").AddComponent<UIEscUnit>();
 		UISlotMystique mystique = Carry<UISlotMystique>(mystiques, "m_Item");
 		Object.DestroyImmediate(mystique.m_ParentUI.gameObject);
 		mystique.m_ParentUI = mystiques;
@@ -474,7 +482,10 @@ public static class Scenes
 		draw.m_UIBuyResult.m_Info_Panel.gameObject.SetActive(false);
 		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
 		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Item"), draw.m_UIBuyResult, "OpenInfo");
-		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy");
+		// Retry closes the result, which the next draw opens anew with its item.
+		CloseUI retry = Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy").AddComponent<CloseUI>();
+		retry.m_Animator = null;
+		retry.m_CloseUI = draw.m_UIBuyResult.gameObject;
 		Button(Child(draw.gameObject, "Btn_GiftBuy"), draw, "GiftBuyItem");
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
