@@ -521,14 +521,17 @@ public static class Scenes
 		BackButton(cash.gameObject);
 	}
 
-	// A prefab the game clones, held inactive under its owner, in place of the placeholder the field had.
+	// A prefab the game clones, in place of the placeholder the field had: active, as a prefab is, so that its clones
+	// are, but held under an inactive holder of its owner.
 	static void Prefab<T>(Component owner, string field) where T : Component
 	{
 		FieldInfo info = owner.GetType().GetField(field);
 		Object.DestroyImmediate((GameObject)info.GetValue(owner));
+		GameObject holder = new GameObject(field.Substring(2));
+		holder.SetActive(false);
+		holder.transform.parent = owner.transform;
 		GameObject go = new GameObject(field.Substring(2));
-		go.SetActive(false);
-		go.transform.parent = owner.transform;
+		go.transform.parent = holder.transform;
 		go.AddComponent<T>();
 		info.SetValue(owner, go);
 	}

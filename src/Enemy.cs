@@ -103,6 +103,9 @@ public class Enemy : Character
 
 		m_fHitTimer = m_fHitTimerMax;
 		Life -= 1;
+		// A raid's colour foe, hidden at the boss's cannon, is the boss struck: the boss has its lives.
+		if (GameMode.m_Mode == GameMode.eMode.BossRound_Raid && IsColour)
+			StreamManager.Instance.m_Boss_Raid.Life = (int)Life;
 		if (IsDeath && BossLife > 0)
 		{
 			BossLife -= 1;

@@ -37,6 +37,7 @@ public class Weapon : Unit
 		m_fNormalThrowPointFactor = 0f;
 		m_fSpeed = 0f;
 		Life = 1;
+		AleadySelected = false;
 		m_Renderer.color = Color.white;
 		m_Renderer.sprite = System.Array.Find(m_Sprites, sprite => sprite.name == type + "_" + iIndex);
 	}

@@ -342,6 +342,8 @@ public class RunTests
 	}
 
 	// Stage 10's boss round brings one boss, which gets up again for each of its lives; the boss bar falls with them.
+	// Tower floor 6's raid boss is struck through the colour foe that mans its cannon, whose lives it has; a hero
+	// of a third-level stance wins the floor.
 	[Fact]
 	public void BossBarFallsAsTheBossIsHitUntilTheStageIsWon()
 	{
@@ -354,6 +356,17 @@ public class RunTests
 		Fight(() => UIManager.Instance.m_UIResult.activeSelf);
 		Assert.True(Game.GameWin);
 		Assert.Equal(1, Game.TotalKillCount);
+		server.Player["m_StanceInfos"][0]["level"] = 3;
+		Start(Login(server), UIManager.eStoreType.InfinityTower, 5);
+		bar = UIHUD.Instance.m_BossLifeBar;
+		TestServer.Run(() => bar.fillAmount == 1f);
+		Fight(() => bar.fillAmount < 1f);
+		Assert.InRange(bar.fillAmount, 0.25f, 0.75f);
+		// A cannon ball (the weapon pool's again) is a target only once it comes into reach.
+		bool early = false;
+		Fight(() => (early |= Game.m_StreamManager.GetEnemyList().Exists(u => u.IsWeapon && u.AleadySelected && !Game.CheckInGuide(u))) || Game.m_InfinityTowerRewardPop.activeSelf);
+		Assert.False(early);
+		Assert.Equal(0f, bar.fillAmount);
 	}
 
 	// A hat foe runs in at twice the stream's speed while it is the next to come, and stops for a second as it comes into reach.
