@@ -121,7 +121,7 @@ public class Enemy : Character
 			string type = m_EnemyType.ToString();
 			if (SpecialAttackManager.Instance.IsTheOneActive)
 				SpecialAttackManager.Instance.SpecialAttackReward(SpecialAttackManager.eType.TheOne, GameInfo.GetScore(type, GameMode.GameModeSet == 1));
-			else
+			else if (GameManager.Instance.m_Hero.temp_AssaultTaget != this)	// a smash's target is scored by SmashClear
 				RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
 			RewardManager.Instance.AddRewardMoney(GameInfo.GetCoin(type, GameMode.GameModeSet));
 			RewardManager.Instance.AddRewardExp(GameInfo.GetExp(type, GameMode.GameModeSet == 1));

@@ -468,6 +468,6 @@ public class RunTests
 		TestServer.Run(() => !SpecialAttackManager.Instance.IsSmashActive);
 		Assert.True(target.IsDeath);
 		Assert.False(Game.m_StreamManager.m_bStreamStop);
-		Assert.True(RewardManager.Instance.RewardScore > score);
+		Assert.Equal(score + GameInfo.GetScore(target.EnemyType.ToString(), true), RewardManager.Instance.RewardScore);
 	}
 }
