@@ -45,6 +45,7 @@ public class EffectManager : MonoBehaviour
 		{
 			found = new GameObject(name);
 			found.AddComponent<SpriteRenderer>();
+			found.AddComponent<ParticleSystem>();
 			found.AddComponent<Animation>();
 			found.SetActive(false);
 			found.transform.parent = transform;

@@ -469,5 +469,8 @@ public class RunTests
 		Assert.True(target.IsDeath);
 		Assert.False(Game.m_StreamManager.m_bStreamStop);
 		Assert.Equal(score + GameInfo.GetScore(target.EnemyType.ToString(), true), RewardManager.Instance.RewardScore);
+		// A hero with the Freezing skill uses it at a strike: its frozen effect turns with him and his super begins.
+		SkillManager.Instance.EquipSkill(new Skill(new GameInfo.SkillInfo { action = "Freezing", activeType = "Attack", enchantType = "None" }, 1, "100"));
+		Fight(() => SkillManager.Instance.IsSuper);
 	}
 }
