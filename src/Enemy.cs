@@ -103,6 +103,9 @@ public class Enemy : Character
 
 		m_fHitTimer = m_fHitTimerMax;
 		Life -= 1;
+		// A raid's colour foe, hidden at the boss's cannon, is the boss struck: the boss has its lives.
+		if (GameMode.m_Mode == GameMode.eMode.BossRound_Raid && IsColour)
+			StreamManager.Instance.m_Boss_Raid.Life = (int)Life;
 		if (IsDeath && BossLife > 0)
 		{
 			BossLife -= 1;
@@ -118,7 +121,7 @@ public class Enemy : Character
 			string type = m_EnemyType.ToString();
 			if (SpecialAttackManager.Instance.IsTheOneActive)
 				SpecialAttackManager.Instance.SpecialAttackReward(SpecialAttackManager.eType.TheOne, GameInfo.GetScore(type, GameMode.GameModeSet == 1));
-			else
+			else if (GameManager.Instance.m_Hero.temp_AssaultTaget != this)	// a smash's target is scored by SmashClear
 				RewardManager.Instance.AddOriginScore(GameInfo.GetScore(type, GameMode.GameModeSet == 1));
 			RewardManager.Instance.AddRewardMoney(GameInfo.GetCoin(type, GameMode.GameModeSet));
 			RewardManager.Instance.AddRewardExp(GameInfo.GetExp(type, GameMode.GameModeSet == 1));
