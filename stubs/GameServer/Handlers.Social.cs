@@ -17,7 +17,7 @@ namespace GameServer
 		static readonly Dictionary<int, string> s_GiftFields = new Dictionary<int, string> {
 			{ 0, "m_Money" }, { 1, "m_Cash" }, { 2, "m_Stamina" }, { 6, "m_lotteryPoint" }, { 7, "m_Exp" }, { 9, "m_lotteryHighCoupon" }, { 10, "m_lotteryCoupon" } };
 		// UIAtlasManager.eType's names, in order: a sheet's reward type names its giftType.
-		static readonly string[] s_GiftTypes = { "Money", "Cash", "Stamina", "Item", "temp1", "temp2", "PresentPoint", "ExpPoint" };
+		static readonly string[] s_GiftTypes = { "Money", "Cash", "Stamina", "Item", "temp1", "temp2", "PresentPoint", "ExpPoint", "InstantItem", "HighTicket", "Ticket", "GMText", "Stance", "STicket", "MTicket" };
 
 		public static void MessageList(Request r)
 		{
@@ -364,7 +364,7 @@ namespace GameServer
 		{
 			bool booster = type.StartsWith("Booster");
 			JsonData gift = new JsonData();
-			gift["giftType"] = booster ? 8 : type == "Item" ? 3 : type == "Ticket" ? 10 : type == "STicket" ? 13 : type == "MTicket" ? 14 : s_GiftFields.First(x => x.Value == "m_" + (type == "Gold" ? "Money" : type)).Key;
+			gift["giftType"] = booster ? 8 : Array.IndexOf(s_GiftTypes, type == "Gold" ? "Money" : type);
 			gift["itemID"] = booster ? int.Parse(type.Substring(7)) : type == "Item" ? value : 0;
 			gift["amount"] = type == "Item" ? 1 : value;
 			return gift;
