@@ -70,10 +70,16 @@ public static class Scenes
 	// A back button on a panel (a child Btn_Back, or the button the panel has): it closes the panel, and so does the back key.
 	static void BackButton(GameObject panel, GameObject button = null)
 	{
-		CloseUI close = (button ?? Child(panel, "Btn_Back")).AddComponent<CloseUI>();
-		close.gameObject.AddComponent<UIEscUnit>();
+		Closes(button ?? Child(panel, "Btn_Back"), panel).AddComponent<UIEscUnit>();
+	}
+
+	// Makes a tap on button close the panel.
+	static GameObject Closes(GameObject button, GameObject panel)
+	{
+		CloseUI close = button.AddComponent<CloseUI>();
 		close.m_Animator = null;
 		close.m_CloseUI = panel;
+		return button;
 	}
 
 	static void BuildSplash()
@@ -483,9 +489,7 @@ public static class Scenes
 		BackButton(draw.m_UIBuyResult.m_Info_Panel.gameObject);
 		Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Item"), draw.m_UIBuyResult, "OpenInfo");
 		// Retry closes the result, which the next draw opens anew with its item.
-		CloseUI retry = Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy").AddComponent<CloseUI>();
-		retry.m_Animator = null;
-		retry.m_CloseUI = draw.m_UIBuyResult.gameObject;
+		Closes(Button(Child(draw.m_UIBuyResult.gameObject, "Btn_Retry"), draw.m_UIBuyResult, "RetryBuy"), draw.m_UIBuyResult.gameObject);
 		Button(Child(draw.gameObject, "Btn_GiftBuy"), draw, "GiftBuyItem");
 		Object.DestroyImmediate(draw.m_UIBuyResult.m_UI_ShopItem_Buy.gameObject);
 		draw.m_UIBuyResult.m_UI_ShopItem_Buy = draw;
