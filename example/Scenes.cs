@@ -123,6 +123,10 @@ public static class Scenes
 		Child(ui.m_BM_Enchant_Popup, "Continue/02_Sprite_InBG");
 		Child(ui.m_BM_Enchant_Popup, "Continue/v460");
 		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Continue"), ui, "Continue_Game").AddComponent<UIEscUnit>();
+		Button(Child(ui.m_InGame_Pause.gameObject, "Btn_Quit"), ui, "Quit_Game");
+		// The tower's pause and its ad panel: continue (or watch the ad) and quit (or go on without it).
+		Button(Child(ui.m_InGame_Pause.m_InfinityContinue_Ob, "Continue_Button"), ui.m_InGame_Pause, "Start_Continue_Game");
+		Button(Child(ui.m_InGame_Pause.m_InfinityContinue_Ob, "Quit_Button"), ui, "Quit_Game");
 		Child(ui.m_Lobby_GameStore, "StageInfo", typeof(UI_StageInfo));
 		Button(Child(ui.m_Lobby_GameStore, "Btn_Back", typeof(UIEscUnit)), ui, "StoreBack");
 		Root<UIVersion>("UIVersion");
@@ -220,10 +224,21 @@ public static class Scenes
 		Carry<UIFriend>(ui, "m_Lobby_Friend");
 		Carry<UIRanking>(ui, "m_Lobby_Ranking");
 		Carry<UI_Mail>(ui, "m_UIPresent");
-		Carry<UI_LevelUp>(ui, "m_Levelup_Popup");
+		Button(Child(Carry<UI_LevelUp>(ui, "m_Levelup_Popup").gameObject, "Btn_Ok"), ui, "UISet_Levelup_Close").AddComponent<UIEscUnit>();
 		Carry<UI_Complete>(ui, "m_Complete");
 		Carry<Ui_InfinityTower_Result>(ui, "m_InfinityResult");
-		Carry<UICashPackagePopup>(ui, "m_PackgePopup");
+		// The package offer: its close asks first in a notice, whose OK leaves the limited offer on its countdown icon and whose
+		// cancel goes back to the offer; a tap on the icon opens the offer again.
+		UICashPackagePopup package = Carry<UICashPackagePopup>(ui, "m_PackgePopup");
+		Button(Child(package.gameObject, "Btn_Buy"), package, "OnClickBuy");
+		Button(Child(package.gameObject, "Btn_Close"), ui, "LimitPackageClose").AddComponent<UIEscUnit>();
+		foreach (UILabel label in new[] { ui.m_LimitCloseNotice_Label, ui.m_LimitOK_Label, ui.m_LimitCancel_Label })
+			label.transform.parent = ui.m_LimitCloseNotice.transform;
+		Button(Child(ui.m_LimitCloseNotice, "Btn_Ok"), ui, "PopupCloseOK").AddComponent<UIEscUnit>();
+		Closes(Child(ui.m_LimitCloseNotice, "Btn_Cancel", typeof(OpenUI)), ui.m_LimitCloseNotice).GetComponent<OpenUI>().m_OpenUI = package.gameObject;
+		ui.m_LimitedTime.transform.parent = ui.m_LimitPackageIcon.transform;
+		ui.m_LimitPackageIcon_Label.transform.parent = ui.m_LimitPackageIcon.transform;
+		Button(Button(ui.m_LimitPackageIcon, ui, "LimitedPackageIconClick"), ui, "OpenPackagePopup");
 		ui.m_DailyEventPopup.SetActive(false);
 		foreach (DaliyEventManager.eDaliyEventType type in System.Enum.GetValues(typeof(DaliyEventManager.eDaliyEventType)))
 			Child(ui.m_DailyEventPopup, "Event_" + type, typeof(UI_Event)).GetComponent<UI_Event>().dayType = type;
@@ -406,7 +421,10 @@ public static class Scenes
 		System.Array.Resize(ref booster.m_BuyItemButton, 6);
 		System.Array.Resize(ref booster.m_PlayerItemCount, 6);
 		System.Array.Resize(ref booster.m_PlayerItemName, 6);
-		foreach (GameObject toggle in booster.m_BuyItemButton) toggle.AddComponent<UIToggle>();
+		// Toggle i picks booster type i+1, the last the random item, as StoreItem.ClearItem reads them back.
+		string[] picks = { "BuyHpUp", "BuyScoreUp", "BuyRevival", "BuyExpUp", "BuyArmorUp", "BuyRandomItem" };
+		for (int i = 0; i < picks.Length; i++)
+			Button(booster.m_BuyItemButton[i], booster, picks[i]).AddComponent<UIToggle>().group = 3;
 		booster.m_Noodles.SetActive(false);
 		Button(Child(ui.m_Lobby_GameStore, "Btn_Buy"), booster, "BuySelectItem");
 		Button(ui.m_Lobby_GameStore_StartButton.gameObject, booster, "StartNoodles");
@@ -429,18 +447,20 @@ public static class Scenes
 		Button(Child(ui.m_Lobby, "Btn_Artifact"), ui, "UISet_ArtifactStore");
 		Button(Child(ui.m_Lobby, "Btn_GoldShop"), ui, "OpenCashShop_Money");
 		Button(Child(ui.m_Lobby, "Btn_CashShop"), ui, "OpenCashShop_Cash");
+		Button(Child(ui.m_Lobby, "Btn_Achievements"), ui, "OpenGPGAchievements");
 		UIItemInfo info = ui.m_ItemPopup;
 		Button(info.m_BtnEnchantFist, info, "OnClickEnchant");
 		Button(info.m_BtnEnchant, info, "OnClickEnchant");
 		Button(info.m_BtnEquip, info, "OnClickEquip");
 		Button(info.m_BtnSell, info, "OnClickSell");
+		BackButton(info.gameObject);
 
 		GameObject skillGo = new GameObject("Panel_SkillStore");
 		skillGo.SetActive(false);
 		UI_SkillStore skill = skillGo.AddComponent<UI_SkillStore>();
 		ui.m_UISkillStore = skillGo;
 		ui.m_SkillStore = skill;
-		Child(skillGo, "01_Anchor_Center");
+		Transform anchor = Child(skillGo, "01_Anchor_Center").transform;
 		BackButton(skillGo);
 		UIInventoryMystique mystiques = Carry<UIInventoryMystique>(skill, "m_UIInventoryMystique");
 		mystiques.m_Item_Panel.AddComponent<UIGrid>();
@@ -525,6 +545,9 @@ public static class Scenes
 		Button(skill.m_UIItemEnchant.m_NormalEnchantButton, skill.m_UIItemEnchant, "MoneyEnchant");
 		Button(skill.m_UIItemEnchant.m_CashEnchantButton, skill.m_UIItemEnchant, "CashEnchant");
 		BackButton(skill.m_UIItemEnchant.gameObject, skill.m_UIItemEnchant.m_ExitButton.gameObject);
+		// The store's own panels, which its OnEnable closes but for the start panel (the draw stays beside the mail).
+		foreach (GameObject panel in new[] { skill.m_UIInventoryMystique, skill.m_UIInventoryArtifact, skill.m_UIItemEnchant.gameObject, skill.m_UIBookList, skill.m_UIStartPanel })
+			panel.transform.parent = anchor;
 
 		UICashShop cash = ui.m_CashStore;
 		UICashShopUnit unit = cash.m_Template.AddComponent<UICashShopUnit>();
@@ -534,6 +557,11 @@ public static class Scenes
 		Object.DestroyImmediate(unit.m_Unit_Special.gameObject);
 		unit.m_Unit_Special = Child(unit.m_Special, "Unit_Special", typeof(UICashShopUnit_Special)).GetComponent<UICashShopUnit_Special>();
 		BackButton(cash.gameObject);
+		// The tabs, in UICashShop.eType's order; a tap opens its list (Init sets the toggles themselves).
+		string[] tabs = { "OpenCashShop_Money", "OpenCashShop_Noodles", "OpenCashShop_Cash", "OpenCashShop_Package", "OpenCashShop_Special" };
+		System.Array.Resize(ref cash.m_Toggle, tabs.Length);
+		for (int i = 0; i < tabs.Length; i++)
+			Button(cash.m_Toggle[i].gameObject, ui, tabs[i]);
 	}
 
 	// A prefab the game clones, in place of the placeholder the field had: active, as a prefab is, so that its clones

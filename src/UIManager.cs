@@ -254,8 +254,8 @@ public class UIManager : MonoBehaviour
     /// <summary>
     /// There are three entry paths. A guest loads config and game info locally and goes straight
     /// into a survival run through UI_GameStart3, which waits for the scene first. A logged-in
-    /// player gets the lobby and the notices. Anyone else gets the lobby built behind the wait
-    /// popup until data has loaded and login completes.
+    /// player gets the lobby, the notices and the limited package offer. Anyone else gets the lobby
+    /// built behind the wait popup until data has loaded and login completes.
     /// </summary>
     void Start()
     {
@@ -273,6 +273,7 @@ public class UIManager : MonoBehaviour
             SetUIStart();
 
             SetNoticePopup();
+            OpenPackagePopup();
         }
         else
         {
@@ -1014,7 +1015,7 @@ public class UIManager : MonoBehaviour
     /// the lobby behind the wait popup, then polls each fixed update until player data has loaded.
     /// It then logs in once with the stored id and password and leaves the loop. On success, skills
     /// load, the wait popup closes and offline packets replay if the scene is already loaded, and
-    /// notices show. On failure, it returns to the splash scene.
+    /// notices and the limited package offer show. On failure, it returns to the splash scene.
     /// </summary>
     IEnumerator HideUIUntilLoadingCompleted()
     {
@@ -1041,6 +1042,7 @@ public class UIManager : MonoBehaviour
                         }
 
                         SetNoticePopup();
+                        OpenPackagePopup();
                     } else {
                         Application.LoadLevel ("SplashScene01");
                     }

@@ -120,6 +120,12 @@ public class LobbyTests
 		using TestServer server = new TestServer();
 		Lobby(server);
 		ServerSets(server, p => p["m_TutorialState"] = 4, () => PlayerInfo.Instance.m_TutorialState == 4);
+		// The limited offer at login closes through its notice to its icon.
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.True(UIManager.Instance.m_LimitCloseNotice.activeSelf);
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.False(UIManager.Instance.m_LimitCloseNotice.activeSelf);
+		Assert.True(UIManager.Instance.m_LimitPackageIcon.activeSelf);
 		Click("Btn_Stage");
 		Click("m_StageButtons[0]");
 		Host.Execute("key Escape", TextWriter.Null);

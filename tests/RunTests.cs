@@ -75,6 +75,8 @@ public class RunTests
 		Assert.Equal(money + 110 + 300 + 500, (int)server.Player["m_Money"]);
 		Assert.Equal(2, (int)server.Player["m_Level"]);
 		Assert.True(UIManager.Instance.m_Levelup_Popup.activeSelf);
+		Host.Execute("click m_Levelup_Popup/Btn_Ok", TextWriter.Null);
+		Assert.False(UIManager.Instance.m_Levelup_Popup.activeSelf);
 		Assert.Equal(1, server.Player["m_ClearedStages_Nomal"].Count);
 		Host.Execute("click Btn_Next", TextWriter.Null);
 		TestServer.Run(() => Game.m_IsGameStart);
@@ -197,12 +199,12 @@ public class RunTests
 		Assert.Equal(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
 		Host.Execute("key Escape", TextWriter.Null);
 		Assert.False(TimeScaleManager.Instance.IsGamePause);
-		Host.Execute("call UIManager.Pause_Game", TextWriter.Null);
+		Host.Execute("key Escape", TextWriter.Null);
 		Host.Execute("click Btn_Continue", TextWriter.Null);
 		Engine.Run(1f);
 		Assert.NotEqual(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
-		Host.Execute("call UIManager.Pause_Game", TextWriter.Null);
-		Host.Execute("call UIManager.Quit_Game", TextWriter.Null);
+		Host.Execute("key Escape", TextWriter.Null);
+		Host.Execute("click Btn_Quit", TextWriter.Null);
 		Assert.False(Game.m_IsGameStart);
 		Assert.True(UIManager.Instance.m_Lobby_WorldMap.activeSelf);
 	}
@@ -316,6 +318,7 @@ public class RunTests
 	public void TowerFloorWonFromTheLobbyIsStoredAndRewarded()
 	{
 		using TestServer server = Login();
+		server.Player["m_TutorialState"] = (int)PlayerInfo.eTutorialStep.END;
 		int money = (int)server.Player["m_Money"];
 		Host.Execute("click Btn_InfinityTower", TextWriter.Null);
 		TestServer.Run(() => Host.Screen().Contains("Floor 0") && Host.Screen().Contains("Floor 1"));
@@ -323,6 +326,11 @@ public class RunTests
 		Host.Execute("click StartBtn", TextWriter.Null);
 		TestServer.Run(() => GameManager.Instance != null && Game.m_IsGameStart);
 		Assert.Equal(2, GameMode.GameModeSet);
+		// The back key opens the tower's pause, whose continue counts down and resumes.
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.Contains("Continue the game?", Host.Screen());
+		Host.Execute("click Continue_Button", TextWriter.Null);
+		TestServer.Run(() => !TimeScaleManager.Instance.IsGamePause);
 		Fight(() => Game.m_InfinityTowerRewardPop.activeSelf);
 		Assert.Equal(1, UI_InfinityTower_Lobby.Instance.EndFloor);
 		Host.Execute("click Btn_RewardOk", TextWriter.Null);
@@ -336,6 +344,14 @@ public class RunTests
 		Engine.Step();
 		Assert.True(UIManager.Instance.m_InfinityTowerItemShop.activeInHierarchy);
 		Assert.DoesNotContain("Floor 0", Host.Screen());
+		// A run quit from the pause ends at once, back in the tower, and stores no floor.
+		Host.Execute("click StartBtn", TextWriter.Null);
+		TestServer.Run(() => Game.m_IsGameStart);
+		Host.Execute("key Escape", TextWriter.Null);
+		Host.Execute("click Quit_Button", TextWriter.Null);
+		Assert.False(Game.m_IsGameStart);
+		TestServer.Run(() => UIManager.Instance.m_InfinityTowerItemShop.activeInHierarchy);
+		Assert.Equal(1, (int)server.Player["InfinityUserInfo"]["Floor"]);
 	}
 
 	// Tower floor 5's light sword round, a mode numbered past the sound channels, starts with its round's start sound and is won;

@@ -36,17 +36,19 @@ public class ShopTests
 		using TestServer server = new TestServer();
 		Enter(server);
 		int stamina = (int)server.Player["m_Stamina"];
-		UIManager.Instance.OpenShop(true, 1, 1);
-		Engine.Step();
-		Host.Execute("call StoreItem.BuyHpUp", System.IO.TextWriter.Null);
-		Host.Execute("call StoreItem.BuySelectItem", System.IO.TextWriter.Null);
+		Host.Execute("click Btn_Stage", System.IO.TextWriter.Null);
+		Host.Execute("click m_StageButtons[0]", System.IO.TextWriter.Null);
+		// The third toggle picks the revival booster (type 3), which Buy buys.
+		Host.Execute("click m_BuyItemButton[2]", System.IO.TextWriter.Null);
+		Host.Execute("click m_Lobby_GameStore/Btn_Buy", System.IO.TextWriter.Null);
 		TestServer.Run(() => PlayerInfo.Instance.m_BoosterItemInventory.Count == 1);
-		Assert.Equal(500, (int)server.Player["m_Money"]);
+		Assert.Equal(200, (int)server.Player["m_Money"]);
+		Assert.Equal(3, (int)server.Player["m_BoosterItemInventory"][0]["instantItemID"]);
 		Assert.Equal(1, (int)server.Player["m_BoosterItemInventory"][0]["amount"]);
-		Host.Execute("call StoreItem.StartNoodles", System.IO.TextWriter.Null);
+		Host.Execute("click m_Lobby_GameStore_StartButton", System.IO.TextWriter.Null);
 		TestServer.Run(() => (int)server.Player["m_Stamina"] == stamina - 1);
 		TestServer.Run(() => !UIManager.Instance.m_Lobby.activeSelf);
-		Assert.True(StoreItemManager.Instance.m_bHpUpItemUse);
+		Assert.Contains((int)StoreItemManager.eItemType.Revival, StoreItemManager.Instance.m_UseingItem.Cast<int>());
 		Assert.Equal(0, (int)server.Player["m_BoosterItemInventory"][0]["amount"]);
 		Assert.Equal(0, PlayerInfo.Instance.m_BoosterItemInventory[0].amount);
 	}
@@ -96,11 +98,16 @@ public class ShopTests
 		TestServer.Run(() => PlayerInfo.Instance.m_EquipedStance == "2");
 		Assert.Equal("2", (string)server.Player["m_EquipedStance"]);
 		UIManager.PopupDialog.OnClickOk();
-		drunken.OpenStanceInfo();
+		drunken.fistEnchantPlusButtonGo.SendMessage("OnClick");
 		UIManager.PopupItemInfo.OnClickEnchant();
 		Confirm(() => ItemManager.m_Stances["2"].m_UserInfo.level == 2);
 		Assert.Equal(5000 - 1200, (int)server.Player["m_Money"]);
 		Assert.Equal(2, (int)server.Player["m_StanceInfos"][1]["level"]);
+		// The back key closes the info popup, not the stance store beneath it.
+		UIManager.PopupDialog.OnClickOk();
+		Host.Execute("key Escape", System.IO.TextWriter.Null);
+		Assert.False(UIManager.PopupItemInfo.gameObject.activeSelf);
+		Assert.True(UIManager.Instance.m_Lobby_Stance.activeSelf);
 	}
 
 	[Fact]
@@ -136,6 +143,13 @@ public class ShopTests
 		Host.Execute("key Escape", System.IO.TextWriter.Null);
 		Assert.False(UI_SkillStore.Instance.m_UIInventoryMystique.activeSelf);
 		UIManager.Instance.UISet_ArtifactStore();
+		Assert.False(UI_SkillStore.Instance.m_UIInventoryMystique.activeSelf);
+		// Nor is it left open by the store's own back button.
+		Host.Execute("click Btn_Mystique", System.IO.TextWriter.Null);
+		Host.Execute("click Panel_SkillStore/m_Slots[0]", System.IO.TextWriter.Null);
+		Assert.True(UI_SkillStore.Instance.m_UIInventoryMystique.activeSelf);
+		Host.Execute("click Panel_SkillStore/Btn_Back", System.IO.TextWriter.Null);
+		Host.Execute("click Btn_Artifact", System.IO.TextWriter.Null);
 		Assert.False(UI_SkillStore.Instance.m_UIInventoryMystique.activeSelf);
 	}
 
@@ -214,18 +228,45 @@ public class ShopTests
 	{
 		using TestServer server = new TestServer();
 		Enter(server);
-		UIManager.Instance.OpenCashShop_Money();
+		// The limited offer that fits a new player opens at login. Its close asks first: the notice's cancel goes back to it, its OK
+		// leaves it on its icon with the countdown started on the server, and a tap on the icon opens it again.
+		GameObject offer = UIManager.Instance.m_PackgePopup;
+		Assert.True(offer.activeSelf);
+		Assert.Contains("Rookie Pack", Host.Screen());
+		Tap("m_PackgePopup/Btn_Close");
+		Tap("m_LimitCloseNotice/Btn_Cancel");
+		Assert.True(offer.activeSelf);
+		Tap("m_PackgePopup/Btn_Close");
+		Tap("m_LimitCloseNotice/Btn_Ok");
+		TestServer.Run(() => server.Server.Store.Section("limitPackageEnds").ContainsKey(PlayerInfo.Instance.m_PlayerID + "/21"));
+		Assert.False(offer.activeSelf);
+		Tap("m_LimitPackageIcon");
+		Assert.True(offer.activeSelf);
+		Tap("m_PackgePopup/Btn_Close");
+		Tap("m_LimitCloseNotice/Btn_Ok");
+		Tap("Btn_GoldShop");
 		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == Locale.Get("Gold") + "5000").OnClick();
 		Confirm(() => PlayerInfo.Instance.m_Money == 6000);
 		Assert.Equal(0, (int)server.Player["m_Cash"]);
 		UIManager.PopupDialog.OnClickOk();
-		UIManager.Instance.OpenCashShop_Cash();
+		Tap("m_Toggle[2]");
 		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == Locale.Get("Jade") + "100").OnClick();
 		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
 		Engine.Run(1f);
 		Assert.Equal(0, (int)server.Player["m_Cash"]);
 		Assert.Equal(0, PlayerInfo.Instance.m_Cash);
-		UIManager.Instance.OpenCashShop_Special();
+		UIManager.PopupDialog.OnClickOk();
+		// A package row opens its popup, whose Buy goes to billing too.
+		Tap("m_Toggle[3]");
+		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack").OnClick();
+		Tap("m_PackgePopup/Btn_Buy");
+		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
+		Tap("m_Toggle[4]");
 		Assert.Contains("Monthly Pass", Host.Screen());
+	}
+
+	static void Tap(string name)
+	{
+		Host.Execute("click " + name, System.IO.TextWriter.Null);
 	}
 }

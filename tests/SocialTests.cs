@@ -166,6 +166,12 @@ public class SocialTests
 
 		server.Login();
 		Assert.True(Array.Find(GameInfo.m_AchievementTable, a => a.index == 5).bIsDone);
+		// The lobby's button opens Play Games' achievements screen.
+		StringWriter log = new StringWriter();
+		Engine.Log = log;
+		Host.Execute("click Btn_Achievements", TextWriter.Null);
+		Engine.Log = Console.Out;
+		Assert.Contains("achievements screen", log.ToString());
 	}
 
 	[Fact]

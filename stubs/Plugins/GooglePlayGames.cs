@@ -1,5 +1,5 @@
 // Stand-in for the Google Play Games plug-in: a social platform whose local player signs in (unless SignInFails, as on a
-// device without Play Games) and whose reports are kept.
+// device without Play Games), whose reports are kept and whose screens say on the log which one opened.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -70,14 +70,17 @@ namespace GooglePlayGames
 
 		public void ShowAchievementsUI()
 		{
+			Debug.Log("Play Games: achievements screen");
 		}
 
 		public void ShowLeaderboardUI()
 		{
+			Debug.Log("Play Games: leaderboards screen");
 		}
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
+			Debug.Log("Play Games: leaderboard screen " + leaderboardId);
 		}
 	}
 
