@@ -23,7 +23,7 @@ public class LobbyTests
 		TestServer.Run(() => GameManager.Instance != null);
 	}
 
-	static void Click(string name)
+	internal static void Click(string name)
 	{
 		Host.Execute("click " + name, TextWriter.Null);
 	}

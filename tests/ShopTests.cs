@@ -233,23 +233,23 @@ public class ShopTests
 		GameObject offer = UIManager.Instance.m_PackgePopup;
 		Assert.True(offer.activeSelf);
 		Assert.Contains("Rookie Pack", Host.Screen());
-		Tap("m_PackgePopup/Btn_Close");
-		Tap("m_LimitCloseNotice/Btn_Cancel");
+		LobbyTests.Click("m_PackgePopup/Btn_Close");
+		LobbyTests.Click("m_LimitCloseNotice/Btn_Cancel");
 		Assert.True(offer.activeSelf);
-		Tap("m_PackgePopup/Btn_Close");
-		Tap("m_LimitCloseNotice/Btn_Ok");
+		LobbyTests.Click("m_PackgePopup/Btn_Close");
+		LobbyTests.Click("m_LimitCloseNotice/Btn_Ok");
 		TestServer.Run(() => server.Server.Store.Section("limitPackageEnds").ContainsKey(PlayerInfo.Instance.m_PlayerID + "/21"));
 		Assert.False(offer.activeSelf);
-		Tap("m_LimitPackageIcon");
+		LobbyTests.Click("m_LimitPackageIcon");
 		Assert.True(offer.activeSelf);
-		Tap("m_PackgePopup/Btn_Close");
-		Tap("m_LimitCloseNotice/Btn_Ok");
-		Tap("Btn_GoldShop");
+		LobbyTests.Click("m_PackgePopup/Btn_Close");
+		LobbyTests.Click("m_LimitCloseNotice/Btn_Ok");
+		LobbyTests.Click("Btn_GoldShop");
 		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == Locale.Get("Gold") + "5000").OnClick();
 		Confirm(() => PlayerInfo.Instance.m_Money == 6000);
 		Assert.Equal(0, (int)server.Player["m_Cash"]);
 		UIManager.PopupDialog.OnClickOk();
-		Tap("m_Toggle[2]");
+		LobbyTests.Click("m_Toggle[2]");
 		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == Locale.Get("Jade") + "100").OnClick();
 		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
 		Engine.Run(1f);
@@ -257,16 +257,11 @@ public class ShopTests
 		Assert.Equal(0, PlayerInfo.Instance.m_Cash);
 		UIManager.PopupDialog.OnClickOk();
 		// A package row opens its popup, whose Buy goes to billing too.
-		Tap("m_Toggle[3]");
+		LobbyTests.Click("m_Toggle[3]");
 		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack").OnClick();
-		Tap("m_PackgePopup/Btn_Buy");
+		LobbyTests.Click("m_PackgePopup/Btn_Buy");
 		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
-		Tap("m_Toggle[4]");
+		LobbyTests.Click("m_Toggle[4]");
 		Assert.Contains("Monthly Pass", Host.Screen());
-	}
-
-	static void Tap(string name)
-	{
-		Host.Execute("click " + name, System.IO.TextWriter.Null);
 	}
 }
