@@ -115,7 +115,17 @@ public static class Host
 			string[] field = arg.Split(' ', 2);
 			GameObject box = Find(field[0]);
 			if (box == null) { output.WriteLine("no active object " + field[0]); break; }
+			box.SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
 			box.GetComponent<UIInput>().value = field.Length > 1 ? field[1] : "";
+			break;
+		case "leave":
+			Engine.ApplicationPause(true);
+			Engine.Step();
+			break;
+		case "return":
+			if (arg == "signed-out") GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
+			Engine.ApplicationPause(false);
+			Engine.Step();
 			break;
 		case "button":
 			Engine.PressButton(arg);

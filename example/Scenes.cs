@@ -106,6 +106,13 @@ public static class Scenes
 		Button(Child(login.m_PanelLogin, "Btn_Guest"), login, "GuestLogin");
 		Child(login.m_PanelLogin, "Btn_Join", typeof(OpenUI)).GetComponent<OpenUI>().m_OpenUI = login.m_PanelJoin;
 		Button(Child(login.m_PanelJoin, "Btn_Ok"), login, "Join");
+		// The ID and password boxes on their panels, each with the label its text shows on (a password as stars); a tap empties it.
+		foreach (UIInput box in new[] { login.m_LabelID, login.m_LabelPW, login.m_JoinID, login.m_JoinPW, login.m_JoinConfirmPW })
+		{
+			box.transform.parent = (box == login.m_LabelID || box == login.m_LabelPW ? login.m_PanelLogin : login.m_PanelJoin).transform;
+			box.label = Child(box.gameObject, "Label", typeof(UILabel)).GetComponent<UILabel>();
+			box.gameObject.AddComponent<InputController>().m_Type = box == login.m_LabelID || box == login.m_JoinID ? InputController.eType.Normal : InputController.eType.Password;
+		}
 		Carry<ReporterGUI>(splash, "m_reporter").gameObject.AddComponent<GUIText>().gameObject.AddComponent<HUDFPS>();
 	}
 
@@ -225,7 +232,9 @@ public static class Scenes
 		Carry<UIRanking>(ui, "m_Lobby_Ranking");
 		Carry<UI_Mail>(ui, "m_UIPresent");
 		Button(Child(Carry<UI_LevelUp>(ui, "m_Levelup_Popup").gameObject, "Btn_Ok"), ui, "UISet_Levelup_Close").AddComponent<UIEscUnit>();
-		Carry<UI_Complete>(ui, "m_Complete");
+		// The complete notice closes by its button (a tutorial's target too), and so does the back key.
+		GameObject complete = Carry<UI_Complete>(ui, "m_Complete").gameObject;
+		BackButton(complete, Child(complete, "Btn_Ok", typeof(UIButton)));
 		Carry<Ui_InfinityTower_Result>(ui, "m_InfinityResult");
 		// The package offer: its close asks first in a notice, whose OK leaves the limited offer on its countdown icon and whose
 		// cancel goes back to the offer; a tap on the icon opens the offer again.
@@ -447,7 +456,10 @@ public static class Scenes
 		Button(Child(ui.m_Lobby, "Btn_Artifact"), ui, "UISet_ArtifactStore");
 		Button(Child(ui.m_Lobby, "Btn_GoldShop"), ui, "OpenCashShop_Money");
 		Button(Child(ui.m_Lobby, "Btn_CashShop"), ui, "OpenCashShop_Cash");
-		Button(Child(ui.m_Lobby, "Btn_Achievements"), ui, "OpenGPGAchievements");
+		// The Play Games group (Android's): achievements and leaderboards.
+		GameObject google = ui.m_Lobby.GetComponent<UI_OPMainLobby_Character>().m_BtnGoogle;
+		Button(Child(google, "Btn_Achievements"), ui, "OpenGPGAchievements");
+		Button(Child(google, "Btn_Leaderboards"), ui, "OpenGPGLeaderBoard");
 		UIItemInfo info = ui.m_ItemPopup;
 		Button(info.m_BtnEnchantFist, info, "OnClickEnchant");
 		Button(info.m_BtnEnchant, info, "OnClickEnchant");
@@ -551,9 +563,17 @@ public static class Scenes
 
 		UICashShop cash = ui.m_CashStore;
 		UICashShopUnit unit = cash.m_Template.AddComponent<UICashShopUnit>();
+		// The rows' package popup, shared by all (the limited offer's is the UIManager's), and their special popup, the shop's own.
 		Object.DestroyImmediate(unit.m_PackagePopup.gameObject);
-		unit.m_PackagePopup = ui.m_PackgePopup.GetComponent<UICashPackagePopup>();
-		unit.m_SpecialPopup.gameObject.SetActive(false);
+		unit.m_PackagePopup = Child(cash.gameObject, "PackagePopup", typeof(UICashPackagePopup)).GetComponent<UICashPackagePopup>();
+		unit.m_PackagePopup.gameObject.SetActive(false);
+		Object.DestroyImmediate(unit.m_SpecialPopup.gameObject);
+		unit.m_SpecialPopup = Carry<UICashSpecialPopup>(cash, "m_SpecialPopup");
+		foreach (MonoBehaviour popup in new MonoBehaviour[] { unit.m_PackagePopup, unit.m_SpecialPopup })
+		{
+			Button(Child(popup.gameObject, "Btn_Buy"), popup, "OnClickBuy");
+			BackButton(popup.gameObject);
+		}
 		Object.DestroyImmediate(unit.m_Unit_Special.gameObject);
 		unit.m_Unit_Special = Child(unit.m_Special, "Unit_Special", typeof(UICashShopUnit_Special)).GetComponent<UICashShopUnit_Special>();
 		BackButton(cash.gameObject);

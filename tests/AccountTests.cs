@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -87,6 +88,7 @@ public class AccountTests
 		Host.Execute("input m_JoinID kim", TextWriter.Null);
 		Host.Execute("input m_JoinPW pw1", TextWriter.Null);
 		Host.Execute("input m_JoinConfirmPW pw1", TextWriter.Null);
+		Assert.Equal(new[] { "kim", "***", "***" }, Host.Screen().Where(t => t == "kim" || t.Contains("pw1") || t == "***"));
 		Host.Execute("click m_PanelJoin/Btn_Ok", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		int playerID = (int)server.Server.Store.Accounts["kim"]["playerID"];

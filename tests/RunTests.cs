@@ -199,7 +199,12 @@ public class RunTests
 		Assert.Equal(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
 		Host.Execute("key Escape", TextWriter.Null);
 		Assert.False(TimeScaleManager.Instance.IsGamePause);
-		Host.Execute("key Escape", TextWriter.Null);
+		// Leaving the app pauses the run, which stays still after the return until Continue.
+		Host.Execute("leave", TextWriter.Null);
+		Assert.True(UIManager.Instance.m_InGame_Pause.gameObject.activeSelf);
+		Host.Execute("return", TextWriter.Null);
+		Engine.Run(2f);
+		Assert.Equal(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);
 		Host.Execute("click Btn_Continue", TextWriter.Null);
 		Engine.Run(1f);
 		Assert.NotEqual(x, Game.m_StreamManager.GetEnemyList()[0].Position.x);

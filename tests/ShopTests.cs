@@ -45,6 +45,11 @@ public class ShopTests
 		Assert.Equal(200, (int)server.Player["m_Money"]);
 		Assert.Equal(3, (int)server.Player["m_BoosterItemInventory"][0]["instantItemID"]);
 		Assert.Equal(1, (int)server.Player["m_BoosterItemInventory"][0]["amount"]);
+		// The purchase's notice closes by its button, leaving the store open.
+		Assert.Contains("Thank you for your purchase.", Host.Screen());
+		Host.Execute("click m_Complete/Btn_Ok", System.IO.TextWriter.Null);
+		Assert.False(UIManager.Instance.m_Complete.activeSelf);
+		Assert.True(UIManager.Instance.m_Lobby_GameStore.activeSelf);
 		Host.Execute("click m_Lobby_GameStore_StartButton", System.IO.TextWriter.Null);
 		TestServer.Run(() => (int)server.Player["m_Stamina"] == stamina - 1);
 		TestServer.Run(() => !UIManager.Instance.m_Lobby.activeSelf);
@@ -256,12 +261,23 @@ public class ShopTests
 		Assert.Equal(0, (int)server.Player["m_Cash"]);
 		Assert.Equal(0, PlayerInfo.Instance.m_Cash);
 		UIManager.PopupDialog.OnClickOk();
-		// A package row opens its popup, whose Buy goes to billing too.
+		// A package row opens the rows' own popup, with no limited-offer notice: its back button closes it, its Buy goes to billing too.
 		LobbyTests.Click("m_Toggle[3]");
 		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack").OnClick();
-		LobbyTests.Click("m_PackgePopup/Btn_Buy");
+		Assert.DoesNotContain(Locale.Get("LimitedPackageNotice1"), Host.Screen());
+		LobbyTests.Click("PackagePopup/Btn_Back");
+		Assert.False(UIManager.Instance.m_LimitCloseNotice.activeSelf);
+		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack").OnClick();
+		LobbyTests.Click("PackagePopup/Btn_Buy");
 		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
+		UIManager.PopupDialog.OnClickOk();
+		// A special row opens the shop's special popup with its name and price, whose Buy goes to billing.
 		LobbyTests.Click("m_Toggle[4]");
-		Assert.Contains("Monthly Pass", Host.Screen());
+		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_Unit_Special.m_LabelName.text == "Monthly Pass").OnClick();
+		Assert.Contains("Jade every day for 30 days", Host.Screen());
+		Assert.Contains("5,500", Host.Screen());
+		UIManager.PopupDialog.m_LabelText.text = "";
+		LobbyTests.Click("m_SpecialPopup/Btn_Buy");
+		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
 	}
 }

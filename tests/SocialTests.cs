@@ -128,6 +128,12 @@ public class SocialTests
 		float factor = DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.DaliyMissionRewardUp) ? DaliyEventManager.Instance.GetFactor() : 1f;
 		Answered(() => Money(server) == before + (int)(1000 * factor));
 		Assert.DoesNotContain(MissionManager.Instance.m_MissionList, m => m.m_missionID == 1);
+		// The back key closes the reward's notice, not the missions beneath it.
+		Engine.Step();
+		Assert.Contains("Mission reward received!", Host.Screen());
+		Host.Execute("key Escape", TextWriter.Null);
+		Assert.False(UIManager.Instance.m_Complete.activeSelf);
+		Assert.True(missions.gameObject.activeSelf);
 		// The check-in mission, done at login, gives its exp (an ExpPoint reward).
 		Engine.Step();
 		Host.Execute("click m_MissionButtion_Icon", TextWriter.Null);
@@ -166,12 +172,25 @@ public class SocialTests
 
 		server.Login();
 		Assert.True(Array.Find(GameInfo.m_AchievementTable, a => a.index == 5).bIsDone);
-		// The lobby's button opens Play Games' achievements screen.
+		// The lobby's Google group (not the iOS one) opens Play Games' screens, from which a return still signed in stays in
+		// the lobby and one signed out goes back to the splash.
+		UI_OPMainLobby_Character lobby = UI_OPMainLobby_Character.Instance;
+		Assert.True(lobby.m_BtnGoogle.activeSelf);
+		Assert.False(lobby.m_BtniOS.activeSelf);
 		StringWriter log = new StringWriter();
 		Engine.Log = log;
+		Host.Execute("click Btn_Leaderboards", TextWriter.Null);
+		Host.Execute("return", TextWriter.Null);
+		Engine.Run(2f);
+		Assert.Equal("GameScene01_test1", Application.loadedLevelName);
 		Host.Execute("click Btn_Achievements", TextWriter.Null);
+		Host.Execute("return signed-out", TextWriter.Null);
+		Engine.Run(1f);
 		Engine.Log = Console.Out;
-		Assert.Contains("achievements screen", log.ToString());
+		Assert.Contains("Play Games: leaderboards screen", log.ToString());
+		Assert.Contains("Play Games: achievements screen", log.ToString());
+		Assert.Equal("SplashScene01", Application.loadedLevelName);
+		Assert.Equal(-1, PlayerInfo.Instance.m_PlayerID);
 	}
 
 	[Fact]

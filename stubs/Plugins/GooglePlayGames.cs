@@ -1,5 +1,6 @@
 // Stand-in for the Google Play Games plug-in: a social platform whose local player signs in (unless SignInFails, as on a
-// device without Play Games), whose reports are kept and whose screens say on the log which one opened.
+// device without Play Games), whose reports are kept and whose screens say on the log which one opened. A screen is
+// another app, so opening one sends the game to the background; the player may sign out there (SignOut).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -71,16 +72,19 @@ namespace GooglePlayGames
 		public void ShowAchievementsUI()
 		{
 			Debug.Log("Play Games: achievements screen");
+			Engine.ApplicationPause(true);
 		}
 
 		public void ShowLeaderboardUI()
 		{
 			Debug.Log("Play Games: leaderboards screen");
+			Engine.ApplicationPause(true);
 		}
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
 			Debug.Log("Play Games: leaderboard screen " + leaderboardId);
+			Engine.ApplicationPause(true);
 		}
 	}
 

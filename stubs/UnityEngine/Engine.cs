@@ -120,6 +120,13 @@ namespace UnityEngine
 			Resources.s_Cache.Clear();
 		}
 
+		// The app going to the background (true) or coming back (false): every active script gets OnApplicationPause, as in Unity.
+		public static void ApplicationPause(bool pause)
+		{
+			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				if (mb.m_Running && !mb.m_Destroyed) Send(mb, "OnApplicationPause", pause);
+		}
+
 		public static void PressKey(KeyCode key) { Input.s_Pressed.Add(key); }
 		public static void Touch(Vector3 screenPosition) { Input.s_Touches.Add(screenPosition); }
 
