@@ -263,11 +263,12 @@ public class ShopTests
 		UIManager.PopupDialog.OnClickOk();
 		// A package row opens the rows' own popup, with no limited-offer notice: its back button closes it, its Buy goes to billing too.
 		LobbyTests.Click("m_Toggle[3]");
-		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack").OnClick();
+		UICashShopUnit starter = Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack");
+		starter.OnClick();
 		Assert.DoesNotContain(Locale.Get("LimitedPackageNotice1"), Host.Screen());
 		LobbyTests.Click("PackagePopup/Btn_Back");
 		Assert.False(UIManager.Instance.m_LimitCloseNotice.activeSelf);
-		Object.FindObjectsOfType<UICashShopUnit>().First(x => x.m_LabelName.text == "Starter Pack").OnClick();
+		starter.OnClick();
 		LobbyTests.Click("PackagePopup/Btn_Buy");
 		Assert.Equal(Locale.Get("~PurchaseFailed"), UIManager.PopupDialog.m_LabelText.text);
 		UIManager.PopupDialog.OnClickOk();

@@ -129,7 +129,6 @@ public class SocialTests
 		Answered(() => Money(server) == before + (int)(1000 * factor));
 		Assert.DoesNotContain(MissionManager.Instance.m_MissionList, m => m.m_missionID == 1);
 		// The back key closes the reward's notice, not the missions beneath it.
-		Engine.Step();
 		Assert.Contains("Mission reward received!", Host.Screen());
 		Host.Execute("key Escape", TextWriter.Null);
 		Assert.False(UIManager.Instance.m_Complete.activeSelf);

@@ -71,19 +71,23 @@ namespace GooglePlayGames
 
 		public void ShowAchievementsUI()
 		{
-			Debug.Log("Play Games: achievements screen");
-			Engine.ApplicationPause(true);
+			Show("achievements screen");
 		}
 
 		public void ShowLeaderboardUI()
 		{
-			Debug.Log("Play Games: leaderboards screen");
-			Engine.ApplicationPause(true);
+			Show("leaderboards screen");
 		}
 
 		public void ShowLeaderboardUI(string leaderboardId)
 		{
-			Debug.Log("Play Games: leaderboard screen " + leaderboardId);
+			Show("leaderboard screen " + leaderboardId);
+		}
+
+		// A screen of Play Games opens over the game, which goes to the background.
+		static void Show(string screen)
+		{
+			Debug.Log("Play Games: " + screen);
 			Engine.ApplicationPause(true);
 		}
 	}
