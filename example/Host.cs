@@ -26,12 +26,16 @@ public static class Host
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
+	// "name#2" is the second active object of that name or path, in hierarchy order.
 	public static GameObject Find(string nameOrPath)
 	{
+		int mark = nameOrPath.LastIndexOf('#'), place;
+		if (mark <= 0 || !int.TryParse(nameOrPath.Substring(mark + 1), out place)) place = 1;
+		else nameOrPath = nameOrPath.Substring(0, mark);
 		foreach (GameObject go in Hierarchy(true))
 		{
 			string path = PathOf(go.transform);
-			if (go.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath)) return go;
+			if ((go.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath)) && --place == 0) return go;
 		}
 		return null;
 	}
