@@ -413,16 +413,7 @@ public class GameInfo
         public int TimeLimit;
     }
 
-	public static Dictionary<int,EnchantStanceUpgradeInfo>[] m_dicEnchantStanceUpgradeinfoTable = new Dictionary<int,EnchantStanceUpgradeInfo>[9] {
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> (),
-																																					new Dictionary<int,EnchantStanceUpgradeInfo> () };
+	public static Dictionary<int,EnchantStanceUpgradeInfo>[] m_dicEnchantStanceUpgradeinfoTable = new Dictionary<int,EnchantStanceUpgradeInfo>[9];
 	public class EnchantStanceUpgradeInfo
 	{
 		public int stanceId;
@@ -445,7 +436,7 @@ public class GameInfo
 		{
 			if(_clientVersion == 0)
 			{
-				_clientVersion = float.Parse(CurrentBundleVersion.version);
+				_clientVersion = float.Parse(CurrentBundleVersion.version, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			return _clientVersion;
 		}
@@ -636,6 +627,11 @@ public class GameInfo
 							m_dicEnchantStanceUpgradeinfoTable[info.stanceId] = new Dictionary<int, EnchantStanceUpgradeInfo>();
 						m_dicEnchantStanceUpgradeinfoTable[info.stanceId].Add(info.totalStep, info);
 					}
+				}
+				for(int i = 0; i < m_dicEnchantStanceUpgradeinfoTable.Length; ++i)
+				{
+					if(m_dicEnchantStanceUpgradeinfoTable[i] == null)
+						m_dicEnchantStanceUpgradeinfoTable[i] = new Dictionary<int, EnchantStanceUpgradeInfo>();
 				}
 			});
 		}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -37,5 +38,23 @@ public class StartTests
 		Host.Execute("load SplashScene01", TextWriter.Null);
 		Engine.Run(1f);
 		Assert.Contains("30.00 FPS", Host.Screen());
+	}
+
+	// A device whose decimal separator is a comma reads the build's version as the same number,
+	// so the version gates pick the same branches (the server's protocol version among them).
+	[Fact]
+	public void ACommaDecimalDeviceStartsAtTheBuildsVersion()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+		try
+		{
+			Boot(false);
+			Assert.Equal(23, ServerManager.version);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
