@@ -50,8 +50,10 @@ public class BannerAd : MonoBehaviour
 		// With ifNotLoaded true, only a banner that has not yet loaded is destroyed; with false,
 		// it is destroyed regardless.
 		if(bannerView != null)
-			if(!ifNotLoaded || !bannerView.isLoaded)
+			if(!ifNotLoaded || !bannerView.isLoaded){
 				bannerView.Destroy();
+				bannerView = null;
+			}
 	}
 	
 	void OnEnable()
@@ -87,7 +89,7 @@ public class BannerAd : MonoBehaviour
 	/// <param name="posY">Position y.</param>
 	public void ShowGameTipAdmobBanner(int width, int hight, float posX, float posY){
 		if (bannerView != null) {
-			bannerView.Hide ();
+			bannerView.Destroy ();
 		}
 		
 		// Offsets are measured from the screen centre with integer halving. For example, on

@@ -2,8 +2,8 @@
  * Lazily created singleton that builds and loads every banner and interstitial with one shared
  * AdRequest. The Instance getter runs Init once; Init reads the Android device ID and builds that
  * request, so NewBanner and NewInterstitial must be reached through Instance. Each factory keeps
- * only its latest ad in a static field. It hides the previous banner, or destroys the previous
- * interstitial, before creating the next one.
+ * only its latest ad in a static field. It destroys the previous banner or interstitial before
+ * creating the next one.
  */
 using System;
 using System.Security.Cryptography;
@@ -72,7 +72,7 @@ public class GoogleAdManager
 
 	public BannerView NewBanner(BannerAd.Size size, AdPosition position){
 		if (bannerView != null) {
-			bannerView.Hide ();
+			bannerView.Destroy ();
 		}
 		AdSize adSize;
 		// Maps the enum to the library size, for example Leaderboard to AdSize.Leaderboard.

@@ -55,6 +55,14 @@ public class SmallJobTests
 			Assert.True(BannerAd.bannerView.isShown);
 			Host.Execute("button SmartBanner", TextWriter.Null);
 			Assert.False(BannerAd.bannerView.isShown);
+			// A new preload destroys the banner before it; a destroyed preload is built anew when shown.
+			GoogleMobileAds.Api.BannerView banner = BannerAd.bannerView;
+			BannerAd smartBanner = Object.FindObjectOfType<GoogleAdsTest>().smartBanner.GetComponent<BannerAd>();
+			smartBanner.Prepare();
+			Assert.False(banner.isLoaded);
+			smartBanner.DestroyPreloadedAd(false);
+			Host.Execute("button SmartBanner", TextWriter.Null);
+			Assert.True(BannerAd.bannerView.isLoaded);
 			PlayerInfo.Instance.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
 			UIManager.Instance.UI_GameStart3();
 			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
