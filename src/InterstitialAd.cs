@@ -60,6 +60,7 @@ public class InterstitialAd : MonoBehaviour
 	public static void Destroy(){
 		if (Instance != null && Instance.interstitial != null) {
 			Instance.interstitial.Destroy ();
+			Instance.interstitial = null;
 		}
 	}
 	
@@ -79,6 +80,9 @@ public class InterstitialAd : MonoBehaviour
 		
 		if (Instance.interstitial != null) {
 			Debug.Log ("InterstitialAd.OnEnable:" + Instance.interstitial.IsLoaded ());
+			Instance.interstitial.AdClosed -= Instance.Close;
+			Instance.interstitial.AdFailedToLoad -= Instance.Close;
+			Instance.interstitial.AdLeftApplication -= Instance.Close;
 			Instance.interstitial.AdClosed += Instance.Close;
 			Instance.interstitial.AdFailedToLoad += Instance.Close;
 			Instance.interstitial.AdLeftApplication += Instance.Close;

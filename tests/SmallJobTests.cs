@@ -63,6 +63,10 @@ public class SmallJobTests
 			smartBanner.DestroyPreloadedAd(false);
 			Host.Execute("button SmartBanner", TextWriter.Null);
 			Assert.True(BannerAd.bannerView.isLoaded);
+			// An interstitial destroyed before a Show is loaded anew, shown, and the next one loaded.
+			InterstitialAd.Destroy();
+			InterstitialAd.Show();
+			Assert.True(InterstitialAd.Instance.IsLoaded());
 			PlayerInfo.Instance.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
 			UIManager.Instance.UI_GameStart3();
 			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
