@@ -44,7 +44,7 @@ public class AdColonyAdManager : MonoBehaviour
     void OnVideoFinished(bool ad_shown)
     {
         Debug.Log("AdColony Finished.");
-        VideoAdCallback(true);
+        VideoAdCallback(ad_shown);
     }
 
     public bool IsVideoAvailable
