@@ -55,6 +55,18 @@ public class SmallJobTests
 			Assert.True(BannerAd.bannerView.isShown);
 			Host.Execute("button SmartBanner", TextWriter.Null);
 			Assert.False(BannerAd.bannerView.isShown);
+			// A new preload destroys the banner before it; a destroyed preload is built anew when shown.
+			GoogleMobileAds.Api.BannerView banner = BannerAd.bannerView;
+			BannerAd smartBanner = Object.FindObjectOfType<GoogleAdsTest>().smartBanner.GetComponent<BannerAd>();
+			smartBanner.Prepare();
+			Assert.False(banner.isLoaded);
+			smartBanner.DestroyPreloadedAd(false);
+			Host.Execute("button SmartBanner", TextWriter.Null);
+			Assert.True(BannerAd.bannerView.isLoaded);
+			// An interstitial destroyed before a Show is loaded anew, shown, and the next one loaded.
+			InterstitialAd.Destroy();
+			InterstitialAd.Show();
+			Assert.True(InterstitialAd.Instance.IsLoaded());
 			PlayerInfo.Instance.m_TutorialState = (int)PlayerInfo.eTutorialStep.END;
 			UIManager.Instance.UI_GameStart3();
 			TestServer.Run(() => GameManager.Instance != null && GameManager.Instance.m_IsGameStart);
