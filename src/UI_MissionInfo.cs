@@ -192,7 +192,7 @@ public class UI_MissionInfo : MonoBehaviour
     {
         #region 보상처리
 
-        if (m_AchieveInfo != null)
+        if (m_AchieveInfo != null && !m_AchieveInfo.bIsDone)
         {
             UIManager.ShowWaitMessage(true);
             PlayerInfo.Instance.AchievementReward(m_AchieveInfo.index, (p, success) => 
