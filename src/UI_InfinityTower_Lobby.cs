@@ -253,10 +253,7 @@ public class UI_InfinityTower_Lobby : MonoBehaviour
 
 			PlayerInfo.Instance.CharacterList((HttpNetwork.Packet p, bool success) =>
 			{
-				if (success)
-				{
-					IsStanceList = false;
-				}
+				IsStanceList = false;
 			});
 		}
 		else
@@ -362,10 +359,12 @@ public class UI_InfinityTower_Lobby : MonoBehaviour
 		IsGameStart = true;
 		if(PlayerInfo.Instance.InfinityUserInfo.Floor > Config.m_InfinityTower.Length -1)
 		{
+			IsGameStart = false;
 			return;
 		}
 		PlayerInfo.Instance.InfinityTowerGameStart((HttpNetwork.Packet p, bool success) =>
 		{
+			IsGameStart = success;
 			if (success) 	
 			{
 				GAHelper.GAScreen("InfinityT Enter",0);
