@@ -139,13 +139,13 @@ public class UIHUD : MonoBehaviour
 		}
 		else
 		{
-			if (!m_LabelScore.transform.parent.gameObject.activeSelf)
+			if (GameMode.GameModeSet == 1 && !m_LabelScore.transform.parent.gameObject.activeSelf)
 			{
 				m_LabelScore.transform.parent.gameObject.SetActive(true);
 				m_LabelMoney.transform.parent.gameObject.SetActive(true);
 			}
 			m_LabelScore.text = string.Format("{0:#,##0}", RewardManager.Instance.RewardScore);
-			m_LabelMoney.text = string.Format("{0:#,##0}", RewardManager.Instance.RewardMoney);
+			m_LabelMoney.text = string.Format("{0:#,##0}", RewardManager.Instance.RewardMoney / 1000);
 		}
 		
 		SetKillCountLable();

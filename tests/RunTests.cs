@@ -269,6 +269,8 @@ public class RunTests
 		Assert.Equal(Game.m_Hero.fLifeMax - 2f / Config.Instance.hpConsume, Game.m_Hero.Life, 1);
 		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 10 || UIManager.PopupRevival.gameObject.activeSelf);
 		Assert.True(BonusManager.IsActive);
+		Engine.Step();
+		Assert.Equal((RewardManager.Instance.RewardMoney / 1000).ToString("#,##0"), UIHUD.Instance.m_LabelMoney.text);
 		float speed = Game.m_StreamManager.Speed;
 		Fight(() => Game.TotalKillCount >= Game.m_StreamManager.EnemyMax + 20);
 		Assert.True(Game.m_StreamManager.Speed > speed);
