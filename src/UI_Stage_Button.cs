@@ -48,7 +48,8 @@ public class UI_Stage_Button : MonoBehaviour {
 
 		if(isOpen)
 			lockStage = index;
-		UIManager.Instance.m_Lobby_GameStore_StartButton.isEnabled = !isOpen;
+		if(m_Index == UIManager.Instance.m_iMapStart)
+			UIManager.Instance.m_Lobby_GameStore_StartButton.isEnabled = isOpen;
 
 		m_PerfectMark.SetActive(false);
         m_ClearMark.SetActive(false);
