@@ -326,7 +326,7 @@ public class UI_OPMainLobby_Character : MonoBehaviour
 
     public void SetPresentLable()
     {
-		if ( PlayerInfo.Instance.m_lotteryPoint < 1000) {
+		if ( PlayerInfo.Instance.m_lotteryPoint < 10 * Config.Instance.usePresentPoint) {
 			int cnt = (int)(PlayerInfo.Instance.m_lotteryPoint / Config.Instance.usePresentPoint);
 			if(cnt > 0)
             {
@@ -337,11 +337,11 @@ public class UI_OPMainLobby_Character : MonoBehaviour
             {
 				m_NewPresent.SetActive (false);
 			}
-			m_Presentpercent.text = (PlayerInfo.Instance.m_lotteryPoint % Config.Instance.usePresentPoint).ToString () + "/100";
+			m_Presentpercent.text = (PlayerInfo.Instance.m_lotteryPoint % Config.Instance.usePresentPoint).ToString () + "/" + Config.Instance.usePresentPoint;
 		} else {
 			m_NewPresent.SetActive (true);
 			m_PresentPoint.text = "10";
-			m_Presentpercent.text = "0/100";
+			m_Presentpercent.text = "0/" + Config.Instance.usePresentPoint;
 		}
 
         if (GameInfo.ClientVersion >= 4.5f)
