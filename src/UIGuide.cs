@@ -95,6 +95,7 @@ public class UIGuide : MonoBehaviour {
 			m_LeftOn.SetActive(false);
 			m_RightOn.SetActive(false);
 
+			m_Hit.SetActive(false);
 			m_Miss.SetActive(true);
 			m_MissGuide.SetActive(true);
 		}

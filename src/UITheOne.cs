@@ -49,7 +49,7 @@ public class UITheOne : MonoBehaviour
 	{
 		m_TheOneArrow.SetActive (true);
 		float fdir = (bRight) ? 1.0f : -1.0f;
-		m_TheOneArrow.transform.localPosition = new Vector2 (150 * fdir, m_TheOneArrow.transform.position.y);
+		m_TheOneArrow.transform.localPosition = new Vector2 (150 * fdir, m_TheOneArrow.transform.localPosition.y);
 		fdir = (bRight) ? 0.0f : 180;
 		m_TheOneArrow.transform.rotation = Quaternion.Euler (0, fdir, 0);
 	}
@@ -74,6 +74,7 @@ public class UITheOne : MonoBehaviour
 	public void SetTheOneProgress_Bar(float fTime)
 	{
 		Init_Bar();
+		m_Skill = null;
 		m_fSkillTime = fTime;
 		m_fSkillStartTime = fTime;
 	}
