@@ -286,8 +286,9 @@ public class UISlotMystique : UISlotEquip
     int curPrice;
     /// <summary>
     /// Chooses the currency from the lock overlay, matching the branches in CheckLock. Unlocked
-    /// uses game money at buyValue. Locked uses premium cash at limitBuyValue. It also stores the
-    /// currency and price that ConsumeMoney will charge.
+    /// uses game money at buyValue. Locked uses premium cash at limitBuyValue. Either is reduced by
+    /// saleFactor percent, as CheckLock shows it. It also stores the currency and price that
+    /// ConsumeMoney will charge.
     /// </summary>
     private bool CheckPrice()
     {
@@ -306,6 +307,7 @@ public class UISlotMystique : UISlotEquip
             curPrice = m_BuyItemInfo.limitBuyValue;
             currPriceType = GameInfo.PriceType.Cash;
         }
+        curPrice = (int)(curPrice * (1f - m_BuyItemInfo.saleFactor / 100f));
         // Equal balance is enough. For example, 500 money against a buyValue of 500 passes.
         return havePrice >= curPrice;
     }

@@ -127,6 +127,13 @@ public class ShopTests
 		slot.OnClickBuy();
 		Confirm(() => PlayerInfo.Instance.m_MystiqueInfos.Count == 1);
 		Assert.Equal(0, (int)server.Player["m_Money"]);
+		// A skill on sale, still locked by level, is bought for the jade its reduced price shows.
+		Give(server, 0, 95);
+		UISlotMystique sale = Object.FindObjectsOfType<UISlotMystique>().First(x => x.m_Item.m_Info.index == "104");
+		Assert.Equal("90", sale.m_LabelPrice.text);
+		sale.OnClickBuy();
+		Confirm(() => PlayerInfo.Instance.m_MystiqueInfos.Count == 2);
+		Assert.Equal(5, (int)server.Player["m_Cash"]);
 		// Chosen from the enchant button (slot number 3), the equip goes to a slot not open, and is refused.
 		UI_SkillStore.Instance.OnClickEnchant();
 		slot.OnClickEquip();
