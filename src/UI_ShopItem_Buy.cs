@@ -385,6 +385,8 @@ public class UI_ShopItem_Buy : MonoBehaviour {
                         {
                             UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
                             m_ResultEffect.SetActive(false);
+                            StopAllCoroutines();
+                            SoundManager.Instance.SetPlayLoop(false, "Gotcha_001");
                         }
                     });
         }

@@ -183,8 +183,18 @@ public class ShopTests
 			UIManager.Instance.UISet_ArtifactStore();
 			Host.Execute("click Panel_SkillStore/m_ArtifactBuyButton", System.IO.TextWriter.Null);
 			Engine.Step();
+			// A draw the server refuses (the gold was spent elsewhere) leaves no wait behind: the next result shows after its own box.
+			server.Player["m_Money"] = 0;
+			UI_ShopItem_Buy.Instance.NomalBuyItem();
+			Confirm(() => UIManager.PopupDialog.m_OneBtn.activeSelf);
+			Assert.Equal("Not enough gold.", UIManager.PopupDialog.m_LabelText.text);
+			UIManager.PopupDialog.OnClickOk();
+			Engine.Run(3f);
+			server.Player["m_Money"] = 10000;
 			UI_ShopItem_Buy.Instance.NomalBuyItem();
 			Confirm(() => PlayerInfo.Instance.m_ArtifactInfos.Count == 1);
+			Engine.Run(2.5f);
+			Assert.False(UI_ShopItem_Buy.Instance.m_UIBuyResult.gameObject.activeSelf);
 			int money = (int)server.Player["m_Money"];
 			Assert.InRange(money, 8001, 9999);
 			Item item = ItemManager.m_Artifacts.Values.First();
