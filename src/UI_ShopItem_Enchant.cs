@@ -228,10 +228,18 @@ public class UI_ShopItem_Enchant : MonoBehaviour
 
                         AchieveManager.AddAchievementStep(AchieveManager.eType.Enchant);
 
-                        
+                        // 인챈트 +1 완성시
+                        MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Enchant, m_Item.m_Info);
+
+                        // 인챈트 5단계 달성시
+                        if (ItemManager.GetItem(m_Item.m_UserInfo.id, m_Item.m_ItemType).IsFullEnchant == true)
+                        {
+                            MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.EnchantFull, m_Item.m_Info);
+                        }
                     }
                     else
                     {
+                        m_bResponseOK = true;
                         UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE, null);
                     }
                 };
@@ -247,17 +255,6 @@ public class UI_ShopItem_Enchant : MonoBehaviour
                 {
                     PlayerInfo.Instance.UpgradeArtifact(m_Item.m_UserInfo.id, iPriceType, iEnchantPro, action);
                 }
-
-                // 인챈트 +1 완성시
-
-                MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.Enchant, m_Item.m_Info);
-
-
-                // 인챈트 5단계 달성시
-                if (m_Item.IsFullEnchant == true)
-                {
-                    MissionManager.Instance.CheckOutGameMission(MissionManager.eMissionType2.EnchantFull, m_Item.m_Info);
-                }                
             }
         });
 

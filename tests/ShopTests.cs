@@ -213,10 +213,19 @@ public class ShopTests
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 			UIManager.PopupItemInfo.OnClickEnchant();
 			UI_SkillStore.Instance.m_UIInventoryArtifact.SetActive(false);
-			UI_SkillStore.Instance.m_UIItemEnchant.MoneyEnchant();
+			UI_ShopItem_Enchant enchant = UI_SkillStore.Instance.m_UIItemEnchant;
+			// An enchant the server refuses counts toward no mission, and leaves the panel free to leave and enchant again.
+			server.Player["m_Money"] = 0;
+			enchant.MoneyEnchant();
+			Confirm(() => UIManager.PopupDialog.m_OneBtn.activeSelf);
+			Assert.Equal("Not enough gold.", UIManager.PopupDialog.m_LabelText.text);
+			UIManager.PopupDialog.OnClickOk();
+			TestServer.Run(() => enchant.m_ExitButton.enabled && enchant.IsPossibility());
+			Assert.Equal(0, MissionManager.Instance.m_MissionList.Find(x => x.m_Info.missionType2 == "Enchant").m_Count);
+			server.Player["m_Money"] = money;
+			enchant.MoneyEnchant();
 			Confirm(() => (int)server.Player["m_Money"] == money - item.EnchantPrice);
 			// The result shows after the wait, and once it closes a second enchant runs.
-			UI_ShopItem_Enchant enchant = UI_SkillStore.Instance.m_UIItemEnchant;
 			TestServer.Run(() => enchant.m_EnchantSuccess.activeSelf || enchant.m_EnchantFail.activeSelf);
 			Assert.Equal(enchant.m_EnchantSuccess.activeSelf ? 2 : 1, (int)server.Player["m_ArtifactInfos"][0]["level"]);
 			Assert.True(enchant.m_ExitButton.enabled);
@@ -224,8 +233,21 @@ public class ShopTests
 			money = (int)server.Player["m_Money"];
 			enchant.MoneyEnchant();
 			Confirm(() => (int)server.Player["m_Money"] < money);
-			money = (int)server.Player["m_Money"];
 			TestServer.Run(enchant.IsPossibility);
+			// Enchanted from the last level (as raised elsewhere), the upgrade that makes it full counts the full enchant's mission.
+			Give(server, 200000, 10);
+			server.Player["m_ArtifactInfos"][0]["level"] = PlayerInfo.Instance.m_ArtifactInfos[0].level = GameInfo.m_EnchantPriceTable.Length;
+			ItemManager.CreateInven();
+			enchant.SetItem(ItemManager.m_Artifacts.Values.First());
+			for (int i = 0; i < 30 && !ItemManager.m_Artifacts.Values.First().IsFullEnchant; i++)
+			{
+				money = (int)server.Player["m_Money"];
+				enchant.MoneyEnchant();
+				Confirm(() => (int)server.Player["m_Money"] < money);
+				TestServer.Run(enchant.IsPossibility);
+			}
+			Assert.True(MissionManager.Instance.m_MissionList.Find(x => x.m_Info.missionType2 == "EnchantFull").m_bSuccess);
+			money = (int)server.Player["m_Money"];
 			Host.Execute("click Panel_SkillStore/m_Slots[0]", System.IO.TextWriter.Null);
 			Object.FindObjectsOfType<UI_ShopItem_SelectAritifact>().First(x => x.m_Item != null).Open_Control_Panel();
 			Host.Execute("click m_ItemPopup/m_BtnSell", System.IO.TextWriter.Null);
