@@ -89,6 +89,8 @@ public class UICashPackagePopup : MonoBehaviour {
 			}
 			
 			m_LabelDesc.text = Locale.Get("~BuyThis", Locale.Get(m_Info.name));
+			m_LimitedPakageNotice1.text = string.Empty;
+			m_LimitedPakageNotice2.text = string.Empty;
 
 			if(m_Info.productType == UICashShop.eType.Package.ToString() && m_Info.IsShow)
 			{

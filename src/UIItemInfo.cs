@@ -258,6 +258,10 @@ public class UIItemInfo : MonoBehaviour
                         gameObject.SetActive(false);
                         UIManager.Instance.OpenCompletePopUp(Locale.Get("SellOk"), true);
                     }
+                    else
+                    {
+                        UIManager.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+                    }
                 });
             }
         });

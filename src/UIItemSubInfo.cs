@@ -51,6 +51,8 @@ public class UIItemSubInfo : MonoBehaviour
             Skill skill = m_Item.GetPassiveSkill("HP");
             string strTemp = (skill == null) ? string.Empty : skill.GetValue(Skill.eEnchantType.Value1, lvl).ToString();
             string strBuff = string.Empty;
+            if (m_LabelStatValue != null) 
+                m_LabelStatValue.text = strTemp;
             bool bEnter = true;
             foreach (Skill abilitySkill in m_Item.m_AbilityList)
             {
@@ -79,7 +81,7 @@ public class UIItemSubInfo : MonoBehaviour
             if (m_LabelEffect != null) 
                 m_LabelEffect.text = strBuff;
             if (m_LabelTotalDesc != null) 
-                m_LabelTotalDesc.text = (strTemp != "0") ? (strStat + " : " + strTemp + ", " + strBuff) : strBuff; // 스탯+버프 한번에 설명이 필요한 경우에 사용
+                m_LabelTotalDesc.text = (strTemp != "0" && strTemp != string.Empty) ? (strStat + " : " + strTemp + ", " + strBuff) : strBuff; // 스탯+버프 한번에 설명이 필요한 경우에 사용
         }
         else
         {
