@@ -410,19 +410,19 @@ public class SpecialAttackManager : MonoBehaviour
 		if(null != pEnemy)
         {
 			pEnemy.CurColor = pEnemy.BaseColor;
-		}
 
-		EffectManager.Instance.SetEffectDelayStrikeWave(pEnemy.m_HitPosition);
-		pEnemy.AssaultRigidbody_effect(); // Rigidbody 켜주기
-		
-		int iScore = 0;
-		iScore = GameInfo.GetScore(pEnemy.EnemyType.ToString(), 1==GameMode.GameModeSet);
-		
-		if( 0 != UIGuide_Smash.Instance.m_fSmashVector )
-		{
-			iScore = iScore + (int)(iScore*UIGuide_Smash.Instance.m_fSmashVector);
+			EffectManager.Instance.SetEffectDelayStrikeWave(pEnemy.m_HitPosition);
+			pEnemy.AssaultRigidbody_effect(); // Rigidbody 켜주기
+			
+			int iScore = 0;
+			iScore = GameInfo.GetScore(pEnemy.EnemyType.ToString(), 1==GameMode.GameModeSet);
+			
+			if( 0 != UIGuide_Smash.Instance.m_fSmashVector )
+			{
+				iScore = iScore + (int)(iScore*UIGuide_Smash.Instance.m_fSmashVector);
+			}
+			SpecialAttackReward(eType.Smash, iScore);
 		}
-		SpecialAttackReward(eType.Smash, iScore);
 		
 		GameManager.Instance.SetSpecialMode(false, true, false );
 		GameManager.Instance.SetStreamStop(false);

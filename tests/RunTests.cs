@@ -514,7 +514,14 @@ public class RunTests
 		Assert.True(target.IsDeath);
 		Assert.False(Game.m_StreamManager.m_bStreamStop);
 		Assert.Equal(score + GameInfo.GetScore(target.EnemyType.ToString(), true), RewardManager.Instance.RewardScore);
-		// A hero with the Freezing skill uses it at a strike: its frozen effect turns with him and his super begins.
+		// A run quit while a smash waits for its tap leaves the stream running again when the smash runs out.
+		Fight(() => SpecialAttackManager.Instance.IsSmashActive);
+		Host.Execute("key Escape", TextWriter.Null);
+		Host.Execute("click Btn_Quit", TextWriter.Null);
+		TestServer.Run(() => !SpecialAttackManager.Instance.IsSmashActive);
+		Assert.False(Game.m_StreamManager.m_bStreamStop);
+		// In the next run, a hero with the Freezing skill uses it at a strike: its frozen effect turns with him and his super begins.
+		Start(server, UIManager.eStoreType.Survival, 0);
 		SkillManager.Instance.EquipSkill(new Skill(new GameInfo.SkillInfo { action = "Freezing", activeType = "Attack", enchantType = "None" }, 1, "100"));
 		Fight(() => SkillManager.Instance.IsSuper);
 	}
