@@ -144,6 +144,9 @@ public class CharacterPool
 
     public static GameObject Instantiate(GameObject original)
     {
+        if (original != m_template)
+            while (m_pool.Count > 0)
+                Destroy(m_pool.Dequeue());
         m_template = original;
         if (m_pool.Count == 0)
             Refill(m_poolCount);

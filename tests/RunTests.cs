@@ -212,6 +212,20 @@ public class RunTests
 		Host.Execute("click Btn_Quit", TextWriter.Null);
 		Assert.False(Game.m_IsGameStart);
 		Assert.True(UIManager.Instance.m_Lobby_WorldMap.activeSelf);
+		// Logged out and in again, the stage's next run brings its foes without an error.
+		int exceptions = 0;
+		Application.LogCallback count = (message, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
+		Application.logMessageReceived += count;
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Start(server, UIManager.eStoreType.Stage, 0);
+		TestServer.Run(() => Game.m_StreamManager.GetEnemyList().Count >= 4);
+		Application.logMessageReceived -= count;
+		Assert.Equal(0, exceptions);
 	}
 
 	[Fact]
