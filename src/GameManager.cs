@@ -534,7 +534,7 @@ public class GameManager : MonoBehaviour
 
 			var vPos = new Vector2 (enemy.Position.x, enemy.Position.y + 0.7f);
 			EffectManager.Instance.SetEffectEnemydash (vPos);			
-		} else {
+		} else if (enemy != null) {
 			enemy.DropHat ();
 		}
 	}
