@@ -416,8 +416,10 @@ public class GameManager : MonoBehaviour
 			}
 		}
 
-		ShiftEnemy (sdMinDistance);
-		ShiftEnemy (sdMaxDistance);
+		if (sdMinDistance < 10000)
+			ShiftEnemy (sdMinDistance);
+		if (sdMaxDistance > -10000f)
+			ShiftEnemy (sdMaxDistance);
 
 		UIGuide.Instance.SetLeftOn (m_ClosestBlueList.Count > 0);
 		UIGuide.Instance.SetRightOn (m_ClosestRedList.Count > 0);
