@@ -537,10 +537,10 @@ public class StreamManager : MonoBehaviour
     {
         if (PlayerInfo.Instance.IsDataLoaded())
         {
+            m_Speed = Config.Instance.SpeedMin;
             m_fReactionFactor = Mathf.Clamp(Mathf.Lerp(0.5f, 0.16f, m_Speed / Config.Instance.SpeedMax), 0.16f, 0.5f);
             m_fSlowDodgeDelay = Config.Instance.slowDodgeDelay;
             m_iSlowDodgeCounter = Config.Instance.GetSlowDodgeCount();
-            m_Speed = Config.Instance.SpeedMin;
             m_fSpeedTop = 0f;
             m_enemyTypeQueue = Config.m_CurInfo.BuildEnemyTypeQueue();
         }
