@@ -314,13 +314,10 @@ public class UILogin : MonoBehaviour
 			}
 			else
 			{
-				if ( ! GameInfo.IsDRARINIX )
-				{
-					m_LoadingIcon.SetActive(false);
-					m_PanelLogin.SetActive(true);
-					PlayerInfo.Instance.m_bGPGLogin = false;
-					OnGooglePlayLogin (true);
-				}
+				m_LoadingIcon.SetActive(false);
+				m_PanelLogin.SetActive(true);
+				PlayerInfo.Instance.m_bGPGLogin = false;
+				PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
 			}
 		});
 	}

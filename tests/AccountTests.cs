@@ -104,12 +104,29 @@ public class AccountTests
 		Engine.Run(6f);
 		Host.Execute("click SplashManager", TextWriter.Null);
 		Engine.Run(1f);
+		// A wrong password shows the server's error over the login panel, and the right one then logs in.
 		Host.Execute("input m_LabelID kim", TextWriter.Null);
+		Host.Execute("input m_LabelPW pw2", TextWriter.Null);
+		Host.Execute("click Btn_Login", TextWriter.Null);
+		TestServer.Run(() => Host.Screen().Contains("Wrong ID or password."));
+		Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
+		Host.Execute("click m_OneBtn/Btn_Ok", TextWriter.Null);
 		Host.Execute("input m_LabelPW pw1", TextWriter.Null);
 		Host.Execute("click Btn_Login", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
 		Assert.Single(server.Server.Store.Accounts);
+
+		// With IsDRARINIX the login starts at once, with no ID after a log out: its failure too shows the login panel.
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+		GameInfo.IsDRARINIX = true;
+		Host.Execute("click SplashManager", TextWriter.Null);
+		TestServer.Run(() => Host.Screen().Contains("Wrong ID or password."));
+		Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
+		Assert.False(UILogin.Instance.m_LoadingIcon.activeSelf);
 	}
 
 	[Fact]
