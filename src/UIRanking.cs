@@ -3,7 +3,7 @@
  * rebuilds the player's own entry from the local profile, and stores the league grade and rank
  * locally. It then labels the league and the time left, previews rewards, and picks one follow-up
  * popup: last league's reward, a class change, or a rank change. Finally it may mark the survival
- * tutorial done or advance it.
+ * tutorial done or advance it. A failed request hides the loading panel and shows the error.
  */
 using UnityEngine;
 
@@ -145,6 +145,11 @@ public class UIRanking : DListViewController
 				{
 					TutorialUICustom.Instance.SuvivalNextStep();
 				}
+			}
+			else
+			{
+				m_LoagingPanel.SetActive( false );
+				UIManager.PopupDialog.OpenOneBtnPopup( p.LOCALIZED_ERROR_MESSAGE );
 			}
 		} );
 	}

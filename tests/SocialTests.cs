@@ -256,6 +256,12 @@ public class SocialTests
 		Answered(() => ranking.m_Reward.gameObject.activeSelf);
 		Assert.Contains(Locale.Get("Silver"), ranking.m_Reward.m_LabelOrder.text);
 		Assert.Equal(cash + 20, (int)server.Player["m_Cash"]);
+
+		// With the server gone, the list's failure shows the network error in place of the loading panel.
+		server.Server.Stop();
+		ranking.ShowRank();
+		Answered(() => Host.Screen().Contains(Locale.Get("~NetworkDisable")));
+		Assert.False(ranking.m_LoagingPanel.activeSelf);
 	}
 
 	// A league's close moves a player with no score of the week down: no reward, the class change at once.
