@@ -92,7 +92,8 @@ public class UIRankRewardUnit : MonoBehaviour {
 				n = 5;
 			}
 
-			m_Marks[n].SetActive(true);
+			if(n >= 0)
+				m_Marks[n].SetActive(true);
 		}
 	}
 }

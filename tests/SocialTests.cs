@@ -206,6 +206,10 @@ public class SocialTests
 		UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>().ShowRank();
 		Answered(() => PlayerInfo.Instance.m_LeagueGrade == 5);
 		Assert.Empty(PlayerInfo.Instance.m_RankingList);
+		// The guest has no rank: the reward table marks the league and no reward.
+		Host.Execute("click Btn_League", TextWriter.Null);
+		Assert.Contains(Locale.Get("LeagueRankInfo"), Host.Screen());
+		Host.Execute("click rankPanel/Btn_Back", TextWriter.Null);
 
 		server.Login();
 		JsonData scores = server.Server.Store.Section("scores");
