@@ -56,11 +56,11 @@ public class UIUserInfoPanel : MVController
 
 		GameInfo.RankRewardInfo league = Array.Find(GameInfo.m_RankInfoTable, element => element.index == PlayerInfo.Instance.m_LeagueGrade);
 
-		if (m_Info.m_iRank <= league.up)
+		if (league != null && m_Info.m_iRank <= league.up)
 		{
 			color = new Color(126f / 255f, 174f / 255f, 79f / 255);
 		}
-		else if (m_Info.m_iRank > league.down)
+		else if (league != null && m_Info.m_iRank > league.down)
 		{
 			color = new Color(204f / 255f, 78f / 255, 78f / 255);
 		}
