@@ -56,6 +56,8 @@ public class UI_TotalRank : MonoBehaviour {
 	public void UpdateLeaderboardRankAll() {
 		RefreshAll();
 		NativeManager.Instance.GetGpGLeaderboardInfo(Util.leaderboardIDs, delegate (string[] ranks, string[] scores) {
+			PlayerInfo.Instance.m_LeaderboardScores.Clear();
+			PlayerInfo.Instance.m_LeaderboardRanks.Clear();
 			for (int i=0; i<Util.leaderboardIDs.Length; i++) {
 				string scoreParse = ChangeScore(scores[i]);
 				

@@ -294,6 +294,17 @@ public class RunTests
 		Host.Execute("click m_Lobby_GameStore/Btn_Back", TextWriter.Null);
 		Host.Execute("click Btn_Start", TextWriter.Null);
 		Assert.NotNull(Host.Find("Btn_Stage"));
+		// Logged out and in again, the stance's board shows the run's score as the new login read it.
+		string best = RewardManager.Instance.RewardScore.ToString();
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+		Host.Execute("click SplashManager", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
+		Engine.Run(1f);
+		Host.Execute("click Button_TotalRank", TextWriter.Null);
+		Assert.Equal(best, UIManager.Instance.m_TotalRank.rankParent.GetChild(GameInfo.m_StanceList.IndexOf(PlayerInfo.Instance.m_EquipedStance)).GetComponent<UI_RankInfo>().m_LabelScore.text);
 	}
 
 	// Job 25: a friend picked for a survival run comes in, with the friend's stance and equipped mystique, when the hero falls.
