@@ -1656,7 +1656,7 @@ public class UIManager : MonoBehaviour
                         GageBar.fillAmount = GageValue / GameInfo.m_dicEnchantStanceUpgradeinfoTable[mIndex][i].needPoint;
                         if (GageText != null)
                         {
-                            GageText.text = GegePointText(GageValue, GameInfo.m_dicEnchantStanceUpgradeinfoTable[mIndex][i + 1].needPoint, isSuvival);
+                            GageText.text = GegePointText(GageValue, GameInfo.m_dicEnchantStanceUpgradeinfoTable[mIndex][i].needPoint, isSuvival);
                         }
                     }
                     break;

@@ -159,11 +159,15 @@ public class AccountTests
 		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Data")))
 			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
 		File.WriteAllText(Path.Combine(data, "Config.csv"), File.ReadAllText(Path.Combine(data, "Config.csv")).Replace(",300,", ",240,"));
+		// The first stance's first step needs 50 points: the new stance, below every step, shows the last one's gauge.
+		File.WriteAllText(Path.Combine(data, "EnchantStanceUpgradeInfo.csv"), File.ReadAllText(Path.Combine(data, "EnchantStanceUpgradeInfo.csv")).Replace("\n1,0,0,0,0,0,", "\n1,0,0,0,0,50,"));
 		using TestServer server = new TestServer(dataDir: data);
 		server.Login();
 		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
 		Assert.Equal(240f, Config.Instance.staminaPerSec);
 		Assert.Contains("Tip: tap the side an enemy comes from.", Host.Screen());
+		Assert.Equal(50, GameInfo.m_dicEnchantStanceUpgradeinfoTable[1][0].cumulativePoint);
+		Assert.EndsWith("%", Host.Find("16_Label_ExpDigit").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
