@@ -981,9 +981,9 @@ public class UIManager : MonoBehaviour
     /// </summary>
     IEnumerator CheckGoogleSignOut()
     {
-        m_fCheckSignOutTime += Time.unscaledDeltaTime;
         while(m_fCheckSignOutTime < 1f)
         {
+            m_fCheckSignOutTime += Time.unscaledDeltaTime;
             yield return new WaitForFixedUpdate();
             if(!Social.localUser.authenticated)
             {
