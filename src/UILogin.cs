@@ -108,6 +108,11 @@ public class UILogin : MonoBehaviour
 							Application.LoadLevel("SplashScene01");
 					});
 				}
+				else
+				{
+					Instance.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+					m_PanelLogin.SetActive(true);
+				}
 			});
 		}
 		else
@@ -383,6 +388,7 @@ public class UILogin : MonoBehaviour
 					else
 					{
 						PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+						m_PanelLogin.SetActive(true);
 					}
 				});
 			}

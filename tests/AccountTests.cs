@@ -41,6 +41,14 @@ public class AccountTests
 		Assert.Contains("The server is under maintenance. Please come back in 01:00:00.", Host.Screen());
 		Assert.False(PlayerInfo.Instance.m_bIsLogined);
 		Assert.Equal(0, server.Server.Store.Accounts.Count);
+
+		// A server out of reach shows the network error over the login panel, whose guest plays on the shipped sheets.
+		server.Server.Stop();
+		OpenLogin(server);
+		TestServer.Run(() => Host.Screen().Contains(Locale.Get("~NetworkDisable")));
+		Host.Execute("click m_OneBtn/Btn_Ok", TextWriter.Null);
+		Host.Execute("click Btn_Guest", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 	}
 
 	[Fact]
