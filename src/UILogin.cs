@@ -108,6 +108,11 @@ public class UILogin : MonoBehaviour
 							Application.LoadLevel("SplashScene01");
 					});
 				}
+				else
+				{
+					Instance.PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+					m_PanelLogin.SetActive(true);
+				}
 			});
 		}
 		else
@@ -314,13 +319,10 @@ public class UILogin : MonoBehaviour
 			}
 			else
 			{
-				if ( ! GameInfo.IsDRARINIX )
-				{
-					m_LoadingIcon.SetActive(false);
-					m_PanelLogin.SetActive(true);
-					PlayerInfo.Instance.m_bGPGLogin = false;
-					OnGooglePlayLogin (true);
-				}
+				m_LoadingIcon.SetActive(false);
+				m_PanelLogin.SetActive(true);
+				PlayerInfo.Instance.m_bGPGLogin = false;
+				PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
 			}
 		});
 	}
@@ -386,6 +388,7 @@ public class UILogin : MonoBehaviour
 					else
 					{
 						PopupDialog.OpenOneBtnPopup(p.LOCALIZED_ERROR_MESSAGE);
+						m_PanelLogin.SetActive(true);
 					}
 				});
 			}

@@ -981,9 +981,9 @@ public class UIManager : MonoBehaviour
     /// </summary>
     IEnumerator CheckGoogleSignOut()
     {
-        m_fCheckSignOutTime += Time.unscaledDeltaTime;
         while(m_fCheckSignOutTime < 1f)
         {
+            m_fCheckSignOutTime += Time.unscaledDeltaTime;
             yield return new WaitForFixedUpdate();
             if(!Social.localUser.authenticated)
             {
@@ -1656,7 +1656,7 @@ public class UIManager : MonoBehaviour
                         GageBar.fillAmount = GageValue / GameInfo.m_dicEnchantStanceUpgradeinfoTable[mIndex][i].needPoint;
                         if (GageText != null)
                         {
-                            GageText.text = GegePointText(GageValue, GameInfo.m_dicEnchantStanceUpgradeinfoTable[mIndex][i + 1].needPoint, isSuvival);
+                            GageText.text = GegePointText(GageValue, GameInfo.m_dicEnchantStanceUpgradeinfoTable[mIndex][i].needPoint, isSuvival);
                         }
                     }
                     break;

@@ -41,6 +41,14 @@ public class AccountTests
 		Assert.Contains("The server is under maintenance. Please come back in 01:00:00.", Host.Screen());
 		Assert.False(PlayerInfo.Instance.m_bIsLogined);
 		Assert.Equal(0, server.Server.Store.Accounts.Count);
+
+		// A server out of reach shows the network error over the login panel, whose guest plays on the shipped sheets.
+		server.Server.Stop();
+		OpenLogin(server);
+		TestServer.Run(() => Host.Screen().Contains(Locale.Get("~NetworkDisable")));
+		Host.Execute("click m_OneBtn/Btn_Ok", TextWriter.Null);
+		Host.Execute("click Btn_Guest", TextWriter.Null);
+		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 	}
 
 	[Fact]
@@ -104,12 +112,29 @@ public class AccountTests
 		Engine.Run(6f);
 		Host.Execute("click SplashManager", TextWriter.Null);
 		Engine.Run(1f);
+		// A wrong password shows the server's error over the login panel, and the right one then logs in.
 		Host.Execute("input m_LabelID kim", TextWriter.Null);
+		Host.Execute("input m_LabelPW pw2", TextWriter.Null);
+		Host.Execute("click Btn_Login", TextWriter.Null);
+		TestServer.Run(() => Host.Screen().Contains("Wrong ID or password."));
+		Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
+		Host.Execute("click m_OneBtn/Btn_Ok", TextWriter.Null);
 		Host.Execute("input m_LabelPW pw1", TextWriter.Null);
 		Host.Execute("click Btn_Login", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
 		Assert.Single(server.Server.Store.Accounts);
+
+		// With IsDRARINIX the login starts at once, with no ID after a log out: its failure too shows the login panel.
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+		GameInfo.IsDRARINIX = true;
+		Host.Execute("click SplashManager", TextWriter.Null);
+		TestServer.Run(() => Host.Screen().Contains("Wrong ID or password."));
+		Assert.True(UILogin.Instance.m_PanelLogin.activeSelf);
+		Assert.False(UILogin.Instance.m_LoadingIcon.activeSelf);
 	}
 
 	[Fact]
@@ -142,11 +167,15 @@ public class AccountTests
 		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Data")))
 			File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
 		File.WriteAllText(Path.Combine(data, "Config.csv"), File.ReadAllText(Path.Combine(data, "Config.csv")).Replace(",300,", ",240,"));
+		// The first stance's first step needs 50 points: the new stance, below every step, shows the last one's gauge.
+		File.WriteAllText(Path.Combine(data, "EnchantStanceUpgradeInfo.csv"), File.ReadAllText(Path.Combine(data, "EnchantStanceUpgradeInfo.csv")).Replace("\n1,0,0,0,0,0,", "\n1,0,0,0,0,50,"));
 		using TestServer server = new TestServer(dataDir: data);
 		server.Login();
 		Assert.True(Config.IsLoaded && GameInfo.IsLoaded);
 		Assert.Equal(240f, Config.Instance.staminaPerSec);
 		Assert.Contains("Tip: tap the side an enemy comes from.", Host.Screen());
+		Assert.Equal(50, GameInfo.m_dicEnchantStanceUpgradeinfoTable[1][0].cumulativePoint);
+		Assert.EndsWith("%", Host.Find("16_Label_ExpDigit").GetComponent<UILabel>().text);
 	}
 
 	[Fact]

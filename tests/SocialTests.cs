@@ -206,6 +206,10 @@ public class SocialTests
 		UIManager.Instance.m_Lobby_Ranking.GetComponent<UIRanking>().ShowRank();
 		Answered(() => PlayerInfo.Instance.m_LeagueGrade == 5);
 		Assert.Empty(PlayerInfo.Instance.m_RankingList);
+		// The guest has no rank: the reward table marks the league and no reward.
+		Host.Execute("click Btn_League", TextWriter.Null);
+		Assert.Contains(Locale.Get("LeagueRankInfo"), Host.Screen());
+		Host.Execute("click rankPanel/Btn_Back", TextWriter.Null);
 
 		server.Login();
 		JsonData scores = server.Server.Store.Section("scores");
@@ -256,6 +260,12 @@ public class SocialTests
 		Answered(() => ranking.m_Reward.gameObject.activeSelf);
 		Assert.Contains(Locale.Get("Silver"), ranking.m_Reward.m_LabelOrder.text);
 		Assert.Equal(cash + 20, (int)server.Player["m_Cash"]);
+
+		// With the server gone, the list's failure shows the network error in place of the loading panel.
+		server.Server.Stop();
+		ranking.ShowRank();
+		Answered(() => Host.Screen().Contains(Locale.Get("~NetworkDisable")));
+		Assert.False(ranking.m_LoagingPanel.activeSelf);
 	}
 
 	// A league's close moves a player with no score of the week down: no reward, the class change at once.
