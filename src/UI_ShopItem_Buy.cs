@@ -196,7 +196,7 @@ public class UI_ShopItem_Buy : MonoBehaviour {
 		m_iGiftPoint = 0;
 		//선물포인트에 의해 무료로 새로운 장비를 획득한다.
 		float fRemainder = 0;
-		if (PlayerInfo.Instance.m_lotteryPoint < 1000) 
+		if (PlayerInfo.Instance.m_lotteryPoint < 10 * Config.Instance.usePresentPoint) 
 		{
 			m_iGiftPoint = (int)(PlayerInfo.Instance.m_lotteryPoint / Config.Instance.usePresentPoint);
 			fRemainder = PlayerInfo.Instance.m_lotteryPoint % Config.Instance.usePresentPoint;
@@ -210,13 +210,13 @@ public class UI_ShopItem_Buy : MonoBehaviour {
 		m_GiftPoint.text = m_iGiftPoint.ToString();
 		if(fRemainder >0)
 		{
-			m_GiftGage.fillAmount = fRemainder/100;
-			m_GiftPercent.text = (PlayerInfo.Instance.m_lotteryPoint % Config.Instance.usePresentPoint) +"/"+ 100;
+			m_GiftGage.fillAmount = fRemainder/Config.Instance.usePresentPoint;
+			m_GiftPercent.text = (PlayerInfo.Instance.m_lotteryPoint % Config.Instance.usePresentPoint) +"/"+ Config.Instance.usePresentPoint;
 		}
 		else
 		{
 			m_GiftGage.fillAmount = 0f;
-			m_GiftPercent.text ="0/100";
+			m_GiftPercent.text ="0/" + Config.Instance.usePresentPoint;
 		}
 	}
 
