@@ -106,10 +106,7 @@ public class AccountTests
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Assert.Equal(playerID, PlayerInfo.Instance.m_PlayerID);
 
-		Host.Execute("click Button_Option", TextWriter.Null);
-		Host.Execute("click m_BtnLogout", TextWriter.Null);
-		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
-		Engine.Run(6f);
+		TestServer.LogOut();
 		Host.Execute("click SplashManager", TextWriter.Null);
 		Engine.Run(1f);
 		// A wrong password shows the server's error over the login panel, and the right one then logs in.
@@ -126,10 +123,7 @@ public class AccountTests
 		Assert.Single(server.Server.Store.Accounts);
 
 		// With IsDRARINIX the login starts at once, with no ID after a log out: its failure too shows the login panel.
-		Host.Execute("click Button_Option", TextWriter.Null);
-		Host.Execute("click m_BtnLogout", TextWriter.Null);
-		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
-		Engine.Run(6f);
+		TestServer.LogOut();
 		GameInfo.IsDRARINIX = true;
 		Host.Execute("click SplashManager", TextWriter.Null);
 		TestServer.Run(() => Host.Screen().Contains("Wrong ID or password."));

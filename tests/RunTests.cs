@@ -216,10 +216,7 @@ public class RunTests
 		int exceptions = 0;
 		Application.LogCallback count = (message, stack, type) => exceptions += type == LogType.Exception ? 1 : 0;
 		Application.logMessageReceived += count;
-		Host.Execute("click Button_Option", TextWriter.Null);
-		Host.Execute("click m_BtnLogout", TextWriter.Null);
-		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
-		Engine.Run(6f);
+		TestServer.LogOut();
 		Host.Execute("click SplashManager", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Start(server, UIManager.eStoreType.Stage, 0);
@@ -312,10 +309,7 @@ public class RunTests
 		Assert.NotNull(Host.Find("Btn_Stage"));
 		// Logged out and in again, the stance's board shows the run's score as the new login read it.
 		string best = RewardManager.Instance.RewardScore.ToString();
-		Host.Execute("click Button_Option", TextWriter.Null);
-		Host.Execute("click m_BtnLogout", TextWriter.Null);
-		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
-		Engine.Run(6f);
+		TestServer.LogOut();
 		Host.Execute("click SplashManager", TextWriter.Null);
 		TestServer.Run(() => Application.loadedLevelName == "GameScene01_test1");
 		Engine.Run(1f);

@@ -71,6 +71,15 @@ public class TestServer : IDisposable
 		Engine.Run(1f);
 	}
 
+	// Logs out from the options and runs on to the title, where a tap logs in anew.
+	public static void LogOut()
+	{
+		Host.Execute("click Button_Option", TextWriter.Null);
+		Host.Execute("click m_BtnLogout", TextWriter.Null);
+		Host.Execute("click m_TwoBtn/Btn_Ok", TextWriter.Null);
+		Engine.Run(6f);
+	}
+
 	// Runs frames until the condition holds (at most a minute of game time, real waits for the server).
 	public static void Run(Func<bool> condition)
 	{
