@@ -258,13 +258,13 @@ namespace GameServer
 		// Up to ten players who are neither the player, a friend, nor asked either way.
 		public static void FriendSuggest(Request r)
 		{
-			JsonData known = new JsonData();
-			known.SetJsonType(JsonType.Array);
+			JsonData suggested = new JsonData();
+			suggested.SetJsonType(JsonType.Array);
 			foreach (JsonData player in Players(r))
-				if (Int(player["m_PlayerID"]) != Int(r.Player["m_PlayerID"]) && !Known(r, Int(player["m_PlayerID"])) && known.Count < 10)
-					known.Add(Int(player["m_PlayerID"]));
+				if (Int(player["m_PlayerID"]) != Int(r.Player["m_PlayerID"]) && !Known(r, Int(player["m_PlayerID"])) && suggested.Count < 10)
+					suggested.Add(Int(player["m_PlayerID"]));
 			r.Reply["player"] = new JsonData();
-			r.Reply["player"]["m_FriendFindInfos"] = Users(r, known);
+			r.Reply["player"]["m_FriendFindInfos"] = Users(r, suggested);
 		}
 
 		// Asks another player: the request waits in that player's list.
