@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using LitJson;
 
 namespace GameServer
@@ -307,7 +306,7 @@ namespace GameServer
 		// The rows of a data sheet, each by its column names.
 		static List<Dictionary<string, string>> Sheet(Request r, string name)
 		{
-			string dir = (string)typeof(Server).GetField("m_DataDir", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(r.Server);
+			string dir = r.Server.m_DataDir;
 			List<string[]> lines = File.ReadAllLines(Path.Combine(dir, name + ".csv")).Select(Cells).ToList();
 			return lines.Skip(1).Select(cells => lines[0].Select((column, i) => new { column, i }).ToDictionary(x => x.column, x => cells[x.i])).ToList();
 		}

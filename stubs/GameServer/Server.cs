@@ -14,7 +14,7 @@ namespace GameServer
 	public class Server
 	{
 		readonly HttpListener m_Listener = new HttpListener();
-		readonly string m_DataDir;
+		internal readonly string m_DataDir;
 		Thread m_Thread;
 
 		public bool Maintenance;
