@@ -86,7 +86,7 @@ public class UIHUD : MonoBehaviour
 			m_FeverBar.transform.parent.parent.gameObject.SetActive(false);
 			m_LabelScore.transform.parent.gameObject.SetActive(false);
             m_LabelMoney.transform.parent.gameObject.SetActive(false);
-			m_UIHUD_RankScore.serInfinityFloor();
+			m_UIHUD_RankScore.SetInfinityFloor();
 
 		}
 		else

@@ -12,7 +12,7 @@ public class UIHUD_RankScore : MonoBehaviour
 		Instance = this;
 	}
 
-	public void serInfinityFloor()
+	public void SetInfinityFloor()
 	{
 		m_LabelFloor.text = Locale.Get("~Eachfloor", UI_InfinityTower_Lobby.Instance.EndFloor + 1);
 	}

@@ -193,7 +193,7 @@ public class UI_ShopItem_BuyResult : MonoBehaviour {
 
 	public void InfinityResultPopOk()
 	{
-		UIHUD_RankScore.Instance.serInfinityFloor();
+		UIHUD_RankScore.Instance.SetInfinityFloor();
 
 		GameManager.Instance.m_InfinityTowerRewardPop.SetActive(false);
 
