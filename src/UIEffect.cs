@@ -114,7 +114,7 @@ public class UIEffect : MonoBehaviour
 	/// Returns false while "Death_Splat" plays on the first child Animation, and true otherwise,
 	/// including when no Animation is found.
 	/// </summary>
-	public bool IsSplatPlaying() {
+	public bool IsSplatDone() {
 		
 		bool bResult = true;
 		Animation anim = m_Effect_Splat.GetComponentInChildren<Animation>();
