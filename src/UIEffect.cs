@@ -344,9 +344,7 @@ public class UIEffect : MonoBehaviour
     {
         ComboAni.Stop();
 
-        float fCombo_C_BackScale = m_fComboCountScale;
-        float fCombo_BackScale = m_fComboBackScale;
-        m_ComboBackLableObj.transform.localScale = new Vector3(fCombo_BackScale, fCombo_BackScale, fCombo_BackScale);
+        m_ComboBackLableObj.transform.localScale = new Vector3(m_fComboBackScale, m_fComboBackScale, m_fComboBackScale);
     }
 	
 	/// <summary>
@@ -378,7 +376,7 @@ public class UIEffect : MonoBehaviour
     /// </summary>
     private HUDText CreateHUDText(Transform taget)
     {
-        GameObject go = (GameObject)NGUITools.AddChild(HUDRoot.go, m_HUDTextPrefab);
+        GameObject go = NGUITools.AddChild(HUDRoot.go, m_HUDTextPrefab);
 
         HUDText hudText = go.GetComponentInChildren<HUDText>();
         Vector3 pos = Vector3.zero;
