@@ -212,20 +212,20 @@ public class UIEffect : MonoBehaviour
 
 	public void PlayStartRoundSound()
 	{
-        int soundPlat = (int)GameMode.m_Mode;
+        int soundIndex = (int)GameMode.m_Mode;
 
         //arena setting.
         if (GameMode.GameModeSet == (int)GameModeSet.GAMEMODE_ARENA)
         {
-            soundPlat = (int)GameMode.eMode.Normal;
+            soundIndex = (int)GameMode.eMode.Normal;
         }
 
 		// Checked after the arena override; a raid round passes sound index 1 instead of its own
 		// enum value.
-		if (soundPlat == (int)GameMode.eMode.BossRound_Raid)
-			soundPlat = 1;
+		if (soundIndex == (int)GameMode.eMode.BossRound_Raid)
+			soundIndex = 1;
 
-		SoundManager.Instance.SoundPlay ("StartRound", soundPlat);
+		SoundManager.Instance.SoundPlay ("StartRound", soundIndex);
 	}
 	
 	
