@@ -346,8 +346,6 @@ public class UIHUD : MonoBehaviour
 		{
 			int iEnemyCnt = 0;
 			
-			int iLeftCount = 0;
-			
 			iEnemyCnt = StreamManager.Instance.EnemyMax;
 			
 			if(GameMode.m_Mode == GameMode.eMode.SmashRound)
@@ -401,7 +399,7 @@ public class UIHUD : MonoBehaviour
 					
 					
 					m_LifeBarItem.fillAmount = 1f;
-					m_LifeBarItem.transform.localPosition = new Vector2((float)(iTotal_LifeSize - iHPItemsize),0);
+					m_LifeBarItem.transform.localPosition = new Vector2(iTotal_LifeSize - iHPItemsize,0);
 					m_LifeBarItem.width = iHPItemsize;
 				}
 				
