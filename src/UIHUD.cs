@@ -71,7 +71,7 @@ public class UIHUD : MonoBehaviour
 	
 		m_fFeverBarEffect = m_FeverBar.localSize.x;
 
-		if (GameInfo.ClientVersion >= 4.6f)
+		if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
 		{
 			PlayerInfo.Instance.IsPoisonHero = false;
 		}
@@ -81,7 +81,7 @@ public class UIHUD : MonoBehaviour
 	{
 		SetActive(GameMode.m_Mode != GameMode.eMode.BossRound && GameMode.m_Mode != GameMode.eMode.BossRound_Raid);
 
-		if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
 		{
 			m_FeverBar.transform.parent.parent.gameObject.SetActive(false);
 			m_LabelScore.transform.parent.gameObject.SetActive(false);
@@ -132,7 +132,7 @@ public class UIHUD : MonoBehaviour
 		if (GameManager.Instance == null)
 			return;
 
-		if (GameInfo.ClientVersion >= 4.5f && UI_InfinityTower_Lobby.Instance != null && UI_InfinityTower_Lobby.Instance.InfinityTowerLobby)
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && UI_InfinityTower_Lobby.Instance != null && UI_InfinityTower_Lobby.Instance.InfinityTowerLobby)
 		{
 			m_LabelScore.transform.parent.gameObject.SetActive(false);
 			m_LabelMoney.transform.parent.gameObject.SetActive(false);
@@ -256,7 +256,7 @@ public class UIHUD : MonoBehaviour
 		if (!m_timeUI.activeInHierarchy)
 			return;
 
-		if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
 		{
 			if (StreamManager.Instance.EnemyMax - GameManager.Instance.KillCount > 0)
 			{
@@ -457,7 +457,7 @@ public class UIHUD : MonoBehaviour
 	public void SetLifeBar()
 	{
 		//히어로 체력별 게이지 변경
-		if (GameInfo.ClientVersion >= 4.6f && PlayerInfo.Instance.IsPoisonHero)
+		if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy && PlayerInfo.Instance.IsPoisonHero)
         {
 			m_HPGageBG.SetActive(false);
 			m_HPPoisonGageBg.SetActive(true);

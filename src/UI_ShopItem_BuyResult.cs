@@ -106,7 +106,7 @@ public class UI_ShopItem_BuyResult : MonoBehaviour {
         }
         else
         {
-			if(GameInfo.ClientVersion >= 4.5f )
+			if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower )
 			{
 				if(GameMode.GameModeSet == (int)GameMode.eMode.SmashRound)
 				{	
