@@ -280,11 +280,7 @@ public class UIWorldMap : MonoBehaviour
 
 	public string GetWorldName()
 	{
-		string temp = string.Empty;
-
-		temp = Locale.Get("WorldMapName" + (m_iPageIndex + 1).ToString());
-
-		return temp;
+		return Locale.Get("WorldMapName" + (m_iPageIndex + 1).ToString());
 	}
 
 	//-------------------------------------------------------------------
