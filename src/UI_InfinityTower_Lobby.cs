@@ -83,9 +83,9 @@ public class UI_InfinityTower_Lobby : MonoBehaviour
 			{
 				if(ItemManager.m_Stances[(i+1).ToString()].m_UserInfo.useCharacter)
 				{
-					TimeSpan dad = ItemManager.m_Stances[(i+1).ToString()].m_UserInfo.createTime - ItemManager.m_Stances[(i+1).ToString()].m_UserInfo.serverTime;
+					TimeSpan createTimeOffset = ItemManager.m_Stances[(i+1).ToString()].m_UserInfo.createTime - ItemManager.m_Stances[(i+1).ToString()].m_UserInfo.serverTime;
 					DateTime now_date = DateTime.Now.AddHours(Config.Instance.InfinityTowerStanceCoolTime); 
-					StanceUseEndTime[i] = now_date.Add(dad); //쿨타임 타이머 설정
+					StanceUseEndTime[i] = now_date.Add(createTimeOffset); //쿨타임 타이머 설정
 				//로컬푸쉬
 					if(PlayerInfo.Instance.isStaminaLacalPushOn)
 					{
