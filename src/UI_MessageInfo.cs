@@ -54,7 +54,7 @@ public class UI_MessageInfo : MonoBehaviour {
 			if(m_MessageInfo.giftType != 5 && m_MessageInfo.giftType != 3 && m_MessageInfo.giftType != 4)
 			{//사용할수 있는 Sprite 사용
 				m_EtcItem.SetActive(true);
-				if(m_MessageInfo.giftType == 8) // 캐쉬 물방울 예외처리(ItemID 사용)
+				if(m_MessageInfo.giftType == (int)UIAtlasManager.eType.InstantItem) // 캐쉬 물방울 예외처리(ItemID 사용)
 				{
 					UIAtlasManager.Instance.SetIconName(m_Message_Icon,(UIAtlasManager.eType)m_MessageInfo.giftType,m_MessageInfo.itemID);
 				}
@@ -91,7 +91,7 @@ public class UI_MessageInfo : MonoBehaviour {
 			m_Message_Text.text = Locale.Get(m_MessageInfo.text);
 			m_Message_LimitTime.text = "LimitTime: " + System.DateTime.Now.AddSeconds(m_MessageInfo.receiveLimitTime).ToString("yyyy-MM-dd HH:mm:ss") + " " +Locale.Get("EndTime");
 
-			if(m_MessageInfo.giftType != 11)
+			if(m_MessageInfo.giftType != (int)UIAtlasManager.eType.GMText)
 			{//GM메세지
 				m_MessageGetReward.SetActive(true);
 				m_MessageDelete.SetActive(false);
@@ -120,7 +120,7 @@ public class UI_MessageInfo : MonoBehaviour {
 				UIManager.PopupDialog.OpenOneBtnPopup(message, null);
 			}
 		}
-		else if(m_MessageInfo.giftType == 13 || m_MessageInfo.giftType == 14)
+		else if(m_MessageInfo.giftType == (int)UIAtlasManager.eType.STicket || m_MessageInfo.giftType == (int)UIAtlasManager.eType.MTicket)
 		{
 			if(ItemManager.m_Artifacts.Count < (PlayerInfo.Instance.m_ArtifactInvenMax))
 			{
@@ -155,10 +155,10 @@ public class UI_MessageInfo : MonoBehaviour {
 				MailInfo.SetGridClear();
 				MailInfo.SetMailList();
 
-				if(m_MessageInfo.giftType == 13 || m_MessageInfo.giftType == 14) // 랜덤스킬 도장일 때
+				if(m_MessageInfo.giftType == (int)UIAtlasManager.eType.STicket || m_MessageInfo.giftType == (int)UIAtlasManager.eType.MTicket) // 랜덤스킬 도장일 때
 				{
 					int buyIndex = 2;
-					if(m_MessageInfo.giftType == 14)//14 정예 내구도 도장
+					if(m_MessageInfo.giftType == (int)UIAtlasManager.eType.MTicket)//14 정예 내구도 도장
 					{
 						buyIndex = 1;
 					}
