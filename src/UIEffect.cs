@@ -114,7 +114,7 @@ public class UIEffect : MonoBehaviour
 	/// Returns false while "Death_Splat" plays on the first child Animation, and true otherwise,
 	/// including when no Animation is found.
 	/// </summary>
-	public bool IsSplatPlaying() {
+	public bool IsSplatDone() {
 		
 		bool bResult = true;
 		Animation anim = m_Effect_Splat.GetComponentInChildren<Animation>();
@@ -212,20 +212,20 @@ public class UIEffect : MonoBehaviour
 
 	public void PlayStartRoundSound()
 	{
-        int soundPlat = (int)GameMode.m_Mode;
+        int soundIndex = (int)GameMode.m_Mode;
 
         //arena setting.
         if (GameMode.GameModeSet == (int)GameModeSet.GAMEMODE_ARENA)
         {
-            soundPlat = (int)GameMode.eMode.Normal;
+            soundIndex = (int)GameMode.eMode.Normal;
         }
 
 		// Checked after the arena override; a raid round passes sound index 1 instead of its own
 		// enum value.
-		if (soundPlat == (int)GameMode.eMode.BossRound_Raid)
-			soundPlat = 1;
+		if (soundIndex == (int)GameMode.eMode.BossRound_Raid)
+			soundIndex = 1;
 
-		SoundManager.Instance.SoundPlay ("StartRound", soundPlat);
+		SoundManager.Instance.SoundPlay ("StartRound", soundIndex);
 	}
 	
 	
@@ -344,9 +344,7 @@ public class UIEffect : MonoBehaviour
     {
         ComboAni.Stop();
 
-        float fCombo_C_BackScale = m_fComboCountScale;
-        float fCombo_BackScale = m_fComboBackScale;
-        m_ComboBackLableObj.transform.localScale = new Vector3(fCombo_BackScale, fCombo_BackScale, fCombo_BackScale);
+        m_ComboBackLableObj.transform.localScale = new Vector3(m_fComboBackScale, m_fComboBackScale, m_fComboBackScale);
     }
 	
 	/// <summary>
@@ -378,7 +376,7 @@ public class UIEffect : MonoBehaviour
     /// </summary>
     private HUDText CreateHUDText(Transform taget)
     {
-        GameObject go = (GameObject)NGUITools.AddChild(HUDRoot.go, m_HUDTextPrefab);
+        GameObject go = NGUITools.AddChild(HUDRoot.go, m_HUDTextPrefab);
 
         HUDText hudText = go.GetComponentInChildren<HUDText>();
         Vector3 pos = Vector3.zero;

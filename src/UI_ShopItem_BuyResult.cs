@@ -106,7 +106,7 @@ public class UI_ShopItem_BuyResult : MonoBehaviour {
         }
         else
         {
-			if(GameInfo.ClientVersion >= 4.5f )
+			if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower )
 			{
 				if(GameMode.GameModeSet == (int)GameMode.eMode.SmashRound)
 				{	
@@ -193,7 +193,7 @@ public class UI_ShopItem_BuyResult : MonoBehaviour {
 
 	public void InfinityResultPopOk()
 	{
-		UIHUD_RankScore.Instance.serInfinityFloor();
+		UIHUD_RankScore.Instance.SetInfinityFloor();
 
 		GameManager.Instance.m_InfinityTowerRewardPop.SetActive(false);
 
