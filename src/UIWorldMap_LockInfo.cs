@@ -22,7 +22,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 
 	bool m_bOpen = true;
 
-	GameInfo.AchievementInfo _PlayerList = new GameInfo.AchievementInfo();
+	GameInfo.AchievementInfo m_UnlockAchievement = new GameInfo.AchievementInfo();
 
 	// Use this for initialization
 	void Start () {
@@ -53,7 +53,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 		iMaxStep = 0;
 		iCurStep = 0;
 		int iStage = iPageIndex*10;
-		_PlayerList = null;
+		m_UnlockAchievement = null;
 
 		StageInfo _StageInfo = Config.m_Stages[iStage];
 		if(_StageInfo.unlockAchievementId != 0)
@@ -63,16 +63,16 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 				if(val.id == null && val.index == _StageInfo.unlockAchievementId)
 				{
 					iMaxStep = (int)val.step;
-					_PlayerList = val;
+					m_UnlockAchievement = val;
 					m_iCashOpen = val.unlockcash;
 					if(PlayerInfo.Instance.m_AchievementInfos.ContainsKey(val.type))
 					{
 						if(val.step <= PlayerInfo.Instance.m_AchievementInfos[val.type])
 						{
 							bStep = true;
-							if(!_PlayerList.bIsDone)
+							if(!m_UnlockAchievement.bIsDone)
 							{
-								PlayerInfo.Instance.UnlockStageCashOpen(_PlayerList.index, false, delegate(HttpNetwork.Packet p, bool success) {
+								PlayerInfo.Instance.UnlockStageCashOpen(m_UnlockAchievement.index, false, delegate(HttpNetwork.Packet p, bool success) {
 								});
 							}
 						}
@@ -82,7 +82,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 			}
 		}
 
-		if(_PlayerList != null)
+		if(m_UnlockAchievement != null)
 		{
 			bool bSTBoss = false;
 			if (iStage < PlayerInfo.Instance.m_ClearedStages_Nomal.Count)
@@ -93,7 +93,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 			if (iPageIndex < PlayerInfo.Instance.m_iUnlockStage || bSTBoss) {
 				gameObject.SetActive(false);
 			} else {
-				SetBtn_UI(_PlayerList.bIsDone, bStep);
+				SetBtn_UI(m_UnlockAchievement.bIsDone, bStep);
 			}
 		} else {
 			gameObject.SetActive(false);
@@ -124,7 +124,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 		{
 			m_Info.text = Locale.Get("~StageLockCompleteInfo");
 		} else {
-			m_Info.text = Locale.Get(_PlayerList.desc, iCurStep+"/"+iMaxStep);
+			m_Info.text = Locale.Get(m_UnlockAchievement.desc, iCurStep+"/"+iMaxStep);
 		}
 	}
 
@@ -149,9 +149,9 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 			UIManager.Instance.Open_GoldShop(GameInfo.PriceType.Cash);
 		} else {
 
-			if(_PlayerList != null)
+			if(m_UnlockAchievement != null)
 			{
-				PlayerInfo.Instance.UnlockStageCashOpen(_PlayerList.index, true, delegate(HttpNetwork.Packet p, bool success) {
+				PlayerInfo.Instance.UnlockStageCashOpen(m_UnlockAchievement.index, true, delegate(HttpNetwork.Packet p, bool success) {
 					if(success)
 					{
 						SetBtn_UI(true, true);
@@ -167,21 +167,21 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 	{
 		if(PlayerInfo.Instance.IsOnLine)
 		{
-			PlayerInfo.Instance.AchievementReward(_PlayerList.index, delegate(HttpNetwork.Packet p, bool bSuccess) {
+			PlayerInfo.Instance.AchievementReward(m_UnlockAchievement.index, delegate(HttpNetwork.Packet p, bool bSuccess) {
 			});
 		}
 	}
 
 	public void OpenLink()
 	{
-        if (_PlayerList.type != "Star")
+        if (m_UnlockAchievement.type != "Star")
         {
 			UIManager.Instance.m_Lobby_WorldMap.SetActive(false);
         }
 		
-		if(_PlayerList != null)
+		if(m_UnlockAchievement != null)
 		{
-			switch (_PlayerList.type)
+			switch (m_UnlockAchievement.type)
 			{
 			case "SurvivalScore" : //서바이벌 점수 도달.
 				UIManager.Instance.SetStoreType_Survival();
