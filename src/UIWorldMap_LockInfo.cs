@@ -118,7 +118,7 @@ public class UIWorldMap_LockInfo : MonoBehaviour {
 			m_CashBtnLab.text = Locale.Get("~StageLockOpenInfo", m_iCashOpen);
 		}
 		
-		m_UIToggle.value = bStepSet ? true : false;
+		m_UIToggle.value = bStepSet;
 
 		if(bStepSet)
 		{
