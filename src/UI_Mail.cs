@@ -99,7 +99,7 @@ public class UI_Mail : MonoBehaviour {
 				UIGrid m_UIGrid = m_MessageItem_Panel.GetComponent<UIGrid>();
 				for (int i = 0 ; i < messageList.messages.Length ; ++i)
 				{
-					GameObject item = Instantiate(m_MessageItem) as GameObject;
+					GameObject item = Instantiate(m_MessageItem);
 					item.transform.parent = m_UIGrid.transform;
 					item.transform.localPosition = Vector3.zero;
 					item.transform.localScale = Vector3.one;

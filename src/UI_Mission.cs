@@ -80,7 +80,7 @@ public class UI_Mission : MonoBehaviour
                 {
                     if (MissionManager.Instance.m_MissionList[i].m_bSuccess == bComplete)
                     {
-                        GameObject obj = Instantiate(m_Item) as GameObject;
+                        GameObject obj = Instantiate(m_Item);
                         obj.transform.parent = m_Grid.transform;
                         obj.transform.localPosition = Vector3.zero;
                         obj.transform.localScale = Vector3.one;
@@ -130,7 +130,7 @@ public class UI_Mission : MonoBehaviour
 
             foreach (var item in achievementDic.Values)
             {
-                GameObject obj = Instantiate(m_Item) as GameObject;
+                GameObject obj = Instantiate(m_Item);
                 obj.transform.parent = m_Grid.transform;
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
