@@ -53,11 +53,7 @@ public class UIAtlasManager : MonoBehaviour
     public UIAtlas GetAtlas()
     {
         // Always returns m_06_Icon.
-        UIAtlas Atlas = null;
-
-        Atlas = m_06_Icon;
-
-        return Atlas;
+        return m_06_Icon;
     }
 
     public string SetIconName(UISprite _sprite, eType _Type, int iItemId = 0)
