@@ -38,7 +38,6 @@ public class UIInventoryMystique : MonoBehaviour
 
 	public void SetGridClear()
 	{
-		UIGrid grid = gameObject.GetComponentInChildren<UIGrid>();
 		if (m_Item_Panel.transform.childCount > 0)
 		{
 			GridClear();

@@ -146,7 +146,6 @@ public class UI_InGame_Pause : MonoBehaviour {
 		} else {
 			int iStageIndex = Config.Instance.wave + 1;
 			int iMapIndex = (Config.Instance.wave / 10) + 1;
-			int MapStageIndex = (Config.Instance.wave % 10) + 1;
 			m_StageInfo_Label.text = Locale.Get("WorldMapName"+iMapIndex)  + " (" + iStageIndex + ")";
 		}
 	}
