@@ -97,7 +97,7 @@ public class UIStance : MonoBehaviour
 		UpdateUI();
 		
 		// ■■■■■■■■■■■ 튜토리얼 셔터 스피드 버튼을 기억한다. ■■■■■■■■■■■
-		if( idx == 0 && PlayerInfo.Instance.m_TutorialState < 2 )
+		if( idx == 0 && PlayerInfo.Instance.m_TutorialState < TutorialManager.TutorialType.BeginnerStance )
 		{
 			TutorialUICustom.Instance.m_Tutorial_TempBtn = SetTutorialBtn;
 		}
