@@ -387,8 +387,8 @@ public class UIStance : MonoBehaviour
 		fistEnchantPlusButtonGo.SetActive(false);
 		fistEnchantMaxButtonGo.SetActive(false);
 		
-		int index = (currPriceType == GameInfo.PriceType.Money) ? 0 : 1;
-		UIAtlasManager.Instance.SetIconName(moneyIconSprite, (UIAtlasManager.eType)index, 0);
+		UIAtlasManager.eType iconType = (currPriceType == GameInfo.PriceType.Money) ? UIAtlasManager.eType.Money : UIAtlasManager.eType.Cash;
+		UIAtlasManager.Instance.SetIconName(moneyIconSprite, iconType, 0);
 		priceLabel.text = currPrice + "";
 		
 		SetLock();
