@@ -55,12 +55,12 @@ public class UIInventoryMystique : MonoBehaviour
 		int rareA = (GameInfo.m_ItemTable[a].grade == "S") ? 64 : GameInfo.m_ItemTable[a].grade[0];
 		int rareB = (GameInfo.m_ItemTable[b].grade == "S") ? 64 : GameInfo.m_ItemTable[b].grade[0];
 
-		bool bHaveA = u_items.Find(element => element.itemIndex == a) == null;
-		bool bHaveB = u_items.Find(element => element.itemIndex == b) == null;
+		bool bMissingA = u_items.Find(element => element.itemIndex == a) == null;
+		bool bMissingB = u_items.Find(element => element.itemIndex == b) == null;
 
 		int[] priority = new int[4]
 		{
-			bHaveA.CompareTo(bHaveB),
+			bMissingA.CompareTo(bMissingB),
 			GameInfo.m_MystiqueLimitTable[a].limitValue.CompareTo(GameInfo.m_MystiqueLimitTable[b].limitValue),
 			rareA.CompareTo(rareB),
 			int.Parse(a).CompareTo(int.Parse(b))
