@@ -97,7 +97,7 @@ public class UIStance : MonoBehaviour
 		UpdateUI();
 		
 		// ■■■■■■■■■■■ 튜토리얼 셔터 스피드 버튼을 기억한다. ■■■■■■■■■■■
-		if( idx == 0 && PlayerInfo.Instance.m_TutorialState < 2 )
+		if( idx == 0 && PlayerInfo.Instance.m_TutorialState < TutorialManager.TutorialType.BeginnerStance )
 		{
 			TutorialUICustom.Instance.m_Tutorial_TempBtn = SetTutorialBtn;
 		}
@@ -387,8 +387,8 @@ public class UIStance : MonoBehaviour
 		fistEnchantPlusButtonGo.SetActive(false);
 		fistEnchantMaxButtonGo.SetActive(false);
 		
-		int index = (currPriceType == GameInfo.PriceType.Money) ? 0 : 1;
-		UIAtlasManager.Instance.SetIconName(moneyIconSprite, (UIAtlasManager.eType)index, 0);
+		UIAtlasManager.eType iconType = (currPriceType == GameInfo.PriceType.Money) ? UIAtlasManager.eType.Money : UIAtlasManager.eType.Cash;
+		UIAtlasManager.Instance.SetIconName(moneyIconSprite, iconType, 0);
 		priceLabel.text = currPrice + "";
 		
 		SetLock();
