@@ -288,7 +288,7 @@ public class Skill {
 
 				case "DeepImpact":
 					if (m_bFirst) {
-						DeepImapact();
+						DeepImpact();
 					}
 
 					result = true;
@@ -1232,7 +1232,7 @@ public class Skill {
 		SkillManager.Instance.IsSuper = true;
 	}
 
-	private void DeepImapact() {
+	private void DeepImpact() {
 		m_Hero.m_AniController.SetSuperAnimation(1);
 		
 		EffectManager.Instance.CreateEffect("Effect_DeepImpact_Particle", m_Hero.Position);
