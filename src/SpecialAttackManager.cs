@@ -116,7 +116,7 @@ public class SpecialAttackManager : MonoBehaviour
 		m_fAssaultHitCount = 0;
 	}
 
-	public bool IsScpecialActive()
+	public bool IsSpecialActive()
 	{
 		bool bActive = true;
 		bActive = GetActive()
@@ -134,7 +134,7 @@ public class SpecialAttackManager : MonoBehaviour
 
 	public void CheckTheOneActive(Unit.eDirection dir)
 	{
-		if(IsScpecialActive())
+		if(IsSpecialActive())
 		{
 			if(Unit.eDirection.Max == m_Direction)
 			{
@@ -341,7 +341,7 @@ public class SpecialAttackManager : MonoBehaviour
 
 	public void CheckSmashActive(Unit.eDirection dir, Unit target)
 	{
-		if(IsScpecialActive())
+		if(IsSpecialActive())
 		{
 			if(Unit.eDirection.Max == m_SmashDirection)
 			{
