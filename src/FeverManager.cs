@@ -1,7 +1,7 @@
 /*
  * Runs fever mode in two stages. Setup clears enemies, blocks skills and fades to black. When
  * Update's countdown ends, StartFever fades back in, turns on special and retro modes and spawns
- * one enemy. After Config.feverTime real seconds, Update forces a hit on one foe, and EndFerver
+ * one enemy. After Config.feverTime real seconds, Update forces a hit on one foe, and EndFever
  * restores normal play. Flags and timers are static, so every instance shares them.
  */
 using UnityEngine;
@@ -108,7 +108,7 @@ public class FeverManager : MonoBehaviour
 						}
 					}
 				}
-				EndFerver();
+				EndFever();
 			}
 		}
 	}
@@ -155,7 +155,7 @@ public class FeverManager : MonoBehaviour
 		StreamManager.Instance.CreateEnemy(1, 0);
 	}
 
-	public void EndFerver()
+	public void EndFever()
 	{
 		StreamManager.Instance.SetStreamAttackDelay(Config.Instance.streamAttackDelay);
 		m_bFever = false;
