@@ -372,7 +372,7 @@ public class SpecialAttackManager : MonoBehaviour
         }
 	}
 
-	public void Smash_Begin(Enemy taget)
+	public void Smash_Begin(Enemy target)
 	{
 		IsSmashActive = true;
 		m_fSmashTime = 5f;
@@ -381,13 +381,13 @@ public class SpecialAttackManager : MonoBehaviour
 		GameManager.Instance.SetStreamStop(true);
 		GameManager.Instance.SetSpecialMode(true, true, false );
 
-		Unit pUnit = taget;
+		Unit pUnit = target;
 
 		int iCount = 0;
 
 		iCount = UnityEngine.Random.Range(1, 5);
-		taget.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault);
-		taget.DropAllWeapon();
+		target.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault);
+		target.DropAllWeapon();
 
         GameManager.Instance.m_Hero.temp_AssaultTaget = pUnit;
 		GameManager.Instance.m_Hero.m_IsFatalityActive = true; 
