@@ -118,8 +118,7 @@ public class SpecialAttackManager : MonoBehaviour
 
 	public bool IsSpecialActive()
 	{
-		bool bActive = true;
-		bActive = GetActive()
+		return GetActive()
 			&& !BonusManager.IsSetup
 			&& !BonusManager.IsActive
 			&& !FeverManager.IsActive
@@ -128,8 +127,6 @@ public class SpecialAttackManager : MonoBehaviour
 			&& !SkillManager.Instance.IsSuper
 			&& null == StreamManager.Instance.GetBall
 			;
-	
-		return bActive;
 	}
 
 	public void CheckTheOneActive(Unit.eDirection dir)
@@ -381,15 +378,13 @@ public class SpecialAttackManager : MonoBehaviour
 		GameManager.Instance.SetStreamStop(true);
 		GameManager.Instance.SetSpecialMode(true, true, false );
 
-		Unit pUnit = target;
-
 		int iCount = 0;
 
 		iCount = UnityEngine.Random.Range(1, 5);
 		target.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault);
 		target.DropAllWeapon();
 
-        GameManager.Instance.m_Hero.temp_AssaultTaget = pUnit;
+        GameManager.Instance.m_Hero.temp_AssaultTaget = target;
 		GameManager.Instance.m_Hero.m_IsFatalityActive = true; 
 
 		GameManager.Instance.m_Hero.m_IsFatalityNo_Slow = true;
