@@ -11,8 +11,7 @@ public class Item
 		m_Info = GameInfo.m_ItemTable[info.itemIndex];
 		m_ItemType = (eItemType)Enum.Parse(typeof(eItemType), m_Info.itemType);
 		
-		string ability = m_Info.abiliity;
-		string[] activeSkill = Util.SplitForParsing(ability);
+		string[] activeSkill = Util.SplitForParsing(m_Info.abiliity);
 		foreach(string skill in activeSkill)
 			m_AbilityList.Add(new Skill(GameInfo.m_SkillTable[skill.Trim()], info.level, info.itemIndex));
 	}
