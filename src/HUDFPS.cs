@@ -68,8 +68,7 @@ public class HUDFPS : MonoBehaviour
 			// FPS, shown red.
 			float fps = frames/accum;
 
-			string strFPS = string.Format("{0:F2} FPS", fps);
-			guiText.text = this.strFPS = strFPS;
+			guiText.text = strFPS = string.Format("{0:F2} FPS", fps);
 			if(fps < 10)
 				guiText.material.color = Color.red;
 			else if(fps < 30)
