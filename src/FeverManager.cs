@@ -207,7 +207,6 @@ public class FeverManager : MonoBehaviour
 	public void AddMoney()
 	{
 		int m_iValue = 0;
-		m_iValue = 0;
 		if(m_bSpecialFever) m_iValue *= 2;
 		PlayerInfo.Instance.AddMoney(m_iValue);
 	}
