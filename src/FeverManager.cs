@@ -193,21 +193,21 @@ public class FeverManager : MonoBehaviour
 	public bool CheckSpecialFever()
 	{
 		//獲得HP小於設定時.
-		bool m_bRet = false;
+		bool bRet = false;
 		// Example: with the threshold at 0.2, a life bar of 0.15 or exactly 0.2 makes the fever
 		// special, while 0.25 does not.
 		if(GameManager.Instance.m_Hero.fHeroLifeBarValue <= m_fSpecialFeverValue)
 		{
-			m_bRet = true;
+			bRet = true;
 		}
 		
-		return m_bRet;
+		return bRet;
 	}
 
 	public void AddMoney()
 	{
-		int m_iValue = 0;
-		if(m_bSpecialFever) m_iValue *= 2;
-		PlayerInfo.Instance.AddMoney(m_iValue);
+		int iValue = 0;
+		if(m_bSpecialFever) iValue *= 2;
+		PlayerInfo.Instance.AddMoney(iValue);
 	}
 }
