@@ -72,7 +72,7 @@ public class ServerManager : MonoBehaviour
 
     private static int awakeCount = 0;
 
-    public static string m_Domain = string.Format("http://gameapi.example/", new object[0]);
+    public static string m_Domain = "http://gameapi.example/";
 
     private static string m_baseUrl = string.Format("{0}v{1}/", ServerManager.m_Domain, ServerManager.version);
 
