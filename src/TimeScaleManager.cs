@@ -26,7 +26,7 @@ public class TimeScaleManager : MonoBehaviour
 		}
 	}
 
-	public float IsCameraSizeChange { get { return m_Camera.orthographicSize; } }
+	public float CameraSize { get { return m_Camera.orthographicSize; } }
 
 	void Awake()
 	{

@@ -49,7 +49,7 @@ public class UIFlyIn : MonoBehaviour
   {
     if (GameManager.Instance != null)
     {
-      if (GameManager.Instance.m_Hero.m_IsFatalityActive && TimeScaleManager.Instance.IsCameraSizeChange < 2.5f ||
+      if (GameManager.Instance.m_Hero.m_IsFatalityActive && TimeScaleManager.Instance.CameraSize < 2.5f ||
           SpecialAttackManager.Instance.IsTheOneActive)
       {
         StopFlyIn();
