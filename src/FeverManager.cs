@@ -1,7 +1,7 @@
 /*
  * Runs fever mode in two stages. Setup clears enemies, blocks skills and fades to black. When
  * Update's countdown ends, StartFever fades back in, turns on special and retro modes and spawns
- * one enemy. After Config.feverTime real seconds, Update forces a hit on one foe, and EndFerver
+ * one enemy. After Config.feverTime real seconds, Update forces a hit on one foe, and EndFever
  * restores normal play. Flags and timers are static, so every instance shares them.
  */
 using UnityEngine;
@@ -108,7 +108,7 @@ public class FeverManager : MonoBehaviour
 						}
 					}
 				}
-				EndFerver();
+				EndFever();
 			}
 		}
 	}
@@ -155,7 +155,7 @@ public class FeverManager : MonoBehaviour
 		StreamManager.Instance.CreateEnemy(1, 0);
 	}
 
-	public void EndFerver()
+	public void EndFever()
 	{
 		StreamManager.Instance.SetStreamAttackDelay(Config.Instance.streamAttackDelay);
 		m_bFever = false;
@@ -193,22 +193,21 @@ public class FeverManager : MonoBehaviour
 	public bool CheckSpecialFever()
 	{
 		//獲得HP小於設定時.
-		bool m_bRet = false;
+		bool bRet = false;
 		// Example: with the threshold at 0.2, a life bar of 0.15 or exactly 0.2 makes the fever
 		// special, while 0.25 does not.
 		if(GameManager.Instance.m_Hero.fHeroLifeBarValue <= m_fSpecialFeverValue)
 		{
-			m_bRet = true;
+			bRet = true;
 		}
 		
-		return m_bRet;
+		return bRet;
 	}
 
 	public void AddMoney()
 	{
-		int m_iValue = 0;
-		m_iValue = 0;
-		if(m_bSpecialFever) m_iValue *= 2;
-		PlayerInfo.Instance.AddMoney(m_iValue);
+		int iValue = 0;
+		if(m_bSpecialFever) iValue *= 2;
+		PlayerInfo.Instance.AddMoney(iValue);
 	}
 }

@@ -116,10 +116,9 @@ public class SpecialAttackManager : MonoBehaviour
 		m_fAssaultHitCount = 0;
 	}
 
-	public bool IsScpecialActive()
+	public bool IsSpecialActive()
 	{
-		bool bActive = true;
-		bActive = GetActive()
+		return GetActive()
 			&& !BonusManager.IsSetup
 			&& !BonusManager.IsActive
 			&& !FeverManager.IsActive
@@ -128,13 +127,11 @@ public class SpecialAttackManager : MonoBehaviour
 			&& !SkillManager.Instance.IsSuper
 			&& null == StreamManager.Instance.GetBall
 			;
-	
-		return bActive;
 	}
 
 	public void CheckTheOneActive(Unit.eDirection dir)
 	{
-		if(IsScpecialActive())
+		if(IsSpecialActive())
 		{
 			if(Unit.eDirection.Max == m_Direction)
 			{
@@ -341,7 +338,7 @@ public class SpecialAttackManager : MonoBehaviour
 
 	public void CheckSmashActive(Unit.eDirection dir, Unit target)
 	{
-		if(IsScpecialActive())
+		if(IsSpecialActive())
 		{
 			if(Unit.eDirection.Max == m_SmashDirection)
 			{
@@ -372,7 +369,7 @@ public class SpecialAttackManager : MonoBehaviour
         }
 	}
 
-	public void Smash_Begin(Enemy taget)
+	public void Smash_Begin(Enemy target)
 	{
 		IsSmashActive = true;
 		m_fSmashTime = 5f;
@@ -381,15 +378,13 @@ public class SpecialAttackManager : MonoBehaviour
 		GameManager.Instance.SetStreamStop(true);
 		GameManager.Instance.SetSpecialMode(true, true, false );
 
-		Unit pUnit = taget;
-
 		int iCount = 0;
 
 		iCount = UnityEngine.Random.Range(1, 5);
-		taget.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault);
-		taget.DropAllWeapon();
+		target.m_AniController.SetFatalityAnimation(Character.eFatalityType.Assault);
+		target.DropAllWeapon();
 
-        GameManager.Instance.m_Hero.temp_AssaultTaget = pUnit;
+        GameManager.Instance.m_Hero.temp_AssaultTaget = target;
 		GameManager.Instance.m_Hero.m_IsFatalityActive = true; 
 
 		GameManager.Instance.m_Hero.m_IsFatalityNo_Slow = true;
