@@ -85,7 +85,7 @@ public class GameManager : MonoBehaviour
 	{
 		PlayerInfo.Instance.UpdateStamina ();
 
-		if (GameInfo.ClientVersion >= 4.4f && GameMode.GameModeSet == 0 && m_IsGameStart && m_bTrainValueStart &&
+		if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance && GameMode.GameModeSet == 0 && m_IsGameStart && m_bTrainValueStart &&
 		    !AutoPlayer.Instance.m_bAutoPlayMode && !TimeScaleManager.Instance.IsGamePause && !StreamManager.Instance.m_bStreamStop) {
 			m_fTranValue += Time.smoothDeltaTime;
 
@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour
 			m_bNextWave = false;
 			SetNextWave ();
 
-			if (GameInfo.ClientVersion >= 4.6f && PlayerInfo.Instance.IsPoisonHero)
+			if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy && PlayerInfo.Instance.IsPoisonHero)
 				EffectManager.Instance.SetPoisonEffectCreate ();
 		}
 
@@ -136,7 +136,7 @@ public class GameManager : MonoBehaviour
 			return;
 
 		if (GameMode.m_Mode == GameMode.eMode.SpeedRound) {
-			bool bInfinity = GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2;
+			bool bInfinity = GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2;
 
 			if (!bInfinity || StreamManager.Instance.EnemyMax - Instance.KillCount > 0) {
 				if (Instance.m_IsGameStart && !StreamManager.Instance.m_bStreamStop && !FeverManager.IsSetup && !FeverManager.IsActive)
@@ -246,7 +246,7 @@ public class GameManager : MonoBehaviour
 		UIGuide.Instance.ShowHealSprite ();
 		UIFlyIn.Instance.Fly_In_Streak ("Revival", 3f);
 
-		if(GameInfo.ClientVersion >= 4.4f)
+		if(GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
 		{
 			if(GameMode.GameModeSet == 0)
 			{
@@ -728,7 +728,7 @@ public class GameManager : MonoBehaviour
 	{
 		if(!GameMode.IsHideSkill)
 		{
-			if(GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+			if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
 			{
 				yield return new WaitForSeconds(2.5f);
 				UIEffect.Instance.InfinityStageFloor();
@@ -741,7 +741,7 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
-			if(GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+			if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
 			{
 				UIEffect.Instance.InfinityStageFloor();
 				yield return new WaitForSeconds(2.5f);
@@ -990,7 +990,7 @@ public class GameManager : MonoBehaviour
 	
 	public IEnumerator InfinityRoundClear ()
 	{
-		if(GameInfo.ClientVersion >= 4.6f)
+		if(GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
 		{
 			PlayerInfo.Instance.IsPoisonDamageApplySet(false);
 		}
@@ -1082,7 +1082,7 @@ public class GameManager : MonoBehaviour
 
 	private void SetNextWave ()
 	{
-		if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2) {
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2) {
 			m_IsGameStart = false;
 			if (BonusManager.IsActive)
 				BonusManager.Instance.EndBonus ();
@@ -1102,7 +1102,7 @@ public class GameManager : MonoBehaviour
 		BGMManager.Instance.SetInGameBGM ();
 		remainTime += Config.Instance.timeattack;
 
-		if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2) {
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2) {
 			GameModeUISet ();
 			UIHUD.Instance.SetInfinityTowerUI ();
 			StartCoroutine (NextWaveStartAni ());
@@ -1120,7 +1120,7 @@ public class GameManager : MonoBehaviour
 		m_IsGameStart = true;
 		StreamManager.Instance.IsCreateEnemy = true;
 
-		if (GameInfo.ClientVersion >= 4.6f)
+		if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
 			PlayerInfo.Instance.IsPoisonDamageApplySet (true);
 
 		if (GameMode.m_Mode == GameMode.eMode.BossRound_Raid) {
@@ -1166,7 +1166,7 @@ public class GameManager : MonoBehaviour
 
 			UIFlyIn.Instance.KillStreakFlyIn (TotalKillCount);
 			
-			if (GameInfo.ClientVersion >= 4.5f) 
+			if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower) 
 			{
 				if(GameMode.GameModeSet == 2)
 				{
@@ -1221,7 +1221,7 @@ public class GameManager : MonoBehaviour
 	//@Add, 무한의탑에서 광고를 보러가는 시점이 언제인지
 	public bool AdAfterNextWave()
 	{
-		if(GameInfo.ClientVersion >= 4.5f)
+		if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
 		{
 			if (GameMode.GameModeSet == 2)
 			{
