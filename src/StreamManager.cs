@@ -138,7 +138,7 @@ public class StreamManager : MonoBehaviour
                 type = Enemy.eEnemyType.Normal;
 
             bool isThrower;
-            if (GameInfo.ClientVersion >= 4.6f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
                 isThrower = type == Enemy.eEnemyType.Normal && Config.Instance.CheckThrowerRate() == true
                             && BonusManager.IsActive == false
                             && BossManager.IsActive == false || GameMode.m_Mode == GameMode.eMode.DefenderRound
@@ -222,7 +222,7 @@ public class StreamManager : MonoBehaviour
         }
         else if (type == Enemy.eEnemyType.Brawler)
         {
-            if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+            if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
             {
                 if (BonusManager.IsActive)
                 {
@@ -378,7 +378,7 @@ public class StreamManager : MonoBehaviour
 
     private void Update()
     {
-        if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
         {
             if ((EnemyMax - GameManager.Instance.KillCount) > 0)
             {
@@ -626,7 +626,7 @@ public class StreamManager : MonoBehaviour
         {
             AddWeapon(enemy, Weapon.eWeaponType.Dagger);
         }
-        else if (GameInfo.ClientVersion >= 4.6f && enemy.IsPoison)
+        else if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy && enemy.IsPoison)
         {
             AddWeapon(enemy, Weapon.eWeaponType.Poison_Bottle);
         }
