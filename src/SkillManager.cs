@@ -243,7 +243,7 @@ public class SkillManager : MonoBehaviour
 		}
 		
 		// Enchant 능력치도 서버 데이터를 참조하여 적용해준다
-		if (GameInfo.ClientVersion >= 4.4f)
+		if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
 		{
 			m_PassiveStat.m_fTheOneTime1 = Config.Instance.TheOneTime1;
 			m_PassiveStat.m_fTheOneTime2 = Config.Instance.TheOneTime2;
