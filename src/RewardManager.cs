@@ -99,7 +99,7 @@ public class RewardManager : MonoBehaviour
     
     public void AddOriginScore(float points)
     {
-		if(GameInfo.ClientVersion >= 4.5f)
+		if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
 		{
 			if(UI_InfinityTower_Lobby.Instance != null && UI_InfinityTower_Lobby.Instance.InfinityTowerLobby)
 				return;
@@ -147,7 +147,7 @@ public class RewardManager : MonoBehaviour
 	
     public void Execute()
     {
-		if(GameInfo.ClientVersion >= 4.5f)
+		if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
 		{
 			if(UI_InfinityTower_Lobby.Instance != null && UI_InfinityTower_Lobby.Instance.InfinityTowerLobby)
 				return;
