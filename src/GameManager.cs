@@ -873,7 +873,7 @@ public class GameManager : MonoBehaviour
 		if (GameMode.GameModeSet != 2) {
 
 			if (PlayerInfo.Instance.m_TutorialState < (int)PlayerInfo.eTutorialStep.END && !GameMode.IsHard) {
-				if ((int)TutorialUICustom.Instance.m_TutorialStep == 0 && GameMode.GameModeSet != 1) {
+				if (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.None && GameMode.GameModeSet != 1) {
 					TutorialUICustom.Instance.NextStep ();
 				}
 
