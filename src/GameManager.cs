@@ -568,8 +568,7 @@ public class GameManager : MonoBehaviour
 
 	public int GetEnemyCountAlive ()
 	{
-		int iRetVal = m_StreamManager.GetActiveEnemyCount;
-		return iRetVal;
+		return m_StreamManager.GetActiveEnemyCount;
 	}
 
 	public void SlideEnemy ()
