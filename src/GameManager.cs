@@ -677,7 +677,7 @@ public class GameManager : MonoBehaviour
 		UIUnitController.Instance.SetTheOneButtonActive (!GameMode.IsHideSkill);
 	}
 
-	public void GameInit (int bIsSuvival, int iMapIndex)
+	public void GameInit (int iGameModeSet, int iMapIndex)
 	{
 		GameWin = false;
 		GameQuit = false;
@@ -685,7 +685,7 @@ public class GameManager : MonoBehaviour
 		GameClear ();
 
 		remainTime = 0;
-		GameMode.GameModeSet = bIsSuvival;
+		GameMode.GameModeSet = iGameModeSet;
 		
 		StreamManager.Instance.IsCreateEnemy = true;
 		Config.Instance.wave = iMapIndex;
