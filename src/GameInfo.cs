@@ -72,8 +72,7 @@ public class GameInfo
 
 	public static float GetAttack(string type, bool isSurvivial)
 	{
-		float attack = m_EnemyInfoTable[type].attack;
-		return attack;
+		return m_EnemyInfoTable[type].attack;
 	}
 	public static int GetScore(string type, bool isSurvivial)
 	{
