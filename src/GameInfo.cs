@@ -48,22 +48,22 @@ public class GameInfo
 		return m_EnemyInfoTable[type].PoisoningStop;
 	}
 	
-	public static int GetCoin(string type, int isSurvivial)
+	public static int GetCoin(string type, int iGameModeSet)
 	{
         float coinFactor	= 1f;
         float BonusFactor	= 1f;
 
-        if (isSurvivial == 1)
+        if (iGameModeSet == 1)
         {
 			BonusFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.SurvivalResultMoneyUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
 			coinFactor = Config.Instance.survivialCoinFactor * Config.Instance.survivialCoinBonusFactor * BonusFactor;
         }
-		else if (isSurvivial == 0)
+		else if (iGameModeSet == 0)
 		{
 			BonusFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.StageResultMoneyUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
 			coinFactor = BonusFactor;
 		}
-		else if(isSurvivial == 2)
+		else if(iGameModeSet == 2)
 		{			
 		}
 	
