@@ -33,9 +33,9 @@ public class GameInfo
 	
 	public static int GetExp(string type, bool isSurvivial)
 	{
-		float surivialFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.LevelExpUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
+		float eventFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.LevelExpUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
 		float modeFactor = ((isSurvivial) ? Config.Instance.survivalExpFactor : 1f);
-		return (int)(m_EnemyInfoTable[type].exp * modeFactor * surivialFactor);
+		return (int)(m_EnemyInfoTable[type].exp * modeFactor * eventFactor);
 	}
 	
 	public static int GetMissDelay(string type)
