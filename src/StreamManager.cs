@@ -106,8 +106,7 @@ public class StreamManager : MonoBehaviour
 
     private Enemy.eEnemyType GetCurrentEnemyType()
     {
-        var type = DequeueEnemey();
-        return type;
+        return DequeueEnemey();
     }
 
     public void CreateEnemy(int count, int iDir = 0)
