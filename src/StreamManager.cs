@@ -610,7 +610,7 @@ public class StreamManager : MonoBehaviour
 
         var weapon = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
         weapon.SetWeapon(eType, iIndex);
-        if ((int) eType < (int) Weapon.eWeaponType.Dagger ||
+        if (eType < Weapon.eWeaponType.Dagger ||
             GameMode.m_Mode == GameMode.eMode.DefenderRound || 
             GameMode.m_Mode == GameMode.eMode.BossRound_Raid ||
             eType == Weapon.eWeaponType.Poison_Bottle)
