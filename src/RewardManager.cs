@@ -80,7 +80,7 @@ public class RewardManager : MonoBehaviour
 
     public void AddBonusFactor(float fFactor)
     {
-    	AddBonusScore((float)(m_iCurScore * fFactor));
+    	AddBonusScore(m_iCurScore * fFactor);
     }
     
     public void AddBonusScore(float fPoints)
