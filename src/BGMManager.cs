@@ -110,10 +110,9 @@ public class BGMManager : MonoBehaviour
 
 	private AudioClip GetAudioClip (string name)
 	{
-		AudioClip clip = System.Array.Find ( m_bgms , (bgm) => {
+		return System.Array.Find ( m_bgms , (bgm) => {
 			return bgm.name == name;
 		});
-		return clip;
 	}
 
 	public void SetBonusBGM() 
