@@ -128,7 +128,7 @@ public class StoreItem : MonoBehaviour {
     {
         // Type 0 has no booster icon and gets the fixed default sprite. Every other type goes
         // through UIAtlasManager.SetBoosterIcon.
-        if (eType != 0)
+        if (eType != StoreItemManager.eItemType.RandomItem)
             UIAtlasManager.Instance.SetBoosterIcon(m_SelectItemIcon, (int)eType);
         else
             m_SelectItemIcon.spriteName = "01_Game_Mode_Icon_06";
