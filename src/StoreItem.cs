@@ -253,9 +253,9 @@ public class StoreItem : MonoBehaviour {
             }
             else
             {
-                string soon = Locale.Get("LackOfStamina");
+                string message = Locale.Get("LackOfStamina");
 
-                UIManager.PopupDialog.OpenOneBtnPopup(soon, (isOk) =>
+                UIManager.PopupDialog.OpenOneBtnPopup(message, (isOk) =>
                 {
                     if (isOk)
                     {
