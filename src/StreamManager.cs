@@ -752,9 +752,9 @@ public class StreamManager : MonoBehaviour
         m_iDropObjMax = iNum;
     }
 
-    public void SetStreamAttackDelay(float iNum)
+    public void SetStreamAttackDelay(float fDelay)
     {
-        fAttackDelay = iNum;
+        fAttackDelay = fDelay;
     }
 
     public bool GetStreamAttackDelay()
