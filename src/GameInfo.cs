@@ -33,9 +33,9 @@ public class GameInfo
 	
 	public static int GetExp(string type, bool isSurvivial)
 	{
-		float surivialFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.LevelExpUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
+		float eventFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.LevelExpUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
 		float modeFactor = ((isSurvivial) ? Config.Instance.survivalExpFactor : 1f);
-		return (int)(m_EnemyInfoTable[type].exp * modeFactor * surivialFactor);
+		return (int)(m_EnemyInfoTable[type].exp * modeFactor * eventFactor);
 	}
 	
 	public static int GetMissDelay(string type)
@@ -48,22 +48,22 @@ public class GameInfo
 		return m_EnemyInfoTable[type].PoisoningStop;
 	}
 	
-	public static int GetCoin(string type, int isSurvivial)
+	public static int GetCoin(string type, int iGameModeSet)
 	{
         float coinFactor	= 1f;
         float BonusFactor	= 1f;
 
-        if (isSurvivial == 1)
+        if (iGameModeSet == 1)
         {
 			BonusFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.SurvivalResultMoneyUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
 			coinFactor = Config.Instance.survivialCoinFactor * Config.Instance.survivialCoinBonusFactor * BonusFactor;
         }
-		else if (isSurvivial == 0)
+		else if (iGameModeSet == 0)
 		{
 			BonusFactor = (DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.StageResultMoneyUp)) ? DaliyEventManager.Instance.GetFactor() : 1f;
 			coinFactor = BonusFactor;
 		}
-		else if(isSurvivial == 2)
+		else if(iGameModeSet == 2)
 		{			
 		}
 	
@@ -72,8 +72,7 @@ public class GameInfo
 
 	public static float GetAttack(string type, bool isSurvivial)
 	{
-		float attack = m_EnemyInfoTable[type].attack;
-		return attack;
+		return m_EnemyInfoTable[type].attack;
 	}
 	public static int GetScore(string type, bool isSurvivial)
 	{

@@ -106,8 +106,7 @@ public class StreamManager : MonoBehaviour
 
     private Enemy.eEnemyType GetCurrentEnemyType()
     {
-        var type = DequeueEnemey();
-        return type;
+        return DequeueEnemey();
     }
 
     public void CreateEnemy(int count, int iDir = 0)
@@ -138,7 +137,7 @@ public class StreamManager : MonoBehaviour
                 type = Enemy.eEnemyType.Normal;
 
             bool isThrower;
-            if (GameInfo.ClientVersion >= 4.6f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
                 isThrower = type == Enemy.eEnemyType.Normal && Config.Instance.CheckThrowerRate() == true
                             && BonusManager.IsActive == false
                             && BossManager.IsActive == false || GameMode.m_Mode == GameMode.eMode.DefenderRound
@@ -222,7 +221,7 @@ public class StreamManager : MonoBehaviour
         }
         else if (type == Enemy.eEnemyType.Brawler)
         {
-            if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+            if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
             {
                 if (BonusManager.IsActive)
                 {
@@ -378,7 +377,7 @@ public class StreamManager : MonoBehaviour
 
     private void Update()
     {
-        if (GameInfo.ClientVersion >= 4.5f && GameMode.GameModeSet == 2)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && GameMode.GameModeSet == 2)
         {
             if ((EnemyMax - GameManager.Instance.KillCount) > 0)
             {
@@ -611,7 +610,7 @@ public class StreamManager : MonoBehaviour
 
         var weapon = EffectPool.Instantiate(GameManager.Instance.m_WeaponObject).GetComponent<Weapon>();
         weapon.SetWeapon(eType, iIndex);
-        if ((int) eType < (int) Weapon.eWeaponType.Dagger ||
+        if (eType < Weapon.eWeaponType.Dagger ||
             GameMode.m_Mode == GameMode.eMode.DefenderRound || 
             GameMode.m_Mode == GameMode.eMode.BossRound_Raid ||
             eType == Weapon.eWeaponType.Poison_Bottle)
@@ -626,7 +625,7 @@ public class StreamManager : MonoBehaviour
         {
             AddWeapon(enemy, Weapon.eWeaponType.Dagger);
         }
-        else if (GameInfo.ClientVersion >= 4.6f && enemy.IsPoison)
+        else if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy && enemy.IsPoison)
         {
             AddWeapon(enemy, Weapon.eWeaponType.Poison_Bottle);
         }
@@ -753,9 +752,9 @@ public class StreamManager : MonoBehaviour
         m_iDropObjMax = iNum;
     }
 
-    public void SetStreamAttackDelay(float iNum)
+    public void SetStreamAttackDelay(float fDelay)
     {
-        fAttackDelay = iNum;
+        fAttackDelay = fDelay;
     }
 
     public bool GetStreamAttackDelay()
