@@ -26,7 +26,7 @@ public class CloseUI : MonoBehaviour
 	{
 
 
-		if (GameInfo.ClientVersion >= 4.5f)
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
 		{
 			if( GameManager.Instance != null && GameManager.Instance.m_IsGameStart == false)
 			{
@@ -52,7 +52,7 @@ public class CloseUI : MonoBehaviour
 			}
 		}
 
-		if (GameInfo.ClientVersion >= 4.5f)
+		if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
 		{
 			if( GameManager.Instance != null && GameManager.Instance.m_IsGameStart == false)
 			{

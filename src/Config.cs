@@ -133,7 +133,7 @@ public class Config
         {
             // The infinity tower table is required only from client version 4.5, matching the
             // version check in Load that requests it.
-            if (GameInfo.ClientVersion >= 4.5f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
             {
                 return Instance != null && m_Waves != null && m_Stages != null && m_HardStages != null && m_InfinityTower != null;
             }
@@ -205,7 +205,7 @@ public class Config
         {
             WWWData.RequestReadFromGoogleDrive((int)WWW_TYPE.WWW_TYPE_CONFIG, onConfigLoaded);
             WWWData.RequestReadFromGoogleDrive((int)WWW_TYPE.WWW_TYPE_WAVE, onWavesLoaded);
-            if (GameInfo.ClientVersion >= 4.5f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
             {
 				WWWData.RequestReadFromGoogleDrive((int)WWW_TYPE.WWW_TYPE_NEW_TOWER_STAGE, onInfinityTowerLoaded);
             }

@@ -80,7 +80,7 @@ public class ServerManager : MonoBehaviour
     {
         get
         {
-            if (GameInfo.ClientVersion >= 4.7f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionBajiQuan)
             {
                 return 23;
             }
@@ -88,11 +88,11 @@ public class ServerManager : MonoBehaviour
             {
                 return 22;
             }
-            if (GameInfo.ClientVersion >= 4.5f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
             {
                 return 22;
             }
-            if (GameInfo.ClientVersion >= 4.3f)
+            if (GameInfo.ClientVersion >= GameInfo.VersionNewPackage)
             {
                 return 21;
             }

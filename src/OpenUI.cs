@@ -12,7 +12,7 @@ public class OpenUI : MonoBehaviour
 
                 m_OpenUI.SetActive(true);
             }
-            else if (GameInfo.ClientVersion >= 4.5f && UIManager.Instance != null && m_OpenUI == UIManager.Instance.m_OldButton)
+            else if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && UIManager.Instance != null && m_OpenUI == UIManager.Instance.m_OldButton)
             {
                 m_OpenUI = UIManager.Instance.m_InfinityButton;
                 m_OpenUI.SetActive(true);

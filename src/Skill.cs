@@ -295,7 +295,7 @@ public class Skill {
 					break;
 
 				case "Heal": {
-					if( GameInfo.ClientVersion >= 4.6f)
+					if( GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
 					{
 						// 나의 체력이 독화상[4.6버전으로 수정]상태이면
 						if( PlayerInfo.Instance.IsPoisonHero)
@@ -768,7 +768,7 @@ public class Skill {
 				case "Berserk_Death":
 					if (m_bFirst) {
 						float fBerserkLength = 0.0f;
-						if( GameInfo.ClientVersion >= 4.7f )
+						if( GameInfo.ClientVersion >= GameInfo.VersionBajiQuan )
 						{
 							fBerserkLength = Value1;
 							

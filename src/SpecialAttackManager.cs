@@ -196,7 +196,7 @@ public class SpecialAttackManager : MonoBehaviour
 		float fTime = 3f;
 		float fMaxOneSecTime = 0f;
 
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             if (fFill >= 0.99f)
             {
