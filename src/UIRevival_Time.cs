@@ -21,7 +21,7 @@ public class UIRevival_Time : MonoBehaviour {
     
     void OnEnable()
     {
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             m_UI_PopupBtn.SetActive(false);
             m_UI_RevalPopup.gameObject.SetActive(true);
@@ -45,7 +45,7 @@ public class UIRevival_Time : MonoBehaviour {
 			}
             else
             {
-                if (GameInfo.ClientVersion >= 4.4f)
+                if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
                 {
                     m_UI_RevalPopup.OnClickCancel();
                     m_UI_PopupBtn.SetActive(true);
@@ -79,7 +79,7 @@ public class UIRevival_Time : MonoBehaviour {
             m_fMaxTime = 10.0f;
         }
 
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             m_RevivalBtn.SetActive(isAdRevivalVisible);
             m_RevivalGold.text = isGold.ToString();

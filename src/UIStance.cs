@@ -53,7 +53,7 @@ public class UIStance : MonoBehaviour
 	
 	void OnEnable()
 	{
-		if (GameInfo.ClientVersion >= 4.4f)
+		if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
 		{
 			this.Star_BG	= this.transform.FindChild("42_Sprite_FistNameBG/48_Sprite_StarBG").GetComponent<UISprite>();
 			this.Star_Label = this.Star_BG.transform.FindChild("49_Label_StarDigit").GetComponent<UILabel>();
@@ -137,7 +137,7 @@ public class UIStance : MonoBehaviour
 				UpdateUIBoughtStance();
 			}
 			// 4.4버젼 강권 : Stance strengthening 로직 추가
-			if (GameInfo.ClientVersion >= 4.4f)
+			if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
 			{
 				UIManager.Instance.EnchantStanceHPdef(mIndex, mItem, hpLabel, defLabel);
 				this.Star_BG.gameObject.SetActive(true);
@@ -204,7 +204,7 @@ public class UIStance : MonoBehaviour
 					{
 						if(success)
 						{
-							if(GameInfo.ClientVersion >= 4.5f && UI_InfinityTower_Lobby.Instance != null)
+							if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && UI_InfinityTower_Lobby.Instance != null)
 							{
 								if(UI_InfinityTower_Lobby.Instance.InfinityTowerLobby)
 								{
@@ -212,7 +212,7 @@ public class UIStance : MonoBehaviour
 									UIManager.Instance.CheckInfinityStart();
 								}
 							}
-							if (GameInfo.ClientVersion >= 4.5f)
+							if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
 							{
 								UIManager.Instance.CheckInfinityStart();
 							}
@@ -259,7 +259,7 @@ public class UIStance : MonoBehaviour
 				
 				
 				//무한의 탑 초기화
-				if(GameInfo.ClientVersion >= 4.5f && UI_InfinityTower_Lobby.Instance != null)
+				if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && UI_InfinityTower_Lobby.Instance != null)
 				{
 					UI_InfinityTower_Lobby.Instance.ClearInfinityTower();
 					UI_InfinityTower_Lobby.Instance.SetStanceEffect();
@@ -337,7 +337,7 @@ public class UIStance : MonoBehaviour
 		equipButtonGo.SetActive(true);
 		equippedMarkGo.SetActive(false);
 		
-		if(GameInfo.ClientVersion >= 4.5f && UI_InfinityTower_Lobby.Instance != null)
+		if(GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && UI_InfinityTower_Lobby.Instance != null)
 		{
 			if(UI_InfinityTower_Lobby.Instance.InfinityTowerLobby)
 			{
