@@ -72,7 +72,7 @@ public class UI_Mail : MonoBehaviour {
 		m_btn_ReceiveAll.isEnabled = true;
 		for(int i=0; i < _mailList.Length; ++i)
 		{
-			if(_mailList[i].giftType == 13 || _mailList[i].giftType == 14)//물방울, 랜덤스킬 도장
+			if(_mailList[i].giftType == (int)UIAtlasManager.eType.STicket || _mailList[i].giftType == (int)UIAtlasManager.eType.MTicket)//물방울, 랜덤스킬 도장
 			{
 				m_btn_ReceiveAll.isEnabled = false;
 				break;
