@@ -501,24 +501,24 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            int chageStaminaM = leftTime.Minutes;
-            int chageStaminaS = leftTime.Seconds;
+            int leftMinutes = leftTime.Minutes;
+            int leftSeconds = leftTime.Seconds;
 
-            if (chageStaminaM < 10 && chageStaminaS < 10)
+            if (leftMinutes < 10 && leftSeconds < 10)
             {
-                m_LimitedTime.text = String.Format("0{0}:0{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("0{0}:0{1}", leftMinutes, leftSeconds);
             }
-            else if(chageStaminaM < 10 && chageStaminaS >= 10)
+            else if(leftMinutes < 10 && leftSeconds >= 10)
             {
-                m_LimitedTime.text = String.Format("0{0}:{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("0{0}:{1}", leftMinutes, leftSeconds);
             }
-            else if (chageStaminaM >= 10 && chageStaminaS < 10)
+            else if (leftMinutes >= 10 && leftSeconds < 10)
             {
-                m_LimitedTime.text = String.Format("{0}:0{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("{0}:0{1}", leftMinutes, leftSeconds);
             }
             else
             {
-                m_LimitedTime.text = String.Format("{0}:{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("{0}:{1}", leftMinutes, leftSeconds);
             }            
         }            
     }
