@@ -1305,9 +1305,9 @@ public class UIManager : MonoBehaviour
 	/// "GameStart" hides the in-game UI, "EndGame" shows results, and "ReGameStart" picks a new
 	/// background. Any other string does nothing.
 	/// </summary>
-	public void SetUIobj(string m_string)
+	public void SetUIobj(string strState)
 	{
-		switch (m_string) {
+		switch (strState) {
 		case "GameStart":
             ShowInGameUI (false);
 			break;
