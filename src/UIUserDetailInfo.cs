@@ -81,8 +81,8 @@ public class UIUserDetailInfo : MonoBehaviour
 		{
 			foreach(CustomNetwork.ServerItemInfo itemInfo in userInfo.treasures)
 			{
-				Item Mystique = new Item(new PlayerInfo.ItemUserInfo(itemInfo));
-				m_ArtifactInfos[index++].Set(Mystique);
+				Item Artifact = new Item(new PlayerInfo.ItemUserInfo(itemInfo));
+				m_ArtifactInfos[index++].Set(Artifact);
 			}
 		}
 	}
