@@ -178,47 +178,47 @@ public class UIFlyIn : MonoBehaviour
       string text = null;
 
       float fScale     = 0.0f;
-      float iBonusScore = 0.0f;
+      float fBonusScore = 0.0f;
 
       if (iComboCount == 5)
       {
         text        = "SUPER COMBO";
         fScale       = 2.6f;
-        iBonusScore = 25.0f;
+        fBonusScore = 25.0f;
       }
 
       if (iComboCount == 10)
       {
         text        = "ULTRA COMBO";
         fScale       = 2.7f;
-        iBonusScore = 50.0f;
+        fBonusScore = 50.0f;
       }
 
       if (iComboCount == 15)
       {
         text        = "MASTER COMBO";
         fScale       = 2.8f;
-        iBonusScore = 100.0f;
+        fBonusScore = 100.0f;
       }
 
       if (iComboCount == 20)
       {
         text        = "GODLY COMBO";
         fScale       = 2.9f;
-        iBonusScore = 250.0f;
+        fBonusScore = 250.0f;
       }
 
       if (iComboCount == 25)
       {
         text        = "IMPOSSIBLE COMBO";
         fScale       = 3.0f; 
-        iBonusScore = 500.0f;
+        fBonusScore = 500.0f;
       }
 
       if (iComboCount == 5 || iComboCount == 10 || iComboCount == 15 || iComboCount == 20 || iComboCount == 25)
       {
         Fly_In_Streak(text, fScale);
-        RewardManager.Instance.AddBonusScore(iBonusScore);
+        RewardManager.Instance.AddBonusScore(fBonusScore);
       }
     }
   }
@@ -230,7 +230,7 @@ public class UIFlyIn : MonoBehaviour
       string text           = "KILL STREAK ";
   
       float fScale     = 0.0f;
-      float iBonusScore = iKillCount;
+      float fBonusScore = iKillCount;
 
       if (iKillCount == 10)
       {
@@ -265,7 +265,7 @@ public class UIFlyIn : MonoBehaviour
       if (iKillCount == 10 || iKillCount == 25 || iKillCount == 50 || iKillCount == 100 || iKillCount == 250 || iKillCount == 500)
       {
         Fly_In_Streak(text + iKillCount.ToString(), fScale);
-        RewardManager.Instance.AddBonusScore(iBonusScore);
+        RewardManager.Instance.AddBonusScore(fBonusScore);
       }
     }
   }

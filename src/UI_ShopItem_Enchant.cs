@@ -245,15 +245,15 @@ public class UI_ShopItem_Enchant : MonoBehaviour
                 };
 
                 //이벤트에 강화 성공 확률 증가일때 강화시도
-                float iEnchantPro = DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.EnchantProbabilityUp) ? 1 + DaliyEventManager.Instance.GetFactor() : 1;
+                float fEnchantFactor = DaliyEventManager.Instance.IsDaliyEventActive(DaliyEventManager.eDaliyEventType.EnchantProbabilityUp) ? 1 + DaliyEventManager.Instance.GetFactor() : 1;
 
                 if (m_Item.m_ItemType == eItemType.Mystique)
                 {
-                    PlayerInfo.Instance.UpgradeMyticqe(m_Item.m_UserInfo.id, iPriceType, iEnchantPro , action);
+                    PlayerInfo.Instance.UpgradeMyticqe(m_Item.m_UserInfo.id, iPriceType, fEnchantFactor , action);
                 }
                 else if (m_Item.m_ItemType == eItemType.Artifact)
                 {
-                    PlayerInfo.Instance.UpgradeArtifact(m_Item.m_UserInfo.id, iPriceType, iEnchantPro, action);
+                    PlayerInfo.Instance.UpgradeArtifact(m_Item.m_UserInfo.id, iPriceType, fEnchantFactor, action);
                 }
             }
         });
