@@ -78,7 +78,7 @@ public class UICashShop : MonoBehaviour {
 			if( shopInfos[i].IsShow == false )
 				continue;
 
-			GameObject newObj = Instantiate(m_Template) as GameObject;
+			GameObject newObj = Instantiate(m_Template);
 			newObj.transform.parent = m_Grid.transform;
 			newObj.transform.localPosition = Vector3.zero;
 			newObj.transform.localScale = Vector3.one;

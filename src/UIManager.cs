@@ -1383,7 +1383,7 @@ public class UIManager : MonoBehaviour
 		
 		// Setting transform.parent keeps the world transform, so the local scale is reset to one
 		// to size the panel relative to the root.
-		UIEnemyPanel instance = ((GameObject)ItemPool.Instantiate(m_EnemyPanelPrefab)).GetComponent<UIEnemyPanel>();
+		UIEnemyPanel instance = ItemPool.Instantiate(m_EnemyPanelPrefab).GetComponent<UIEnemyPanel>();
 		instance.transform.parent = m_EnemyPanelRoot;
 		instance.transform.localScale = Vector3.one;
 		instance.SetOwner(e);

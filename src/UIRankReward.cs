@@ -20,7 +20,7 @@ public class UIRankReward : MonoBehaviour {
 
 		foreach(GameInfo.RankRewardInfo info in GameInfo.m_RankInfoTable)
 		{
-			UIRankRewardUnit unit = (GameObject.Instantiate(template.gameObject) as GameObject).GetComponent<UIRankRewardUnit>();
+			UIRankRewardUnit unit = GameObject.Instantiate(template.gameObject).GetComponent<UIRankRewardUnit>();
 			unit.transform.parent = m_Grid.transform;
 			unit.transform.localPosition = Vector3.zero;
 			unit.transform.localScale = Vector3.one;

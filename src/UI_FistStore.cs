@@ -66,7 +66,7 @@ public class UI_FistStore : MonoBehaviour
 
         for (int i = 0; i < count; i++)
 		{
-			GameObject go = Instantiate(scrollViewTempGo) as GameObject;
+			GameObject go = Instantiate(scrollViewTempGo);
 			stanceViews[i] = go.GetComponent<UIStance>();
 			go.transform.parent = scrollUIGird.transform;
 			go.transform.localPosition = Vector3.zero;
