@@ -1430,12 +1430,12 @@ public class UIManager : MonoBehaviour
         // While TutorialState is below 2, tutorial step 0, StanceEnd and InGameEnd each hide the
         // world map and advance their own tutorial sequence instead of returning to the normal
         // destination.
-        if (PlayerInfo.Instance.m_TutorialState < 2 && (int)TutorialUICustom.Instance.m_TutorialStep == 0)
+        if (PlayerInfo.Instance.m_TutorialState < TutorialManager.TutorialType.BeginnerStance && TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.None)
         {
             m_Lobby_WorldMap.SetActive(false);
             TutorialUICustom.Instance.NextStep();
         }
-        else if (PlayerInfo.Instance.m_TutorialState < 2 && (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.StanceEnd || TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.InGameEnd))
+        else if (PlayerInfo.Instance.m_TutorialState < TutorialManager.TutorialType.BeginnerStance && (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.StanceEnd || TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.InGameEnd))
         {
             m_Lobby_WorldMap.SetActive(false);
             TutorialUICustom.Instance.StanceNextStep();
@@ -1827,7 +1827,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void SetNoticePopup()
     {
-        if (PlayerInfo.Instance.m_TutorialState > 1)
+        if (PlayerInfo.Instance.m_TutorialState > TutorialManager.TutorialType.BeginnerBattle)
         {
             UIMainLobbyBG.Instance.ShowNotice();
         }

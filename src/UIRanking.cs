@@ -129,7 +129,7 @@ public class UIRanking : DListViewController
 				
 				// This block and the next differ only in the store type checked.
 				if( PlayerInfo.Instance.m_Tutorial_Suvival == false &&
-				   PlayerInfo.Instance.m_TutorialState != 4 &&
+				   PlayerInfo.Instance.m_TutorialState != (int)PlayerInfo.eTutorialStep.END &&
 				   PlayerInfo.Instance.m_Stamina > 0 
 				   && UIManager.Instance.m_StoreType == UIManager.eStoreType.Survival
 				   && rankList.lastLeague == null )
@@ -138,7 +138,7 @@ public class UIRanking : DListViewController
 				}
 				
 				if( PlayerInfo.Instance.m_Tutorial_Suvival == false &&
-				   PlayerInfo.Instance.m_TutorialState != 4 &&
+				   PlayerInfo.Instance.m_TutorialState != (int)PlayerInfo.eTutorialStep.END &&
 				   PlayerInfo.Instance.m_Stamina > 0 
 				   && UIManager.Instance.m_StoreType == UIManager.eStoreType.InfinityTower
 				   && rankList.lastLeague == null )
