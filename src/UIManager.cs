@@ -312,7 +312,7 @@ public class UIManager : MonoBehaviour
     {
         GameLodingPackageIconCheck();
 
-        if (GameInfo.ClientVersion < 4.5f)
+        if (GameInfo.ClientVersion < GameInfo.VersionInfinityTower)
         {
             return;
         }
@@ -754,7 +754,7 @@ public class UIManager : MonoBehaviour
     {
 		m_BM_Enchant_Popup.SetActive( bSet );
 
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (bSet)
             {
@@ -1131,7 +1131,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void Quit_Game()
     {
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (GameMode.GameModeSet == 2)
             {
@@ -1208,7 +1208,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void RetryStageStart()
     {
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (UI_InfinityTower_Lobby.Instance != null)
             {
@@ -1231,7 +1231,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void NextStageStart()
     {
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (UI_InfinityTower_Lobby.Instance != null)
             {
@@ -1318,7 +1318,7 @@ public class UIManager : MonoBehaviour
 			// showing; otherwise the lobby returns directly through Result_OK.
 			if(GameManager.Instance.GameQuit == false && m_WaitPopup.gameObject.activeInHierarchy == false)
 			{
-                if (GameInfo.ClientVersion >= 4.5f)
+                if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
                 {
                     if (GameMode.GameModeSet == 2)
                     {
@@ -1407,7 +1407,7 @@ public class UIManager : MonoBehaviour
 	{
         EffectManager.Instance.ClearModeEffect();
 
-        if (GameInfo.ClientVersion >= 4.6f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
             PlayerInfo.Instance.IsPoisonHero = false;
 
         m_Lobby_BG.SetActive(true);
@@ -1418,7 +1418,7 @@ public class UIManager : MonoBehaviour
         m_UIResult.SetActive(false);
         m_InfinityResult.SetActive(false);
 
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             m_InfinityButton.SetActive(true);
         }
@@ -1567,7 +1567,7 @@ public class UIManager : MonoBehaviour
         buffhp += (int)mItem.GetSkillValue("HP");
         buffdef += (int)mItem.GetSkillValue("DEF");
 
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             int countCheck = 0;
 
@@ -1774,7 +1774,7 @@ public class UIManager : MonoBehaviour
         m_OldEnchantPopup = m_BM_Enchant_Popup.transform.FindChild("Continue/02_Sprite_InBG").gameObject;
         m_NewEnchantPopup = m_BM_Enchant_Popup.transform.FindChild("Continue/v460").gameObject;
 
-        if (GameInfo.ClientVersion >= 4.5f && m_InfinityButton != null)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && m_InfinityButton != null)
         {
             m_InfinityButton.SetActive(true);
             m_OldButton.SetActive(false);

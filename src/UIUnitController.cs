@@ -149,7 +149,7 @@ public class UIUnitController : MonoBehaviour
 				if(fNum > 0)
 				{
 					float TheOneNum = 90;
-					if(GameInfo.ClientVersion >= 4.4f) TheOneNum = PlayerInfo.Instance.m_Stat.m_fTheOneNeedNumMob * 3;
+					if(GameInfo.ClientVersion >= GameInfo.VersionTrainStance) TheOneNum = PlayerInfo.Instance.m_Stat.m_fTheOneNeedNumMob * 3;
 
 					m_AniTheOneGage.fillAmount += 1.0f / TheOneNum * PlayerInfo.Instance.m_Stat.m_fTheOneGageFactor;
 				}

@@ -26,7 +26,7 @@ public class UIUserInfoPanel : MVController
 
 	void OnEnable()
 	{
-		if(GameInfo.ClientVersion >= 4.4f && m_TrainStar_Bg != null)
+		if(GameInfo.ClientVersion >= GameInfo.VersionTrainStance && m_TrainStar_Bg != null)
 		{
 			m_TrainStar.SetActive(true);
 			m_TrainStar_Bg					= m_TrainStar.transform.GetComponent<UISprite>();
@@ -148,7 +148,7 @@ public class UIUserInfoPanel : MVController
 			FriendButtonControl.Set(m_Info, State);
 		}
 
-		if(GameInfo.ClientVersion >= 4.4f)
+		if(GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
 		{
 			if(m_TrainStar_Bg == null)
 			{

@@ -87,7 +87,7 @@ public class UI_OPMainLobby_Character : MonoBehaviour
 #endif
 
         #region 강화 UI
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             if (obj_100_Sprite_440 != null)
             {
@@ -344,7 +344,7 @@ public class UI_OPMainLobby_Character : MonoBehaviour
 			m_Presentpercent.text = "0/" + Config.Instance.usePresentPoint;
 		}
 
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (PlayerInfo.Instance.InfinityUserInfo.CompleteTower)
             {
@@ -358,7 +358,7 @@ public class UI_OPMainLobby_Character : MonoBehaviour
 
         Item equipedStance = ItemManager.m_Stances[PlayerInfo.Instance.m_EquipedStance];
 
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             if (equipedStance != null && obj_100_Sprite_440 != null)
                 UIManager.Instance.EnchantStanceUpgrade(sprite_EnchantStanceStar, label_EnchantStanceStep,

@@ -76,7 +76,7 @@ public class UI_SkillStore : MonoBehaviour
         
 
 
-        if (GameInfo.ClientVersion >= 4.5f && UI_InfinityTower_Lobby.Instance != null)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && UI_InfinityTower_Lobby.Instance != null)
         {
             UI_InfinityTower_Lobby.Instance.SetItemSlot();
         }
