@@ -312,7 +312,7 @@ public class UIManager : MonoBehaviour
     {
         GameLodingPackageIconCheck();
 
-        if (GameInfo.ClientVersion < 4.5f)
+        if (GameInfo.ClientVersion < GameInfo.VersionInfinityTower)
         {
             return;
         }
@@ -501,24 +501,24 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            int chageStaminaM = leftTime.Minutes;
-            int chageStaminaS = leftTime.Seconds;
+            int leftMinutes = leftTime.Minutes;
+            int leftSeconds = leftTime.Seconds;
 
-            if (chageStaminaM < 10 && chageStaminaS < 10)
+            if (leftMinutes < 10 && leftSeconds < 10)
             {
-                m_LimitedTime.text = String.Format("0{0}:0{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("0{0}:0{1}", leftMinutes, leftSeconds);
             }
-            else if(chageStaminaM < 10 && chageStaminaS >= 10)
+            else if(leftMinutes < 10 && leftSeconds >= 10)
             {
-                m_LimitedTime.text = String.Format("0{0}:{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("0{0}:{1}", leftMinutes, leftSeconds);
             }
-            else if (chageStaminaM >= 10 && chageStaminaS < 10)
+            else if (leftMinutes >= 10 && leftSeconds < 10)
             {
-                m_LimitedTime.text = String.Format("{0}:0{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("{0}:0{1}", leftMinutes, leftSeconds);
             }
             else
             {
-                m_LimitedTime.text = String.Format("{0}:{1}", chageStaminaM, chageStaminaS);
+                m_LimitedTime.text = String.Format("{0}:{1}", leftMinutes, leftSeconds);
             }            
         }            
     }
@@ -754,7 +754,7 @@ public class UIManager : MonoBehaviour
     {
 		m_BM_Enchant_Popup.SetActive( bSet );
 
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (bSet)
             {
@@ -1131,7 +1131,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void Quit_Game()
     {
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (GameMode.GameModeSet == 2)
             {
@@ -1208,7 +1208,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void RetryStageStart()
     {
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (UI_InfinityTower_Lobby.Instance != null)
             {
@@ -1231,7 +1231,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void NextStageStart()
     {
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (UI_InfinityTower_Lobby.Instance != null)
             {
@@ -1305,9 +1305,9 @@ public class UIManager : MonoBehaviour
 	/// "GameStart" hides the in-game UI, "EndGame" shows results, and "ReGameStart" picks a new
 	/// background. Any other string does nothing.
 	/// </summary>
-	public void SetUIobj(string m_string)
+	public void SetUIobj(string strState)
 	{
-		switch (m_string) {
+		switch (strState) {
 		case "GameStart":
             ShowInGameUI (false);
 			break;
@@ -1318,7 +1318,7 @@ public class UIManager : MonoBehaviour
 			// showing; otherwise the lobby returns directly through Result_OK.
 			if(GameManager.Instance.GameQuit == false && m_WaitPopup.gameObject.activeInHierarchy == false)
 			{
-                if (GameInfo.ClientVersion >= 4.5f)
+                if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
                 {
                     if (GameMode.GameModeSet == 2)
                     {
@@ -1383,7 +1383,7 @@ public class UIManager : MonoBehaviour
 		
 		// Setting transform.parent keeps the world transform, so the local scale is reset to one
 		// to size the panel relative to the root.
-		UIEnemyPanel instance = ((GameObject)ItemPool.Instantiate(m_EnemyPanelPrefab)).GetComponent<UIEnemyPanel>();
+		UIEnemyPanel instance = ItemPool.Instantiate(m_EnemyPanelPrefab).GetComponent<UIEnemyPanel>();
 		instance.transform.parent = m_EnemyPanelRoot;
 		instance.transform.localScale = Vector3.one;
 		instance.SetOwner(e);
@@ -1407,7 +1407,7 @@ public class UIManager : MonoBehaviour
 	{
         EffectManager.Instance.ClearModeEffect();
 
-        if (GameInfo.ClientVersion >= 4.6f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionPoisonEnemy)
             PlayerInfo.Instance.IsPoisonHero = false;
 
         m_Lobby_BG.SetActive(true);
@@ -1418,7 +1418,7 @@ public class UIManager : MonoBehaviour
         m_UIResult.SetActive(false);
         m_InfinityResult.SetActive(false);
 
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             m_InfinityButton.SetActive(true);
         }
@@ -1430,12 +1430,12 @@ public class UIManager : MonoBehaviour
         // While TutorialState is below 2, tutorial step 0, StanceEnd and InGameEnd each hide the
         // world map and advance their own tutorial sequence instead of returning to the normal
         // destination.
-        if (PlayerInfo.Instance.m_TutorialState < 2 && (int)TutorialUICustom.Instance.m_TutorialStep == 0)
+        if (PlayerInfo.Instance.m_TutorialState < TutorialManager.TutorialType.BeginnerStance && TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.None)
         {
             m_Lobby_WorldMap.SetActive(false);
             TutorialUICustom.Instance.NextStep();
         }
-        else if (PlayerInfo.Instance.m_TutorialState < 2 && (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.StanceEnd || TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.InGameEnd))
+        else if (PlayerInfo.Instance.m_TutorialState < TutorialManager.TutorialType.BeginnerStance && (TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.StanceEnd || TutorialUICustom.Instance.m_TutorialStep == TutorialUICustom.eTutorialStep.InGameEnd))
         {
             m_Lobby_WorldMap.SetActive(false);
             TutorialUICustom.Instance.StanceNextStep();
@@ -1567,7 +1567,7 @@ public class UIManager : MonoBehaviour
         buffhp += (int)mItem.GetSkillValue("HP");
         buffdef += (int)mItem.GetSkillValue("DEF");
 
-        if (GameInfo.ClientVersion >= 4.4f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionTrainStance)
         {
             int countCheck = 0;
 
@@ -1774,7 +1774,7 @@ public class UIManager : MonoBehaviour
         m_OldEnchantPopup = m_BM_Enchant_Popup.transform.FindChild("Continue/02_Sprite_InBG").gameObject;
         m_NewEnchantPopup = m_BM_Enchant_Popup.transform.FindChild("Continue/v460").gameObject;
 
-        if (GameInfo.ClientVersion >= 4.5f && m_InfinityButton != null)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower && m_InfinityButton != null)
         {
             m_InfinityButton.SetActive(true);
             m_OldButton.SetActive(false);
@@ -1827,7 +1827,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void SetNoticePopup()
     {
-        if (PlayerInfo.Instance.m_TutorialState > 1)
+        if (PlayerInfo.Instance.m_TutorialState > TutorialManager.TutorialType.BeginnerBattle)
         {
             UIMainLobbyBG.Instance.ShowNotice();
         }
