@@ -618,7 +618,7 @@ public class UIManager : MonoBehaviour
 
         // The countdown is redrawn every frame on 4.5+ clients while the icon is active and the
         // package has not been bought.
-        if (GameInfo.ClientVersion >= 4.5f)
+        if (GameInfo.ClientVersion >= GameInfo.VersionInfinityTower)
         {
             if (Timecheck.StartIconActive == true && m_LimitpackageBuyCheck == false)
             {
